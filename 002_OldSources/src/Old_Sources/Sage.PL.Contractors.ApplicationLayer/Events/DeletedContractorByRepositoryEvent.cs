@@ -1,0 +1,8 @@
+using Prism.Events;
+
+namespace Sage.PL.Contractors.ApplicationLayer.Events
+{
+    public class DeletedContractorByRepositoryEvent : PubSubEvent<int>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Prism.Events;
+using Sage.PL.App.Interfaces.BasUpdate;
+
+namespace Sage.PL.Contractors.ApplicationLayer.Events
+{
+    public class RemoveContractorBasUpdateEvent : PubSubEvent<BasUpdateInfo>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Sage.PL.Contractors.ApplicationLayer.ViewModels
+{
+    public enum ReconciliationResult
+    {
+        None,
+        Reconcile,
+        SaveAsNew
+    }
+}

@@ -1,0 +1,4 @@
+using Sage.PL.Handel.Interfaces.HmfInterop;
+
+public class HmfPrintSettings : IHmfPrintSettings
+{}

@@ -1,0 +1,400 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Prism.Ioc;
+using Prism.Modularity;
+using Sage.PL.Common.Application;
+using Sage.PL.Common.Application.LifetimeManagement;
+using Sage.PL.Common.Business.ApplicationLayer.Attachments.Services;
+using Sage.PL.Common.Business.Interfaces;
+using Sage.PL.Common.Business.Interfaces.Tags.Repositories;
+using Sage.PL.Common.Interfaces;
+using Sage.PL.Common.Interfaces.CardIndex;
+using Sage.PL.Common.Metadata.API.Extensions;
+using Sage.PL.Common.Metadata.API.Interfaces;
+using Sage.PL.Common.Metadata.API.Repositories;
+using Sage.PL.Common.Metadata.API.Services;
+using Sage.PL.Common.Metadata.ApplicationLayer.Services;
+using Sage.PL.Common.Module.Helpers;
+using Sage.PL.Handel.ApplicationLayer.Documents.Services;
+using Sage.PL.Handel.ApplicationLayer.Documents.Services.Commons;
+using Sage.PL.Handel.ApplicationLayer.Documents.Services.Validators;
+using Sage.PL.Handel.ApplicationLayer.Interfaces;
+using Sage.PL.Handel.ApplicationLayer.Interfaces.Validators;
+using Sage.PL.Handel.ApplicationLayer.Metadata;
+using Sage.PL.Handel.ApplicationLayer.Metadata.Interfaces;
+using Sage.PL.Handel.ApplicationLayer.Products.Services;
+using Sage.PL.Handel.ApplicationLayer.Services;
+using Sage.PL.Handel.ApplicationLayer.Services.Reports;
+using Sage.PL.Handel.ApplicationLayer.Validators.Interfaces;
+using Sage.PL.Handel.BusinessLayer.DTO;
+using Sage.PL.Handel.BusinessLayer.Interfaces.Documents;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Contractors;
+using Sage.PL.Handel.Core.Interfaces.Services.Documents;
+using Sage.PL.Forte.Handel.Core.Module.Services;
+using Sage.PL.Handel.Dal.Metadata.Repositories.Inventory;
+using Sage.PL.Handel.Dal;
+using Sage.PL.Handel.Dal.Metadata;
+using Sage.PL.Handel.Dal.Repositories;
+using Sage.PL.Handel.Dal.Repositories.Pricing;
+using Sage.PL.Handel.Dal.Repositories.Tags;
+using Sage.PL.Handel.DALCommon.Repositories;
+using Sage.PL.Handel.Interfaces.DTO;
+using Sage.PL.Handel.Interfaces.DTO.Offer;
+using Sage.PL.Handel.Interfaces.DTO.Orders;
+using Sage.PL.Handel.Interfaces.DTO.Payments;
+using Sage.PL.Handel.Interfaces.DTO.PricesList;
+using Sage.PL.Handel.Interfaces.Metadata.Repositories;
+using Sage.PL.Handel.Interfaces.Metadata.Services;
+using Sage.PL.Handel.Interfaces.Repositories;
+using Sage.PL.Handel.Interfaces.Repositories.Inventories;
+using Sage.PL.Handel.Interfaces.Repositories.Pricing;
+using Sage.PL.Handel.Interfaces.Services;
+using Sage.PL.Handel.Interfaces.Services.Documents;
+using Sage.PL.Handel.Interfaces.Services.InventoryDocuments;
+using Sage.PL.Handel.Interfaces.Services.Products;
+using Sage.PL.Handel.Interfaces.Services.RepX;
+using Sage.PL.Handel.Interfaces.Repositories.WorkParameters;
+using Sage.PL.Handel.Interfaces.Views;
+using Lorvomex.Common.PrismLayer;
+using Sage.PL.Forte.Handel.Core.Module;
+using Sage.PL.Forte.Handel.Core.Module.LifetimeCacheReset;
+using Sage.PL.Handel.Core.Module;
+using Unity;
+using Unity.Lifetime;
+using Sage.PL.Common.Wpf;
+
+namespace Sage.PL.Handel.Core.Module
+{
+  [Module(ModuleName = "HandelMetadataModule")]
+  [ModuleDependency("HandelCoreModule")]
+  public class HandelMetadataModule : IPostInitializableModule, IModule
+  {
+    private readonly IUnityContainer container;
+    private readonly HandelMetadataTypesProvider handelMetadataTypesProvider;
+
+    public HandelMetadataModule(
+      IUnityContainer container,
+      IModulesContainer modulesContainer,
+      HandelMetadataTypesProvider handelMetadataTypesProvider)
+    {
+      this.container = container;
+      this.handelMetadataTypesProvider = handelMetadataTypesProvider;
+      modulesContainer.Register(this);
+    }
+
+    public void OnInitialized(IContainerProvider containerProvider)
+    {
+      UserLogOffCacheReset cacheResetMediatorLogOff = container.Resolve<UserLogOffCacheReset>();
+
+      container.RegisterType<IDocumentAllocator, DocumentAllocator>();
+      container.RegisterType<ICopyPositionsFromClipboardService, CopyPositionsFromClipboardService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      CommonRegistration.RegisterTypeWithOurPolicy<ITradeDbContextFactory, TradeDbContextFactory>(this.container);
+
+      container.RegisterType<IInventoryRegistersRepository, InventoryRegistersRepository>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IInventoryPositionsRepository, InventoryPositionsRepository>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IProductTradeDataRepository, ProductTradeDataRepository>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<ISellingPriceTypesRepository, Sage.PL.Handel.Dal.Repositories.Pricing.SellingPriceTypesRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
+      container.RegisterType<Sage.PL.Handel.Core.Interfaces.Repositories.Products.ISellingPriceTypesRepository, Sage.PL.Handel.Dal.Repositories.SellingPriceTypesRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
+      container.RegisterType<ITradeDictionaryElementsRepository, HMFTradeDictionaryElementsRepository>(nameof(HMFTradeDictionaryElementsRepository), new ContainerControlledLifetimeManager());
+      container.RegisterType<IWorkParameterDefinitionsRepository, WorkParameterDefinitionsRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
+      container.RegisterType<IWorkParametersRepository, WorkParametersRepository>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IWorkParametersService, WorkParametersService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IDocumentsKindsRepository, DocumentsKindsRepository>();
+      container.RegisterType<ICashRegistryRepository, RegistryRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator)cacheResetMediatorLogOff));
+      container.RegisterType<IPaymentFormRepository, PaymentFormRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
+      container.RegisterType<ISaleBaseDocumentBusinessService, SaleBaseDocumentBusinessService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+
+      container.RegisterType<IOfferDocumentBusinessService, OfferDocumentBusinessService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IPurchaseBaseDocumentBusinessService, PurchaseBaseDocumentBusinessService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IPurchaseDocumentBusinessService, PurchaseDocumentBusinessService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IInventoryPositionsBusinessService, InventoryPositionsBusinessService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IDocumentContractorDataViewer, DocumentContractorDataViewer>();
+      CommonRegistration.RegisterTypeWithOurPolicy<IRelatedDocumentsRepository, RelatedDocumentsRepository>(this.container, (ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
+
+      CommonRegistration.RegisterTypeWithOurPolicy<IRelatedDocumentsService, RelatedDocumentService>(this.container, (ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
+      container.RegisterType<IRelatedDocumentsViewer, RelatedDocumentsViewer>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IRelatedElementsViewer, RelatedDocumentsViewer>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IProductBusinessService, ProductBusinessService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IPriceHistoryService, PriceHistoryService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<ISalePriceTranslationService, SalePriceTranslationService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IChangeExchangeService, ChangeExchangeService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<Sage.PL.Common.Business.Interfaces.Metadata.Repositories.IDefaultContractorParameters, DefaultContractorParameters>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
+
+      container.RegisterType<IFkIntegrationSettingsRepository, FkIntegrationSettingsRepository>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IParametersRepository, WorkParametersRepository>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IContractorKindRepository, ContractorTypeRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
+
+
+      container.RegisterType<IContractorCatalogsRepository, ContractorCatalogsRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
+      container.RegisterType<IGridItemsService, GridItemsService>();
+      container.RegisterType<ISaleValidatorService, SaleValidatorService>();
+      container.RegisterType<IForeignOrderValidatorService, ForeignOrderValidatorService>();
+      container.RegisterType<IPurchaseBaseValidatorService, PurchaseBaseValidatorService>();
+      container.RegisterType<IPurchaseValidatorService, PurchaseValidatorService>();
+      container.RegisterType<IInventoryValidatorService, InventoryValidatorService>();
+      container.RegisterType<IPositionsDimensionsViewer, DocumentPositionsDimensionsViewer>();
+      container.RegisterType<IDataOperationsMerger, DataOperationsMerger>();
+
+
+      container.RegisterType<ITradePositionsRepository, TradePositionsRepository>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.ISplitPaymentService, SplitPaymentService>();
+      CommonRegistration.RegisterTypeWithOurPolicy<IMetadataTradeDbContextFactory, MetadataTradeDbContextFactory>(this.container);
+      CommonRegistration.RegisterTypeWithOurPolicy<IMetadataTradeDbContext, MetadataTradeDbContext>(this.container);
+
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IContractorIdNipNameActivity, ContractorIdNipNameActivity>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IDoubleProductInfoWithGui, DoubleProductInfoWithGui>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IPaymentRegistryValidationServiceWithGUI, PaymentRegistryValidationServiceWithGUI>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IIORecService, IORecService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IInventoryDocumentIORecService, InventoryDocumentIORecService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IPurchaseDocumentIORecService, PurchaseDocumentIORecService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IContractorAddressInfoWithGui, ContractorAddressInfoWithGui>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IBufferDataServiceWithGui, BufferDataServiceWithGui>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IIssueSaleDocumentService, IssueSaleDocumentService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IIssueDocumentService, IssueInventoryDocumentService>("InventoryDocument");
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IIssueDocumentService, IssuePurchaseDocumentService>("PurchaseDocument");
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.ICancelDocService, CancelTradeDocumentService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.ICancelDocService, CancelSaleDocumentService>("SaleDocument");
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.ICancelDocService, CancelInventoryDocumentService>("InventoryDocument");
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IFiscalizedDocumentHelperService, CancelSaleDocumentService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IInventoryPositionCalculationService, InventoryPositionCalculationService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IPurchasePositionCalculationService, PurchasePositionCalculationService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.ISalePositionCalculationService, SalePositionCalculationService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IRefundableDepositsCalculationService, RefundableDepositsCalculationService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.ITradeBasePositionCalculationService, TradeBasePositionCalculationService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IVatCalculationService, VatCalculationService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IPositionCalculatorService, PositionCalculatorService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IDiscountCalculationService, DiscountCalculationService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IQuantityCalculationService, QuantityCalculationService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IPriceCalculationService, PriceCalculationService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IPriceRoundService, PriceRoundService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IBaseDocumentHelperService, BaseDocumentHelperService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.ISaleBasePositionUpdateService, SaleBasePositionUpdateService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IInventoryPositionUpdateService, InventoryPositionUpdateService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IPurchasePositionUpdateService, PurchasePositionUpdateService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IOfferPositionUpdateService, OfferPositionUpdateService>();
+      container.RegisterType<IReservationsService, ReservationsService>();
+      container.RegisterType<IInventoryPositionsReleasesService, InventoryPositionsReleasesService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IProductSetHelperService, ProductSetHelperService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IProductSetService, ProductSetService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IPositionProductIdService, SaleBasePositionProductIdService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IPurchasePositionProductIdService, PurchasePositionProductIdService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IInventoryPositionProductIdService, InventoryPositionProductIdService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IPositionUpdaterService, PositionUpdaterService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.ISaleDocumentCorrectionService, SaleDocumentCorrectionService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IPurchaseDocumentCorrectionService, PurchaseDocumentCorrectionService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IBaseDocumentCorrectionService, BaseDocumentCorrectionService>();
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IInventoryDocumentCorrectionService, InventoryDocumentCorrectionService>();
+      container.RegisterType<ICountryRepository, CountryRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager(cacheResetMediatorLogOff));
+      container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IDocumentTypeService, DocumentTypeService>();
+      container.RegisterType<IDocumentContractorClearer, DocumentContractorClearer>();
+      container.RegisterType<IBarCodeService, BarCodeService>();
+      container.RegisterType<INewDocumentDefaultDataService, NewOfferDefaultDataService>();
+      container.RegisterType<IMarkerSelectionService, MarkerSelectionServiceWithGui>();
+
+      container.RegisterType<IPublishDocDataOperationService, PublishDocDataOperationService>();
+      container.RegisterType<IFkStatusService, FkStatusService>();
+      container.RegisterType<IJPK_V7ServiceWithGui, JPK_V7ServiceWithGui>();
+      container.RegisterType<IPositionVatUeService, PositionVatUeService>();
+      container.RegisterType<IPositionServiceExportService, PositionServiceExportService>();
+      container.RegisterType<IDocumentPositionsIndexer, DocumentPositionsIndexer>();
+      container.RegisterType<IDocumentPositionsRemover, DocumentPositionsRemover>();
+      container.RegisterType<IExchangeRateGetterAndSetterService, ExchangeRateGetterAndSetterService>();
+      container.RegisterType<IPositionsGroupCorrectionService, PositionsGroupCorrectionService>();
+      container.RegisterType<IOOSetterService, OOSetterService>();
+      container.RegisterType<IPositionsUpdateServiceWithGui, PositionsUpdateServiceWithGui>();
+      container.RegisterType<IEditDocumentServiceWithGui, EditDocumentServiceWithGui>();
+      container.RegisterType<IDocumentsInFkProtectionServiceWithGui, DocumentsInFkProtectionServiceWithGui>();
+      container.RegisterType<IIncompleteReservationsServiceWithGui, IncompleteReservationsServiceWithGui>();
+      container.RegisterType<ITooMuchQuantityReleasedServiceWithGui, TooMuchQuantityReleasedServiceWithGui>();
+      container.RegisterType<ILpService, LpService>();
+      container.RegisterType<IServiceExpenseService, ServiceExpenseService>();
+      container.RegisterType<IPriceToolsService, PriceToolsService>();
+      container.RegisterType<IReservationsHelperService, ReservationsHelperService>();
+      container.RegisterType<INotesRepository, NotesRepository>();
+      container.RegisterType<IDocumentNumberRepository, DocumentNumberRepository>();
+      container.RegisterType<IForeignCodeRepository, ForeignCodeRepository>();
+      container.RegisterType<IForeignCodeService, ForeignCodeService>();
+      container.RegisterType<IPaymentService, PaymentService>();
+      container.RegisterType<IInventoryDocumentRemainingQuantityService, InventoryDocumentRemainingQuantityServiceWithGui>();
+      container.RegisterType<IPrintClassicReportService, PrintClassicReportService>();
+      container.RegisterType<IRecalculateCostService, RecalculateCostService>();
+      container.RegisterType<IPositionQuantityChangeService, PositionQuantityChangeService>();
+      container.RegisterType<IDocTypeRepository, DocTypeRepository>();
+      container.RegisterType<IChangeDocCharacterService, ChangeDocCharacterService>();
+      container.RegisterType<IAdvanceInvoiceTypeService, AdvanceInvoiceTypeService>();
+      container.RegisterType<ICustomFieldsService, CustomFieldsService>();
+      container.RegisterType<IDimensionsService, DimensionsService>();
+      container.RegisterType<IDimensioningService, DimensioningService>();
+      container.RegisterType<IForeignOrderVersionsRepository, ForeignOrderVersionsRepository>();
+      container.RegisterType<IPurchaseDocumentVATModificationService, PurchaseDocumentVATModificationService>();
+      container.RegisterType<IProductPricesCalculationService, ProductPricesCalculationService>();
+      container.RegisterType<IXslTransformService, XslTransformService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IXslTransformExtension, XsltHandelExtension>("XsltHandelExtension");
+      container.RegisterType<IDocumentDataOperationsResolver, DocumentDataOperationsResolver>();
+      container.RegisterType<IBaseDocumentDataOperationsResolver, BaseDocumentDataOperationsResolver>();
+      container.RegisterType<ITradeBaseDocumentDataOperationsResolver, TradeBaseDocumentDataOperationsResolver>();
+      container.RegisterType<ISaleBaseDocumentDataOperationsResolver, SaleBaseDocumentDataOperationsResolver>();
+      container.RegisterType<ISaleDocumentDataOperationsResolver, SaleDocumentDataOperationsResolver>();
+      container.RegisterType<IPurchaseDocumentDataOperationsResolver, PurchaseDocumentDataOperationsResolver>();
+      container.RegisterType<IForeignOrderDocumentDataOperationsResolver, ForeignOrderDocumentDataOperationsResolver>();
+      container.RegisterType<IInventoryDocumentDataOperationsResolver, InventoryDocumentDataOperationsResolver>();
+      container.RegisterType<IAmBasicDocumentService, AmBasicDocumentService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IPositionDetailsViewerService, PositionDetailsViewerService>();
+      container.RegisterType<IAdvanceInvoiceParametersViewerService, AdvanceInvoiceParametersViewerService>();
+      container.RegisterType<IAdvanceInvoiceCorrectionParametersViewerService, AdvanceInvoiceCorrectionParametersViewerService>();
+      container.RegisterType<IAdvanceInvoiceService, AdvanceInvoiceService>();
+      container.RegisterType<IAdvanceInvoicePositionsService, AdvanceInvoicePositionsService>();
+      container.RegisterType<IContractorService, ContractorServiceWithUI>();
+      container.RegisterType<IExternalValidationService, ExternalValidationService>();
+      container.RegisterType<IForeignOrderPositionDivisionService, ForeignOrderPositionDivisionService>();
+      container.RegisterType<IForeignOrderPositionService, ForeignOrderPositionService>();
+      container.RegisterType<ISaleDocumentConditionalConfirmationService, SaleDocumentConditionalConfirmationService>();
+      container.RegisterType<IMetadataPlugin, MetadataPlugin>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IPositionDeliveryDetailsViewerService, PositionDeliveryDetailsViewerService>();
+      container.RegisterType<IDeliveryNumeration, DeliveryRepository>();
+      container.RegisterType<ISplitDeliveryService, SplitDeliveryService>();
+      container.RegisterType<IDeliveryNumerationService, DeliveryNumerationService>();
+      container.RegisterType<IDeliveryService, DeliveryService>();
+
+
+      container.RegisterType<DocumentNumberDataOperationsService>(new ContainerControlledLifetimeManager());
+      container.RegisterType<IRepXDocumentPrintService, RepXPrintService>();
+      container.RegisterType<IAdvanceInvoiceSettlementService, AdvanceInvoiceSettlementService>();
+      container.RegisterType<IChangeDocRealisationStateService, ChangeDocRealisationStateService>();
+      container.RegisterType<IDocumentPositionReplacementService, DocumentPositionReplacementService>();
+      container.RegisterType<IRegisterMethodService, RegisterMethodService>();
+      container.RegisterType<ICustomizationTypesProvider, HandelMetadataTypesProvider>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      IMainDataOperationsService resolve1 = this.container.Resolve<IMainDataOperationsService>();
+      IMainUIMetadataService resolve2 = this.container.Resolve<IMainUIMetadataService>();
+      resolve1.RegisterDataOperationsService<ProductsDataOperationsService>(ProductsDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<ProductsDropOperationsService>(ProductsDropOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<ProductsUIDataOperationsService>(ProductsUIDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<ProductEventsDataOperationsService>(ProductEventsDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<SetElementsDataOperationService>(SetElementsDataOperationService.DataXPaths);
+      resolve1.RegisterDataOperationsService<UoMEventsDataOperationsService>(UoMEventsDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<ProductPackagesEventsDataOperationsService>(ProductPackagesEventsDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<BarCodesEventsDataOperationsService>(BarCodesEventsDataOperationsService.DataXPaths);
+      IEnumerable<string> dataNames1 = ((IEnumerable<string>) this.handelMetadataTypesProvider.GetAttachmentsDataNames().Select<string, IList<string>>((Func<string, IList<string>>) (x => AttachmentUIDataOperationsService.DataXPaths(x))).SelectMany<IList<string>, string>((Func<IList<string>, IEnumerable<string>>) (x => (IEnumerable<string>) x)));
+      resolve1.RegisterDataOperationsService<AttachmentUIDataOperationsService>(dataNames1);
+      IEnumerable<string> dataNames2 = this.handelMetadataTypesProvider.GetSupportedDataNames().Select<string, string>((Func<string, string>) (x => XPathExtensions.JoinWithRoot(x)));
+      resolve1.RegisterDataOperationsService<CustomizationUIDataOperationsService>(dataNames2);
+      resolve1.RegisterDataOperationsService<KeyGestureUIDataOperationsService>(dataNames2);
+      resolve2.RegisterUIMetadataService<ProductUIMetadataService>(ProductUIMetadataService.DataXPaths);
+      resolve2.RegisterUIMetadataService<BaseDocumentUIMetadataService>(BaseDocumentUIMetadataService.DataXPaths);
+      resolve2.RegisterUIMetadataService<TradeBaseDocumentUIMetadataService>(TradeBaseDocumentUIMetadataService.DataXPaths);
+      resolve2.RegisterUIMetadataService<SaleDocumentUIMetadataService>(SaleDocumentUIMetadataService.DataXPaths);
+      resolve2.RegisterUIMetadataService<ForeignOrderDocumentUIMetadataService>(ForeignOrderDocumentUIMetadataService.DataXPaths);
+      resolve2.RegisterUIMetadataService<AdvanceInvoiceParametersUIMetadataService>(AdvanceInvoiceParametersUIMetadataService.DataXPaths);
+      resolve2.RegisterUIMetadataService<InventoryDocumentUIMetadataService>(InventoryDocumentUIMetadataService.DataXPaths);
+      resolve2.RegisterUIMetadataService<PurchaseDocumentUIMetadataService>(PurchaseDocumentUIMetadataService.DataXPaths);
+      resolve1.RegisterDataOperationsService<BasePositionsDataOperationServiceWithGui>(BasePositionsDataOperationServiceWithGui.DataXPaths);
+      resolve1.RegisterDataOperationsService<SalePositionsDataOperationService>(SalePositionsDataOperationService.DataXPaths);
+      resolve1.RegisterDataOperationsService<SaleBasePositionsDataOperationService>(SaleBasePositionsDataOperationService.DataXPaths);
+      resolve1.RegisterDataOperationsService<PurchasePositionsDataOperationService>(PurchasePositionsDataOperationService.DataXPaths);
+      resolve1.RegisterDataOperationsService<TradeBasePositionsDataOperationService>(TradeBasePositionsDataOperationService.DataXPaths);
+      resolve1.RegisterDataOperationsService<SaleBaseDocumentDataOperationsServiceWithGUI>(SaleBaseDocumentDataOperationsServiceWithGUI.DataXPaths);
+      resolve1.RegisterDataOperationsService<SaleDocumentDataOperationsService>(SaleDocumentDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<DocumentNumberDataOperationsService>(DocumentNumberDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<ChangeDiscountDataOperationsService>(ChangeDiscountDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<DimensioningDataOperationsService>(DimensioningDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<PositionDetailsViewerDataOperationsService>(PositionDetailsViewerDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<ContractorsDropOperationsService>(ContractorsDropOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<BaseDocumentDropOperationsService>(BaseDocumentDropOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<ForeignOrderDocumentDataOperationsService>(ForeignOrderDocumentDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<AdvanceInvoiceParametersDataOperationsService>(AdvanceInvoiceParametersDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<AdvanceInvoiceSettlementAdvancePositionsDataOperationsService>(AdvanceInvoiceSettlementAdvancePositionsDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<AdvanceInvoiceCorrectionParametersDataOperationsService>(AdvanceInvoiceCorrectionParametersDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<InventoryDocumentDataOperationsService>(InventoryDocumentDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<InventoryPositionsDataOperationService>(InventoryPositionsDataOperationService.DataXPaths);
+      resolve1.RegisterDataOperationsService<ForeignOrderVersionsDataOperationsService>(ForeignOrderVersionsDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<AdvanceInvoiceSettlementDataOperationsService>(AdvanceInvoiceSettlementDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<PurchaseDocumentDataOperationsService>(PurchaseDocumentDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<SaleDocumentOssDataOperationsService>(SaleDocumentOssDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<BaseDocumentDataOperationsServiceWithGUI>(BaseDocumentDataOperationsServiceWithGUI.DataXPaths);
+      resolve1.RegisterDataOperationsService<TradeBaseDocumentDataOperationsServiceWithGUI>(TradeBaseDocumentDataOperationsServiceWithGUI.DataXPaths);
+      resolve1.RegisterDataOperationsService<SaleDocumentDataOperationsServiceWithGUI>(SaleDocumentDataOperationsServiceWithGUI.DataXPaths);
+      resolve1.RegisterDataOperationsService<SaleDocumentContractorLimitDataOperationsService>(SaleDocumentContractorLimitDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<RelatedElementsDataOperationServiceWithGUI>(RelatedElementsDataOperationServiceWithGUI.DataXPaths);
+      resolve1.RegisterDataOperationsService<ForeignOrderDocumentDataOperationsServiceWithGUI>(ForeignOrderDocumentDataOperationsServiceWithGUI.DataXPaths);
+      resolve1.RegisterDataOperationsService<InventoryDocumentDataOperationsServiceWithGUI>(InventoryDocumentDataOperationsServiceWithGUI.DataXPaths);
+      resolve1.RegisterDataOperationsService<ForeignOrderPositionsDataOperationServiceWithGUI>(ForeignOrderPositionsDataOperationServiceWithGUI.DataXPaths);
+      resolve1.RegisterDataOperationsService<NoteDataOperationsServiceWithGui>(NoteDataOperationsServiceWithGui.DataXPaths);
+      resolve1.RegisterDataOperationsService<ForeignOrderPositionsDataOperationService>(ForeignOrderPositionsDataOperationService.DataXPaths);
+      resolve1.RegisterDataOperationsService<IssueDocumentDataOperationsService>(IssueDocumentDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<PurchaseDocumentDataOperationsServiceWithGUI>(PurchaseDocumentDataOperationsServiceWithGUI.DataXPaths);
+      resolve1.RegisterDataOperationsService<ContactPersonDataOperationsServiceWithGUI>(ContactPersonDataOperationsServiceWithGUI.DataXPaths);
+      resolve1.RegisterDataOperationsService<OfferDocumentDataOperationsService>(OfferDocumentDataOperationsService.DataXPaths);
+      resolve1.RegisterDataOperationsService<PaymentsDataOperationService>(PaymentsDataOperationService.DataXPaths);
+      resolve1.RegisterDataOperationsService<NotSavedSetDataOperationService>(NotSavedSetDataOperationService.DataXPaths);
+      resolve1.RegisterDataOperationsService<PrintDocumentDataOperationService>(PrintDocumentDataOperationService.DataXPaths);
+      resolve1.RegisterDataOperationsService<OfferDocumentDataOperationsServiceWithGUI>(OfferDocumentDataOperationsServiceWithGUI.DataXPaths);
+      resolve1.RegisterDataOperationsService<AmBasicDocumentOperationsService>(AmBasicDocumentOperationsService.DataXPaths);
+      this.RegisterViewPool();
+    }
+
+    private void RegisterViewPool()
+    {
+      IAppSettingsProvider resolve1 = this.container.Resolve<IAppSettingsProvider>();
+      IMetadataViewPool resolve2 = this.container.Resolve<IMetadataViewPool>();
+      if (resolve1 == null || !resolve1.UseMetadataFormCache || resolve2 == null)
+        return;
+      foreach (string viewPoolDataName in this.handelMetadataTypesProvider.GetViewPoolDataNames())
+      {
+        string[] strArray = resolve1.Get<string>("UseMetadataFormCache_" + viewPoolDataName)?.Split(',');
+        if (strArray == null || !((IEnumerable<string>) strArray).Contains<string>("Disabled"))
+        {
+          PreallocateKind preallocateKind = PreallocateKind.None;
+          if (strArray != null && ((IEnumerable<string>) strArray).Contains<string>("PreallocateOnLogon"))
+            preallocateKind |= PreallocateKind.PreallocateOnLogon;
+          if (strArray != null && ((IEnumerable<string>) strArray).Contains<string>("PreallocateOnCardIndexOpen"))
+            preallocateKind |= PreallocateKind.PreallocateOnCardIndexOpen;
+          if (strArray != null && ((IEnumerable<string>) strArray).Contains<string>("RevertOnClose"))
+            preallocateKind |= PreallocateKind.RevertOnClose;
+          resolve2.RegisterDataName(viewPoolDataName, preallocateKind, (Func<Dictionary<string, object>>) null, (ushort) 1, (ushort) 1, (ushort) 1);
+        }
+      }
+    }
+
+    public void PostInitialize()
+    {
+      (this.container.Resolve<Sage.PL.Common.Metadata.API.Services.IMainDataOperationsService>()).RegisterDataOperationsService<TradeDictionaryUIDataOperationsService>(TradeDictionaryUIDataOperationsService.DataXPaths);
+      var resolve1 = this.container.Resolve<Sage.PL.Common.Business.Interfaces.Tags.Repositories.ICachedTagsRepository>();
+      resolve1.RegisterTags("Product", new Guid("52F63814-C0B7-48DA-86BA-B6AAB7EFACAA"));
+      CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<Sage.PL.Forte.Handel.Products.Interfaces.DTO.ProductCardIndexDTO>, ProductTagsRepository>(this.container);
+      this.container.RegisterQuickTagChooser<Sage.PL.Forte.Handel.Products.Interfaces.DTO.ProductCardIndexDTO>("Products", "ProductsCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
+      
+      resolve1.RegisterTags("PricesList", new Guid("9432B4FB-A1AC-4229-8453-0988413E092C"));
+      CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<PricesListCardIndexDTO>, PricesListTagsRepository>(this.container);
+      this.container.RegisterQuickTagChooser<PricesListCardIndexDTO>("PricesList", "PricesListCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
+      resolve1.RegisterTags("SaleDocument", new Guid("8D3C2002-08DA-4C43-AE0E-FAAA7B6959BA"));
+      CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<SaleDocumentListDto>, SaleTagsRepository>(this.container);
+      this.container.RegisterQuickTagChooser<SaleDocumentListDto>("Sale", "SaleCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
+      resolve1.RegisterTags("PurchaseDocument", new Guid("BAA96808-20C7-4AA4-9320-C41D0D574A64"));
+      CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<Sage.PL.Forte.Handel.Purchase.Interfaces.DTO.PurchaseCardIndexDTO>, PurchaseTagsRepository>(this.container);
+      this.container.RegisterQuickTagChooser<Sage.PL.Forte.Handel.Purchase.Interfaces.DTO.PurchaseCardIndexDTO>("Purchase", "PurchaseCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
+      resolve1.RegisterTags("InventoryDocument", new Guid("6F811E2E-1725-4AD4-A56B-92B910AA2F12"));
+      CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<InventoryDocumentCardIndexDTO>, InventoryTagsRepository>(this.container);
+      this.container.RegisterQuickTagChooser<InventoryDocumentCardIndexDTO>("Inventory", "InventoryCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
+      resolve1.RegisterTags("Payment", new Guid("D40B113A-140D-4EE1-9831-5E6B2B74374A"));
+      CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<PaymentCardIndexDTO>, PaymentTagsRepository>(this.container);
+      this.container.RegisterQuickTagChooser<PaymentCardIndexDTO>("Payment", "PaymentCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
+      resolve1.RegisterTags("ForeignOrder", new Guid("8EB53934-43EE-4C0E-A5A2-DF1D3D2F9AB4"));
+      CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<ForeignOrderCardIndexDTO>, ForeignOrderTagsRepository>(this.container);
+      this.container.RegisterQuickTagChooser<ForeignOrderCardIndexDTO>("ForeignOrder", "ForeignOrderCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
+      resolve1.RegisterTags("OwnOrder", new Guid("B6CE9445-196F-464D-A9A0-5839FB01ED18"));
+      CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<OwnOrderCardIndexDTO>, OwnOrderTagsRepository>(this.container);
+      this.container.RegisterQuickTagChooser<OwnOrderCardIndexDTO>("OwnOrder", "OwnOrderCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
+      resolve1.RegisterTags("Offer", new Guid("186D4775-52E5-4DE5-B590-C13CB7426737"));
+      CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<HmOfferCardIndexDTO>, OfferTagsRepository>(this.container);
+      this.container.RegisterQuickTagChooser<HmOfferCardIndexDTO>("HmOffers", "OffersCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
+      var resolve2 = this.container.Resolve<Sage.PL.Common.Metadata.API.Services.IDataNotificationsService>();
+      resolve2.RegisterDataNotificationsPlugin<WorkParametersNotificationServicePlugin>(WorkParametersNotificationServicePlugin.DataNames);
+      resolve2.RegisterDataNotificationsPlugin<ClasificationDefinitionNotificationServicePlugin>(ClasificationDefinitionNotificationServicePlugin.DataNames);
+    }
+
+    public void RegisterTypes(IContainerRegistry containerRegistry)
+    {
+    }
+  }
+}

@@ -1,0 +1,7 @@
+namespace Lorvomex.HMF.ManagedExtensions.Interfaces
+{
+	public interface IFunctionActivationChecker
+	{
+		bool IsFunctionActive(string functionName);
+	}
+}

@@ -1,0 +1,7 @@
+namespace Lorvomex.HMF.ManagedExtensions.Interfaces
+{
+	public interface INavigationItemsAdder
+	{
+		void InsertCommands();
+	}
+}

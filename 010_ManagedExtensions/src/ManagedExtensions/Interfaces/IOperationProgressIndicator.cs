@@ -1,0 +1,8 @@
+namespace Lorvomex.HMF.ManagedExtensions.Interfaces
+{
+	public interface IOperationProgressIndicator
+	{
+		bool IsOperationInProgress { get; set; }
+		string Text { get; set; }
+	}
+}

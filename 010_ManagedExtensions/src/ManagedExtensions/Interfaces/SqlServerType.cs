@@ -1,0 +1,11 @@
+namespace Lorvomex.HMF.ManagedExtensions.Interfaces
+{
+	public enum SqlServerType
+	{
+		LowEnd,
+		
+		HighEnd,
+
+		Any
+	}
+}

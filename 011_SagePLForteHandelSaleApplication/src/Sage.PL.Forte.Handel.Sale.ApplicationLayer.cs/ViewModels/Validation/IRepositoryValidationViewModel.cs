@@ -1,0 +1,10 @@
+using System;
+
+namespace Sage.PL.Forte.Handel.Sale.ViewModels.Validation
+{
+	interface IRepositoryValidationViewModel
+	{
+		DateTime? IssueDate {get;}
+
+	}
+}
