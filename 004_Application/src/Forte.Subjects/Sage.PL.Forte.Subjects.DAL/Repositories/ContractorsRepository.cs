@@ -219,8 +219,6 @@ namespace Sage.PL.Forte.Subjects.DAL.Repositories
             if (iContractor == null)
                 return;
 
-            iContractor.BankingInfo = null;
-
             if (contractor.BankAccounts == null)
                 return;
 
@@ -366,7 +364,7 @@ namespace Sage.PL.Forte.Subjects.DAL.Repositories
                 CResult.Verify(Lorvomex.Common.StructTree.Struct.FElements.GetElementGuidFromId((int)contractor.CatalogId!, out Guid elementGuid));
                 zneidentifier = new CIdentifier((int)contractor.CatalogId!, elementGuid);
             }
-            CResult.Verify(FContractors.SetZnacznikKh(cmnContractor, zneidentifier));
+            CResult.Verify(FContractors.SetKatalogKh(cmnContractor, zneidentifier));
 
             IIdentifier rodidentifier = null;
             if (contractor.ContractorKindId.HasValue)

@@ -1,0 +1,150 @@
+// Stand-in for the suite's application contracts (Sage.PL.App.Interfaces.*): shell, product line, change notices, filters, grid layouts and commands.
+using System;
+using System.Collections.Generic;
+using System.Windows.Input;
+using Sage.PL.App.Interfaces.Navigation;
+
+namespace Sage.PL.App.Interfaces
+{
+    public interface IApplicationInfo
+    {
+        string ModuleCode { get; }
+    }
+
+    public enum ProductLine
+    {
+        Lorvomex,
+        LorvomexStart,
+        LorvomexERP
+    }
+
+    public static class ProductLineExtensions
+    {
+        public static bool IsLorvomexOrLorvomexStart(this ProductLine productLine) =>
+            productLine == ProductLine.Lorvomex || productLine == ProductLine.LorvomexStart;
+    }
+
+    public interface IProductLineInfo
+    {
+        ProductLine ProductLine { get; }
+    }
+
+    public interface IShellNavigator
+    {
+        void ShowError(string message);
+    }
+
+    public interface IDialogResultInform
+    {
+        event Action<bool?> DialogResultSet;
+    }
+
+    public interface IInformClose
+    {
+        bool CanClose();
+    }
+}
+
+namespace Sage.PL.App.Interfaces.BasUpdate
+{
+    public enum OperationType
+    {
+        Insert,
+        Update,
+        Delete
+    }
+
+    /// <summary>A change notice of one table row.</summary>
+    public class BasUpdateInfo
+    {
+        public BasUpdateInfo(string tableName, OperationType operation, int recordId, bool isLocalChange)
+        {
+            TableName = tableName;
+            Operation = operation;
+            RecordId = recordId;
+            this.isLocalChange = isLocalChange;
+        }
+
+        public string TableName { get; }
+        public OperationType Operation { get; }
+        public int RecordId { get; }
+        public bool isLocalChange { get; }
+    }
+
+    public class BasUpdateInfo<T> : BasUpdateInfo
+    {
+        public BasUpdateInfo(BasUpdateInfo info, T item)
+            : base(info.TableName, info.Operation, info.RecordId, info.isLocalChange)
+        {
+            Item = item;
+        }
+
+        public T Item { get; }
+    }
+
+    public interface IBasUpdatePlugin
+    {
+        void PublishBasUpdateInfo(BasUpdateInfo info);
+    }
+}
+
+namespace Sage.PL.App.Interfaces.Navigation
+{
+    public interface IFilter
+    {
+        string Name { get; set; }
+    }
+}
+
+namespace Sage.PL.App.Interfaces.Repositories
+{
+    using Sage.PL.App.Interfaces.DynamicDataAccess;
+
+    public interface IFilterRepository<T> where T : IFilter
+    {
+        void CreateFilter(T filter);
+        void DeleteFilter(T filter);
+    }
+
+    public interface IFilterNavigator<T> where T : IFilter
+    {
+        IEnumerable<T> GetFilters();
+    }
+
+    public interface IColumnDescriptionNavigator
+    {
+        GridDescriptionDTO GetDescription(string keyName);
+        void SaveDesciption(string keyName, GridDescriptionDTO gridDescription);
+    }
+}
+
+namespace Sage.PL.App.Interfaces.DynamicDataAccess
+{
+    using System.Linq;
+
+    public interface IDynamicDataRepository
+    {
+        IQueryable<T> GetQuery<T>(string viewName) where T : class;
+    }
+
+    /// <summary>A grid layout: its columns.</summary>
+    public class GridDescriptionDTO
+    {
+        public List<ColumnDescription> Columns { get; set; } = new List<ColumnDescription>();
+    }
+
+    public class ColumnDescription
+    {
+        public string FieldName { get; set; }
+        public Type FieldType { get; set; }
+        public object ContentConverter { get; set; }
+        public object HeaderConverter { get; set; }
+    }
+}
+
+namespace Sage.PL.App.Interfaces.Commands
+{
+    public interface ICommandPlugin<T> : ICommand
+    {
+    }
+}

@@ -1,0 +1,74 @@
+// Stand-in for the suite's common contracts (Sage.PL.Common.Interfaces.*, Sage.PL.Common.Business.Interfaces.Tags.*): card-index features and tags.
+using System;
+using System.Collections.Generic;
+using Sage.PL.Common.Business.Interfaces.Tags.DTO;
+using Sage.PL.Common.Interfaces.Entities;
+using Sage.PL.Common.Interfaces.Events;
+
+namespace Sage.PL.Common.Interfaces.CardIndex
+{
+    public interface ICardIndexFeaturesSwitch
+    {
+    }
+
+    public enum SetTagsMethod
+    {
+        SetTags,
+        SetKinds
+    }
+
+    public interface ICardIndexTagRepository<T>
+    {
+        event TagsCleanupEventHandler CleanupRequested;
+        IEnumerable<CardIndexTag> GetAllTags();
+        IEnumerable<CardIndexTag> GetAvailableTags();
+        void SetTag(int id, string tag);
+        void SetTags(IEnumerable<int> ids, string tag);
+        SetTagsMethod SetTagsMethodSelector();
+    }
+}
+
+namespace Sage.PL.Common.Interfaces.Entities
+{
+    public class CardIndexTag
+    {
+        public string Name { get; set; }
+        public bool IsActive { get; set; }
+        public string Description { get; set; }
+    }
+}
+
+namespace Sage.PL.Common.Interfaces.Events
+{
+    public class TagsCleanupEventArgs : EventArgs
+    {
+        public TagsCleanupEventArgs(string owner)
+        {
+            Owner = owner;
+        }
+
+        public string Owner { get; }
+    }
+
+    public delegate void TagsCleanupEventHandler(object sender, TagsCleanupEventArgs e);
+}
+
+namespace Sage.PL.Common.Business.Interfaces.Tags.DTO
+{
+    public class Tag
+    {
+        public string Shortcut { get; set; }
+        public string Name { get; set; }
+        public bool IsActive { get; set; }
+    }
+}
+
+namespace Sage.PL.Common.Business.Interfaces.Tags.Repositories
+{
+    public interface ICachedTagsRepository
+    {
+        event TagsCleanupEventHandler CleanupRequested;
+        IEnumerable<Tag> Get(string owner);
+        IEnumerable<Tag> Get(string owner, Func<Tag, bool> predicate);
+    }
+}
