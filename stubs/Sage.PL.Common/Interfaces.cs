@@ -19,12 +19,6 @@ namespace Sage.PL.Common.Interfaces.CardIndex
 
     public interface ICardIndexTagRepository<T>
     {
-        event TagsCleanupEventHandler CleanupRequested;
-        IEnumerable<CardIndexTag> GetAllTags();
-        IEnumerable<CardIndexTag> GetAvailableTags();
-        void SetTag(int id, string tag);
-        void SetTags(IEnumerable<int> ids, string tag);
-        SetTagsMethod SetTagsMethodSelector();
     }
 }
 

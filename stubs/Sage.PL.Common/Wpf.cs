@@ -86,7 +86,7 @@ namespace Sage.PL.Common.Wpf.Commands
 
 namespace Sage.PL.Common.Wpf.Validation.Attributes
 {
-    public class RequiredAttribute : System.ComponentModel.DataAnnotations.RequiredAttribute
+    public class RequiredAttribute : global::System.ComponentModel.DataAnnotations.RequiredAttribute
     {
     }
 

@@ -1,0 +1,49 @@
+using DevExpress.Xpf.Core.ServerMode;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Contractors;
+using Sage.PL.HandelBusinessLayer.Entities;
+using Sage.PL.Users.Interfaces.Services;
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Data;
+
+namespace Sage.PL.Forte.Handel.Core.Module.LookUpEditSources
+{
+    public class ContractorKindsLookUpEditSource : EntityServerModeDataSource
+    {
+        readonly Lazy<ILoginService> loginService;
+        readonly Lazy<IContractorKindRepository> contractorKindRepository;
+
+        public ContractorKindsLookUpEditSource(Lazy<ILoginService> loginService, Lazy<IContractorKindRepository> contractorKindRepository)
+        {
+            this.loginService = loginService;
+            this.contractorKindRepository = contractorKindRepository;
+        }
+
+        public void Register()
+        {
+            loginService.Value.UserLoggedOn += LoginService_UserLoggedOn;
+            loginService.Value.UserLoggedOff += LoginService_UserLoggedOff;
+            if (loginService.Value.IsUserLoggedOn())
+            {
+                LoginService_UserLoggedOn(null, null);
+            }
+        }
+
+        void LoginService_UserLoggedOff(object sender, EventArgs e)
+        {
+            Application.Current.Dispatcher.Invoke(() => BindingOperations.ClearBinding(this, EntityServerModeDataSource.QueryableSourceProperty));
+        }
+
+        void LoginService_UserLoggedOn(object sender, EventArgs e)
+        {
+            Binding binding = new Binding("ContractorKinds") { Source = this };
+            Application.Current.Dispatcher.Invoke(() => this.SetBinding(EntityServerModeDataSource.QueryableSourceProperty, binding));
+        }
+
+        public IQueryable<ContractorKind> ContractorKinds
+        {
+            get { return contractorKindRepository.Value.GetAll().AsQueryable(); }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using DevExpress.Xpf.Grid;
+
+namespace Sage.PL.Forte.Handel.Core.Module
+{
+    /// <summary>
+    /// Odpowiedzialny za polskie teksty siatki danych.
+    /// </summary>
+    public class CustomGridControlLocalizer : GridControlResXLocalizer
+    {
+    }
+}

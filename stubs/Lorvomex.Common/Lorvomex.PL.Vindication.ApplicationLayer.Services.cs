@@ -1,0 +1,88 @@
+// Stand-in for the suite's Lorvomex.PL.Vindication.ApplicationLayer.Services: declarations that the first commit uses.
+
+namespace Lorvomex.PL.Vindication.ApplicationLayer.Services
+{
+    public class PermissionsCacheManager : global::Lorvomex.PL.Common.eArchive.API.Interfaces.IPermissionsCacheManager
+    {
+    }
+
+    public class HMFTelemetryService : global::Sage.PL.Handel.Interfaces.Services.IHMFTelemetryService
+    {
+    }
+
+    public class ProcessWrapper : global::Lorvomex.PL.Common.eArchive.API.Interfaces.IProcessWrapper
+    {
+    }
+
+    public class FileWrapper : global::Lorvomex.PL.Common.eArchive.API.Interfaces.IFileWrapper
+    {
+    }
+
+    public class PathWrapper : global::Lorvomex.PL.Common.eArchive.API.Interfaces.IPathWrapper
+    {
+    }
+
+    public class DateTimeWrapper : global::Lorvomex.PL.Common.eArchive.API.Interfaces.IDateTimeWrapper
+    {
+    }
+
+    public class AdoDbContextWrapper : global::Sage.PL.App.Interfaces.Transactions.IDbTransactionFactory
+    {
+    }
+
+    public class SaleDocumentToEArchiveInvoiceService : global::Sage.PL.Handel.Interfaces.Services.IInvoiceDataService
+    {
+    }
+
+    public class InvoiceStatusService : global::Sage.PL.Handel.Interfaces.Services.IInvoiceStatusService
+    {
+    }
+
+    public class EArchiveInvoiceServiceFactory : global::Sage.PL.Handel.Interfaces.Services.IEArchiveInvoiceServiceFactory
+    {
+    }
+
+    public class EArchiveInvoiceV1Service : global::Sage.PL.Handel.Interfaces.Services.IEArchiveInvoiceService
+    {
+    }
+
+    public class EArchiveInvoiceV2Service : global::Sage.PL.Handel.Interfaces.Services.IEArchiveInvoiceService
+    {
+    }
+
+    public class SodCloudEventService : global::Sage.PL.Handel.Interfaces.Services.ISodCloudEventService
+    {
+    }
+
+    public class SodCloudDocumentPreviewsService : global::Sage.PL.Handel.Interfaces.Services.ISodCloudDocumentPreviewsService
+    {
+    }
+
+    public class SodCloudInvoiceSendService : global::Sage.PL.Handel.Interfaces.Services.ISodCloudInvoiceSendService
+    {
+    }
+
+    public class ExternalPlatformOperationValidationService : global::Sage.PL.Handel.Interfaces.Services.IExternalPlatformOperationValidationService
+    {
+    }
+
+    public class VindicationDocumentService : global::Sage.PL.Handel.Interfaces.Services.IVindicationDocumentService
+    {
+    }
+
+    public class VindicationService : global::Sage.PL.Handel.Interfaces.Services.IVindicationService
+    {
+    }
+
+    public class VindicationValidation : global::Lorvomex.PL.Vindication.ApplicationLayer.Interfaces.IVindicationValidation
+    {
+    }
+
+    public class ReportTemplateService : global::Sage.PL.Handel.Interfaces.Services.Reports.IReportTemplateService
+    {
+    }
+
+    public class ShowWebContent
+    {
+    }
+}

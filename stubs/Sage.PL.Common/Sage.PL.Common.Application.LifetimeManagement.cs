@@ -1,0 +1,8 @@
+// Stand-in for the suite's Sage.PL.Common.Application.LifetimeManagement: declarations that the first commit uses.
+
+namespace Sage.PL.Common.Application.LifetimeManagement
+{
+    public class LifetimeControlMediator
+    {
+    }
+}

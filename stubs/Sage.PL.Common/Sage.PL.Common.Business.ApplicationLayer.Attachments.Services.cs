@@ -1,0 +1,392 @@
+// Stand-in for the suite's Sage.PL.Common.Business.ApplicationLayer.Attachments.Services: declarations that the first commit uses.
+
+namespace Sage.PL.Common.Business.ApplicationLayer.Attachments.Services
+{
+    public class WorkParametersService : global::Sage.PL.Handel.Interfaces.Services.IWorkParametersService
+    {
+    }
+
+    public class SaleBaseDocumentBusinessService : global::Sage.PL.Handel.Interfaces.Services.ISaleBaseDocumentBusinessService
+    {
+    }
+
+    public class OfferDocumentBusinessService : global::Sage.PL.Handel.Interfaces.Services.IOfferDocumentBusinessService
+    {
+    }
+
+    public class PurchaseBaseDocumentBusinessService : global::Sage.PL.Handel.Interfaces.Services.IPurchaseBaseDocumentBusinessService
+    {
+    }
+
+    public class PurchaseDocumentBusinessService : global::Sage.PL.Handel.Interfaces.Services.IPurchaseDocumentBusinessService
+    {
+    }
+
+    public class InventoryPositionsBusinessService : global::Sage.PL.Handel.Interfaces.Services.IInventoryPositionsBusinessService
+    {
+    }
+
+    public class ProductBusinessService : global::Sage.PL.Handel.Interfaces.Services.IProductBusinessService
+    {
+    }
+
+    public class PriceHistoryService : global::Sage.PL.Handel.Interfaces.Services.IPriceHistoryService
+    {
+    }
+
+    public class SalePriceTranslationService : global::Sage.PL.Handel.Interfaces.Services.ISalePriceTranslationService
+    {
+    }
+
+    public class ChangeExchangeService : global::Sage.PL.Handel.Interfaces.Services.IChangeExchangeService
+    {
+    }
+
+    public class SaleValidatorService : global::Sage.PL.Handel.Interfaces.Services.ISaleValidatorService
+    {
+    }
+
+    public class ForeignOrderValidatorService : global::Sage.PL.Handel.Interfaces.Services.IForeignOrderValidatorService
+    {
+    }
+
+    public class PurchaseBaseValidatorService : global::Sage.PL.Handel.Interfaces.Services.IPurchaseBaseValidatorService
+    {
+    }
+
+    public class PurchaseValidatorService : global::Sage.PL.Handel.Interfaces.Services.IPurchaseValidatorService
+    {
+    }
+
+    public class InventoryValidatorService : global::Sage.PL.Handel.Interfaces.Services.IInventoryValidatorService
+    {
+    }
+
+    public class DataOperationsMerger : global::Sage.PL.Common.Metadata.API.Interfaces.IDataOperationsMerger
+    {
+    }
+
+    public class SplitPaymentService : global::Sage.PL.Handel.Interfaces.Services.Documents.ISplitPaymentService
+    {
+    }
+
+    public class PaymentRegistryValidationServiceWithGUI : global::Sage.PL.Handel.Interfaces.Services.Documents.IPaymentRegistryValidationServiceWithGUI
+    {
+    }
+
+    public class RefundableDepositsCalculationService : global::Sage.PL.Handel.Interfaces.Services.Documents.IRefundableDepositsCalculationService
+    {
+    }
+
+    public class PurchasePositionUpdateService : global::Sage.PL.Handel.Interfaces.Services.Documents.IPurchasePositionUpdateService
+    {
+    }
+
+    public class OfferPositionUpdateService : global::Sage.PL.Handel.Interfaces.Services.Documents.IOfferPositionUpdateService
+    {
+    }
+
+    public class ReservationsService : global::Sage.PL.Handel.Interfaces.Services.IReservationsService
+    {
+    }
+
+    public class InventoryPositionsReleasesService : global::Sage.PL.Handel.Interfaces.Services.IInventoryPositionsReleasesService
+    {
+    }
+
+    public class PositionUpdaterService : global::Sage.PL.Handel.Interfaces.Services.Documents.IPositionUpdaterService
+    {
+    }
+
+    public class BarCodeService : global::Sage.PL.Handel.Interfaces.Services.IBarCodeService
+    {
+    }
+
+    public class NewOfferDefaultDataService : global::Sage.PL.Handel.Interfaces.Services.INewDocumentDefaultDataService
+    {
+    }
+
+    public class FkStatusService : global::Sage.PL.Handel.Interfaces.Services.IFkStatusService
+    {
+    }
+
+    public class JPK_V7ServiceWithGui : global::Sage.PL.Handel.Interfaces.Services.IJPK_V7ServiceWithGui
+    {
+    }
+
+    public class PositionVatUeService : global::Sage.PL.Handel.Interfaces.Services.IPositionVatUeService
+    {
+    }
+
+    public class PositionServiceExportService : global::Sage.PL.Handel.Interfaces.Services.IPositionServiceExportService
+    {
+    }
+
+    public class ExchangeRateGetterAndSetterService : global::Sage.PL.Handel.Interfaces.Services.IExchangeRateGetterAndSetterService
+    {
+    }
+
+    public class PositionsGroupCorrectionService : global::Sage.PL.Handel.Interfaces.Services.IPositionsGroupCorrectionService
+    {
+    }
+
+    public class OOSetterService : global::Sage.PL.Handel.Interfaces.Services.IOOSetterService
+    {
+    }
+
+    public class PositionsUpdateServiceWithGui : global::Sage.PL.Handel.Interfaces.Services.IPositionsUpdateServiceWithGui
+    {
+    }
+
+    public class IncompleteReservationsServiceWithGui : global::Sage.PL.Handel.Interfaces.Services.IIncompleteReservationsServiceWithGui
+    {
+    }
+
+    public class TooMuchQuantityReleasedServiceWithGui : global::Sage.PL.Handel.Interfaces.Services.ITooMuchQuantityReleasedServiceWithGui
+    {
+    }
+
+    public class LpService : global::Sage.PL.Handel.Interfaces.Services.ILpService
+    {
+    }
+
+    public class ServiceExpenseService : global::Sage.PL.Handel.Interfaces.Services.IServiceExpenseService
+    {
+    }
+
+    public class PriceToolsService : global::Sage.PL.Handel.Interfaces.Services.IPriceToolsService
+    {
+    }
+
+    public class ReservationsHelperService : global::Sage.PL.Handel.Interfaces.Services.IReservationsHelperService
+    {
+    }
+
+    public class PrintClassicReportService : global::Sage.PL.Handel.Interfaces.Services.IPrintClassicReportService
+    {
+    }
+
+    public class AdvanceInvoiceTypeService : global::Sage.PL.Handel.Interfaces.Services.IAdvanceInvoiceTypeService
+    {
+    }
+
+    public class CustomFieldsService : global::Sage.PL.Handel.Interfaces.Services.ICustomFieldsService
+    {
+    }
+
+    public class DimensionsService : global::Sage.PL.Handel.Interfaces.Services.IDimensionsService
+    {
+    }
+
+    public class DimensioningService : global::Sage.PL.Handel.Interfaces.Services.IDimensioningService
+    {
+    }
+
+    public class XslTransformService : global::Sage.PL.Handel.Interfaces.Services.IXslTransformService
+    {
+    }
+
+    public class PositionDetailsViewerService : global::Sage.PL.Handel.Interfaces.Services.IPositionDetailsViewerService
+    {
+    }
+
+    public class AdvanceInvoiceParametersViewerService : global::Sage.PL.Handel.Interfaces.Services.IAdvanceInvoiceParametersViewerService
+    {
+    }
+
+    public class AdvanceInvoiceCorrectionParametersViewerService : global::Sage.PL.Handel.Interfaces.Services.IAdvanceInvoiceCorrectionParametersViewerService
+    {
+    }
+
+    public class AdvanceInvoiceService : global::Sage.PL.Handel.Interfaces.Services.IAdvanceInvoiceService
+    {
+    }
+
+    public class AdvanceInvoicePositionsService : global::Sage.PL.Handel.Interfaces.Services.IAdvanceInvoicePositionsService
+    {
+    }
+
+    public class ContractorServiceWithUI : global::Sage.PL.Common.Interfaces.IContractorService
+    {
+    }
+
+    public class ExternalValidationService : global::Sage.PL.Handel.Interfaces.Services.IExternalValidationService
+    {
+    }
+
+    public class ForeignOrderPositionDivisionService : global::Sage.PL.Handel.Interfaces.Services.IForeignOrderPositionDivisionService
+    {
+    }
+
+    public class ForeignOrderPositionService : global::Sage.PL.Handel.Interfaces.Services.IForeignOrderPositionService
+    {
+    }
+
+    public class PositionDeliveryDetailsViewerService : global::Sage.PL.Handel.Interfaces.Services.IPositionDeliveryDetailsViewerService
+    {
+    }
+
+    public class SplitDeliveryService : global::Sage.PL.Handel.Interfaces.Services.ISplitDeliveryService
+    {
+    }
+
+    public class DeliveryNumerationService : global::Sage.PL.Handel.Interfaces.Services.IDeliveryNumerationService
+    {
+    }
+
+    public class DeliveryService : global::Sage.PL.Handel.Interfaces.Services.IDeliveryService
+    {
+    }
+
+    public class RepXPrintService : global::Sage.PL.Handel.ApplicationLayer.Services.IRepXDocumentPrintService
+    {
+    }
+
+    public class AdvanceInvoiceSettlementService : global::Sage.PL.Handel.Interfaces.Services.IAdvanceInvoiceSettlementService
+    {
+    }
+
+    public class RegisterMethodService : global::Sage.PL.Handel.Interfaces.Services.IRegisterMethodService
+    {
+    }
+
+    public class SetElementsDataOperationService
+    {
+    }
+
+    public class UoMEventsDataOperationsService
+    {
+    }
+
+    public class BarCodesEventsDataOperationsService
+    {
+    }
+
+    public class AttachmentUIDataOperationsService
+    {
+    }
+
+    public class CustomizationUIDataOperationsService
+    {
+    }
+
+    public class KeyGestureUIDataOperationsService
+    {
+    }
+
+    public class BasePositionsDataOperationServiceWithGui
+    {
+    }
+
+    public class SalePositionsDataOperationService
+    {
+    }
+
+    public class SaleBasePositionsDataOperationService
+    {
+    }
+
+    public class PurchasePositionsDataOperationService
+    {
+    }
+
+    public class TradeBasePositionsDataOperationService
+    {
+    }
+
+    public class ChangeDiscountDataOperationsService
+    {
+    }
+
+    public class DimensioningDataOperationsService
+    {
+    }
+
+    public class PositionDetailsViewerDataOperationsService
+    {
+    }
+
+    public class ContractorsDropOperationsService
+    {
+    }
+
+    public class AdvanceInvoiceParametersDataOperationsService
+    {
+    }
+
+    public class AdvanceInvoiceSettlementAdvancePositionsDataOperationsService
+    {
+    }
+
+    public class AdvanceInvoiceCorrectionParametersDataOperationsService
+    {
+    }
+
+    public class InventoryPositionsDataOperationService
+    {
+    }
+
+    public class ForeignOrderVersionsDataOperationsService
+    {
+    }
+
+    public class AdvanceInvoiceSettlementDataOperationsService
+    {
+    }
+
+    public class RelatedElementsDataOperationServiceWithGUI
+    {
+    }
+
+    public class ForeignOrderPositionsDataOperationServiceWithGUI
+    {
+    }
+
+    public class NoteDataOperationsServiceWithGui
+    {
+    }
+
+    public class ForeignOrderPositionsDataOperationService
+    {
+    }
+
+    public class ContactPersonDataOperationsServiceWithGUI
+    {
+    }
+
+    public class PaymentsDataOperationService
+    {
+    }
+
+    public class NotSavedSetDataOperationService
+    {
+    }
+
+    public class PreallocateKind
+    {
+    }
+
+    public class TradeDictionaryUIDataOperationsService
+    {
+    }
+
+    public class PaymentCardIndexDTO
+    {
+    }
+
+    public class HmOfferCardIndexDTO
+    {
+    }
+
+    public class WorkParametersNotificationServicePlugin
+    {
+    }
+
+    public class ClasificationDefinitionNotificationServicePlugin
+    {
+    }
+
+    public class CopyPositionsFromClipboardService : global::Sage.PL.Handel.Interfaces.Services.ICopyPositionsFromClipboardService
+    {
+    }
+}

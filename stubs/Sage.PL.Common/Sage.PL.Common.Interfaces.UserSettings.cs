@@ -1,0 +1,16 @@
+// Stand-in for the suite's Sage.PL.Common.Interfaces.UserSettings: declarations that the first commit uses.
+
+namespace Sage.PL.Common.Interfaces.UserSettings
+{
+    public interface IApplicationRootUserSettings
+    {
+    }
+
+    public interface IUserSettingsViewer
+    {
+    }
+
+    public interface IUserSettingsService
+    {
+    }
+}

@@ -1,0 +1,35 @@
+// Stand-in for the suite's Sage.PL.Common.Interfaces: declarations that the first commit uses.
+
+namespace Sage.PL.Common.Interfaces
+{
+    public interface IPostInitializableModule
+    {
+    }
+
+    public interface IModulesContainer
+    {
+    }
+
+    public interface IUIComponentRegistrar
+    {
+    }
+
+    public interface IShowMessage
+    {
+    }
+
+    public interface IRuntimeContext
+    {
+    }
+}
+
+namespace Sage.PL.Common.Interfaces
+{
+    public interface IContractorService
+    {
+    }
+
+    public interface ILayoutSettingsService
+    {
+    }
+}

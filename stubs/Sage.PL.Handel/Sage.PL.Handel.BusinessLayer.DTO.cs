@@ -1,0 +1,8 @@
+// Stand-in for the suite's Sage.PL.Handel.BusinessLayer.DTO: declarations that the first commit uses.
+
+namespace Sage.PL.Handel.BusinessLayer.DTO
+{
+    public class SaleDocumentListDto
+    {
+    }
+}

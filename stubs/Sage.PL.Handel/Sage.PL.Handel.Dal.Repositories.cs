@@ -1,0 +1,198 @@
+// Stand-in for the suite's Sage.PL.Handel.Dal.Repositories: declarations that the first commit uses.
+
+namespace Sage.PL.Handel.Dal.Repositories
+{
+    public class ProductRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IProductRepository, global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IProductsNavigator
+    {
+    }
+
+    public class ContractorTypeRepository : ICardIndexKindRepository<global::Sage.PL.HandelBusinessLayer.Entities.ContractorKind>, global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorKindRepository
+    {
+        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorKind> items = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorKind>();
+
+        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorKind> GetAll() => items;
+    }
+
+    public class ContractorCatalogsRepository : ICardIndexCatalogRepository<global::Sage.PL.Subjects.Interfaces.Contractors.DTO.ContractorsCardIndexDTO>, global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorCatalogsRepository
+    {
+        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorCatalog> items = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorCatalog>();
+
+        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorCatalog> GetAll() => items;
+    }
+
+    public class ForeignCodeRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IForeignCodeRepository
+    {
+    }
+
+    public class DocTypeRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IDocTypeRepository
+    {
+    }
+
+    public class SaleVatRegistersRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.VatRegisters.IVatRegistersRepository
+    {
+    }
+
+    public class RelatedElementsRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IRelatedElementsRepository
+    {
+    }
+
+    public class RelatedAdvanceInvoiceRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IRelatedAdvanceInvoiceRepository
+    {
+    }
+
+    public class RelatedForeignOrderRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IRelatedForeignOrderRepository
+    {
+    }
+
+    public class ParametersAdvanceInvoiceRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IParametersAdvanceInvoiceRepository
+    {
+    }
+
+    public class AdvanceInvoiceSettlementForeignOrderRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IAdvanceInvoiceSettlementForeignOrderRepository
+    {
+    }
+
+    public class AdvanceInvoiceSettlementPositionsRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IAdvanceInvoiceSettlementPositionsRepository
+    {
+    }
+
+    public class UnitOfMeasurementRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IUoMRepository
+    {
+    }
+
+    public class ProductKindsRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IProductKindsNavigator, global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IProductKindsRepository
+    {
+    }
+
+    public class CurrenciesRepository : global::Sage.PL.Handel.Interfaces.Repositories.ICurrenciesRepository
+    {
+    }
+
+    public class FieldLookupRepository : global::Sage.PL.Handel.Interfaces.Repositories.IFieldLookupRepository
+    {
+    }
+
+    public class CatalogLookupRepository : global::Sage.PL.Handel.Interfaces.Repositories.ICatalogLookupRepository
+    {
+    }
+
+    public class DocumentsTypesDescriptionsRepository : global::Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentsTypesDescriptionsRepository
+    {
+    }
+
+    public class ContractorPostOfficeAddressesRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorPostOfficeAddressesRepository
+    {
+    }
+
+    public class OrderRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IOrderRepository
+    {
+    }
+
+    public class ForeignOrderRepository : global::Sage.PL.Handel.Interfaces.Repositories.Orders.IForeignOrderRepository
+    {
+    }
+
+    public class SaleDocumentRepository : IRepositoryWithCatalogs<global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentListDto>, global::Sage.PL.Handel.Interfaces.Repositories.Sales.ISaleDocumentRepository
+    {
+    }
+
+    public class SalePositionRepository : global::Sage.PL.Handel.Interfaces.Repositories.Sales.ISalePositionRepository
+    {
+    }
+
+    public class WaybillsRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IWaybillsRepository
+    {
+    }
+
+    public class InventoryRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Inventories.IInventoryRepository
+    {
+    }
+
+    public class InventorySettlementsRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Inventories.IInventorySettlementsRepository
+    {
+    }
+
+    public class DepartmentRepository : global::Sage.PL.Handel.Interfaces.Repositories.Departments.IDepartmentRepository
+    {
+    }
+
+    public class InventoryDocumentsRepository : global::Sage.PL.Handel.Interfaces.Repositories.Inventories.IInventoryDocumentsRepository, IRepositoryWithCatalogs<global::Sage.PL.Handel.Interfaces.DTO.InventoryDocumentCardIndexDTO>
+    {
+    }
+
+    public class ContractorRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorRepository, IRepositoryWithCatalogs<global::Sage.PL.Subjects.Interfaces.Contractors.DTO.ContractorsCardIndexDTO>, global::Sage.PL.HandelBusinessLayer.Interfaces.Navigators.IContractorsNavigator
+    {
+        private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.Contractor> contractors = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.Contractor>();
+
+        public global::Sage.PL.HandelBusinessLayer.Entities.Contractor NewContractor() => new global::Sage.PL.HandelBusinessLayer.Entities.Contractor();
+
+        public global::Sage.PL.HandelBusinessLayer.Entities.Contractor GetContractor(int contractorId) =>
+            contractors.TryGetValue(contractorId, out var contractor) ? contractor : null;
+
+        /// <summary>The length of the symbol column.</summary>
+        public int MaxLengthShortcut() => 40;
+
+        public void Save(global::Sage.PL.HandelBusinessLayer.Entities.Contractor contractor)
+        {
+            if (contractor.Id <= 0)
+                contractor.Id = contractors.Count + 1;
+            contractors[contractor.Id] = contractor;
+        }
+    }
+
+    public interface IRepositoryWithCatalogs<T>
+    {
+    }
+
+    public interface ICardIndexCatalogRepository<T>
+    {
+    }
+
+    public class ContractorBankAccountRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorBankAccountRepository
+    {
+    }
+
+    public class BankAccountsRepository : global::Sage.PL.Handel.Interfaces.Repositories.IBankAccountsRepository
+    {
+    }
+
+    public class KindSaleRepository : global::Sage.PL.Handel.Interfaces.Repositories.Sales.IKindSaleRepository
+    {
+    }
+
+    public class KindInventoryRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Inventories.IKindInventoryRepository
+    {
+    }
+
+    public class KindOrderRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IKindOrderRepository
+    {
+    }
+
+    public class AccountingSchemeRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IAccountingSchemeRepository
+    {
+    }
+
+    public interface ICardIndexKindRepository<T>
+    {
+    }
+
+    public class DocumentAttachmentsRepository : global::Sage.PL.Handel.Core.Interfaces.Services.Documents.IDocumentAttachmentsRepository
+    {
+    }
+
+    public class DocumentNoticesRepository : global::Sage.PL.Handel.Core.Interfaces.Services.Documents.IDocumentNoticesRepository
+    {
+    }
+
+    public class UserSettingsRepository : global::Sage.PL.Handel.Interfaces.Repositories.ILayoutSettingsRepository, global::Sage.PL.Users.Interfaces.Services.ISettingsRepository
+    {
+    }
+
+    public class DocumentTypePermissionRepository : global::Sage.PL.Handel.Core.Interfaces.Services.Documents.IDocumentTypePermissionRepository
+    {
+    }
+
+    public class ContractorGroupPermissionRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorGroupPermissionRepository
+    {
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the suite's Sage.PL.Handel.Interfaces.DTO.Pricings: declarations that the first commit uses.
+
+namespace Sage.PL.Handel.Interfaces.DTO.Pricings
+{
+    public class PositionRecalculationResult
+    {
+    }
+
+    public class PositionRecalculationRequest
+    {
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the suite's Sage.PL.Handel.Interfaces.DTO.VAT: declarations that the first commit uses.
+
+namespace Sage.PL.Handel.Interfaces.DTO.VAT
+{
+    public class VatCalculationResult
+    {
+    }
+
+    public class VatCalculationRequest
+    {
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for the suite's Sage.PL.Handel.Interfaces.Enums: declarations that the first commit uses.
+
+namespace Sage.PL.Handel.Interfaces.Enums
+{
+    public class Tables
+    {
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.Enums
+{
+    public interface IEnumValueProvider
+    {
+    }
+
+    public class DocumentStatuses
+    {
+    }
+
+    public class ManualSettlementStatus
+    {
+    }
+}

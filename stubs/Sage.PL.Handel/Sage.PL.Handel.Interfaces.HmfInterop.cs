@@ -1,0 +1,44 @@
+// Stand-in for the suite's Sage.PL.Handel.Interfaces.HmfInterop: declarations that the first commit uses.
+
+namespace Sage.PL.Handel.Interfaces.HmfInterop
+{
+    public interface IHmfContextManager
+    {
+    }
+
+    public interface IHmfNavigator
+    {
+    }
+
+    public interface IHmfAmountToWordsConverter
+    {
+    }
+
+    public interface ICalculateVat
+    {
+    }
+
+    public interface IHmfCurrencyManager
+    {
+    }
+
+    public interface IHmfDocumentCalculator
+    {
+    }
+
+    public interface IHmfDocumentGenerator
+    {
+    }
+
+    public interface IHmfInventoryDocumentFactory
+    {
+    }
+
+    public interface IHmfDocumentFactory
+    {
+    }
+
+    public interface IHmfLicenceManager
+    {
+    }
+}

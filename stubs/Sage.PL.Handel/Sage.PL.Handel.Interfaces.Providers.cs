@@ -1,0 +1,15 @@
+// Stand-in for the suite's Sage.PL.Handel.Interfaces.Providers: declarations that the first commit uses.
+
+namespace Sage.PL.Handel.Interfaces.Providers
+{
+    public interface IHMFCardIndexFeaturesSwitch
+    {
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.Providers
+{
+    public interface IPriceNegotiationAvailabilityProvider
+    {
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the suite's Sage.PL.Handel.Interfaces.Repositories.Departments: declarations that the first commit uses.
+
+namespace Sage.PL.Handel.Interfaces.Repositories.Departments
+{
+    public interface IDepartmentRepository
+    {
+    }
+
+    public interface IKSefDepartmentsRepository
+    {
+    }
+}

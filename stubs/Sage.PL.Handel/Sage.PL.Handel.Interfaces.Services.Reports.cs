@@ -1,0 +1,12 @@
+// Stand-in for the suite's Sage.PL.Handel.Interfaces.Services.Reports: declarations that the first commit uses.
+
+namespace Sage.PL.Handel.Interfaces.Services.Reports
+{
+    public class DocumentReportTemplate
+    {
+    }
+
+    public interface IReportTemplateService
+    {
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the suite's Sage.PL.Handel.Interfaces.ViewModels.Documents: declarations that the first commit uses.
+
+namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
+{
+    public class DocumentTypeRepository : global::Sage.PL.Handel.ApplicationLayer.Interfaces.IDocumentTypeRepository
+    {
+    }
+
+    public interface IDocumentsTypesDescriptionsRepository
+    {
+    }
+
+    public interface IDocumentContractorAndDeliveryDataViewModel<T>
+    {
+    }
+
+    public class CardIndexCommandParam
+    {
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the suite's Sage.PL.Forte.Handel.Core: declarations that the first commit uses.
+
+namespace Sage.PL.Forte.Handel.Core
+{
+    public class RelatedElementType
+    {
+    }
+}
+
+namespace Sage.PL.Forte.Handel.Core
+{
+    public class FilterCondition
+    {
+    }
+}

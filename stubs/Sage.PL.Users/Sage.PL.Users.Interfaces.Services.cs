@@ -1,0 +1,27 @@
+// Stand-in for the suite's Sage.PL.Users.Interfaces.Services: declarations that the first commit uses.
+
+namespace Sage.PL.Users.Interfaces.Services
+{
+    public interface ILoginService
+    {
+    }
+
+    public class WorkingContext
+    {
+    }
+
+    public interface ISettingsRepository
+    {
+    }
+}
+
+namespace Sage.PL.Users.Interfaces.Services
+{
+    public interface IDynamicQueryGenerator
+    {
+    }
+
+    public interface IDynamicTypeBuilder
+    {
+    }
+}
