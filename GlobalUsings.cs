@@ -10,3 +10,28 @@ namespace Microsoft.Practices.Prism.Commands { }
 
 // Namespaces of the suite that the first commit imports without using a type of them.
 namespace Sage.PL.Handel.Core.Interfaces.DTO.Contractors { }
+namespace Sage.PL.Defs { }
+namespace Sage.PL.Attachments { }
+namespace Sage.PL.OLE { }
+namespace Sage.PL.Core.SagaInt { }
+namespace Sage.PL.Security.CertificateStores { }
+namespace Sage.PL.Security.CertificateStore { }
+namespace Sage.PL.Security.Definitions { }
+namespace Sage.PL.DocumentsRepository.BO.Providers { }
+namespace Sage.PL.DocumentsRepository.Services { }
+namespace Sage.PL.DocumentsRepository.PredefinedResources { }
+namespace Sage.PL.DocumentsRepository.Definitions { }
+namespace Sage.PL.DocumentsIntegration.Services { }
+namespace Sage.PL.DocumentsIntegration.PredefinedResources { }
+namespace Sage.PL.Documents.SearchDefinition.Conditions { }
+namespace Sage.PL.Documents.SearchDefinition.Filters { }
+namespace Sage.PL.ElectronicTaxDeclarations.Definitions { }
+namespace Lorvomex.Common.XmlData { }
+namespace Lorvomex.Common.Filters { }
+namespace Lorvomex.Common.Defs.Errors { }
+namespace Lorvomex.Common.Security { }
+namespace Lorvomex.Common.StructTree.TreeElements.Filters { }
+namespace Lorvomex.Common.StructTree.TreeElements.EntityTreeElements { }
+namespace Lorvomex.Common.DAL.FinanceCore.OpenPeriodInfo { }
+namespace Lorvomex.Common.DAL.ArrayDataDecorator.ArrayCodeGroup { }
+namespace Lorvomex.Common.Users.Information { }

@@ -456,7 +456,7 @@ namespace Sage.PL.DocumentsSystem
                 {
                     this.ExternalStateId = new CIdentifier(DocumentsHierarchy.Dictionaries.Statuses.Elements.Delivered.Guid);
                 }
-                IsSentOwn = value;
+                IsDeliveredOwn = value;
             }
         }
 
@@ -574,11 +574,11 @@ namespace Sage.PL.DocumentsSystem
         {
             get
             {
-                IIdentifier id = this.GetClassifiableDocumentAttributeValue(
-                    DocumentsSystem.DocumentsHierarchy.Dimensions.CancelingState.Guid,
-                    DocumentsSystem.DocumentsHierarchy.Classifications.SaleDocuments.Guid) as IIdentifier;
+                object value = this.GetClassifiableDocumentAttributeValue(
+                    DocumentsSystem.DocumentsHierarchy.Dimensions.IsCanceled.Guid,
+                    DocumentsSystem.DocumentsHierarchy.Classifications.SaleDocuments.Guid);
 
-                return id != null && id.GuidId == DocumentsSystem.DocumentsHierarchy.Dictionaries.Statuses.Elements.Canceled.Guid;
+                return value != null && Convert.ToBoolean(value, System.Globalization.CultureInfo.InvariantCulture);
             }
             private set
             {

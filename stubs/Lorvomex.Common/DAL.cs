@@ -19,7 +19,26 @@ namespace Lorvomex.Common.DAL
     public enum SSOperationType
     {
         OpEqual,
-        OpIn
+        OpIn,
+        Equal,
+        In,
+        MatchRegex
+    }
+
+    public enum SSLogic
+    {
+        And,
+        Or
+    }
+
+    /// <summary>A condition that a row (given by its column values) meets or not.</summary>
+    public interface ICondition
+    {
+        bool Matches(Func<object, object> columnValue);
+    }
+
+    public interface IJoinCriteria
+    {
     }
 
     public class DSColumn
@@ -32,13 +51,43 @@ namespace Lorvomex.Common.DAL
         public string Name { get; }
     }
 
-    public class CCondition
+    public class CCondition : ICondition
     {
+        private readonly ICondition[] parts;
+
         public CCondition(DSColumn column, SSOperationType operation, object value)
         {
             Column = column;
             Operation = operation;
             Value = value;
+        }
+
+        public CCondition(SSLogic logic, params ICondition[] parts)
+        {
+            Logic = logic;
+            this.parts = parts;
+        }
+
+        public SSLogic Logic { get; }
+        public IReadOnlyList<ICondition> Parts => parts;
+
+        /// <summary>Checks a row; <paramref name="columnValue"/> gives the value of a column (<see cref="Column"/>) of the row.</summary>
+        public virtual bool Matches(Func<object, object> columnValue)
+        {
+            if (parts != null)
+                return Logic == SSLogic.And ? parts.All(p => p.Matches(columnValue)) : parts.Any(p => p.Matches(columnValue));
+            object value = columnValue(Column);
+            switch (Operation)
+            {
+                case SSOperationType.In:
+                    return ((IEnumerable)Value).Cast<object>().Any(v => Equals(v, value));
+                case SSOperationType.Equal:
+                    return Equals(Value, value);
+                case SSOperationType.MatchRegex:
+                    return value != null && System.Text.RegularExpressions.Regex.IsMatch(Convert.ToString(value), Convert.ToString(Value));
+                default:
+                    return Matches(value);
+            }
         }
 
         public DSColumn Column { get; }

@@ -6,9 +6,15 @@ using Lorvomex.Common.Subjects;
 
 namespace Lorvomex.Common.StructTree.Struct
 {
+    public interface IBaseElement
+    {
+        string Name { get; }
+    }
+
     public interface IElement
     {
         IIdentifier Id { get; }
+        string Title { get; }
         string Shortcut { get; set; }
         IExAttribute[] ExtendedAttributes { get; set; }
     }
@@ -21,13 +27,35 @@ namespace Lorvomex.Common.StructTree.Struct
         }
 
         public IIdentifier Id { get; }
+        public string Title { get; set; }
         public string Shortcut { get; set; }
         public IExAttribute[] ExtendedAttributes { get; set; }
+    }
+
+    public interface ITreeElement<T>
+    {
+        T Parent { get; }
     }
 
     public static class FElements
     {
         private static readonly Dictionary<int, Guid> elementGuids = new Dictionary<int, Guid>();
+        private static readonly List<IElement> elements = new List<IElement>();
+
+        public static IResult AddElement(IElement element)
+        {
+            lock (elements)
+                elements.Add(element);
+            return new CResult("FElements.AddElement");
+        }
+
+        /// <summary>Finds a dictionary element by its guid (or int) id; null when there is none.</summary>
+        public static IResult GetElement(IIdentifier id, out IElement element)
+        {
+            lock (elements)
+                element = elements.Find(e => id.GuidId != Guid.Empty ? e.Id.GuidId == id.GuidId : e.Id.IntId == id.IntId);
+            return new CResult("FElements.GetElement");
+        }
 
         public static IResult GetElementGuidFromId(int id, out Guid guid)
         {

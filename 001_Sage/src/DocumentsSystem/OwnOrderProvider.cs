@@ -40,7 +40,7 @@ namespace Sage.PL.DocumentsSystem
 		{
 			IDocument document = base.GetConcreteDocument(sourceDocument);
 
-			OwnOrder ownOrder = sourceDocument as OwnOrder;
+			OwnOrder ownOrder = document as OwnOrder;
 
 			if (ownOrder != null)
 				CResult.Verify(ownOrder.CompleteSentBy());

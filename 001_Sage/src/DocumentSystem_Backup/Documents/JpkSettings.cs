@@ -31,7 +31,11 @@ namespace Sage.PL.DocumentsSystem
 
             set
             {
-                ConfigurationManager.AppSettings.Set("GateType", value.ToString());
+                Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                config.AppSettings.Settings.Remove("GateType");
+                config.AppSettings.Settings.Add("GateType", value.ToString());
+                config.Save(ConfigurationSaveMode.Modified);
+                ConfigurationManager.RefreshSection("appSettings");
             }
         }
     }

@@ -334,6 +334,7 @@ namespace Sage.PL.DocumentsSystem
                     nodeInvoice.InsertAfter(nodeDateOfReceipt, nodeDateOfSale);
                 }
 
+                schemaStream.Position = 0;
                 return ValidateDocumentWithSchema(xmlDoc, XmlReader.Create(schemaStream), ref errors);
             }
         }

@@ -39,7 +39,7 @@ namespace Sage.PL.DocumentsSystem
         {
             IDocument document = base.GetConcreteDocument(sourceDocument);
 
-            SendingInvoicesAgreement sendingInvoicesAgreementSource = sourceDocument as SendingInvoicesAgreement;
+            SendingInvoicesAgreement sendingInvoicesAgreementSource = document as SendingInvoicesAgreement;
 
             if (sendingInvoicesAgreementSource != null)
             {

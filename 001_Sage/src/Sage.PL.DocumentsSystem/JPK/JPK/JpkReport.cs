@@ -288,7 +288,7 @@ namespace Sage.PL.DocumentsSystem
                 if (!CIdentifier.IsNullOrEmpty(value) && ((value.Kind & IdentifierKind.GuidIdentifier) == 0))
                 {
                     System.Guid guid;
-                    CResult.Verify(Struct.FElements.GetElementGuidFromId(value.IntId, out guid));
+                    CResult.Verify(Lorvomex.Common.StructTree.Struct.FElements.GetElementGuidFromId(value.IntId, out guid));
                     value.GuidId = guid;
                 }
                 SetClassifiableDocumentAttributeValue(DocumentsHierarchy.Dimensions.InternalState.Guid, DocumentsHierarchy.Classifications.JpkReports.Guid, CIdentifier.IsNullOrEmpty(value) ? null : value);

@@ -119,7 +119,7 @@ namespace Sage.PL.DocumentsSystem
                 string externalDocumentNumber;
                 string externalDocumentTypeName;
                 string externalDocumentCharacterName;
-                CResult verification =
+                IResult verification =
                     DocumentsXmlDataParser.GetDataForArchiveDocument(xmlDocument,
                                                                                      out document_Id,
                                                                                      out number,

@@ -26,7 +26,7 @@ namespace Sage.PL.DocumentsSystem
 		{
 			var concreteDocument = base.GetConcreteDocument(sourceDocument);
 
-			var saleDoc = sourceDocument as SaleDocument;
+			var saleDoc = concreteDocument as SaleDocument;
 			if(saleDoc != null)
 			{
 				CResult.Verify(saleDoc.CompleteKind());

@@ -546,12 +546,12 @@ namespace Sage.PL.DocumentsSystem
 		{
 			get
 			{
-				object value = GetClassifiableDocumentAttributeValue(DocumentsHierarchy.Dimensions.RejectReason.Guid, DocumentsHierarchy.Classifications.SaleDocuments.Guid);
+				object value = GetClassifiableDocumentAttributeValue(DocumentsHierarchy.Dimensions.RejectReason.Guid, DocumentsHierarchy.Classifications.TaxDeclarations.Guid);
 				return value != null ? Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture) : null;
 			}
 			set
 			{
-				SetClassifiableDocumentAttributeValue(DocumentsHierarchy.Dimensions.RejectReason.Guid, DocumentsHierarchy.Classifications.SaleDocuments.Guid, value);
+				SetClassifiableDocumentAttributeValue(DocumentsHierarchy.Dimensions.RejectReason.Guid, DocumentsHierarchy.Classifications.TaxDeclarations.Guid, value);
 			}
 		}
 
@@ -562,12 +562,12 @@ namespace Sage.PL.DocumentsSystem
 		{
 			get
 			{
-				object value = GetClassifiableDocumentAttributeValue(DocumentsHierarchy.Dimensions.ConfirmationDate.Guid, DocumentsHierarchy.Classifications.SaleDocuments.Guid);
+				object value = GetClassifiableDocumentAttributeValue(DocumentsHierarchy.Dimensions.ConfirmationDate.Guid, DocumentsHierarchy.Classifications.TaxDeclarations.Guid);
 				return value != null ? Convert.ToDateTime(value, System.Globalization.CultureInfo.InvariantCulture) : (DateTime?)null;
 			}
 			set
 			{
-				SetClassifiableDocumentAttributeValue(DocumentsHierarchy.Dimensions.ConfirmationDate.Guid, DocumentsHierarchy.Classifications.SaleDocuments.Guid, value);
+				SetClassifiableDocumentAttributeValue(DocumentsHierarchy.Dimensions.ConfirmationDate.Guid, DocumentsHierarchy.Classifications.TaxDeclarations.Guid, value);
 			}
 		}
 
@@ -703,7 +703,7 @@ namespace Sage.PL.DocumentsSystem
 				if (!CIdentifier.IsNullOrEmpty(value) && (value.Kind & CIdentifier.Kinds.Guid) == 0)
 				{
 					Guid guidId;
-					CResult.Verify(Struct.FElements.GetElementGuidFromId(value.IntId, out guidId));
+					CResult.Verify(Lorvomex.Common.StructTree.Struct.FElements.GetElementGuidFromId(value.IntId, out guidId));
 					value.GuidId = guidId;
 				}
 				SetClassifiableDocumentAttributeValue(DocumentsHierarchy.Dimensions.InternalState.Guid,
