@@ -25,8 +25,12 @@ namespace Lorvomex.Common.Defs
             GuidId = guidId;
         }
 
-        public int IntId { get; internal set; }
-        public Guid GuidId { get; internal set; }
+        public CIdentifier(Guid guidId) : this(0, guidId)
+        {
+        }
+
+        public int IntId { get; set; }
+        public Guid GuidId { get; set; }
 
         public override bool Equals(object obj) =>
             obj is IIdentifier other && (IntId != 0 ? IntId == other.IntId : GuidId == other.GuidId);
@@ -38,6 +42,7 @@ namespace Lorvomex.Common.Defs
     {
         bool Error { get; }
         string Message { get; }
+        bool Success { get; }
     }
 
     public class CResult : IResult
@@ -50,6 +55,7 @@ namespace Lorvomex.Common.Defs
         public string Name { get; }
         public bool Error { get; set; }
         public string Message { get; set; }
+        public bool Success => !Error;
 
         public static CResult Failed(string name, string message) => new CResult(name) { Error = true, Message = message };
 

@@ -22,6 +22,7 @@ namespace Lorvomex.Common.StructTree.Struct
 
         public IIdentifier Id { get; }
         public string Shortcut { get; set; }
+        public string Title { get; set; }
         public IExAttribute[] ExtendedAttributes { get; set; }
     }
 
@@ -40,6 +41,61 @@ namespace Lorvomex.Common.StructTree.Struct
                 }
             }
             return new CResult("FElements.GetElementGuidFromId");
+        }
+    }
+}
+
+namespace Lorvomex.Common.StructTree.Struct
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using Lorvomex.Common.Defs;
+
+    public interface IClasificationDimension
+    {
+        IIdentifier Id { get; }
+        string Name { get; }
+        string Symbol { get; }
+        bool DimActive { get; }
+        Type DimCLRType { get; }
+        IIdentifier ElementKind { get; }
+    }
+
+    public enum DimensionTypes { EValue, EValues, EText, ENumber, EDate }
+
+    public class CDimensionType
+    {
+        public DimensionTypes DimType { get; set; }
+        public string Display { get; set; }
+    }
+
+    public class CDimension : IClasificationDimension
+    {
+        public IIdentifier Id { get; set; }
+        public string Name { get; set; }
+        public string Symbol { get; set; }
+        public bool DimActive { get; set; }
+        public Type DimCLRType { get; set; }
+        public IIdentifier ElementKind { get; set; }
+        public CDimensionType DimType { get; set; }
+    }
+
+    /// <summary>The dimensions of each classification, kept in memory.</summary>
+    public static class FClasifications
+    {
+        private static readonly Dictionary<Guid, List<IClasificationDimension>> dimensions = new Dictionary<Guid, List<IClasificationDimension>>();
+
+        public static void AddDimension(IIdentifier clasificationId, IClasificationDimension dimension)
+        {
+            if (!dimensions.TryGetValue(clasificationId.GuidId, out var list))
+                dimensions[clasificationId.GuidId] = list = new List<IClasificationDimension>();
+            list.Add(dimension);
+        }
+
+        public static IResult GetAllDimensions(IIdentifier clasificationId, out List<IClasificationDimension> dims)
+        {
+            dims = dimensions.TryGetValue(clasificationId.GuidId, out var list) ? list.ToList() : null;
+            return dims == null ? CResult.Failed("GetAllDimensions", "Nie znaleziono klasyfikacji.") : new CResult("GetAllDimensions");
         }
     }
 }

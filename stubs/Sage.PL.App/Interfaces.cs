@@ -148,3 +148,19 @@ namespace Sage.PL.App.Interfaces.Commands
     {
     }
 }
+
+namespace Sage.PL.App.Interfaces.BasUpdate
+{
+    public class BasUpdateInfoEx { }
+    public interface IBasUpdateSubscription { }
+}
+
+namespace Sage.PL.App.Interfaces.Services
+{
+    public interface IAppLock { }
+    public class EventPubSubService : System.IDisposable
+    {
+        public EventPubSubService(Prism.Events.IEventAggregator eventAggregator) { }
+        public void Dispose() { }
+    }
+}

@@ -37,7 +37,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels.Documents
 
         #region Properties
 
-        [Microsoft.Practices.Unity.DependencyAttribute]
+        [Unity.DependencyAttribute]
         public IAdditionalFieldsRepository AdditionalFieldsRepository
         {
             get;

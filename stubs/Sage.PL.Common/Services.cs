@@ -1,0 +1,58 @@
+// Stand-in for the suite's common service contracts (Sage.PL.Common.Interfaces.*, Sage.PL.Users, Sage.PL.Company): messages, progress, closing, card-index details, login and company data.
+using System;
+using System.Collections.Generic;
+
+namespace Sage.PL.Common.Interfaces
+{
+    public enum MessageResult { None, Yes, No, Cancel, OK }
+
+    public interface IShowMessage
+    {
+        void ShowMessage(string message, string caption = null);
+        MessageResult ShowQuestion(string message, string caption = null);
+    }
+    public interface IAskBeforeClose { }
+    public interface IClosingFrame { }
+    public interface IClosingAware { }
+}
+
+namespace Sage.PL.Common.Interfaces.CardIndex
+{
+    public class CardIndexMenuOperation { }
+    public interface ICardIndexDetailsViewModel { }
+}
+
+namespace Sage.PL.Common.Interfaces.ViewModels
+{
+    public interface ICurrentItemTracking { }
+}
+
+namespace Sage.PL.Common.Application.ViewModels
+{
+    public class LayoutManagerViewModel { }
+}
+
+namespace Sage.PL.Users.Interfaces.Services
+{
+    public interface ILoginService { }
+    public class WorkingContext { }
+}
+
+namespace Sage.PL.Company.Interfaces.Services
+{
+    public interface ICompanyDataService { }
+}
+
+namespace Sage.PL.Common.Application
+{
+    public static class EnumExtensions
+    {
+        /// <summary>The [Description] of an enum value, or its name.</summary>
+        public static string GetDescription(this Enum value)
+        {
+            var field = value.GetType().GetField(value.ToString());
+            var attribute = field == null ? null : (System.ComponentModel.DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(System.ComponentModel.DescriptionAttribute));
+            return attribute?.Description ?? value.ToString();
+        }
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-in for the trade core's repositories and services (Sage.PL.Handel.Core.Interfaces.*, Sage.PL.Handel.Dal) that the sale documents use.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Sage.PL.Handel.Core.Interfaces.Repositories.Contractors
+{
+    public interface ICatalogLookupRepository { }
+    public interface ICityRepository { }
+    public interface IBankAccountsRepository { }
+    public interface IContractorPostOfficeAddressesRepository { }
+    public interface ICurrenciesRepository { }
+}
+namespace Sage.PL.Handel.Core.Interfaces.Repositories.Orders
+{
+    public interface IOrderRepository { }
+    public interface IDocumentTypeRepository { }
+}
+namespace Sage.PL.Handel.Core.Interfaces.Repositories.Inventories
+{
+    public interface IInventoryRepository { }
+}
+namespace Sage.PL.Handel.Core.Interfaces.Repositories.Products
+{
+    public interface IProductRepository { }
+    public interface IVatRatesRepository
+    {
+        IQueryable<Sage.PL.HandelBusinessLayer.Entities.VatRate> GetAll(Sage.PL.Users.Interfaces.Services.WorkingContext context = null);
+    }
+    public interface IUoMRepository
+    {
+        IQueryable<Sage.PL.HandelBusinessLayer.Entities.UnitOfMeasure> GetAll();
+    }
+}
+namespace Sage.PL.Handel.Core.Interfaces.Services.Inventories
+{
+    public interface IInventorySettlementsService
+    {
+        void GetInventoryState(int productId, int inventoryId, out decimal quantity, out decimal value);
+        void GetTotalInventoryState(int productId, out decimal quantity, out decimal value);
+        IList<Sage.PL.Handel.Interfaces.DTO.InventoryDocuments.WarehouseDeliveryDTO> LoadProductDeliveriesFromInventory(int productId, int inventoryId);
+    }
+}
+namespace Sage.PL.Handel.Core.Interfaces.Services.Sale
+{
+    public interface ISaleDocumentsService { }
+    public interface ISaleDocumentServicePlugin { }
+}
+namespace Sage.PL.Handel.Core.Interfaces.Services.Documents
+{
+    public interface IDocumentAttachmentsService { }
+    public interface IDocumentNoticesService { }
+}
+namespace Sage.PL.Handel.Dal
+{
+    public interface ITradeDbContextFactory { }
+}
+namespace Sage.PL.Handel.Dal.Repositories
+{
+    public class SaleVatRegistersRepository
+    {
+        private readonly List<Sage.PL.Handel.Interfaces.DTO.Sale.VatRegister> registers = new List<Sage.PL.Handel.Interfaces.DTO.Sale.VatRegister>();
+
+        public void Add(Sage.PL.Handel.Interfaces.DTO.Sale.VatRegister register) => registers.Add(register);
+
+        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.Sale.VatRegister> GetAll() => registers;
+    }
+}
+namespace Sage.PL.Forte.Dictionaries.Interfaces.Services
+{
+    public interface IDictionaryService
+    {
+        Lorvomex.Common.Defs.IResult GetDictionary(Lorvomex.Common.Defs.IIdentifier dictionaryId, out object dictionary);
+    }
+    public interface IElementService
+    {
+        Lorvomex.Common.Defs.IResult GetElements(ref Sage.PL.Forte.Dictionary.Struct.ElementsDataTable elements, Lorvomex.Common.Defs.IIdentifier dictionaryId);
+    }
+    public interface IDictionaryUIService { }
+}
+namespace Sage.PL.Forte.Dictionary.Struct
+{
+    public class ElementsDataRow
+    {
+        public Lorvomex.Common.StructTree.Struct.CElement CElement { get; set; }
+    }
+    public class ElementsDataTable
+    {
+        public List<ElementsDataRow> Rows { get; } = new List<ElementsDataRow>();
+    }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Lorvomex.Common.Defs;
+using Lorvomex.Common.StructTree.Struct;
+using Sage.PL.Forte.Handel.Sale.Services;
+using Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details;
+using Sage.PL.Handel.ApplicationLayer.Interfaces;
+using Sage.PL.Handel.BusinessLayer.Enums;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Products;
+using Sage.PL.Handel.Core.Interfaces.Services.Inventories;
+using Sage.PL.Handel.Interfaces.DTO;
+using Sage.PL.Handel.Interfaces.DTO.InventoryDocuments;
+using Sage.PL.Handel.Interfaces.DTO.Pricings;
+using Sage.PL.Handel.Interfaces.DTO.Sale;
+using Sage.PL.Handel.Interfaces.DTO.VAT;
+using Sage.PL.Handel.Interfaces.HmfInterop;
+using Sage.PL.Handel.Interfaces.Repositories;
+using Sage.PL.HandelBusinessLayer.Entities;
+using Sage.PL.HandelBusinessLayer.Enums;
+using Sage.PL.SaleDocuments.ApplicationLayer.ViewModels.Documents;
+using Unity;
+using Xunit;
+
+namespace HM.Tests
+{
+    public class SaleApplicationTests
+    {
+        /// <summary>The host's calculator: keeps each request and sums the values by the method asked for.</summary>
+        private class RecordingCalculator : IHmfDocumentCalculator
+        {
+            public readonly List<VatCalculationRequest> Requests = new List<VatCalculationRequest>();
+
+            public VatCalculationResult CalculateVate(VatCalculationRequest request)
+            {
+                request.Positions = request.Positions.ToList();
+                Requests.Add(request);
+                var positions = request.Positions.Select(p => new VatCalculationResultPosition { VatRateId = p.VatRateId, ValueNet = p.Value }).ToList();
+                return new VatCalculationResult { Positions = positions, ValueNet = positions.Sum(p => p.ValueNet) };
+            }
+
+            public PositionRecalculationResult RecalculatePosition(PositionRecalculationRequest request) => null;
+        }
+
+        private class VatRates : IVatRatesRepository
+        {
+            public IQueryable<VatRate> GetAll(Sage.PL.Users.Interfaces.Services.WorkingContext context = null) => new[] { new VatRate { Id = 1, Symbol = "23" } }.AsQueryable();
+        }
+
+        private static IUnityContainer ContainerAs009Registers(RecordingCalculator calculator)
+        {
+            var container = new UnityContainer();
+            container.RegisterInstance<IHmfDocumentCalculator>(calculator);
+            container.RegisterInstance<IVatRatesRepository>(new VatRates());
+            container.RegisterType<IVatRatesSequentialCalculator, VatRatesSequentialCalculator>(new Unity.Lifetime.TransientLifetimeManager());
+            container.RegisterType<IVatRatesViewModel, VatRatesViewModel>();
+            return container;
+        }
+
+        [Fact]
+        public void VatCalculatorSendsThePushedRatesByTheChosenMethod()
+        {
+            var calculator = new RecordingCalculator();
+            var vat = ContainerAs009Registers(calculator).Resolve<IVatRatesSequentialCalculator>();
+
+            vat.PushVatRate(1, 100m);
+            vat.PushVatRate(2, 50m);
+            var aggregate = vat.GetVatByAggregateMethod(null, true);
+            vat.GetVatByPostionSumMethod(4.25m, false);
+            vat.Clear();
+            vat.GetVatByAggregateMethod(2m, true);
+
+            Assert.Equal(150m, aggregate.ValueNet);
+            Assert.Equal(new bool?[] { false, true, false }, calculator.Requests.Select(r => r.SumOfPositionsCalculationMethod));
+            Assert.Equal(new[] { 1m, 4.25m, 2m }, calculator.Requests.Select(r => r.CurrencyRate));
+            Assert.Equal(new[] { true, false, true }, calculator.Requests.Select(r => r.IsGross));
+            Assert.Equal(new[] { 1, 2 }, calculator.Requests[1].Positions.Select(p => p.VatRateId));
+            Assert.Empty(calculator.Requests[2].Positions);
+        }
+
+        [Fact]
+        public void VatPanelRecalculatesItsRowsThroughTheCalculatorOnlyWhenUnlocked()
+        {
+            var calculator = new RecordingCalculator();
+            var panel = (VatRatesViewModel)ContainerAs009Registers(calculator).Resolve<IVatRatesViewModel>();
+            var rows = new List<VatRatesViewModel>
+            {
+                new VatRatesViewModel(null, null) { VatRateId = 1, Value = 10m },
+                new VatRatesViewModel(null, null) { VatRateId = 3, Value = 5m }
+            };
+            panel.IsGross = true;
+            panel.CalculateVatMethod = 1;
+            panel.CurrencyRate = 3.5m;
+
+            Assert.False(panel.RecalculateVatSummaryCommand.CanExecute(rows));
+            panel.VatRecalculationUnlocked = true;
+            panel.RecalculateVatSummaryCommand.Execute(rows);
+
+            var request = Assert.Single(calculator.Requests);
+            Assert.True(request.SumOfPositionsCalculationMethod);
+            Assert.Equal(3.5m, request.CurrencyRate);
+            Assert.Equal(new[] { 10m, 5m }, request.Positions.Select(p => p.Value));
+            Assert.False(panel.VatRecalculationUnlocked);
+            Assert.Single(panel.VatRatesSource);
+        }
+    }
+}
