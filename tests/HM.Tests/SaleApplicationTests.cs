@@ -103,5 +103,84 @@ namespace HM.Tests
             Assert.False(panel.VatRecalculationUnlocked);
             Assert.Single(panel.VatRatesSource);
         }
+        private class Dictionaries : Sage.PL.Forte.Dictionaries.Interfaces.Services.IDictionaryService, Sage.PL.Forte.Dictionaries.Interfaces.Services.IElementService
+        {
+            public IResult GetDictionary(IIdentifier dictionaryId, out object dictionary)
+            {
+                dictionary = null;
+                return CResult.Failed("GetDictionary", "brak");
+            }
+
+            public IResult GetElements(ref Sage.PL.Forte.Dictionary.Struct.ElementsDataTable elements, IIdentifier dictionaryId) => new CResult("GetElements");
+        }
+
+        private class NoFields : IAdditionalFieldsRepository
+        {
+            public IEnumerable<Sage.PL.Handel.Interfaces.DTO.AdditionalFields.AdditionalField> GetFields(Guid clasificationGuid, bool onlyActive) => Enumerable.Empty<Sage.PL.Handel.Interfaces.DTO.AdditionalFields.AdditionalField>();
+            public Dictionary<string, object> GetDocumentFieldsValues(Guid clasificationGuid, int documentId) => new Dictionary<string, object>();
+        }
+
+        private class Stock : IInventorySettlementsService
+        {
+            public void GetInventoryState(int productId, int inventoryId, out decimal quantity, out decimal value) => quantity = value = 0;
+            public void GetTotalInventoryState(int productId, out decimal quantity, out decimal value) { quantity = 9m; value = 7m; }
+            public IList<WarehouseDeliveryDTO> LoadProductDeliveriesFromInventory(int productId, int inventoryId) => new List<WarehouseDeliveryDTO>();
+        }
+
+        [Fact]
+        public void PositionPropertiesLoadTheSettlementsAndSaveThemBack()
+        {
+            var dialog = new SaleDocumentPositionPropertiesMasterViewModel(null, new Dictionaries(), new Dictionaries())
+            {
+                PositionsViewModel = new SaleDocumentPositionPropertiesPositionsViewModel { AdditionalFieldsRepository = new NoFields() },
+                InventorySettlementsService = new Stock()
+            };
+            var delivery = new WarehouseDeliveryDTO { Id = 5, Name = "PZ 1/2024", Date = new DateTime(2024, 3, 1), AvailableQuantity = 2m, DynamicFields = new Dictionary<string, object>() };
+            var dto = new SaleDocumentPositionPropertiesDto
+            {
+                IsReadOnly = true,
+                ProductId = 12,
+                Quantity = 3m,
+                VatRegister = 4,
+                JPK_V7 = "GTU_01",
+                SalePositionSettlements = new List<ISalePositionSettlementDTO>
+                {
+                    new SalePositionSettlementDTO { Id = 1, Quantity = 3m, Value = 30m, InventoryDocumentNumber = "", WarehouseDelivery = delivery }
+                }
+            };
+
+            dialog.LoadViewModelDataFromDTO(dto, true, false);
+            var saved = new SaleDocumentPositionPropertiesDto();
+            dialog.SaveViewModelDataToDTO(ref saved);
+
+            Assert.Equal(7m, dialog.AvaliableQuantityInAllInventories);
+            Assert.Equal(4, saved.VatRegister);
+            Assert.Equal("GTU_01", saved.JPK_V7);
+            Assert.Equal(ReservationType.NoReservation, saved.ReservationType);
+            var settlement = Assert.Single(saved.SalePositionSettlements);
+            Assert.Equal(3m, settlement.Quantity);
+            Assert.Equal(5, settlement.WarehouseDelivery.Id);
+            Assert.Equal("PZ 1/2024", settlement.WarehouseDelivery.Name);
+        }
+
+        [Fact]
+        public void DynamicColumnsComeFromTheActiveDimensionsAndCutLongTexts()
+        {
+            var clasification = Guid.NewGuid();
+            var text = new CDimension { Id = new CIdentifier(Guid.NewGuid()), Name = "Uwagi", Symbol = "Uwagi dod", DimActive = true, DimCLRType = typeof(string), DimType = new CDimensionType { Display = "Tekst" } };
+            FClasifications.AddDimension(new CIdentifier(clasification), text);
+            FClasifications.AddDimension(new CIdentifier(clasification), new CDimension { Id = new CIdentifier(Guid.NewGuid()), Symbol = "Stary", DimActive = false, DimType = new CDimensionType() });
+            var service = new DynamicColumnService(null);
+
+            var columns = service.GetDynamicColumnsDefinitions(clasification.ToString());
+            var values = service.GetClasificationDimensionsValues(new Dictionary<string, object> { ["CDim_Uwagi#dod"] = new string('x', 600) }, columns);
+
+            var column = Assert.Single(columns);
+            Assert.Equal("CDim_Uwagi#dod", column.Key);
+            Assert.Equal(typeof(string), column.Value.FieldType);
+            Assert.Equal(500, ((string)values.Single().Value).Length);
+            Assert.Equal(text.Id.GuidId, values.Single().Key.GuidId);
+            Assert.Empty(service.GetDynamicColumnsDefinitions(Guid.NewGuid().ToString()));
+        }
     }
 }
