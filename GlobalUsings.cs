@@ -35,3 +35,13 @@ namespace Lorvomex.Common.StructTree.TreeElements.EntityTreeElements { }
 namespace Lorvomex.Common.DAL.FinanceCore.OpenPeriodInfo { }
 namespace Lorvomex.Common.DAL.ArrayDataDecorator.ArrayCodeGroup { }
 namespace Lorvomex.Common.Users.Information { }
+namespace Sage.PL.HandelBusinessLayer.Entities.CDNForteConfig { }
+namespace Lorvomex.Common.Dictionaries { }
+namespace Lorvomex.Common.Dictionaries.StaticDomain.AccountingRegister.Patterns { }
+namespace Lorvomex.Common.Dictionaries.StaticDomain.Handel.LimElements { }
+namespace Lorvomex.Common.Dictionaries.StaticDomain.Handel.PKWiU { }
+namespace Sage.PL.Handel.Reservations.ApplicationLayer.Messages { }
+namespace Sage.PL.Handel.BusinessLayer.Services { }
+namespace Sage.PL.Handel.BusinessLayer.Services.Clasifications { }
+namespace Sage.PL.Handel.BusinessLayer.Services.Inventories { }
+namespace Sage.PL.Wpf.Core.ViewModel { }

@@ -89,7 +89,7 @@ namespace Lorvomex.Common.Defs
 
         public static bool IsNullOrEmpty(IIdentifier id) => id == null || (id.IntId == 0 && id.GuidId == Guid.Empty);
 
-        public int IntId { get; internal set; }
+        public int IntId { get; set; }
         public Guid GuidId { get; set; }
 
         public IdentifierKind Kind =>
@@ -123,10 +123,10 @@ namespace Lorvomex.Common.Defs
         public string Name { get; }
         public bool Error { get; set; }
         public string Message { get; set; }
+        public bool Success => !Error;
 
         public static CResult Failed(string name, string message) => new CResult(name) { Error = true, Message = message };
 
-        public bool Success => !Error;
 
         /// <summary>Takes over the error of another result; returns this result.</summary>
         public IResult Check(IResult other)
