@@ -14,9 +14,6 @@ namespace Sage.PL.Common.Interfaces
     {
     }
 
-    public interface IShowMessage
-    {
-    }
 
     public interface IRuntimeContext
     {

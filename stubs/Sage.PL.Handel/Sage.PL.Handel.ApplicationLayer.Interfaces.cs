@@ -29,11 +29,5 @@ namespace Sage.PL.Handel.ApplicationLayer.Interfaces
     {
     }
 
-    public interface IVatRatesSequentialCalculator
-    {
-    }
 
-    public interface IVatRatesViewModel
-    {
-    }
 }

@@ -6,7 +6,4 @@ namespace Sage.PL.Handel.BusinessLayer.DTO.Report
     {
     }
 
-    public class PositionDtoForReport
-    {
-    }
 }

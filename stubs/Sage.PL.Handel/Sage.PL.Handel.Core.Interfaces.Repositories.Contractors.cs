@@ -30,10 +30,6 @@ namespace Sage.PL.Handel.Core.Interfaces.Repositories.Contractors
     {
     }
 
-    public interface IContractorPostOfficeAddressesRepository
-    {
-    }
-
     public interface IDynamicContractorsRepository
     {
     }

@@ -2,9 +2,6 @@
 
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.Inventories
 {
-    public interface IInventoryRepository
-    {
-    }
 }
 
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.Inventories

@@ -10,10 +10,6 @@ namespace Sage.PL.Handel.Core.Interfaces.Repositories.Orders
     {
     }
 
-    public interface IOrderRepository
-    {
-    }
-
     public interface IOwnOrderRepository
     {
     }

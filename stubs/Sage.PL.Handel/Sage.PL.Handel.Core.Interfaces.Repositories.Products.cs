@@ -2,10 +2,6 @@
 
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.Products
 {
-    public interface IProductRepository
-    {
-    }
-
     public interface IProductKindsRepository
     {
     }
@@ -25,13 +21,6 @@ namespace Sage.PL.Handel.Core.Interfaces.Repositories.Products
     {
     }
 
-    public interface IUoMRepository
-    {
-    }
-
-    public interface IVatRatesRepository
-    {
-    }
 
     public interface IProductKindsNavigator
     {

@@ -121,10 +121,6 @@ namespace Sage.PL.Handel.Core.Interfaces.Services.Documents
     {
     }
 
-    public interface IDocumentAttachmentsService
-    {
-    }
-
     public interface IVindicationDocumentValidation
     {
     }
@@ -134,10 +130,6 @@ namespace Sage.PL.Handel.Core.Interfaces.Services.Documents
     }
 
     public interface IDocumentNoticesRepository
-    {
-    }
-
-    public interface IDocumentNoticesService
     {
     }
 

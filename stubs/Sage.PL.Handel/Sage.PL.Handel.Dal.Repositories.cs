@@ -28,10 +28,6 @@ namespace Sage.PL.Handel.Dal.Repositories
     {
     }
 
-    public class SaleVatRegistersRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.VatRegisters.IVatRegistersRepository
-    {
-    }
-
     public class RelatedElementsRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IRelatedElementsRepository
     {
     }

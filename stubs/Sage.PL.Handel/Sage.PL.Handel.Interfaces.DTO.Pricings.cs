@@ -2,11 +2,4 @@
 
 namespace Sage.PL.Handel.Interfaces.DTO.Pricings
 {
-    public class PositionRecalculationResult
-    {
-    }
-
-    public class PositionRecalculationRequest
-    {
-    }
 }

@@ -2,7 +2,4 @@
 
 namespace Sage.PL.Handel.Interfaces.DTO.Products
 {
-    public class DocumentProductInfoDTO
-    {
-    }
 }

@@ -2,11 +2,4 @@
 
 namespace Sage.PL.Handel.Interfaces.DTO.VAT
 {
-    public class VatCalculationResult
-    {
-    }
-
-    public class VatCalculationRequest
-    {
-    }
 }

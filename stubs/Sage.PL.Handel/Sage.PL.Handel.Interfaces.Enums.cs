@@ -2,9 +2,6 @@
 
 namespace Sage.PL.Handel.Interfaces.Enums
 {
-    public class Tables
-    {
-    }
 }
 
 namespace Sage.PL.Handel.Interfaces.Enums

@@ -2,29 +2,10 @@
 
 namespace Sage.PL.Handel.Interfaces.HmfInterop
 {
-    public interface IHmfContextManager
-    {
-    }
-
-    public interface IHmfNavigator
-    {
-    }
-
-    public interface IHmfAmountToWordsConverter
-    {
-    }
-
     public interface ICalculateVat
     {
     }
 
-    public interface IHmfCurrencyManager
-    {
-    }
-
-    public interface IHmfDocumentCalculator
-    {
-    }
 
     public interface IHmfDocumentGenerator
     {

@@ -2,9 +2,6 @@
 
 namespace Sage.PL.Handel.Interfaces.Providers
 {
-    public interface IHMFCardIndexFeaturesSwitch
-    {
-    }
 }
 
 namespace Sage.PL.Handel.Interfaces.Providers

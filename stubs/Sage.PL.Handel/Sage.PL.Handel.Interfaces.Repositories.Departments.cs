@@ -2,10 +2,6 @@
 
 namespace Sage.PL.Handel.Interfaces.Repositories.Departments
 {
-    public interface IDepartmentRepository
-    {
-    }
-
     public interface IKSefDepartmentsRepository
     {
     }

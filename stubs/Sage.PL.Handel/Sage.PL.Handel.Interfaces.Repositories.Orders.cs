@@ -2,7 +2,4 @@
 
 namespace Sage.PL.Handel.Interfaces.Repositories.Orders
 {
-    public interface IForeignOrderRepository
-    {
-    }
 }

@@ -2,10 +2,6 @@
 
 namespace Sage.PL.Handel.Interfaces.Repositories.Sales
 {
-    public interface ISaleDocumentRepository
-    {
-    }
-
     public interface ISalePositionRepository
     {
     }

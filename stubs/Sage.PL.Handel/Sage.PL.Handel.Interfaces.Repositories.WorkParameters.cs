@@ -2,10 +2,6 @@
 
 namespace Sage.PL.Handel.Interfaces.Repositories.WorkParameters
 {
-    public interface IWorkParametersRepository
-    {
-    }
-
     public class WorkParametersRepository : global::Sage.PL.Common.Business.Interfaces.Tags.Repositories.IParametersRepository, IWorkParametersRepository
     {
     }

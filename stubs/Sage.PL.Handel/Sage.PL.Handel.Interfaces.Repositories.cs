@@ -2,21 +2,10 @@
 
 namespace Sage.PL.Handel.Interfaces.Repositories
 {
-    public interface IDocumentsKindsRepository
-    {
-    }
-
-    public interface IRelatedDocumentsRepository
-    {
-    }
-
     public interface ICurrenciesRepository
     {
     }
 
-    public interface IFieldLookupRepository
-    {
-    }
 
     public interface ICatalogLookupRepository
     {
@@ -30,9 +19,6 @@ namespace Sage.PL.Handel.Interfaces.Repositories
     {
     }
 
-    public interface IAdditionalFieldsRepository
-    {
-    }
 
     public class AdditionalFieldsRepository : IAdditionalFieldsRepository
     {

@@ -166,7 +166,4 @@ namespace Sage.PL.Handel.Interfaces.Services.Documents
     {
     }
 
-    public interface IDocumentRelatedDataInfoService
-    {
-    }
 }

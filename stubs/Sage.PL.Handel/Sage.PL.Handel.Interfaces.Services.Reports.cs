@@ -6,7 +6,4 @@ namespace Sage.PL.Handel.Interfaces.Services.Reports
     {
     }
 
-    public interface IReportTemplateService
-    {
-    }
 }

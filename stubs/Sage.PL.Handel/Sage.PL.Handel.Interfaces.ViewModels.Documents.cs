@@ -10,10 +10,6 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
     {
     }
 
-    public interface IDocumentContractorAndDeliveryDataViewModel<T>
-    {
-    }
-
     public class CardIndexCommandParam
     {
     }

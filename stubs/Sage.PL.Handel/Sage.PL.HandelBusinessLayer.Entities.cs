@@ -2,10 +2,6 @@
 
 namespace Sage.PL.HandelBusinessLayer.Entities
 {
-    public class OrderDocument
-    {
-    }
-
     public class OrderPosition
     {
     }

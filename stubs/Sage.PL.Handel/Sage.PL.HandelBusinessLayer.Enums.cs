@@ -2,18 +2,8 @@
 
 namespace Sage.PL.HandelBusinessLayer.Enums
 {
-    public class DocumentBaseTypeEnum
-    {
-    }
 }
 
 namespace Sage.PL.HandelBusinessLayer.Enums
 {
-    public class DocumentTypeEnum
-    {
-    }
-
-    public class ProductType
-    {
-    }
 }

@@ -2,14 +2,6 @@
 
 namespace Sage.PL.Users.Interfaces.Services
 {
-    public interface ILoginService
-    {
-    }
-
-    public class WorkingContext
-    {
-    }
-
     public interface ISettingsRepository
     {
     }
