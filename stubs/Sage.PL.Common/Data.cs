@@ -9,7 +9,13 @@ using Sage.PL.Common.Interfaces.CardIndex;
 
 namespace Sage.PL.Common.SQL.DAL
 {
+    /// <summary>The suite's EF6 configuration of its contexts.</summary>
+    public class BaseDbConfiguration : DbConfiguration
+    {
+    }
+
     /// <summary>The context of the company database: its connection string is named "HM" in the configuration.</summary>
+    [DbConfigurationType(typeof(BaseDbConfiguration))]
     public class BaseDbContext : DbContext
     {
         public BaseDbContext() : base("name=HM")
