@@ -46,9 +46,9 @@ namespace Sage.PL.Common.Tools.StaticDependenciesWrappers.Entity
 {
     public class DatabaseWrapper
     {
-        private readonly Database database;
+        private readonly System.Data.Entity.Database database;
 
-        public DatabaseWrapper(Database database)
+        public DatabaseWrapper(System.Data.Entity.Database database)
         {
             this.database = database;
         }

@@ -9,7 +9,7 @@ namespace Sage.PL.Forte.Subjects.DAL
     {
         static CommonSubjectsDbContext()
         {
-            Database.SetInitializer(new NullDatabaseInitializer<CommonSubjectsDbContext>());
+            System.Data.Entity.Database.SetInitializer(new NullDatabaseInitializer<CommonSubjectsDbContext>());
         }
 
         protected override void OnModelCreating(DbModelBuilder modelBuilder)

@@ -357,7 +357,7 @@ namespace Contacts.ViewLayer.ContactsDetails
                             else if (columnName.ToLower().Contains("email") || columnName.ToLower().Contains("e-mail"))
                             {
                                 var newConnection = new Connection();
-                                newConnection.ConnectionType = ConnectionType.EMail;
+                                newConnection.ConnectionType = ConnectionType.Email;
                                 newConnection.IsDefault = true;
                                 newConnection.Content = columnValue.ToString();
                                 contactToImport.Connections.Add(newConnection);
@@ -459,7 +459,7 @@ namespace Contacts.ViewLayer.ContactsDetails
                             else if (fields[i].ToLower().Contains("email") || fields[i].ToLower().Contains("e-mail"))
                             {
                                 var newConnection = new Connection();
-                                newConnection.ConnectionType = ConnectionType.EMail;
+                                newConnection.ConnectionType = ConnectionType.Email;
                                 newConnection.IsDefault = true;
                                 newConnection.Content = columnValues[i];
                                 contact.Connections.Add(newConnection);

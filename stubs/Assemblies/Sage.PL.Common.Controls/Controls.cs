@@ -1,0 +1,133 @@
+// Stand-in for the suite's WPF controls (Sage.PL.Common.Controls in Sage.PL.Common.Controls): grids, card indexes, the macro combo and helpers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using DevExpress.Xpf.Grid;
+using Sage.PL.Common.Interfaces;
+
+namespace Sage.PL.Common.Controls
+{
+    public class MacroComboBox : ComboBox
+    {
+    }
+
+    public class CustomDynamicGridControl : GridControl
+    {
+        public event Action ColumnsDescriptionsUpdated;
+        public void Refresh() { }
+        public void Refresh(int id) { }
+    }
+
+    public static class IconsProvider
+    {
+        public static Func<string, System.Windows.Media.DrawingImage> Provider { get; private set; }
+        public static void Initialize(Func<string, System.Windows.Media.DrawingImage> provider) => Provider = provider;
+    }
+}
+
+namespace Sage.PL.Common.Controls.Helpers
+{
+    public static class KeyInputManager
+    {
+        public static char GetCharFromKey(Key key)
+        {
+            var text = new KeyConverter().ConvertToInvariantString(key);
+            return string.IsNullOrEmpty(text) || text.Length != 1 ? '\0' : text[0];
+        }
+
+        public static bool IsLetterWithDiacritics(char c) => "ąćęłńóśźżĄĆĘŁŃÓŚŹŻ".IndexOf(c) >= 0;
+    }
+
+    public static class EnumerableIndexExtensions
+    {
+        public static int IndexOf<T>(this IEnumerable<T> source, T item)
+        {
+            var index = 0;
+            foreach (var element in source)
+            {
+                if (Equals(element, item))
+                    return index;
+                index++;
+            }
+            return -1;
+        }
+    }
+
+    public static class MemoryCleanupHelper
+    {
+        public static void Collect() => GC.Collect();
+    }
+
+    public static class DependencyObjectHelper
+    {
+        public static void ClearBindings(DependencyObject element) => System.Windows.Data.BindingOperations.ClearAllBindings(element);
+    }
+}
+
+namespace Sage.PL.Common.Controls.Views
+{
+    public class CardIndexControl : UserControl
+    {
+        public void Initialize(object viewModel, object layoutManagerViewModel, ISettingsService settingsService, object identifiersRepository,
+            object layoutSettingsService, Sage.PL.App.Interfaces.IShellNavigator shellNavigator, ResourceDictionary sideBarsTemplates,
+            IShowMessage showMessageService, object userSettingsService, object lastViewedItemsRepository)
+        {
+            DataContext = viewModel;
+        }
+    }
+
+    public class CardIndexView : UserControl
+    {
+        public CardIndexView()
+        {
+        }
+
+        public CardIndexView(object viewModel)
+        {
+            DataContext = viewModel;
+        }
+
+        protected void Initialize(CardIndexControl control, IShowMessage showMessageService) { }
+    }
+}
+
+namespace Sage.PL.Common.Controls.Views.CardIndex
+{
+    public class SignalManager
+    {
+        private readonly Dictionary<Type, List<Delegate>> handlers = new Dictionary<Type, List<Delegate>>();
+
+        public void Subscribe<T>(Action<T> handler)
+        {
+            if (!handlers.TryGetValue(typeof(T), out var list))
+                handlers[typeof(T)] = list = new List<Delegate>();
+            list.Add(handler);
+        }
+
+        public void Send<T>(T signal)
+        {
+            if (handlers.TryGetValue(typeof(T), out var list))
+                foreach (Action<T> handler in list.ToList())
+                    handler(signal);
+        }
+    }
+
+    public class CardIndexDetailsView : UserControl
+    {
+        public CardIndexDetailsView()
+        {
+        }
+
+        public CardIndexDetailsView(object viewModel)
+        {
+            SubscribeSignals();
+        }
+
+        protected SignalManager SignalManager { get; } = new SignalManager();
+
+        protected virtual void SubscribeSignals() { }
+    }
+}

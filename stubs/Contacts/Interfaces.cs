@@ -1,0 +1,297 @@
+// Stand-in for the contact manager's contracts (Contacts.Interfaces.*, Contacts.ApplicationLayer.Managers): services, repositories, plugins, events, texts and the XML extensions.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using Contacts.BusinessLayer.DTOs;
+using Contacts.BusinessLayer.Entities;
+using Contacts.BusinessLayer.Model;
+using Sage.PL.Common.Application;
+
+namespace Contacts.Interfaces.DTO { }
+namespace Contacts.Interfaces.EntityDescriptors { }
+
+namespace Contacts.Interfaces.ApplicationServices
+{
+    public interface IContactsApplicationService
+    {
+        List<ContactDTO> GetContactsWithContactor(int contractorId);
+        /// <summary>Removes the contacts; returns the ids of those that could not be removed.</summary>
+        List<int> RemoveContacts(IEnumerable<int> ids);
+        Contact GetById(int id);
+    }
+
+    public interface ICalendarApplicationService
+    {
+        IQueryable<SchedulerActivity> GetSchedulerActivitiesQueryable(WorkingContext workingContext);
+        List<SchedulerActivity> GetAllSchedulerActivities();
+        SchedulerActivity GetSchedulerActivity(int id);
+        List<SchedulerUser> GetSchedulerUsers();
+        int SaveSchedulerActivity(SchedulerActivity activity);
+        void RemoveSchedulerActivity(int id);
+        bool HasAttachments(int activityId);
+        List<ActivityType> GetActivityTypes();
+    }
+
+    public interface IOfferApplicationService
+    {
+        string GetOfferNumberTemplate();
+        Offer GetOfferById(int id);
+    }
+
+    public interface IOfferStatusService
+    {
+    }
+
+    public interface IOfferArticleQuantityCompletedService
+    {
+        decimal GetQuantityCompleted(int offerId, int offerArticleId, string unitOfMeasurement, int? articleId);
+    }
+
+    public interface IDepartmentService
+    {
+        bool HasDepartments();
+        List<int> GetDepartments(int userId);
+    }
+
+    public interface IContractorService
+    {
+        decimal GetContractorDiscount(int contractorId);
+    }
+
+    public interface IOrderService
+    {
+        void ShowOrderFromList(int orderId);
+    }
+}
+
+namespace Contacts.Interfaces.Repositories
+{
+    public interface IContactsRepository
+    {
+        void SaveContact(Contact contact);
+    }
+
+    public interface ISchedulerSettingsRepository
+    {
+        SchedulerSettings GetSchedulerSettings(int userId);
+        void SaveSchedulerSettings(SchedulerSettings settings);
+    }
+}
+
+namespace Contacts.Interfaces.ViewModelsInterfaces
+{
+    public interface IContactPartialViewModel
+    {
+        void SetContact(Contact contact);
+    }
+}
+
+namespace Contacts.Interfaces.Plugins
+{
+    using System.Windows.Controls;
+    using Contacts.Interfaces.ViewModelsInterfaces;
+
+    public interface IContactViewPlugin
+    {
+        string Header { get; }
+        Control View { get; }
+        IContactPartialViewModel ViewModel { get; }
+    }
+}
+
+namespace Contacts.Interfaces.Plugins.Offers
+{
+    using System.ComponentModel;
+
+    public interface IOfferPartialViewModel : INotifyPropertyChanged
+    {
+        string HeaderInfo { get; }
+        bool IsVisible { get; }
+        void SetOffer(Offer offer);
+    }
+
+    public interface IOfferViewPlugin
+    {
+        object View { get; }
+        IOfferPartialViewModel ViewModel { get; }
+    }
+
+    public delegate DevExpress.Xpf.Grid.GridColumn CreateOfferPositionColumn();
+}
+
+namespace Contacts.Interfaces.ViewsInterfaces
+{
+    using DevExpress.Xpf.Scheduler;
+    using DevExpress.XtraScheduler;
+
+    public enum StatusBarControlAlignment
+    {
+        Left,
+        Right
+    }
+
+    public interface IStatusBarItemsAdder
+    {
+        void AddControlToStatusBar(object control, StatusBarControlAlignment alignment);
+        void RefreshControl(object control, StatusBarControlAlignment alignment);
+    }
+
+    /// <summary>The calendar that every screen shares (named instance "GlobalCalendar").</summary>
+    public interface IGlobalCalendar
+    {
+        SchedulerControl Control { get; set; }
+        SchedulerActivity MapAppointmentInstanceToSchedulerActivity(AppointmentInstance appointmentInstance);
+    }
+}
+
+namespace Contacts.Interfaces.Commands
+{
+    public class AddFileActivityGeneric
+    {
+    }
+}
+
+namespace Contacts.Interfaces.Consts
+{
+    using System.Collections.Generic;
+
+    public static class Resourses
+    {
+        public const string CantOpenFileMessage = "Nie można otworzyć pliku {0}.";
+        public const string DeleteActivitiesQuestion = "Czy na pewno chcesz usunąć zaznaczone czynności?";
+        public const string DeleteContactFailMessage = "Nie udało się usunąć kontaktu.";
+        public const string DeleteContactsFailMessage = "Nie udało się usunąć niektórych kontaktów.";
+        public const string DeleteContactHeader = "Usuwanie kontaktu";
+        public const string DeleteContactQuestion = "Czy na pewno chcesz usunąć kontakt?";
+        public const string DeleteContactsQuestion = "Czy na pewno chcesz usunąć zaznaczone kontakty?";
+    }
+
+    public static class Consts
+    {
+        public static readonly Dictionary<int, string> IconsForArticles = new Dictionary<int, string>();
+        public static readonly Dictionary<string, string> IconsForPriceTypes = new Dictionary<string, string>();
+    }
+}
+
+namespace Contacts.Interfaces.Events
+{
+    using System.Collections.Generic;
+
+    public class ContactModifiedEvent
+    {
+        public List<int> Ids { get; set; }
+    }
+
+    public class NewContactEvent
+    {
+    }
+
+    public class ContactRemovedEvent
+    {
+    }
+
+    public class NewOfferEvent
+    {
+    }
+
+    public class OfferModifiedEvent
+    {
+        public int Id { get; set; }
+    }
+
+    public class OfferRemovedEvent
+    {
+    }
+
+    public class NewAppointmentsEvent
+    {
+        public NewAppointmentsEvent(SchedulerActivity activity)
+        {
+            Activity = activity;
+        }
+
+        public SchedulerActivity Activity { get; }
+    }
+
+    public class AppointmentsChangedEvent
+    {
+        public AppointmentsChangedEvent(SchedulerActivity activity)
+        {
+            Activity = activity;
+        }
+
+        public SchedulerActivity Activity { get; }
+    }
+
+    public class AppointmentsRemovedEvent
+    {
+        public AppointmentsRemovedEvent(int id)
+        {
+            Id = id;
+        }
+
+        public int Id { get; }
+    }
+
+    public class AppointmentsStorageRefreshedEvent
+    {
+        public AppointmentsStorageRefreshedEvent(bool isSingleton)
+        {
+            IsSingleton = isSingleton;
+        }
+
+        public bool IsSingleton { get; }
+    }
+}
+
+namespace Contacts.Interfaces.Extensions
+{
+    public static class XmlSerializationExtensions
+    {
+        public static string XmlSerializeToString<T>(this T value)
+        {
+            using (var writer = new StringWriter())
+            {
+                new XmlSerializer(typeof(T)).Serialize(writer, value);
+                return writer.ToString();
+            }
+        }
+
+        public static T XmlDeserializeFromString<T>(this string xml)
+        {
+            using (var reader = new StringReader(xml))
+                return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+        }
+    }
+}
+
+namespace Contacts.ApplicationLayer.Managers
+{
+    public interface IContactStateManager
+    {
+        bool IsSaving { get; set; }
+    }
+
+    public class QueryResult
+    {
+        public string FilterString { get; set; }
+    }
+}
+
+namespace Contacts.ApplicationLayer.Managers.Interfaces
+{
+    public interface IOfferDataSourceService
+    {
+        object GetOfferDocumentReportDataSource(int documentId, object additionalData);
+    }
+}
+
+namespace Contacts.ApplicationLayer.Managers
+{
+    public interface IOfferSearchQueryBuilder
+    {
+        QueryResult BuildQuery(object searchOffersViewModel);
+    }
+}

@@ -1,0 +1,80 @@
+// Stand-in for the suite's application contracts that the contact manager uses (Sage.PL.App.Interfaces.*): views, navigation and their parameters.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows;
+using Sage.PL.App.Interfaces.Enums;
+
+namespace Sage.PL.App.Interfaces.Enums
+{
+    public enum WindowLayoutType
+    {
+        Default,
+        Small,
+        Normal,
+        Dialog,
+        DialogWithCloseButton,
+        FloatingSingle
+    }
+
+    public enum FormState
+    {
+        NEW,
+        EDIT,
+        VIEW
+    }
+}
+
+namespace Sage.PL.App.Interfaces
+{
+    public interface IAskBeforeClose
+    {
+        bool CanClose();
+    }
+
+    public class OpenViewParams
+    {
+        public bool OpenNewIfExists { get; set; }
+        public string ViewType { get; set; }
+        public object ContentId { get; set; }
+        public bool OpenUsingLastFrameParams { get; set; }
+        public Size Size { get; set; }
+        public Point Position { get; set; }
+        public int ProgressDelay { get; set; }
+        public bool ShowProgressControl { get; set; }
+    }
+
+    public class OpenEditFormArgs
+    {
+        public OpenEditFormArgs(string title, FormState formState, object itemId)
+        {
+            Title = title;
+            FormState = formState;
+            ItemId = itemId;
+        }
+
+        public string Title { get; }
+        public FormState FormState { get; }
+        public object ItemId { get; }
+        public Dictionary<string, object> NamedParams { get; } = new Dictionary<string, object>();
+    }
+
+    public interface IAppNavigator
+    {
+        Task ShowViewAsync<T>(Func<T> createView, OpenViewParams openViewParams) where T : class;
+    }
+
+    /// <summary>The shell's windows: a view is shown in a window of its own (the host's frames are not here).</summary>
+    public static class ShellNavigatorWindows
+    {
+        public static FrameworkElement ShowView(this IShellNavigator navigator, Func<FrameworkElement> createView)
+        {
+            var view = createView();
+            new Window { Content = view }.Show();
+            return view;
+        }
+
+        public static bool? ShowDialog(this IShellNavigator navigator, FrameworkElement view, string title = null, WindowLayoutType layoutType = WindowLayoutType.Default) =>
+            new Window { Content = view, Title = title, SizeToContent = SizeToContent.WidthAndHeight }.ShowDialog();
+    }
+}

@@ -1,0 +1,139 @@
+// Stand-in for the suite's common contracts that the contact manager uses (Sage.PL.Common.Interfaces.*, Sage.PL.Common.Application, Sage.PL.Common.Wpf.*, Sage.PL.Common.Styles, Sage.PL.Common.Logging).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace Sage.PL.Common.Interfaces.Enums
+{
+    public enum SettingsLevel
+    {
+        Company,
+        User,
+        UserMachine,
+        Workstation,
+        LEVEL_COMPUTER
+    }
+
+    public enum MessageResult
+    {
+        None,
+        OK,
+        Cancel,
+        Yes,
+        No
+    }
+
+    public enum PossibleResults
+    {
+        OK,
+        OKCancel,
+        YesNo,
+        YesNoCancel
+    }
+
+    public enum MessageType
+    {
+        Information,
+        Question,
+        Warning,
+        Error
+    }
+}
+
+namespace Sage.PL.Common.Interfaces
+{
+    using Sage.PL.Common.Interfaces.Enums;
+
+    public interface ISettingsService
+    {
+        bool IsExist(SettingsLevel level, string key);
+        void ReadSettings(SettingsLevel level, string key, out MemoryStream stream);
+        void SaveSettings(SettingsLevel level, string key, MemoryStream stream);
+    }
+
+    public interface IShowMessage
+    {
+        void ShowError(string message, string caption = null);
+        void ShowWarning(string message, string caption = null);
+        void ShowMessage(string message, string caption = null);
+        MessageResult ShowMessage(string message, string caption, PossibleResults possibleResults, MessageType messageType, MessageResult defaultResult = MessageResult.None);
+        MessageResult ShowQuestion(string message, string caption = null);
+    }
+
+    public interface ICustomZoomAreas
+    {
+    }
+
+    public interface ITableChildControl
+    {
+        void Load(int id);
+        void Open();
+        void Edit();
+        bool Validate();
+        bool Save();
+        void Cancel();
+        void Close();
+        bool IsChanged();
+    }
+
+    public interface IClosingFrame
+    {
+        void ClosingFrame();
+    }
+}
+
+namespace Sage.PL.Common.Interfaces.Commands { }
+namespace Sage.PL.Common.Interfaces.Tasks.AsyncTask { }
+namespace Sage.PL.Common.Interfaces.UserSettings
+{
+    public interface IUserSettingsService { }
+}
+namespace Sage.PL.Common.Application
+{
+    /// <summary>The working context of a query: the company and user it runs for.</summary>
+    public class WorkingContext { }
+}
+namespace Sage.PL.Common.Application.ViewModels
+{
+    public class LayoutManagerViewModel { }
+    public class LayoutDropDownViewModel { }
+}
+namespace Sage.PL.Common.Application.ViewModels.CardIndex { }
+namespace Sage.PL.Common.Logging { }
+namespace Sage.PL.Common.Wpf { }
+namespace Sage.PL.Common.Wpf.Extensions { }
+namespace Sage.PL.Common.Wpf.Helpers
+{
+    public static class ViewHelper
+    {
+        public static void SetViewType(object view, string viewType) { }
+    }
+}
+namespace Sage.PL.Common.Styles.Generic.Behaviors
+{
+    public static class ValidationHelper
+    {
+        public static void ShowErrors(System.Windows.DependencyObject element, bool show) { }
+    }
+}
+namespace Sage.PL.Database.Interfaces
+{
+    public interface IDatabaseManager
+    {
+        bool DatabaseProcessing { get; }
+    }
+}
+namespace Sage.PL.Navigation.Interfaces
+{
+    public enum StatusBarItemAlignment
+    {
+        Left,
+        Right
+    }
+
+    public interface IStatusItemsRegistry
+    {
+        void AddStatusItemDirect(object item, StatusBarItemAlignment alignment);
+        void RefreshStatusItem(object item);
+    }
+}

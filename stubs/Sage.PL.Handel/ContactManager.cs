@@ -1,0 +1,152 @@
+// Stand-in for the trade core's contracts and bases that the contact manager uses (Sage.PL.Handel.Interfaces.*, Sage.PL.Handel.ApplicationLayer.*, report templates).
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Sage.PL.Common.Application;
+using Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates;
+using Sage.PL.Handel.Interfaces.DTO.AdditionalFields;
+using Sage.PL.Handel.Interfaces.Services.Reports;
+
+namespace Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates
+{
+    public enum ReportTemplateDocumentType
+    {
+        SaleDocument,
+        ForeignOrder,
+        OfferReport
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.Services.Reports
+{
+    public interface IReportTemplateService
+    {
+    }
+}
+
+namespace Sage.PL.Handel.ApplicationLayer.ViewModels.Reports
+{
+    /// <summary>Printing one document with a report template: the data source comes from the derived view model.</summary>
+    public abstract class PrintReportInstanceViewModel
+    {
+        protected readonly IReportTemplateService reportTemplateService;
+
+        protected PrintReportInstanceViewModel(IReportTemplateService reportTemplateService)
+        {
+            this.reportTemplateService = reportTemplateService;
+        }
+
+        public int DocumentId { get; set; }
+        public object AdditionalData { get; set; }
+        public abstract object GetReportDataSourceWithData();
+        protected abstract ReportTemplateDocumentType ReportTemplateDocumentType { get; }
+        public virtual bool IsValidTemplateChosen(object dataSource, string templateName) => false;
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.HmfInterop
+{
+    public interface IHmfSettings
+    {
+        bool OnCloseSettings();
+    }
+
+    public interface IHmfNavigator
+    {
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.Providers
+{
+    public interface IHMFCardIndexFeaturesSwitch
+    {
+    }
+}
+
+namespace Sage.PL.Handel.Core.Interfaces.Providers { }
+
+namespace Sage.PL.Handel.Interfaces.DTO
+{
+    public class NewDocumentParameters
+    {
+        public int? KindId { get; set; }
+        public int? CatalogId { get; set; }
+        public int? DocumentTypeId { get; set; }
+    }
+
+    public interface IWorkParametersRepositoryFacade
+    {
+        double? GetParameterNumercValueById(int id);
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.DTO.AdditionalFields
+{
+    public class AdditionalField
+    {
+        public string DimensionSymbol { get; set; }
+        public void Initialize(WorkingContext workingContext) { }
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
+{
+    public interface ISetDocumentDiscountViewModel
+    {
+        void SetDiscount(decimal discount, bool isPercent);
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.Views.Documents
+{
+    public interface ISaleDocumentDetailsMasterView
+    {
+        void RegisterTabItem(object tabItem);
+        void RegisterPositionGridColumn(DevExpress.Xpf.Grid.GridColumn column);
+        DevExpress.Xpf.Grid.GridControl GetPositionsGrid();
+    }
+}
+
+namespace Sage.PL.Handel.ApplicationLayer.Events
+{
+    public enum ChangeTabItemDirection
+    {
+        LEFT,
+        RIGHT
+    }
+}
+
+namespace Sage.PL.Handel.ApplicationLayer.ViewModels
+{
+    /// <summary>The positions of a document: the selected ones, and a notice when additional fields add columns.</summary>
+    public class DocumentPositionsViewModel<TDocument, TPosition>
+    {
+        public ObservableCollection<TPosition> Positions { get; } = new ObservableCollection<TPosition>();
+        public ObservableCollection<TPosition> SelectedPositions { get; } = new ObservableCollection<TPosition>();
+        public event Action<ICollection<AdditionalField>> PositionsAdditionalFieldsAdded;
+
+        public void AddAdditionalFields(ICollection<AdditionalField> fields) => PositionsAdditionalFieldsAdded?.Invoke(fields);
+    }
+
+    /// <summary>The contractor and receiver of a document, incidental ones included.</summary>
+    public class DocumentContractorData
+    {
+        public int? ContractorId { get; set; }
+        public bool IsIncidentalContractor { get; set; }
+        public bool IsIncidentalReceiver { get; set; }
+        public object IncidentalContractor { get; private set; }
+        public object IncidentalReceiver { get; private set; }
+
+        public void SetIncidentalContractor(object data)
+        {
+            IncidentalContractor = data;
+            IsIncidentalContractor = true;
+        }
+
+        public void SetIncidentalReceiver(object data)
+        {
+            IncidentalReceiver = data;
+            IsIncidentalReceiver = true;
+        }
+    }
+}
