@@ -6,13 +6,7 @@ namespace Sage.PL.Common.Interfaces
 {
     public enum MessageResult { None, Yes, No, Cancel, OK }
 
-    public interface IShowMessage
-    {
-        void ShowMessage(string message, string caption = null);
-        MessageResult ShowQuestion(string message, string caption = null);
-    }
     public interface IAskBeforeClose { }
-    public interface IClosingFrame { }
     public interface IClosingAware { }
 }
 
@@ -27,14 +21,8 @@ namespace Sage.PL.Common.Interfaces.ViewModels
     public interface ICurrentItemTracking { }
 }
 
-namespace Sage.PL.Common.Application.ViewModels
-{
-    public class LayoutManagerViewModel { }
-}
-
 namespace Sage.PL.Users.Interfaces.Services
 {
-    public interface ILoginService { }
     public class WorkingContext { }
 }
 

@@ -66,7 +66,7 @@ namespace Sage.PL.Handel.BusinessLayer.Entities.Pricing
 namespace Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates
 {
     public class DocumentReportTemplate { }
-    public enum ReportTemplateDocumentType { SaleDocument, OrderDocument }
+    public enum ReportTemplateDocumentType { SaleDocument, OrderDocument, ForeignOrder, OfferReport }
 }
 namespace Sage.PL.Handel.BusinessLayer.DTO
 {
