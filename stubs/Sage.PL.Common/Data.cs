@@ -9,7 +9,13 @@ using Sage.PL.Common.Interfaces.CardIndex;
 
 namespace Sage.PL.Common.SQL.DAL
 {
+    /// <summary>The suite's EF6 configuration of its contexts.</summary>
+    public class BaseDbConfiguration : DbConfiguration
+    {
+    }
+
     /// <summary>The context of the company database: its connection string is named "HM" in the configuration.</summary>
+    [DbConfigurationType(typeof(BaseDbConfiguration))]
     public class BaseDbContext : DbContext
     {
         public BaseDbContext() : base("name=HM")
@@ -46,9 +52,9 @@ namespace Sage.PL.Common.Tools.StaticDependenciesWrappers.Entity
 {
     public class DatabaseWrapper
     {
-        private readonly Database database;
+        private readonly System.Data.Entity.Database database;
 
-        public DatabaseWrapper(Database database)
+        public DatabaseWrapper(System.Data.Entity.Database database)
         {
             this.database = database;
         }

@@ -7,7 +7,6 @@ namespace Sage.PL.Handel.Interfaces.DTO
 {
     public interface IAccountingScheme { }
     public class FieldLookup { }
-    public class NewDocumentParameters { }
     public interface IDocumentContractorInfoDTO { }
 }
 namespace Sage.PL.Handel.Interfaces.DTO.AdditionalFields
@@ -17,6 +16,7 @@ namespace Sage.PL.Handel.Interfaces.DTO.AdditionalFields
         public string DimensionSymbol { get; set; }
         public string Name { get; set; }
         public Type FieldType { get; set; }
+        public void Initialize(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) { }
     }
 }
 namespace Sage.PL.Handel.Interfaces.DTO.Sale
@@ -236,7 +236,6 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
     public interface IDocumentContractorDataViewModel<T> { }
     public interface IDocumentContractorAndDeliveryDataViewModel<T> : IDocumentContractorDataViewModel<T> { }
     public interface ISettlementCheck { }
-    public interface ISetDocumentDiscountViewModel { }
     public class ContractorChangedEventArgs : EventArgs { }
     public class ReceiverChangedEventArgs : EventArgs { }
 }
