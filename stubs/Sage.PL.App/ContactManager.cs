@@ -59,10 +59,6 @@ namespace Sage.PL.App.Interfaces
         public Dictionary<string, object> NamedParams { get; } = new Dictionary<string, object>();
     }
 
-    public interface IAppNavigator
-    {
-        Task ShowViewAsync<T>(Func<T> createView, OpenViewParams openViewParams) where T : class;
-    }
 
     /// <summary>The shell's windows: a view is shown in a window of its own (the host's frames are not here).</summary>
     public static class ShellNavigatorWindows

@@ -2,7 +2,4 @@
 
 namespace Sage.PL.App.Interfaces.Enums
 {
-    public class WindowLayoutType
-    {
-    }
 }

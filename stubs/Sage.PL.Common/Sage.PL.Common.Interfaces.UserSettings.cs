@@ -10,7 +10,4 @@ namespace Sage.PL.Common.Interfaces.UserSettings
     {
     }
 
-    public interface IUserSettingsService
-    {
-    }
 }

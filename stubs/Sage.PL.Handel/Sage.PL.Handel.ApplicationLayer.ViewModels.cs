@@ -4,6 +4,9 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
 {
     public class VatRatesRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IVatRatesRepository
     {
+        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.VatRate> rates = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.VatRate>();
+
+        public global::System.Linq.IQueryable<global::Sage.PL.HandelBusinessLayer.Entities.VatRate> GetAll(global::Sage.PL.Users.Interfaces.Services.WorkingContext context = null) => global::System.Linq.Queryable.AsQueryable(rates);
     }
 
     public class DocumentContractorAndDeliveryDataViewModel<T> : global::Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentContractorAndDeliveryDataViewModel<T>

@@ -54,6 +54,9 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class UnitOfMeasurementRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IUoMRepository
     {
+        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.UnitOfMeasure> units = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.UnitOfMeasure>();
+
+        public global::System.Linq.IQueryable<global::Sage.PL.HandelBusinessLayer.Entities.UnitOfMeasure> GetAll() => global::System.Linq.Queryable.AsQueryable(units);
     }
 
     public class ProductKindsRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IProductKindsNavigator, global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IProductKindsRepository
@@ -66,6 +69,13 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class FieldLookupRepository : global::Sage.PL.Handel.Interfaces.Repositories.IFieldLookupRepository
     {
+        private readonly global::System.Collections.Generic.Dictionary<global::System.Guid, global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.FieldLookup>> dictionaries = new global::System.Collections.Generic.Dictionary<global::System.Guid, global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.FieldLookup>>();
+
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetLookupDataFromDictionaryByGuid(global::System.Guid dictionaryId) =>
+            dictionaries.TryGetValue(dictionaryId, out var elements) ? elements : new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.FieldLookup>();
+
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.IAccountingScheme> GetAccountingSchemeLookup(global::Sage.PL.Handel.Interfaces.Repositories.AccountingSchemeOwner.AccountingSchemeOwnerName owner, string accountingPattern, int? documentTypeId) =>
+            new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.IAccountingScheme>();
     }
 
     public class CatalogLookupRepository : global::Sage.PL.Handel.Interfaces.Repositories.ICatalogLookupRepository
@@ -90,6 +100,8 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class SaleDocumentRepository : IRepositoryWithCatalogs<global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentListDto>, global::Sage.PL.Handel.Interfaces.Repositories.Sales.ISaleDocumentRepository
     {
+        /// <summary>The issue date of the newest sale document; none is stored here.</summary>
+        public global::System.DateTime? GetLatestDocumentIssueDate() => null;
     }
 
     public class SalePositionRepository : global::Sage.PL.Handel.Interfaces.Repositories.Sales.ISalePositionRepository

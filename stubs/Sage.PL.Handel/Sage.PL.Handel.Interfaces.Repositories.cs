@@ -22,6 +22,11 @@ namespace Sage.PL.Handel.Interfaces.Repositories
 
     public class AdditionalFieldsRepository : IAdditionalFieldsRepository
     {
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.AdditionalFields.AdditionalField> GetFields(global::System.Guid clasificationGuid, bool onlyActive) =>
+            new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.AdditionalFields.AdditionalField>();
+
+        public global::System.Collections.Generic.Dictionary<string, object> GetDocumentFieldsValues(global::System.Guid clasificationGuid, int documentId) =>
+            new global::System.Collections.Generic.Dictionary<string, object>();
     }
 }
 

@@ -2,8 +2,4 @@
 
 namespace Sage.PL.Handel.Interfaces.Services.Reports
 {
-    public class DocumentReportTemplate
-    {
-    }
-
 }

@@ -4,6 +4,7 @@ namespace Sage.PL.Navigation.Interfaces
 {
     public interface IAppNavigator
     {
+        global::System.Threading.Tasks.Task ShowViewAsync<T>(global::System.Func<T> createView, global::Sage.PL.App.Interfaces.OpenViewParams openViewParams) where T : class;
     }
 }
 
