@@ -10,11 +10,17 @@ using Sage.PL.Common.Interfaces.CardIndex;
 namespace Sage.PL.Common.SQL.DAL
 {
     /// <summary>The context of the company database: its connection string is named "HM" in the configuration.</summary>
+    [DbConfigurationType(typeof(BaseDbConfiguration))]
     public class BaseDbContext : DbContext
     {
         public BaseDbContext() : base("name=HM")
         {
         }
+    }
+
+    /// <summary>The EF configuration of the suite's contexts, named so that EF does not search the program's assembly for one.</summary>
+    public class BaseDbConfiguration : DbConfiguration
+    {
     }
 
     /// <summary>A card-index source: the rows of one SQL view, with its additional-field classifications.</summary>

@@ -9,6 +9,7 @@ namespace Sage.PL.Common.Interfaces.CardIndex
 {
     public interface ICardIndexFeaturesSwitch
     {
+        bool NewFormsCardIndexAvailable { get; }
     }
 
     public enum SetTagsMethod

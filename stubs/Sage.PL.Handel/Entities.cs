@@ -74,6 +74,7 @@ namespace Sage.PL.HandelBusinessLayer.Entities
         public string ContractorType { get => contractorType; set => Set(ref contractorType, value); }
         public short ContractorTag { get => contractorTag; set => Set(ref contractorTag, value); }
         public int IdFK { get => idFK; set => Set(ref idFK, value); }
+        public int ContractorKindId { get; set; }
     }
 
     public class Province

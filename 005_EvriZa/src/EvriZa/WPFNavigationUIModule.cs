@@ -21,7 +21,7 @@ using System.Runtime.ExceptionServices;
 /// <summary>
 /// Modul do zainicjowania zależności w aplikacji FOR=TE
 /// </summary>
-class WPFNavigationUIModule : IModule, IPostInitializableModule, IDisposable
+partial class WPFNavigationUIModule : IModule, IPostInitializableModule, IDisposable
 {
     /// <summary>
     /// <see cref="IUnityContainer"/> używane wewnątrz modułu

@@ -35,11 +35,11 @@ namespace Lorvomex.HMF.ManagedExtensions.HmfInterop
             {
                 dynamic productInfo = GetXProductById(request.ProductId.Value);
                 result.ProductInfo = GetProductInfo(productInfo);
-                if (result.ProductInfo.ProductType == Sage.PL.HandelBusinessLayer.Enums.ProductType.Service)
+                if (result.ProductInfo.ProductType == Sage.PL.HandelBusinessLayer.Enums.ProductType.ProductSetWithoutPrice)
                 {
                     RecalculateSetWithoutPricePositions(productInfo, request, ref result);
                 }
-                else if (result.ProductInfo.ProductType == Sage.PL.HandelBusinessLayer.Enums.ProductType.ServiceSet)
+                else if (result.ProductInfo.ProductType == Sage.PL.HandelBusinessLayer.Enums.ProductType.ProductsSetWithPrice)
                 {
                     RecalculateSetWithPricePositions(productInfo, request, ref result);
                 }

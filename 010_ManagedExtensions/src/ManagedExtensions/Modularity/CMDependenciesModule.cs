@@ -4,7 +4,7 @@ using Lorvomex.HMF.ManagedExtensions.Application;
 using Sage.PL.App.Interfaces;
 using Sage.PL.App.Interfaces.BasUpdate;
 using Sage.PL.Common.Application.Services;
-using Sage.PL.Database.Interfaces;
+using Sage.PL.Handel.DALCommon.Repositories;
 using Sage.PL.Forte.HM.Module;
 using Sage.PL.Common.Cryptography;
 using Sage.PL.Common.Interfaces.Cryptography;
@@ -175,9 +175,8 @@ namespace Lorvomex.HMF.ManagedExtensions.Modularity
             _container.RegisterTypeWithOurPolicy<ICompanyBankInfoService, CompanyBankInfoService>();
 
             // ICompanyDataRepository
-            _container.RegisterType<ICompanyDataNavigator, SERPCompanyRepository>(
-                _container.RegisterType<ICompanyDataRepository, SERPCompanyRepository>(new ContainerControlledLifetimeManager())
-                , new ContainerControlledLifetimeManager());
+            _container.RegisterType<ICompanyDataRepository, SERPCompanyRepository>(new ContainerControlledLifetimeManager())
+                .RegisterType<ICompanyDataNavigator, SERPCompanyRepository>(new ContainerControlledLifetimeManager());
             // ICompanyDataService
             _container.RegisterTypeWithOurPolicy<ICompanyDataService, CompanyDataService>(new ContainerControlledLifetimeManager());
             // ICompanyListService

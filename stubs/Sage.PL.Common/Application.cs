@@ -1,0 +1,331 @@
+// Stand-in for the suite's application services (Sage.PL.Common.Application.*, .Interfaces, .Tools, .Cryptography, .Controls.*, .SQL.DAL.*, .ApplicationLayer.Interfaces): registered by the modules, with only what their callers use.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Security;
+using System.Windows.Input;
+using Sage.PL.App.Interfaces.Commands;
+using Sage.PL.App.Interfaces.DynamicDataAccess;
+using Sage.PL.Common.Interfaces;
+using Unity;
+using Unity.Lifetime;
+
+namespace Sage.PL.Common.Interfaces
+{
+    public interface IPostInitializableModule
+    {
+        void PostInitialize();
+    }
+
+    public interface IModulesContainer
+    {
+        void Register(object module);
+    }
+
+    public interface IApplicationManager { }
+    public interface IApplicationFolders { }
+    public interface IShowMessage { }
+    public interface IExceptionHandlerPlugin { }
+    public interface ISettingsService { }
+    public interface ILayoutSettingsService { }
+    public interface ILayoutSettingsRepository { }
+    public interface ISettingsRepository { }
+    public interface IModuleRightToCheck { }
+    public interface IViewOpener { }
+
+    public interface IExceptionHandler
+    {
+        void HandleException(Exception exception);
+        void RegisterUserInfoResolver(object resolver);
+    }
+
+    public interface IExceptionsLog
+    {
+        void LogUnhandledException(Exception exception);
+    }
+
+    public class ModuleRightToCheck : IModuleRightToCheck
+    {
+        public ModuleRightToCheck(Guid permission)
+        {
+            Permission = permission;
+        }
+
+        public Guid Permission { get; }
+    }
+}
+
+namespace Sage.PL.Common.Interfaces.Enums
+{
+    public enum SettingsLevel
+    {
+        Company,
+        User
+    }
+}
+
+namespace Sage.PL.Common.Interfaces.Attributes
+{
+    /// <summary>The place of a module in the load order: lower first.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class PriorityAttribute : Attribute
+    {
+        public PriorityAttribute(int priority)
+        {
+            Priority = priority;
+        }
+
+        public int Priority { get; }
+    }
+}
+
+namespace Sage.PL.Common.Interfaces.Cryptography
+{
+    public interface ISymmetricCryptographyService { }
+}
+
+namespace Sage.PL.Common.Interfaces.CardIndex
+{
+    public enum CardIndexViewVisibility
+    {
+        Hidden,
+        Visible,
+        OldButRecommended,
+        NewButRecommended
+    }
+
+    public interface ICardIndexViewSelector
+    {
+        CardIndexViewVisibility GetViewVisibility(string cardIndexName);
+    }
+}
+
+namespace Sage.PL.Common.Business.Interfaces.Settings.Repositories
+{
+    public interface ITaxPayerSettingsRepository { }
+}
+
+namespace Sage.PL.Common.Cryptography
+{
+    public class DefaultSymmetricCryptographyService : Interfaces.Cryptography.ISymmetricCryptographyService { }
+}
+
+namespace Sage.PL.Common.Application
+{
+    public class ApplicationManager : IApplicationManager { }
+    public class ApplicationFolders : IApplicationFolders { }
+
+    /// <summary>The suite's WPF application, for a host without one.</summary>
+    public class CommonApplication { }
+
+    public class TraceSourceLogger
+    {
+        public TraceSourceLogger(TraceSource traceSource)
+        {
+            TraceSource = traceSource;
+        }
+
+        public TraceSource TraceSource { get; }
+    }
+
+    public class ExceptionsLog : IExceptionsLog
+    {
+        private readonly TraceSourceLogger logger;
+
+        public ExceptionsLog(TraceSourceLogger logger)
+        {
+            this.logger = logger;
+        }
+
+        public void LogUnhandledException(Exception exception) =>
+            logger.TraceSource.TraceEvent(TraceEventType.Critical, 0, exception?.ToString());
+    }
+}
+
+namespace Sage.PL.Common.Application.Services
+{
+    public interface IAppStateManager { }
+    public class AppStateManager : IAppStateManager { }
+    public class SettingsService : ISettingsService { }
+    public class LayoutSettingsService : ILayoutSettingsService { }
+    public class SettingsRepository : ISettingsRepository { }
+    public class UserSettingsRepository : ISettingsRepository, ILayoutSettingsRepository { }
+    public class BasUpdateSubscription : Sage.PL.App.Interfaces.BasUpdate.IBasUpdateSubscription { }
+}
+
+namespace Sage.PL.Common.Application.LifetimeManagement
+{
+    /// <summary>Drops, when told, the instances that its lifetime managers keep.</summary>
+    public class LifetimeControlMediator
+    {
+        private readonly List<ExplicitLifetimeManager> managers = new List<ExplicitLifetimeManager>();
+
+        internal void Register(ExplicitLifetimeManager manager) => managers.Add(manager);
+
+        public void UnloadCurrentInstances()
+        {
+            foreach (var manager in managers)
+                manager.RemoveValue();
+        }
+    }
+
+    public class ExplicitLifetimeManager : ContainerControlledLifetimeManager
+    {
+        private readonly LifetimeControlMediator mediator;
+
+        public ExplicitLifetimeManager(LifetimeControlMediator mediator)
+        {
+            this.mediator = mediator;
+            mediator.Register(this);
+        }
+
+        protected override LifetimeManager OnCreateLifetimeManager() => new ExplicitLifetimeManager(mediator);
+    }
+
+    public static class UnityContainerPolicyExtensions
+    {
+        public static IUnityContainer RegisterTypeWithOurPolicy<TFrom, TTo>(this IUnityContainer container, params Unity.Injection.InjectionMember[] members) where TTo : TFrom =>
+            container.RegisterType<TFrom, TTo>(members);
+
+        public static IUnityContainer RegisterTypeWithOurPolicy<TFrom, TTo>(this IUnityContainer container, ITypeLifetimeManager lifetimeManager) where TTo : TFrom =>
+            container.RegisterType<TFrom, TTo>(lifetimeManager);
+    }
+}
+
+namespace Sage.PL.Common.Tools
+{
+    public class ExceptionHandler : IExceptionHandler
+    {
+        private readonly List<object> resolvers = new List<object>();
+
+        public void HandleException(Exception exception) => Trace.TraceError(exception.ToString());
+
+        public void RegisterUserInfoResolver(object resolver) => resolvers.Add(resolver);
+    }
+
+    public static class StringConversionExtensions
+    {
+        public static string ToStringSafeNull(this object value) => value?.ToString();
+
+        public static SecureString ConvertToSecureString(this string value)
+        {
+            var secure = new SecureString();
+            foreach (var c in value ?? string.Empty)
+                secure.AppendChar(c);
+            secure.MakeReadOnly();
+            return secure;
+        }
+    }
+}
+
+namespace Sage.PL.Common.SQL.DAL.Exceptions
+{
+    public class BadResultExceptionUserInfoResolver { }
+}
+
+namespace Sage.PL.Common.SQL.DAL.DynamicDataAccess
+{
+    public class DynamicDataRepository : IDynamicDataRepository
+    {
+        public IQueryable<T> GetQuery<T>(string viewName) where T : class =>
+            throw new NotSupportedException("Widoki dynamiczne czyta serwer SQL");
+    }
+
+    public class DynamicQueryGenerator : IDynamicQueryGenerator { }
+    public class DynamicTypeBuilder : IDynamicTypeBuilder { }
+}
+
+namespace Sage.PL.Common.ApplicationLayer.Interfaces
+{
+    public interface IMessageStore { }
+    public interface IMessagesListQueryableSource { }
+    public class MessageInstance { }
+}
+
+namespace Sage.PL.Common.Controls
+{
+    using System.Windows.Input;
+    using Sage.PL.Common.ApplicationLayer.Interfaces;
+
+    public class MessageStoreForSession : IMessageStore { }
+
+    public static class MessageStoreViewCommands
+    {
+        public static readonly ICommand ClearMessageStore = new RoutedUICommand();
+    }
+
+    public class DXShowMessage : IShowMessage { }
+}
+
+namespace Sage.PL.Common.Controls.Sources
+{
+    public class MessagesListQueryableSource : ApplicationLayer.Interfaces.IMessagesListQueryableSource { }
+}
+
+namespace Sage.PL.Common.Controls.Commands
+{
+    using System.Windows.Input;
+
+    public class DgcCommandWrapperPlugin<T> : ICommandPlugin<T>
+    {
+        private readonly ICommand command;
+
+        public DgcCommandWrapperPlugin(ICommand command)
+        {
+            this.command = command;
+        }
+
+        public string HeaderInfo { get; set; }
+        public string ImageSourceName { get; set; }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add => command.CanExecuteChanged += value;
+            remove => command.CanExecuteChanged -= value;
+        }
+
+        public bool CanExecute(object parameter) => command.CanExecute(parameter);
+
+        public void Execute(object parameter) => command.Execute(parameter);
+    }
+
+    /// <summary>The grid commands of the suite's WPF grids.</summary>
+    public static class CustomDynamicGridControlCommands
+    {
+        public static readonly ICommand Refresh = new RoutedUICommand(), EditFilter = new RoutedUICommand(), ShowSearchPanel = new RoutedUICommand();
+        public static void RefreshExecuted(object sender, ExecutedRoutedEventArgs e) { }
+        public static void CanExecuteRefresh(object sender, CanExecuteRoutedEventArgs e) { }
+        public static void EditFilterExecuted(object sender, ExecutedRoutedEventArgs e) { }
+        public static void CanExecuteEditFilter(object sender, CanExecuteRoutedEventArgs e) { }
+        public static void ShowSearchPanelExecuted(object sender, ExecutedRoutedEventArgs e) { }
+        public static void CanExecuteShowSearchPanel(object sender, CanExecuteRoutedEventArgs e) { }
+    }
+
+    public static class CardIndexGridControlCommands
+    {
+        public static readonly ICommand Refresh = new RoutedUICommand(), EditFilter = new RoutedUICommand(), ShowSearchPanel = new RoutedUICommand();
+        public static void RefreshExecuted(object sender, ExecutedRoutedEventArgs e) { }
+        public static void CanExecuteRefresh(object sender, CanExecuteRoutedEventArgs e) { }
+        public static void EditFilterExecuted(object sender, ExecutedRoutedEventArgs e) { }
+        public static void CanExecuteEditFilter(object sender, CanExecuteRoutedEventArgs e) { }
+        public static void ShowSearchPanelExecuted(object sender, ExecutedRoutedEventArgs e) { }
+        public static void CanExecuteShowSearchPanel(object sender, CanExecuteRoutedEventArgs e) { }
+    }
+
+    public static class WebCommands
+    {
+        public static readonly ICommand NavigateToUrl = new RoutedUICommand();
+        public static void OnNavigateToUrl(object sender, ExecutedRoutedEventArgs e) { }
+        public static void CanNavigateToUrl(object sender, CanExecuteRoutedEventArgs e) { }
+    }
+}
+
+namespace Sage.PL.Common.Business.Interfaces.Settings.Repositories
+{
+    /// <summary>The online check of tax-payer data in GUS/KAS: not reachable here, so it refuses.</summary>
+    public static class GusProvider
+    {
+        public static bool KasOrGusDataValidation(bool showMessages) => false;
+    }
+}

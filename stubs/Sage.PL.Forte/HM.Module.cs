@@ -1,0 +1,84 @@
+// Stand-in for the Forte HM module's contracts (Sage.PL.Forte.HM.Module): licence properties, product lines and the host's command ids; and the suite's MFC integration (Sage.PL.MFCApplication.ShellNavigator, card-index view selector).
+using Sage.PL.Common.Interfaces.CardIndex;
+using Unity;
+
+namespace Sage.PL.Forte.HM.Module
+{
+    public enum ModuleProductLine
+    {
+        Basic,
+        Advanced,
+        Forte,
+        Berg
+    }
+
+    public interface IModuleLicenceProperties
+    {
+        string ModuleLicenceCode { get; }
+    }
+
+    /// <summary>The host's command ids (WM_COMMAND) of the main window.</summary>
+    public enum CommandId : uint
+    {
+        IDB_HX_TREE = 10001,
+        ID_MAIN_MG = 10002,
+        IDB_TOOLSIKI = 10003,
+        IDB_KALKX = 10004,
+        ID_MAIN_TW = 10005,
+        ID_MAIN_PN = 10006,
+        ID_MAIN_US = 10007,
+        ID_MAIN_PRACOWNICY = 10010,
+        ID_MAIN_URZEDY = 10011,
+        ID_MAIN_ZO = 10014,
+        ID_MAIN_ZW = 10015,
+        ID_MAIN_ZL = 10016,
+        ID_MAIN_BI_MSG = 10017,
+        ID_FIRMA_OPEN = 58001
+    }
+}
+
+namespace Sage.PL.MFCApplication.ShellNavigator
+{
+    /// <summary>The WPF navigation panel inside the host's frame.</summary>
+    public class WPFLeftNavigationPanel
+    {
+        public WPFLeftNavigationPanel(IUnityContainer container) { }
+    }
+
+    public class WPFMenuBar
+    {
+        public WPFMenuBar(IUnityContainer container) { }
+    }
+
+    public class WPFStatusBar
+    {
+        public WPFStatusBar(IUnityContainer container) { }
+    }
+
+    public class MDIChildCreationStateHandler
+    {
+        public MDIChildCreationStateHandler(IUnityContainer container) { }
+    }
+
+    public class MdiWpfViewsManager : Sage.PL.Navigation.Interfaces.IMdiWpfViewsManager { }
+    public class MfcMdiAppNavigator : Sage.PL.Navigation.Interfaces.IAppNavigator { }
+    public class WPFViewOpenerAdapter : Sage.PL.Common.Interfaces.IViewOpener { }
+}
+
+namespace Sage.PL.Handel.Dal.Repositories
+{
+    public class CardIndexViewSelectorRepository : ICardIndexViewSelector
+    {
+        public CardIndexViewVisibility GetViewVisibility(string cardIndexName) =>
+            throw new System.NotSupportedException("Wybór widoku kartoteki czyta serwer SQL");
+    }
+
+    public class OrderPositionProductsRepository : IOrderPositionProductsRepository
+    {
+        public Sage.PL.HandelBusinessLayer.Entities.OrderPositionProduct GetOrderPositionById(int orderPositionId) =>
+            throw new System.NotSupportedException("Pozycje zamówień czyta serwer SQL");
+
+        public System.Collections.Generic.IEnumerable<Sage.PL.HandelBusinessLayer.Entities.OrderPositionProduct> GetOrderPositionsById(System.Collections.Generic.IEnumerable<int> orderPositionIds) =>
+            throw new System.NotSupportedException("Pozycje zamówień czyta serwer SQL");
+    }
+}

@@ -1,0 +1,329 @@
+// Stand-in for the trade core's host-interop contracts (Sage.PL.Handel.Interfaces.HmfInterop, .DataPersistence, .Providers) and their DTOs (pricing, VAT, currency, products).
+using System;
+using System.Collections.Generic;
+using Sage.PL.Handel.BusinessLayer.Enums;
+using Sage.PL.Handel.Interfaces.DTO.Currency;
+using Sage.PL.Handel.Interfaces.DTO.Pricings;
+using Sage.PL.Handel.Interfaces.DTO.Products;
+using Sage.PL.Handel.Interfaces.DTO.VAT;
+using Sage.PL.HandelBusinessLayer.Entities;
+using Sage.PL.HandelBusinessLayer.Enums;
+
+namespace Sage.PL.Handel.Interfaces.HmfInterop
+{
+    /// <summary>Gives the host's XFactory, through which its COM objects come.</summary>
+    public interface IXFactoryResolver
+    {
+        dynamic GetXFactory();
+    }
+
+    public interface IHmfNavigator
+    {
+        void OpenSalesDocument(int documentId);
+        void OpenForeignOrder(int orderId);
+        void OpenInventoryDocument(int documentId);
+        void OpenOverdueList();
+        void SwitchUser();
+    }
+
+    public interface IHmfContextManager
+    {
+        int GetDefaultDepartmentForCurrentUser();
+        int GetDefaultInventoryForCurrentUser();
+        int GetDefaultPaymentFormForCurrentUser();
+        int GetDefaultPaymentRegistryForCurrentUser();
+        int GetSelectedDepartment();
+        int GetSelectedInventory();
+        void SetDepartment(int departmentId);
+        void SetInventory(int inventoryId);
+    }
+
+    public interface IHmfCurrencyManager
+    {
+        double GetCurrencyRateWithoutFactorForDate(string currency, bool sell, DateTime date, bool average, bool previousDay);
+    }
+
+    public interface IHmfDocumentCalculator
+    {
+        PositionRecalculationResult RecalculatePosition(PositionRecalculationRequest request);
+        VatCalculationResult CalculateVate(VatCalculationRequest request);
+        DocumentProductInfoDTO GetPositionProductInfo(int productId);
+        DateTime CalculateSaleDocumentPaymentDeadline(DateTime? saleDate, DateTime? issueDate, int PaymentDelay);
+    }
+
+    public interface IHmfSaleDocGenerator
+    {
+    }
+
+    public interface IHmfOrderGenerator
+    {
+    }
+
+    public interface IHmfInventoryDocumentGenerator
+    {
+    }
+
+    public interface IHmfDocumentFactory
+    {
+        void ShowForm(int documentId);
+        int CanEditDocument(int docId);
+        int Confirm(int docId, string dontLockIds);
+        int PublishDocument(int docId, List<int> storeDocumentIds);
+    }
+
+    public interface IHmfSaleDocFactory : IHmfDocumentFactory
+    {
+        IHmfSaleDocGenerator CreateNew();
+    }
+
+    public interface IHmfOrderFactory : IHmfDocumentFactory
+    {
+        IHmfOrderGenerator CreateNew();
+        int CreateInvoice(int orderId);
+    }
+
+    public interface IHmfInventoryDocumentFactory : IHmfDocumentFactory
+    {
+        IHmfInventoryDocumentGenerator CreateNew();
+    }
+
+    public interface IHmfHtmlHelpManager
+    {
+        string GetHelpIndexURL();
+    }
+
+    public interface IHmfPrintSettings
+    {
+    }
+
+    public interface ICalculateVat
+    {
+    }
+
+    /// <summary>An amount of a product in an order position, in a unit.</summary>
+    public class ProductAmount
+    {
+        public ProductAmount(int orderPositionId, int? productId, double amount, string unitOfMeasure)
+        {
+            OrderPositionId = orderPositionId;
+            ProductId = productId;
+            Amount = amount;
+            UnitOfMeasure = unitOfMeasure;
+        }
+
+        public int OrderPositionId { get; }
+        public int? ProductId { get; }
+        public double Amount { get; }
+        public string UnitOfMeasure { get; }
+    }
+
+    public class OrderPositionWithUnitOfMeasure
+    {
+        public int OrderPositionId { get; set; }
+        public string UnitOfMeasureName { get; set; }
+    }
+
+    public interface IProductAmountProvider
+    {
+        ProductAmount GetAmountOfProductInOrderPosition(int orderPositionId);
+        ProductAmount GetAmountOfProductInOrderPosition(int orderPositionId, string unitOfMeasure);
+        IEnumerable<ProductAmount> GetAmountOfProductInOrderPositions(IEnumerable<int> orderPositionIds);
+        IEnumerable<ProductAmount> GetAmountOfProductInOrderPositions(IEnumerable<OrderPositionWithUnitOfMeasure> orderPositionIds);
+        IEnumerable<ProductAmount> GetAmountOfProductInOrderPositions(IEnumerable<int> orderPositionIds, string unitOfMeasure);
+        IEnumerable<ProductAmount> GetAmountOfProductInOrderPositions(IEnumerable<int> orderPositionIds, IEnumerable<string> unitsOfMeasure);
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.DataPersistence
+{
+    public interface IDTOFactory<T>
+    {
+        T CreateNew();
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.Providers
+{
+    public interface IHMFCardIndexFeaturesSwitch
+    {
+        bool IsOwnOrdersFuncAvailable { get; }
+        bool IsOrdersFuncAvailable { get; }
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.DTO.Currency
+{
+    public class CurrencyRate
+    {
+        public string Currency { get; set; }
+        public decimal Rate { get; set; }
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.DTO.Products
+{
+    public class DocumentProductInfoDTO
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string Shortcut { get; set; }
+        public ProductType ProductType { get; set; }
+        public ProductType ProductTypeExt { get; set; }
+        public bool IsActive { get; set; }
+        public bool Mpp { get; set; }
+        public string JPK_V7 { get; set; }
+        public string RecordUnitOfMeasurement { get; set; }
+        public string DefaultUnitOfMeasurement { get; set; }
+        public List<string> UnitsOfMeasurement { get; set; }
+        public List<decimal> ConversionFactors { get; set; }
+        public int VatRateId { get; set; }
+        public bool IsPriceNegotiable { get; set; }
+        public bool IsReverseCharge { get; set; }
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.DTO.Pricings
+{
+    public class PositionRecalculationRequest
+    {
+        public int PositionId { get; set; }
+        public int? ProductId { get; set; }
+        public int? ContractorId { get; set; }
+        public int DepartmentId { get; set; }
+        public int PriceGroup { get; set; }
+        public int? VatRateId { get; set; }
+        public bool IsReverseCharge { get; set; }
+        public string UnitOfMeasure { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal? Price { get; set; }
+        public decimal? Discount { get; set; }
+        public decimal? PriceWithDiscount { get; set; }
+        public string Currency { get; set; }
+        public List<CurrencyRate> CurrencyRates { get; set; }
+        public bool Gross { get; set; }
+        public DateTime OperationDate { get; set; }
+        public DateTime? IssueDate { get; set; }
+        public DateTime? SaleDate { get; set; }
+        public RecalculateVariant Calculation { get; set; }
+        public DocumentBaseTypeEnum DocumentBaseType { get; set; }
+
+        public PositionRecalculationRequest Copy() => (PositionRecalculationRequest)MemberwiseClone();
+    }
+
+    public class PositionRecalculationResult
+    {
+        public DocumentProductInfoDTO ProductInfo { get; set; }
+        public int VatRateId { get; set; }
+        public bool IsReverseCharge { get; set; }
+        public string UnitOfMeasurement { get; set; }
+        public string Currency { get; set; }
+        public decimal BasePrice { get; set; }
+        public decimal PriceListPrice { get; set; }
+        public decimal Price { get; set; }
+        public decimal Discount { get; set; }
+        public decimal PriceWithDiscount { get; set; }
+        public decimal PricePL { get; set; }
+        public decimal PriceWithDiscountPL { get; set; }
+        public decimal ValueNet { get; set; }
+        public decimal ValueGross { get; set; }
+        public decimal ValueNetPL { get; set; }
+        public decimal ValueVatPL { get; set; }
+        public List<PositionRecalculationResult> ElementsCalculationResult { get; set; }
+    }
+
+    public class PriceCalculationParameters
+    {
+        public short PriceTypeId { get; set; }
+        public int ProductId { get; set; }
+        public int ProductKindId { get; set; }
+        public int ContractorId { get; set; }
+        public int ContractorKindId { get; set; }
+        public int DepartmentId { get; set; }
+        public DateTime Date { get; set; }
+        public bool IncludeProductPrice { get; set; }
+        public decimal Amount { get; set; }
+        public bool UsePeriodPricing { get; set; }
+        public DocumentBaseTypeEnum DocumentBaseType { get; set; }
+        public int PositionId { get; set; }
+        public bool ProductRegularPriceOnly { get; set; }
+    }
+
+    public class PriceCalculationResult
+    {
+        public decimal Price { get; set; }
+        public string Currency { get; set; }
+        public decimal Discount { get; set; }
+        public string AmountDiscountCurrency { get; set; }
+        public decimal AmountDiscountPrice { get; set; }
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.DTO.VAT
+{
+    public class VatCalculationRequestPosition
+    {
+        public int VatRateId { get; set; }
+        public decimal Value { get; set; }
+    }
+
+    public class VatCalculationRequest
+    {
+        public List<VatCalculationRequestPosition> Positions { get; set; }
+        public bool? SumOfPositionsCalculationMethod { get; set; }
+        public bool IsGross { get; set; }
+        public decimal CurrencyRate { get; set; }
+    }
+
+    public class VatCalculationResultPosition
+    {
+        public int VatRateId { get; set; }
+        public decimal ValueNet { get; set; }
+        public decimal ValueGross { get; set; }
+        public decimal ValueNetPL { get; set; }
+        public decimal ValueGrossPL { get; set; }
+        public decimal ValueVat { get; set; }
+    }
+
+    public class VatCalculationResult
+    {
+        public List<VatCalculationResultPosition> Positions { get; set; }
+        public decimal VatValue { get; set; }
+        public decimal ValueNet { get; set; }
+        public decimal ValueGross { get; set; }
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.Services.Pricing
+{
+    public interface IPriceService
+    {
+        PriceCalculationResult GetPrice(PriceCalculationParameters parameters);
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.Repositories.Pricing
+{
+    public interface IVatRatesRepository
+    {
+        VatRate GetById(int id);
+        VatRate GetNP();
+        VatRate GetDefault(DateTime date);
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.Repositories.WorkParameters
+{
+    public interface IWorkParametersRepository
+    {
+        WorkParameter GetParameterById(int id);
+    }
+}
+
+namespace Sage.PL.Handel.Dal.Repositories
+{
+    public interface IOrderPositionProductsRepository
+    {
+        OrderPositionProduct GetOrderPositionById(int orderPositionId);
+        IEnumerable<OrderPositionProduct> GetOrderPositionsById(IEnumerable<int> orderPositionIds);
+    }
+}
