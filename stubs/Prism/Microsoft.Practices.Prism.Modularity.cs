@@ -34,6 +34,7 @@ namespace Microsoft.Practices.Prism.Modularity
         public string ModuleName { get; set; }
     }
 
+    [Serializable]
     public class ModuleInfo
     {
         public ModuleInfo()
