@@ -152,7 +152,7 @@ namespace Sage.PL.App.Interfaces.Commands
 namespace Sage.PL.App.Interfaces.BasUpdate
 {
     public class BasUpdateInfoEx { }
-    public interface IBasUpdateSubscription { }
+
 }
 
 namespace Sage.PL.App.Interfaces.Services

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace Sage.PL.Common.Interfaces
 {
-    public enum MessageResult { None, Yes, No, Cancel, OK }
-
     public interface IAskBeforeClose { }
     public interface IClosingAware { }
 }
@@ -28,7 +26,7 @@ namespace Sage.PL.Users.Interfaces.Services
 
 namespace Sage.PL.Company.Interfaces.Services
 {
-    public interface ICompanyDataService { }
+
 }
 
 namespace Sage.PL.Common.Application

@@ -4,9 +4,14 @@ using System.Collections.Generic;
 
 namespace Sage.PL.HandelBusinessLayer.Enums
 {
-    public enum DocumentBaseTypeEnum { None, Sale, Order }
+    public enum DocumentBaseTypeEnum { None, Sale, Order, ForeignOrder, Inventory, Purchase }
     public enum DocumentTypeEnum { }
-    public enum ProductType { Normal, Service, Composite, NormalItem, Stock, Kit }
+    public enum ProductType { Normal, Service, Composite, NormalItem, Stock, Kit,
+        Article,
+        ProductSetWithoutPrice,
+        ProductsSetWithPrice,
+        MarginService
+    }
     public enum ProductSaleMethod { FIFO, LIFO }
 }
 namespace Sage.PL.Handel.BusinessLayer.Enums
@@ -23,7 +28,11 @@ namespace Sage.PL.Handel.BusinessLayer.Enums
     public enum RecalculateVariant
     {
         Undefined, UnitPrice, NetAndQuantity, GrossAndPrice, Quantity, Discount,
-        NONE, INITIALIZE, PRODUCT, PRODUCT_ID, ISSUE_DATE, SALE_DATE, UPDATE_ROW, DISCOUNT_PERCENT
+        NONE, INITIALIZE, PRODUCT, PRODUCT_ID, ISSUE_DATE, SALE_DATE, UPDATE_ROW, DISCOUNT_PERCENT,
+        ChangeProduct,
+        ChangeDocumentBaseDocument,
+        ChangeCurrencyPrice,
+        ChangePriceGross
     }
 }
 namespace Sage.PL.HandelBusinessLayer.Entities
@@ -40,6 +49,7 @@ namespace Sage.PL.HandelBusinessLayer.Entities
         public int Id { get; set; }
         public string Symbol { get; set; }
         public decimal Rate { get; set; }
+        public double Value { get; set; }
     }
     public class UnitOfMeasure
     {
@@ -61,7 +71,7 @@ namespace Sage.PL.Handel.BusinessLayer.Entities
 }
 namespace Sage.PL.Handel.BusinessLayer.Entities.Pricing
 {
-    public class SellingPriceType { }
+
 }
 namespace Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates
 {

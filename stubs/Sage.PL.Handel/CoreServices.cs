@@ -22,10 +22,13 @@ namespace Sage.PL.Handel.Core.Interfaces.Repositories.Inventories
 }
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.Products
 {
-    public interface IProductRepository { }
+
     public interface IVatRatesRepository
     {
         IQueryable<Sage.PL.HandelBusinessLayer.Entities.VatRate> GetAll(Sage.PL.Users.Interfaces.Services.WorkingContext context = null);
+        Sage.PL.HandelBusinessLayer.Entities.VatRate GetById(int id);
+        Sage.PL.HandelBusinessLayer.Entities.VatRate GetNP();
+        Sage.PL.HandelBusinessLayer.Entities.VatRate GetDefault(System.DateTime date);
     }
     public interface IUoMRepository
     {

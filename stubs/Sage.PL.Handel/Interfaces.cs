@@ -62,80 +62,15 @@ namespace Sage.PL.Handel.Interfaces.DTO.Positions
 }
 namespace Sage.PL.Handel.Interfaces.DTO.Products
 {
-    public class DocumentProductInfoDTO
-    {
-        public string Shortcut { get; set; }
-        public string Name { get; set; }
-        public Sage.PL.HandelBusinessLayer.Enums.ProductType? ProductType { get; set; }
-        public List<string> UnitsOfMeasurement { get; set; }
-    }
+
 }
 namespace Sage.PL.Handel.Interfaces.DTO.Pricings
 {
-    public class PositionRecalculationRequest
-    {
-        public int? ProductId { get; set; }
-        public int? ContractorId { get; set; }
-        public string Currency { get; set; }
-        public string UnitOfMeasure { get; set; }
-        public decimal Quantity { get; set; }
-        public List<Sage.PL.Handel.Interfaces.DTO.Currency.CurrencyRate> CurrencyRates { get; set; }
-        public bool Gross { get; set; }
-        public int PriceGroup { get; set; }
-        public int DepartmentId { get; set; }
-        public DateTime OperationDate { get; set; }
-        public decimal? Price { get; set; }
-        public decimal? PriceWithDiscount { get; set; }
-        public decimal? Discount { get; set; }
-        public Sage.PL.Handel.BusinessLayer.Enums.RecalculateVariant Calculation { get; set; }
-        public Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum DocumentBaseType { get; set; }
-        public int PositionId { get; set; }
-        public int? VatRateId { get; set; }
-        public bool IsReverseCharge { get; set; }
-    }
-    public class PositionRecalculationResult
-    {
-        public Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO ProductInfo { get; set; }
-        public int? VatRateId { get; set; }
-        public bool IsReverseCharge { get; set; }
-        public string UnitOfMeasurement { get; set; }
-        public decimal Price { get; set; }
-        public decimal PriceListPrice { get; set; }
-        public decimal PriceWithDiscount { get; set; }
-        public decimal BasePrice { get; set; }
-        public decimal ValueNet { get; set; }
-        public decimal ValueGross { get; set; }
-        public decimal ValueVatPL { get; set; }
-    }
+
 }
 namespace Sage.PL.Handel.Interfaces.DTO.VAT
 {
-    public class VatCalculationRequestPosition
-    {
-        public int VatRateId { get; set; }
-        public decimal Value { get; set; }
-    }
-    public class VatCalculationRequest
-    {
-        public bool IsGross { get; set; }
-        public decimal CurrencyRate { get; set; }
-        public bool? SumOfPositionsCalculationMethod { get; set; }
-        public List<VatCalculationRequestPosition> Positions { get; set; }
-    }
-    public class VatCalculationResultPosition
-    {
-        public int VatRateId { get; set; }
-        public decimal ValueNet { get; set; }
-        public decimal ValueVat { get; set; }
-        public decimal ValueGross { get; set; }
-    }
-    public class VatCalculationResult
-    {
-        public List<VatCalculationResultPosition> Positions { get; set; } = new List<VatCalculationResultPosition>();
-        public decimal ValueNet { get; set; }
-        public decimal VatValue { get; set; }
-        public decimal ValueGross { get; set; }
-    }
+
 }
 namespace Sage.PL.Handel.Interfaces.DBO.Documents
 {
@@ -221,7 +156,7 @@ namespace Sage.PL.Handel.Interfaces.Services.Reports
 }
 namespace Sage.PL.Handel.Interfaces.Providers
 {
-    public interface IHMFCardIndexFeaturesSwitch { }
+
 }
 namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 {
@@ -297,11 +232,7 @@ namespace Sage.PL.Handel.Interfaces.DTO.InventoryDocuments
 }
 namespace Sage.PL.Handel.Interfaces.DTO.Currency
 {
-    public class CurrencyRate
-    {
-        public string Currency { get; set; }
-        public decimal Rate { get; set; }
-    }
+
 }
 namespace Sage.PL.Handel.Interfaces.Consts
 {

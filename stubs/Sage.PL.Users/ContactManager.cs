@@ -7,11 +7,6 @@ using Sage.PL.Users.Interfaces.DTO;
 
 namespace Sage.PL.Users.Interfaces.DTO
 {
-    public class User
-    {
-        public int Id { get; set; }
-        public string Login { get; set; }
-    }
 
     public class OperationId
     {
@@ -26,11 +21,6 @@ namespace Sage.PL.Users.Interfaces.DTO
 
 namespace Sage.PL.Users.Interfaces.Services
 {
-    public interface ILoginService
-    {
-        User CurrentUser { get; }
-        event EventHandler<CancelEventArgs> UserLoggingOff;
-    }
 
     public interface IUsersService
     {

@@ -40,11 +40,16 @@ namespace HM.Tests
             }
 
             public PositionRecalculationResult RecalculatePosition(PositionRecalculationRequest request) => null;
+            public Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO GetPositionProductInfo(int productId) => throw new NotSupportedException();
+            public DateTime CalculateSaleDocumentPaymentDeadline(DateTime? saleDate, DateTime? issueDate, int paymentDelay) => throw new NotSupportedException();
         }
 
         private class VatRates : IVatRatesRepository
         {
             public IQueryable<VatRate> GetAll(Sage.PL.Users.Interfaces.Services.WorkingContext context = null) => new[] { new VatRate { Id = 1, Symbol = "23" } }.AsQueryable();
+            public VatRate GetById(int id) => GetAll().FirstOrDefault(r => r.Id == id);
+            public VatRate GetNP() => throw new NotSupportedException();
+            public VatRate GetDefault(DateTime date) => throw new NotSupportedException();
         }
 
         private static IUnityContainer ContainerAs009Registers(RecordingCalculator calculator)

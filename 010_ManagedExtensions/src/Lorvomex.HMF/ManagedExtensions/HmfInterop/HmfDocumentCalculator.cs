@@ -2,6 +2,7 @@ using Sage.PL.Handel.Core.Interfaces.Repositories.Products;
 using Sage.PL.Handel.Interfaces;
 using Sage.PL.Handel.Interfaces.HmfInterop;
 using Sage.PL.Handel.Interfaces.Repositories.Pricing;
+using ISellingPriceTypesRepository = Sage.PL.Handel.Core.Interfaces.Repositories.Products.ISellingPriceTypesRepository;
 using Sage.PL.Handel.Interfaces.Services.Pricing;
 
 namespace Lorvomex.HMF.ManagedExtensions.HmfInterop
