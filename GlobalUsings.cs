@@ -45,3 +45,17 @@ namespace Sage.PL.Handel.BusinessLayer.Services { }
 namespace Sage.PL.Handel.BusinessLayer.Services.Clasifications { }
 namespace Sage.PL.Handel.BusinessLayer.Services.Inventories { }
 namespace Sage.PL.Wpf.Core.ViewModel { }
+namespace Handel.Reservations.ApplicationLayer.Services { }
+namespace Sage.PL.Forte.Handel.AppInterfaces.Repositories { }
+namespace Sage.PL.Forte.Handel.AppInterfaces.Repositories.Sales { }
+namespace Sage.PL.Forte.Handel.AppInterfaces.Services.Attachments { }
+namespace Sage.PL.Forte.Handel.AppInterfaces.Services.Reservations { }
+namespace Sage.PL.Handel.Interfaces.DBO.Contractors { }
+namespace Sage.PL.Handel.Interfaces.DBO.DTOExtensions.Orders { }
+namespace Sage.PL.Handel.Interfaces.DBO.Products { }
+namespace Sage.PL.Handel.Interfaces.DTO.Descriptions { }
+namespace Sage.PL.Handel.Interfaces.DTO.Notices { }
+namespace Sage.PL.Handel.Interfaces.Enums.Common { }
+namespace Sage.PL.Handel.Interfaces.Enums.Dictionary { }
+namespace Sage.PL.Handel.Interfaces.Repositories.Clasifications { }
+namespace Sage.PL.Handel.Interfaces.Validation { }

@@ -14,9 +14,93 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
         Sage.PL.Handel.Interfaces.DTO.Pricings.PositionRecalculationResult RecalculatePosition(Sage.PL.Handel.Interfaces.DTO.Pricings.PositionRecalculationRequest request);
     }
     public interface IHmfNavigator { }
-    public interface IHmfOrderFactory { }
-    public interface IHmfOrderGenerator { }
+    public interface IHmfOrderFactory
+    {
+        IHmfOrderGenerator CreateNew();
+        int Confirm(int docId, string dontLockIds);
+    }
+    public interface IHmfOrderGenerator : IDisposable
+    {
+        void SetField(string name, object value);
+        string GetField(string name);
+        void BeginSection(string name);
+        void EndSection();
+        int Create();
+        int Edit();
+    }
     public interface IHmfPositionManager { }
-    public interface IHmfSaleDocFactory { }
-    public interface IHmfSaleDocGenerator { }
+    public interface IHmfSaleDocFactory
+    {
+        IHmfSaleDocGenerator CreateNew();
+        int Confirm(int docId, string dontLockIds);
+    }
+    /// <summary>The host's IORec record of a sale document: fields and nested sections, then Create (new document) or Edit.</summary>
+    public interface IHmfSaleDocGenerator : IDisposable
+    {
+        void SetField(string name, object value);
+        string GetField(string name);
+        void BeginSection(string name);
+        void EndSection();
+        int Create();
+        int Edit();
+    }
+}
+namespace Sage.PL.Handel.Interfaces.HmfInterop
+{
+    /// <summary>The host's IORec generator: keeps the fields and sections it is given; Create hands back the new document's id.</summary>
+    public class HmfIORecGenerator : IHmfSaleDocGenerator, IHmfOrderGenerator
+    {
+        public class Section
+        {
+            public string Name { get; set; }
+            public List<KeyValuePair<string, object>> Fields { get; } = new List<KeyValuePair<string, object>>();
+            public List<Section> Sections { get; } = new List<Section>();
+
+            public object this[string name] => Fields.FindLast(f => f.Key == name).Value;
+
+            public IEnumerable<Section> All(string name) => Sections.FindAll(s => s.Name == name);
+        }
+
+        private readonly Stack<Section> open = new Stack<Section>();
+        private readonly int newId;
+
+        public HmfIORecGenerator(int newId)
+        {
+            this.newId = newId;
+            open.Push(Document);
+        }
+
+        public Section Document { get; } = new Section();
+
+        public bool Created { get; private set; }
+
+        public bool Edited { get; private set; }
+
+        public void SetField(string name, object value) => open.Peek().Fields.Add(new KeyValuePair<string, object>(name, value));
+
+        public string GetField(string name) => Convert.ToString(open.Peek()[name], System.Globalization.CultureInfo.InvariantCulture);
+
+        public void BeginSection(string name)
+        {
+            var section = new Section { Name = name };
+            open.Peek().Sections.Add(section);
+            open.Push(section);
+        }
+
+        public void EndSection() => open.Pop();
+
+        public int Create()
+        {
+            Created = true;
+            return newId;
+        }
+
+        public int Edit()
+        {
+            Edited = true;
+            return 0;
+        }
+
+        public void Dispose() { }
+    }
 }

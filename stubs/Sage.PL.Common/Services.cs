@@ -9,6 +9,7 @@ namespace Sage.PL.Common.Interfaces
     public interface IShowMessage
     {
         void ShowMessage(string message, string caption = null);
+        void ShowWarning(string message, string caption = null);
         MessageResult ShowQuestion(string message, string caption = null);
     }
     public interface IAskBeforeClose { }

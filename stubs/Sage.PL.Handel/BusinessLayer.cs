@@ -40,6 +40,8 @@ namespace Sage.PL.HandelBusinessLayer.Entities
         public int Id { get; set; }
         public string Symbol { get; set; }
         public decimal Rate { get; set; }
+        public short Type { get; set; }
+        public double Value { get; set; }
     }
     public class UnitOfMeasure
     {

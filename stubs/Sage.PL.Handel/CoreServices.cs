@@ -26,6 +26,7 @@ namespace Sage.PL.Handel.Core.Interfaces.Repositories.Products
     public interface IVatRatesRepository
     {
         IQueryable<Sage.PL.HandelBusinessLayer.Entities.VatRate> GetAll(Sage.PL.Users.Interfaces.Services.WorkingContext context = null);
+        Sage.PL.HandelBusinessLayer.Entities.VatRate GetById(int id);
     }
     public interface IUoMRepository
     {
@@ -43,13 +44,36 @@ namespace Sage.PL.Handel.Core.Interfaces.Services.Inventories
 }
 namespace Sage.PL.Handel.Core.Interfaces.Services.Sale
 {
-    public interface ISaleDocumentsService { }
-    public interface ISaleDocumentServicePlugin { }
+    public interface ISaleDocumentsService
+    {
+        bool Save(Sage.PL.Handel.Interfaces.DTO.Sale.ISaleDocumentDTO saleDocumentDTO);
+        object[] SaveJsonForRI(string json, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentbasetypeenum);
+        bool SaveXMLToSQL(string xml, int? id, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentbasetypeenum, Sage.PL.Handel.Interfaces.DTO.Sale.ISaleDocumentDTO saleDocumentDTO, Sage.PL.HandelBusinessLayer.Enums.DocumentTypeEnum documentType);
+        bool Issue(Sage.PL.Handel.Interfaces.DTO.Sale.ISaleDocumentDTO saleDocumentDTO);
+        Sage.PL.Handel.Interfaces.DTO.Sale.ISaleDocumentDTO Load(int saleDocumentId);
+        IList<Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO> LoadCartPositionReservations(Guid positionGuid);
+        void DeleteTemporaryProductReservationsForDocumentAsync(Guid documentGuid);
+    }
+    public interface ISaleDocumentServicePlugin
+    {
+        void BeforeSave(Sage.PL.Handel.Interfaces.DTO.Sale.ISaleDocumentDTO saleDocumentDTO);
+        void Save(Sage.PL.Handel.Interfaces.DTO.Sale.ISaleDocumentDTO saleDocumentDTO);
+        void BeforeIssue(int orderId);
+        void AfterIssue(int orderId);
+    }
 }
 namespace Sage.PL.Handel.Core.Interfaces.Services.Documents
 {
-    public interface IDocumentAttachmentsService { }
-    public interface IDocumentNoticesService { }
+    public interface IDocumentAttachmentsService
+    {
+        void UpdateDocumentAttachments(List<DocumentAttachment> attachments);
+        IEnumerable<DocumentAttachment> GetAttachmentsForDocument(int documentId, int tableId);
+    }
+    public interface IDocumentNoticesService
+    {
+        void UpdateDocumentNote(int documentId, int tableId, string noteText);
+        string GetNoteForDocument(int documentId, int tableId);
+    }
 }
 namespace Sage.PL.Handel.Dal
 {

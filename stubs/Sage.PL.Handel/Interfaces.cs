@@ -21,8 +21,72 @@ namespace Sage.PL.Handel.Interfaces.DTO.AdditionalFields
 }
 namespace Sage.PL.Handel.Interfaces.DTO.Sale
 {
-    public interface ICommonSaleDocumentDTO { }
-    public interface ISaleDocumentDTO : ICommonSaleDocumentDTO { }
+    public interface ICommonSaleDocumentDTO : Sage.PL.Handel.Interfaces.DTO.Positions.ISalePositionsDTO
+    {
+        int Id { get; set; }
+        Guid Guid { get; set; }
+        int TableId { get; set; }
+        short BaseType { get; set; }
+        bool IsIssued { get; set; }
+        bool IsCanceled { get; set; }
+        bool HmImported { get; set; }
+        bool IsArchived { get; set; }
+        int DepartmentId { get; set; }
+        string DepartmentCode { get; set; }
+        int? DocumentTypeId { get; set; }
+        string DocumentTypeCode { get; set; }
+        int? DocumentNumerationId { get; set; }
+        string DocumentNumerationCode { get; set; }
+        string DocumentNumber { get; set; }
+        short DocumentStatus { get; set; }
+        string DocumentStatusDescription { get; set; }
+        int CatalogId { get; set; }
+        int KindId { get; set; }
+        string Tag { get; set; }
+        string Description { get; set; }
+        DateTime? IssueDate { get; set; }
+        DateTime? SaleDate { get; set; }
+        DateTime? InRegisterDate { get; set; }
+        DateTime? Deadline { get; set; }
+        int? ContractorId { get; set; }
+        string ContractorCode { get; set; }
+        Sage.PL.Handel.Interfaces.DTO.Contractors.ContractorAddressDataDTO ContractorAddressData { get; set; }
+        Sage.PL.Handel.Interfaces.DTO.IDocumentContractorInfoDTO CurrentContractorInfo { get; set; }
+        int? ReceiverId { get; set; }
+        string ReceiverCode { get; set; }
+        Sage.PL.Handel.Interfaces.DTO.Contractors.ContractorAddressDataDTO ReceiverAddressData { get; set; }
+        string ReceivedBy { get; set; }
+        int? PaymentRegisterId { get; set; }
+        string PaymentRegisterCode { get; set; }
+        int? PaymentFormId { get; set; }
+        string PaymentFormName { get; set; }
+        int PaymentFormDate { get; set; }
+        string Currency { get; set; }
+        decimal? CurrencyRate { get; set; }
+        int? SellingPriceTypeId { get; set; }
+        bool? IsGross { get; set; }
+        short CalculateVatMethod { get; set; }
+        decimal ValueNet { get; set; }
+        decimal ValueNetInCurrency { get; set; }
+        decimal ValueVat { get; set; }
+        decimal ValueGrossInCurrency { get; set; }
+        int ReservationType { get; set; }
+        bool SplitPayment { get; set; }
+        IDictionary<string, object> AdditionalFieldsValues { get; set; }
+        IList<Sage.PL.Handel.Interfaces.DTO.Attachments.IAttachmentDTO> Attachments { get; set; }
+        string NoticeText { get; set; }
+        List<Sage.PL.Handel.Interfaces.DTO.DbLocks.IAppLock> AppLocks { get; set; }
+    }
+    public interface ISaleDocumentDTO : ICommonSaleDocumentDTO
+    {
+        decimal AmountToPay { get; set; }
+        bool FromFiscalReceipt { get; set; }
+        bool IsSettled { get; set; }
+        string JpkV7 { get; set; }
+        string AccountingPattern { get; set; }
+        short FiscalizationState { get; set; }
+        short PublishInventoryDocumentMode { get; set; }
+    }
     public interface ISalePositionSettlementDTO
     {
         int Id { get; set; }
@@ -38,6 +102,21 @@ namespace Sage.PL.Handel.Interfaces.DTO.Sale
     }
     public class SalePositionSettlementDTO : ISalePositionSettlementDTO
     {
+        public SalePositionSettlementDTO() { }
+
+        public SalePositionSettlementDTO(ISalePositionSettlementDTO settlement)
+        {
+            Id = settlement.Id;
+            SalePositionId = settlement.SalePositionId;
+            OperationDate = settlement.OperationDate;
+            InventoryDocumentNumber = settlement.InventoryDocumentNumber;
+            InventoryId = settlement.InventoryId;
+            Quantity = settlement.Quantity;
+            Value = settlement.Value;
+            OriginalQuantity = settlement.OriginalQuantity;
+            OriginalValue = settlement.OriginalValue;
+            WarehouseDelivery = settlement.WarehouseDelivery;
+        }
         public int Id { get; set; }
         public int? SalePositionId { get; set; }
         public DateTime? OperationDate { get; set; }
@@ -57,8 +136,35 @@ namespace Sage.PL.Handel.Interfaces.DTO.Orders
 }
 namespace Sage.PL.Handel.Interfaces.DTO.Positions
 {
-    public interface ISalePositionDTO { }
-    public interface ISalePositionsDTO { }
+    public interface ISalePositionDTO
+    {
+        int? Id { get; set; }
+        Guid Guid { get; set; }
+        int OrdinalNumber { get; set; }
+        int? ProductId { get; set; }
+        string ProductCode { get; set; }
+        string ProductName { get; set; }
+        string ProductDescription { get; set; }
+        string UnitOfMeasurement { get; set; }
+        decimal Quantity { get; set; }
+        int? PriceTypeId { get; set; }
+        decimal PriceListPriceInCurrency { get; set; }
+        decimal Price { get; set; }
+        decimal ValueNet { get; set; }
+        decimal ValueGross { get; set; }
+        decimal ValueVat { get; set; }
+        int? VatRateId { get; set; }
+        int ReservationType { get; set; }
+        bool ReverseCharge { get; set; }
+        string JPK_V7 { get; set; }
+        string AccountingPattern { get; set; }
+        IList<Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO> SalePositionSettlements { get; set; }
+        dynamic DynamicFields { get; set; }
+    }
+    public interface ISalePositionsDTO
+    {
+        IList<ISalePositionDTO> Positions { get; set; }
+    }
 }
 namespace Sage.PL.Handel.Interfaces.DTO.Products
 {
@@ -140,8 +246,16 @@ namespace Sage.PL.Handel.Interfaces.DTO.VAT
 namespace Sage.PL.Handel.Interfaces.DBO.Documents
 {
     public class DocumentProductInfoDBO { }
-    public class SalePositionDBO { }
-    public class ForeignOrderPositionDBO { }
+    public class SalePositionDBO
+    {
+        public int Id { get; set; }
+        public int OrdinalNumber { get; set; }
+    }
+    public class ForeignOrderPositionDBO
+    {
+        public int Id { get; set; }
+        public int OrdinalNumber { get; set; }
+    }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories
 {
@@ -149,8 +263,14 @@ namespace Sage.PL.Handel.Interfaces.Repositories
     {
         IEnumerable<Sage.PL.Handel.Interfaces.DTO.AdditionalFields.AdditionalField> GetFields(Guid clasificationGuid, bool onlyActive);
         Dictionary<string, object> GetDocumentFieldsValues(Guid clasificationGuid, int documentId);
+        void SaveDoucmentFieldsValues(Guid clasificationGuid, int documentId, IDictionary<string, object> values);
+        Dictionary<int, dynamic> GetPositionsFieldsValues(Guid clasificationGuid, int documentId);
     }
-    public interface IDocumentToXMLToSQLRepository { }
+    public interface IDocumentToXMLToSQLRepository
+    {
+        int SaveDocumentFromXML(string xml, int? id, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentBaseType, bool calculateRequestOutValueMethod);
+        object[] SaveJsonForRI(string json, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentBaseType);
+    }
     public interface IDocumentsKindsRepository { }
     public interface IFieldLookupRepository
     {
@@ -179,11 +299,17 @@ namespace Sage.PL.Handel.Interfaces.Repositories.Sales
     public interface ISaleDocumentRepository
     {
         DateTime? GetLatestDocumentIssueDate();
+        Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO Get(int id);
+        int GetConnectedDueDocumentId(int saleDocumentId);
+        IEnumerable<Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO> GetCartPositionReservations(Guid positionGuid);
     }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Orders
 {
-    public interface IForeignOrderRepository { }
+    public interface IForeignOrderRepository
+    {
+        Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO Get(int id);
+    }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Departments
 {
@@ -192,7 +318,16 @@ namespace Sage.PL.Handel.Interfaces.Repositories.Departments
 namespace Sage.PL.Handel.Interfaces.Services.Reservations
 {
     public interface IDocumentReservationManager { }
-    public interface IProductReservationService { }
+    public interface IProductReservationService
+    {
+        void DeleteTemporaryProductReservationsForDocument(Guid documentGuid);
+        void DeleteTemporaryProductReservationsForDocumentAsync(Guid documentGuid);
+        void UpdateContractorAndIssueDateForPermanentReservationsForDocument(int tableId, int documentId, int? contractorId, DateTime? issueDate);
+        void UpdateContractorForProductReservationsForDocument(int tableId, int documentId, Guid documentGuid, int? contractorId);
+        void MergeProductReservationsForDocument(int tableId, int documentId);
+        Sage.PL.HandelBusinessLayer.Entities.Inventories.InventoryState GetInventoryState(int productId, int inventoryId);
+        void GetTotalInventoryState(int productId, out decimal amountInStore, out decimal amountToSale);
+    }
 }
 namespace Sage.PL.Handel.Interfaces.Services.Documents
 {
@@ -211,8 +346,24 @@ namespace Sage.PL.Handel.Interfaces.Services.Documents
 }
 namespace Sage.PL.Handel.Interfaces.Services.Orders
 {
-    public interface IForeignOrdersService { }
-    public interface IForeignOrderServicePlugin { }
+    public interface IForeignOrdersService
+    {
+        bool Save(Sage.PL.Handel.Interfaces.DTO.Orders.IForeignOrderDTO foreignOrderDTO);
+        object[] SaveJsonForRI(string json, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentbasetypeenum);
+        bool SaveXMLToSQL(string xml, int? id, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentbasetypeenum, Sage.PL.Handel.Interfaces.DTO.Orders.IForeignOrderDTO foreignOrderDTO, Sage.PL.HandelBusinessLayer.Enums.DocumentTypeEnum documentType);
+        bool Issue(Sage.PL.Handel.Interfaces.DTO.Orders.IForeignOrderDTO foreignOrderDTO);
+        Sage.PL.Handel.Interfaces.DTO.Orders.IForeignOrderDTO Load(int orderId);
+        void GetInventoryState(int productId, int inventoryId, out decimal amountInStore, out decimal amountToSale);
+        void GetTotalInventoryState(int productId, out decimal amountInStore, out decimal amountToSale);
+        void DeleteTemporaryProductReservationsForDocumentAsync(Guid documentGuid);
+    }
+    public interface IForeignOrderServicePlugin
+    {
+        void BeforeSave(Sage.PL.Handel.Interfaces.DTO.Orders.IForeignOrderDTO foreignOrderDTO);
+        void Save(Sage.PL.Handel.Interfaces.DTO.Orders.IForeignOrderDTO foreignOrderDTO);
+        void BeforeIssue(int orderId);
+        void AfterIssue(int orderId);
+    }
     public interface IForeignOrderViewModelPlugin { }
 }
 namespace Sage.PL.Handel.Interfaces.Services.Reports
@@ -262,8 +413,7 @@ namespace Sage.PL.Handel.Interfaces.DataPersistence
 }
 namespace Sage.PL.Handel.Interfaces.Enums
 {
-    public enum Tables { }
-    public enum DocumentTablesEnum { }
+    public enum Tables { Sales = 16, ZO = 45 }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Pricing
 {

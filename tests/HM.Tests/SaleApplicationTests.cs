@@ -9,13 +9,23 @@ using Sage.PL.Handel.ApplicationLayer.Interfaces;
 using Sage.PL.Handel.BusinessLayer.Enums;
 using Sage.PL.Handel.Core.Interfaces.Repositories.Products;
 using Sage.PL.Handel.Core.Interfaces.Services.Inventories;
+using Sage.PL.Handel.Core.Interfaces.Services.Documents;
+using Sage.PL.Handel.Core.Interfaces.Services.Sale;
+using Sage.PL.Handel.Interfaces.DBO.Documents;
 using Sage.PL.Handel.Interfaces.DTO;
+using Sage.PL.Handel.Interfaces.DTO.Contractors;
+using Sage.PL.Handel.Interfaces.DTO.Orders;
+using Sage.PL.Handel.Interfaces.DTO.Positions;
 using Sage.PL.Handel.Interfaces.DTO.InventoryDocuments;
 using Sage.PL.Handel.Interfaces.DTO.Pricings;
 using Sage.PL.Handel.Interfaces.DTO.Sale;
 using Sage.PL.Handel.Interfaces.DTO.VAT;
 using Sage.PL.Handel.Interfaces.HmfInterop;
 using Sage.PL.Handel.Interfaces.Repositories;
+using Sage.PL.Handel.Interfaces.Repositories.Orders;
+using Sage.PL.Handel.Interfaces.Repositories.Sales;
+using Sage.PL.Handel.Interfaces.Services.Orders;
+using Sage.PL.Handel.Interfaces.Services.Reservations;
 using Sage.PL.HandelBusinessLayer.Entities;
 using Sage.PL.HandelBusinessLayer.Enums;
 using Sage.PL.SaleDocuments.ApplicationLayer.ViewModels.Documents;
@@ -44,7 +54,8 @@ namespace HM.Tests
 
         private class VatRates : IVatRatesRepository
         {
-            public IQueryable<VatRate> GetAll(Sage.PL.Users.Interfaces.Services.WorkingContext context = null) => new[] { new VatRate { Id = 1, Symbol = "23" } }.AsQueryable();
+            public IQueryable<VatRate> GetAll(Sage.PL.Users.Interfaces.Services.WorkingContext context = null) => new[] { new VatRate { Id = 1, Symbol = "23", Type = 1, Value = 23 } }.AsQueryable();
+            public VatRate GetById(int id) => GetAll().FirstOrDefault(v => v.Id == id);
         }
 
         private static IUnityContainer ContainerAs009Registers(RecordingCalculator calculator)
@@ -118,6 +129,9 @@ namespace HM.Tests
         {
             public IEnumerable<Sage.PL.Handel.Interfaces.DTO.AdditionalFields.AdditionalField> GetFields(Guid clasificationGuid, bool onlyActive) => Enumerable.Empty<Sage.PL.Handel.Interfaces.DTO.AdditionalFields.AdditionalField>();
             public Dictionary<string, object> GetDocumentFieldsValues(Guid clasificationGuid, int documentId) => new Dictionary<string, object>();
+            public readonly List<int> SavedFor = new List<int>();
+            public void SaveDoucmentFieldsValues(Guid clasificationGuid, int documentId, IDictionary<string, object> values) => SavedFor.Add(documentId);
+            public Dictionary<int, dynamic> GetPositionsFieldsValues(Guid clasificationGuid, int documentId) => new Dictionary<int, dynamic>();
         }
 
         private class Stock : IInventorySettlementsService
@@ -181,6 +195,171 @@ namespace HM.Tests
             Assert.Equal(500, ((string)values.Single().Value).Length);
             Assert.Equal(text.Id.GuidId, values.Single().Key.GuidId);
             Assert.Empty(service.GetDynamicColumnsDefinitions(Guid.NewGuid().ToString()));
+        }
+    
+
+        /// <summary>The host and the trade core around the IORec services: the generator, the stored documents, notes, reservations and messages.</summary>
+        private class Host : IHmfSaleDocFactory, IHmfOrderFactory, ISaleDocumentRepository, IForeignOrderRepository, IDocumentAttachmentsService, IDocumentNoticesService,
+            IDocumentToXMLToSQLRepository, IProductReservationService, Sage.PL.Common.Interfaces.IShowMessage
+        {
+            public HmfIORecGenerator Generator = new HmfIORecGenerator(40);
+            public readonly List<string> Calls = new List<string>();
+            public SaleDocumentDBO Sale;
+            public ForeignOrderDBO Order;
+
+            IHmfSaleDocGenerator IHmfSaleDocFactory.CreateNew() => Generator;
+            IHmfOrderGenerator IHmfOrderFactory.CreateNew() => Generator;
+            public int Confirm(int docId, string dontLockIds) { Calls.Add($"Confirm {docId} {dontLockIds}"); return 1; }
+            public DateTime? GetLatestDocumentIssueDate() => null;
+            SaleDocumentDBO ISaleDocumentRepository.Get(int id) => Sale;
+            ForeignOrderDBO IForeignOrderRepository.Get(int id) => Order;
+            public int GetConnectedDueDocumentId(int saleDocumentId) => 77;
+            public IEnumerable<ISalePositionSettlementDTO> GetCartPositionReservations(Guid positionGuid) => null;
+            public void UpdateDocumentAttachments(List<DocumentAttachment> attachments) { }
+            public IEnumerable<DocumentAttachment> GetAttachmentsForDocument(int documentId, int tableId) => new DocumentAttachment[0];
+            public void UpdateDocumentNote(int documentId, int tableId, string noteText) => Calls.Add($"Note {tableId} {documentId} {noteText}");
+            public string GetNoteForDocument(int documentId, int tableId) => null;
+            public int SaveDocumentFromXML(string xml, int? id, DocumentBaseTypeEnum documentBaseType, bool calculateRequestOutValueMethod) => 12;
+            public object[] SaveJsonForRI(string json, DocumentBaseTypeEnum documentBaseType) => null;
+            public void DeleteTemporaryProductReservationsForDocument(Guid documentGuid) => Calls.Add("DeleteTemporary");
+            public void DeleteTemporaryProductReservationsForDocumentAsync(Guid documentGuid) { }
+            public void UpdateContractorAndIssueDateForPermanentReservationsForDocument(int tableId, int documentId, int? contractorId, DateTime? issueDate) => Calls.Add($"Permanent {tableId} {documentId}");
+            public void UpdateContractorForProductReservationsForDocument(int tableId, int documentId, Guid documentGuid, int? contractorId) => Calls.Add($"Contractor {tableId} {documentId}");
+            public void MergeProductReservationsForDocument(int tableId, int documentId) => Calls.Add($"Merge {tableId} {documentId}");
+            public Sage.PL.HandelBusinessLayer.Entities.Inventories.InventoryState GetInventoryState(int productId, int inventoryId) => new Sage.PL.HandelBusinessLayer.Entities.Inventories.InventoryState { AmountInStore = 5m, AmountToSale = 3m };
+            public void GetTotalInventoryState(int productId, out decimal amountInStore, out decimal amountToSale) { amountInStore = 9m; amountToSale = 8m; }
+            public void ShowMessage(string message, string caption = null) => Calls.Add("Message " + message);
+            public void ShowWarning(string message, string caption = null) => Calls.Add("Warning " + message);
+            public Sage.PL.Common.Interfaces.MessageResult ShowQuestion(string message, string caption = null) => Sage.PL.Common.Interfaces.MessageResult.Yes;
+        }
+
+        /// <summary>The services as 012's SaleModule.ConfigureContainer registers them, on the host.</summary>
+        private static IUnityContainer ContainerAs012Registers(Host host, NoFields fields)
+        {
+            var container = new UnityContainer();
+            foreach (var contract in host.GetType().GetInterfaces())
+                container.RegisterInstance(contract, host);
+            container.RegisterInstance<IVatRatesRepository>(new VatRates());
+            container.RegisterInstance<IAdditionalFieldsRepository>(fields);
+            container.RegisterType<ISaleDocumentsService, SaleDocumentsIORecService>(new Unity.Lifetime.ContainerControlledLifetimeManager());
+            container.RegisterType<IForeignOrdersService, ForeignOrdersIORecService>(new Unity.Lifetime.ContainerControlledLifetimeManager());
+            return container;
+        }
+
+        private static T TwoPositionDocument<T>(T dto) where T : CommonSaleDocumentDTO
+        {
+            dto.Guid = Guid.NewGuid();
+            dto.DepartmentCode = "D1";
+            dto.DocumentTypeCode = "FS";
+            dto.DocumentNumerationCode = "A";
+            dto.KindId = 3300;
+            dto.CatalogId = 2300;
+            dto.Tag = "0";
+            dto.IsGross = false;
+            dto.Currency = "EUR";
+            dto.CurrencyRate = 4.5m;
+            dto.IssueDate = new DateTime(2024, 5, 6);
+            dto.ContractorId = 3;
+            dto.ContractorCode = "KH1";
+            dto.ReceiverAddressData = new ContractorAddressDataDTO { Name = "Odbiorca", City = "Kraków" };
+            dto.PaymentRegisterId = 2;
+            dto.PaymentRegisterCode = "KASA";
+            dto.AppLocks = new List<Sage.PL.Handel.Interfaces.DTO.DbLocks.IAppLock>();
+            dto.Positions = new List<ISalePositionDTO>
+            {
+                new SalePositionDTO { OrdinalNumber = 1, ProductCode = "T1", Quantity = 2m, Price = 10m, ValueNet = 20m, ValueGross = 24.6m, VatRateId = 1, ReservationType = ReservationTypeEnum.FIFO,
+                    SalePositionSettlements = new List<ISalePositionSettlementDTO> { new SalePositionSettlementDTO { Quantity = 2m, WarehouseDelivery = new WarehouseDeliveryDTO { Id = 8 } } } },
+                new SalePositionDTO { OrdinalNumber = 2, ProductName = "Usługa", UnitOfMeasurement = "h", Quantity = 1m, Price = 5m, ValueNet = 5m }
+            };
+            return dto;
+        }
+
+        [Fact]
+        public void SaleDocumentSaveSendsTheHeaderAndBothPositionsToTheGenerator()
+        {
+            var host = new Host { Sale = new SaleDocumentDBO { Positions = new List<SalePositionDBO> { new SalePositionDBO { Id = 501, OrdinalNumber = 1 }, new SalePositionDBO { Id = 502, OrdinalNumber = 2 } } } };
+            var fields = new NoFields();
+            var service = ContainerAs012Registers(host, fields).Resolve<ISaleDocumentsService>();
+            var dto = TwoPositionDocument(new SaleDocumentDTO { NoticeText = "uwaga" });
+
+            Assert.True(service.Save(dto));
+
+            var doc = host.Generator.Document;
+            Assert.True(host.Generator.Created);
+            Assert.Equal(new object[] { "D1", "FS", "A", 2, 4.5m, "2024-05-06", "EUR" }, new[] { doc["dzial"], doc["typDk"], doc["seria"], doc["rodzajCeny"], doc["kurs"], doc["dataWystawienia"], doc["waluta"] });
+            Assert.Equal("3300", doc.All("rodzaj").Single()["id"]);
+            Assert.Equal("KH1", doc.All("DaneKh").Single()["khkod"]);
+            Assert.Equal("Kraków", doc.All("DaneOd").Single()["KhMiasto"]);
+            Assert.Equal("KASA", doc.All("rejestr").Single()["kod"]);
+            Assert.Single(doc.All("DontLockDocument"));
+            Assert.Equal(new object[] { 32, "77" }, new[] { doc["BaseId001"], doc["Id001"] });
+            var positions = doc.All("Pozycja dokumentu").ToList();
+            Assert.Equal(2, positions.Count);
+            Assert.Equal(new object[] { "T1", 2m, 20m }, new[] { positions[0]["kod"], positions[0]["ilosc"], positions[0]["wartosc"] });
+            Assert.Equal(8, positions[0].All("Dostawa").Single()["id_dostawy"]);
+            Assert.Equal(new object[] { 1, 23m }, new[] { positions[0].All("stVAT").Single()["typ"], positions[0].All("stVAT").Single()["wartosc"] });
+            Assert.Equal(new object[] { "szt", "h" }, positions.Select(p => p["jednostkaMiary"]));
+            Assert.Equal("Usługa", positions[1].All("Nazwa_Dl").Single()["opis"]);
+            Assert.Empty(positions[1].All("Dostawa"));
+            Assert.Equal(40, dto.Id);
+            Assert.Equal(new int?[] { 501, 502 }, dto.Positions.Select(p => p.Id));
+            Assert.Contains($"Note {(int)DocumentTablesEnum.PosisSprze} 40 uwaga", host.Calls);
+            Assert.Equal(new[] { 40, 501, 502 }, fields.SavedFor);
+        }
+
+        [Fact]
+        public void SaleDocumentFromXmlMovesTheReservationsOfThePositionsTable()
+        {
+            var host = new Host();
+            var service = ContainerAs012Registers(host, new NoFields()).Resolve<ISaleDocumentsService>();
+            var dto = TwoPositionDocument(new SaleDocumentDTO());
+
+            Assert.True(service.SaveXMLToSQL("<xml/>", 12, DocumentBaseTypeEnum.Sale, dto, default(DocumentTypeEnum)));
+
+            var table = (int)DocumentTablesEnum.PosisSprze;
+            Assert.Equal(new[] { $"Note {table} 12 ", $"Permanent {table} 12", $"Contractor {table} 12", $"Merge {table} 12" }, host.Calls);
+        }
+
+        [Fact]
+        public void IssueConfirmsWithTheLocksOfTheDocument()
+        {
+            var host = new Host();
+            var container = ContainerAs012Registers(host, new NoFields());
+            var locks = new List<Sage.PL.Handel.Interfaces.DTO.DbLocks.IAppLock> { new Lock() };
+
+            container.Resolve<ISaleDocumentsService>().Issue(new SaleDocumentDTO { Id = 9, AppLocks = locks });
+            container.Resolve<IForeignOrdersService>().Issue(new ForeignOrderDTO { Id = 6, AppLocks = locks });
+
+            Assert.Equal(new[] { "Confirm 9 _32_7_", "Confirm 6 _32_7__45_6_" }, host.Calls);
+        }
+
+        private class Lock : Sage.PL.Handel.Interfaces.DTO.DbLocks.IAppLock
+        {
+            public int ResourceType => 32;
+            public int ResourceId => 7;
+        }
+
+        [Fact]
+        public void ForeignOrderSaveEditsTheStoredOrderAndDropsRemovedPositions()
+        {
+            var host = new Host { Order = new ForeignOrderDBO { Positions = new List<ForeignOrderPositionDBO> { new ForeignOrderPositionDBO { Id = 71, OrdinalNumber = 1 }, new ForeignOrderPositionDBO { Id = 70, OrdinalNumber = 9 }, new ForeignOrderPositionDBO { Id = 72, OrdinalNumber = 2 } } } };
+            var service = ContainerAs012Registers(host, new NoFields()).Resolve<IForeignOrdersService>();
+            var dto = TwoPositionDocument(new ForeignOrderDTO { Id = 31 });
+            dto.Positions[0].Id = 71;
+
+            Assert.True(service.Save(dto));
+            service.GetInventoryState(1, 2, out var inStore, out var toSale);
+
+            var doc = host.Generator.Document;
+            Assert.True(host.Generator.Edited);
+            Assert.Equal(31, doc["id"]);
+            var positions = doc.All("Pozycja dokumentu").ToList();
+            Assert.Equal(new object[] { "70", "72" }, positions.Where(p => (string)p["Usun"] == "1").Select(p => p["Id"]));
+            Assert.Equal("71", positions[2]["id"]);
+            Assert.Equal(8, positions[2].All("Dostawa").Single()["id_dostawy"]);
+            Assert.Equal(4, positions.Count);
+            Assert.Equal(new int?[] { 71, 72 }, dto.Positions.Select(p => p.Id));
+            Assert.Equal(new[] { 5m, 3m }, new[] { inStore, toSale });
         }
     }
 }

@@ -229,7 +229,7 @@ namespace Sage.PL.Forte.Handel.Sale.Services
                     }
 
                     //Update product reservations data
-                    this.productReservationService.UpdateContractorForProductReservationsForDocument((int)DocumentTablesEnum.Sprzdaz, saleDocumentDTO.Id, saleDocumentDTO.Guid, saleDocumentDTO.ContractorId);
+                    this.productReservationService.UpdateContractorForProductReservationsForDocument((int)DocumentTablesEnum.PosisSprze, saleDocumentDTO.Id, saleDocumentDTO.Guid, saleDocumentDTO.ContractorId);
                     this.productReservationService.MergeProductReservationsForDocument((int)DocumentTablesEnum.PosisSprze, saleDocumentDTO.Id);
 
                     //Perform all plugins after save actions
