@@ -59,3 +59,4 @@ namespace Sage.PL.Handel.Interfaces.Enums.Common { }
 namespace Sage.PL.Handel.Interfaces.Enums.Dictionary { }
 namespace Sage.PL.Handel.Interfaces.Repositories.Clasifications { }
 namespace Sage.PL.Handel.Interfaces.Validation { }
+namespace Sage.PL.Forte.Handel.Sale.Interfaces.Services.Reports { }

@@ -4,7 +4,10 @@ using System.Collections.Generic;
 
 namespace Sage.PL.Handel.Interfaces.HmfInterop
 {
-    public interface IHmfAmountToWordsConverter { }
+    public interface IHmfAmountToWordsConverter
+    {
+        string AmountToWordsConverter(double amount, string currencyName);
+    }
     public interface IHmfContextManager { }
     public interface IHmfCurrencyManager { }
     public interface IHmfDocumentCalculator

@@ -267,23 +267,98 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels.Reports
 }
 namespace Sage.PL.Handel.ApplicationLayer.Interfaces.Reports
 {
-    public interface IPrintReportObjectsGenerator<TRoot, TPosition> { }
+    /// <summary>Builds the print data source: a document object and its position objects with the given additional-field properties, filled by the two callbacks.</summary>
+    public interface IPrintReportObjectsGenerator<TRoot, TPosition>
+    {
+        object GetDocumentDataSource(IDictionary<string, Sage.PL.Handel.Interfaces.Services.Documents.DynamicColumnDef> documentProperties,
+            IDictionary<string, Sage.PL.Handel.Interfaces.Services.Documents.DynamicColumnDef> positionProperties,
+            Action<dynamic> assignDocument, Action<dynamic> assignPositions, int positionsCount);
+    }
 }
 namespace Sage.PL.Handel.ApplicationLayer.Services.Reports
 {
+    /// <summary>The print data source: a document object with the additional-field properties, holding its position objects; the callbacks fill them.</summary>
+    public class PrintReportObjectsGenerator<TRoot, TPosition> : Sage.PL.Handel.ApplicationLayer.Interfaces.Reports.IPrintReportObjectsGenerator<TRoot, TPosition>
+    {
+        public object GetDocumentDataSource(IDictionary<string, Sage.PL.Handel.Interfaces.Services.Documents.DynamicColumnDef> documentProperties,
+            IDictionary<string, Sage.PL.Handel.Interfaces.Services.Documents.DynamicColumnDef> positionProperties,
+            Action<dynamic> assignDocument, Action<dynamic> assignPositions, int positionsCount)
+        {
+            var positions = new List<object>();
+            for (int i = 0; i < positionsCount; i++)
+                positions.Add(WithProperties(positionProperties));
+            IDictionary<string, object> document = WithProperties(documentProperties);
+            document["Positions"] = positions;
+            assignDocument(document);
+            assignPositions(positions);
+            return document;
+        }
+
+        private static System.Dynamic.ExpandoObject WithProperties(IDictionary<string, Sage.PL.Handel.Interfaces.Services.Documents.DynamicColumnDef> properties)
+        {
+            var instance = new System.Dynamic.ExpandoObject();
+            foreach (var property in properties ?? new Dictionary<string, Sage.PL.Handel.Interfaces.Services.Documents.DynamicColumnDef>())
+                ((IDictionary<string, object>)instance)[property.Key] = null;
+            return instance;
+        }
+    }
+
+    /// <summary>Base of the print data sources: the additional-field properties, the company, buyer and recipient, and the additional-field values.</summary>
     public abstract class DocumentDataSourceService
     {
+        private readonly Sage.PL.Handel.Interfaces.Services.Documents.IDynamicColumnService dynamicColumnService;
+
         protected DocumentDataSourceService(Sage.PL.Handel.Interfaces.Services.Documents.IDynamicColumnService dynamicColumnService,
             Sage.PL.Company.Interfaces.Services.ICompanyDataService companyDataService,
             Sage.PL.Handel.Interfaces.Repositories.IAdditionalFieldsRepository additionalFieldsRepository,
             Sage.PL.Handel.Dal.ITradeDbContextFactory tradeDbContextFactory,
             Sage.PL.Handel.Interfaces.Repositories.WorkParameters.IWorkParametersRepository workParametersRepository)
         {
+            this.dynamicColumnService = dynamicColumnService;
         }
 
         protected abstract string DocPositionsClasificationDefinitionGuid { get; }
 
         protected abstract string DocDefinitionGuid { get; }
+
+        protected IDictionary<string, Sage.PL.Handel.Interfaces.Services.Documents.DynamicColumnDef> GetDocumentDynamicProperties() => dynamicColumnService.GetDynamicColumnsDefinitions(DocDefinitionGuid);
+
+        protected IDictionary<string, Sage.PL.Handel.Interfaces.Services.Documents.DynamicColumnDef> GetPositionDynamicProperties() => dynamicColumnService.GetDynamicPositionColumnsDefinitions(DocPositionsClasificationDefinitionGuid);
+
+        protected string GetProductVersion() => typeof(DocumentDataSourceService).Assembly.GetName().Version.ToString();
+
+        protected void AssignCompanyData(dynamic documentExtendedInstance) => documentExtendedInstance.CompanyDtoForReport = new Sage.PL.Handel.BusinessLayer.DTO.Report.CompanyDtoForReport();
+
+        protected void AssignProductLine(dynamic documentExtendedInstance) { }
+
+        protected void AssignBuyerData(dynamic documentExtendedInstance, object buyer, object address) => documentExtendedInstance.Buyer = ContractorForReport(buyer, address);
+
+        protected void AssignRecipientData(dynamic documentExtendedInstance, object recipient, object address) => documentExtendedInstance.Recipient = ContractorForReport(recipient, address);
+
+        private static Sage.PL.Handel.BusinessLayer.DTO.Report.ContractorDtoForReport ContractorForReport(object contractor, object address)
+        {
+            var result = contractor == null ? new Sage.PL.Handel.BusinessLayer.DTO.Report.ContractorDtoForReport() : AutoMapper.Mapper.Map<Sage.PL.Handel.BusinessLayer.DTO.Report.ContractorDtoForReport>(contractor);
+            return address == null ? result : AutoMapper.Mapper.Map(address, result);
+        }
+
+        /// <summary>Sets each additional-field value as a property of the document object.</summary>
+        protected void AssignDataToDocumentExtended(dynamic documentExtendedInstance, Dictionary<string, object> values)
+        {
+            var properties = (IDictionary<string, object>)documentExtendedInstance;
+            foreach (var value in values)
+                properties[value.Key] = value.Value;
+        }
+
+        /// <summary>Gives each position object its report DTO.</summary>
+        protected void AssignDataToPositionProperties(dynamic positionExtendedListInstance, Guid clasificationGuid, List<Sage.PL.Handel.BusinessLayer.DTO.Report.PositionDtoForReport> positions, int? documentId)
+        {
+            int index = 0;
+            foreach (var position in (IEnumerable<object>)positionExtendedListInstance)
+            {
+                if (index < positions.Count)
+                    ((IDictionary<string, object>)position)["PositionDtoForReport"] = positions[index++];
+            }
+        }
     }
 }
 namespace Sage.PL.Handel.ApplicationLayer.Services

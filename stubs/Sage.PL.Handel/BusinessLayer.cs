@@ -33,7 +33,23 @@ namespace Sage.PL.HandelBusinessLayer.Entities
     public class CatalogLookup { }
     public class ContractorPostOfficeAddresses { }
     public class SaleDocument { }
-    public class OrderDocument { }
+    public class OrderDocument
+    {
+        public int Id { get; set; }
+        public string DocumentNumber { get; set; }
+        public Contractor Buyer { get; set; }
+        public Contractor BuyerAddress { get; set; }
+        public Contractor Recipient { get; set; }
+        public Contractor DeliveryAddress { get; set; }
+        public List<OrderPosition> Elements { get; set; }
+    }
+    public class OrderPosition { }
+    public class RelatedDocuments
+    {
+        public int DocumentTypeId { get; set; }
+        public string DocumentCode { get; set; }
+        public DateTime? DateW { get; set; }
+    }
     public class Inventory { }
     public class VatRate
     {
@@ -53,7 +69,17 @@ namespace Sage.PL.HandelBusinessLayer.Entities
 namespace Sage.PL.Handel.BusinessLayer.Entities
 {
     public class AccountingScheme { }
-    public class Department { }
+    public class Department
+    {
+        public int Id { get; set; }
+        public string Shortcut { get; set; }
+        public Sage.PL.Handel.Interfaces.Enums.DepartmentFlag Flag { get; set; }
+        public string DepartmentCity { get; set; }
+        public string Street { get; set; }
+        public string HouseNo { get; set; }
+        public string ApartmentNo { get; set; }
+        public string PostalCode { get; set; }
+    }
     public class WorkParameter
     {
         public int Id { get; set; }
@@ -72,12 +98,93 @@ namespace Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates
 }
 namespace Sage.PL.Handel.BusinessLayer.DTO
 {
-    public class SaleDocumentNew { }
+    public class SaleDocumentNew
+    {
+        public Sage.PL.Handel.Interfaces.DTO.SaleDocumentDTO Document { get; set; }
+        public List<Sage.PL.Handel.Interfaces.DTO.Positions.SalePositionDTO> Positions { get; set; } = new List<Sage.PL.Handel.Interfaces.DTO.Positions.SalePositionDTO>();
+        public Sage.PL.HandelBusinessLayer.Entities.Contractor Buyer { get; set; }
+        public Sage.PL.HandelBusinessLayer.Entities.Contractor BuyerAddress { get; set; }
+        public Sage.PL.HandelBusinessLayer.Entities.Contractor Recipient { get; set; }
+        public Sage.PL.HandelBusinessLayer.Entities.Contractor RecipientAddress { get; set; }
+    }
 }
 namespace Sage.PL.Handel.BusinessLayer.DTO.Report
 {
-    public class AdditionalDataForDocumentReport { }
-    public class PositionDtoForReport { }
+    public class AdditionalDataForDocumentReport
+    {
+        public decimal? NetValue { get; set; }
+        public decimal? VatValue { get; set; }
+        public decimal? GrossValue { get; set; }
+        public decimal? AmountToPay { get; set; }
+        public string PaymentFormName { get; set; }
+        public int? RegisterTypeId { get; set; }
+        public string AccountNumber { get; set; }
+        public string BankName { get; set; }
+        public bool SplitPayment { get; set; }
+        public DateTime? SaleDate { get; set; }
+        public List<PositionDtoForReport> PositionsDtoForReport { get; set; } = new List<PositionDtoForReport>();
+    }
+    public class PositionDtoForReport
+    {
+        public string VatRateName { get; set; }
+        public decimal ValueNet { get; set; }
+        public decimal ValueVat { get; set; }
+        public decimal ValueGross { get; set; }
+    }
+    public class DocumentDtoForReport
+    {
+        public decimal? NetValue { get; set; }
+        public decimal? VatValue { get; set; }
+        public decimal? GrossValue { get; set; }
+        public string PaymentFormName { get; set; }
+        public string AccountNumber { get; set; }
+        public string BankName { get; set; }
+        public string ProductVersion { get; set; }
+        public string NoticeForReport { get; set; }
+    }
+    public class SaleDocumentDtoForReport : DocumentDtoForReport
+    {
+        public string DocumentNumber { get; set; }
+        public int? RegisterTypeId { get; set; }
+        public bool SplitPayment { get; set; }
+        public decimal? AmountToPay { get; set; }
+        public string AmountToPayInWords { get; set; }
+        public string GrassValueInWords { get; set; }
+        public DateTime? SaleDate { get; set; }
+        public DateTime? SaleDate1 { get; set; }
+        public string DepartmentCity { get; set; }
+    }
+    public class OrderDocumentDtoForReport : DocumentDtoForReport
+    {
+        public string DocumentNumber { get; set; }
+    }
+    public class CompanyDtoForReport
+    {
+        public string City { get; set; }
+        public string Street { get; set; }
+        public string HouseNo { get; set; }
+        public string ApartmentNo { get; set; }
+        public string PostalCode { get; set; }
+    }
+    public class ContractorDtoForReport
+    {
+        public string Name { get; set; }
+        public string NIP { get; set; }
+        public string Street { get; set; }
+        public string City { get; set; }
+    }
+    public class VatValuesSummary
+    {
+        public string VatRateName { get; set; }
+        public decimal SummedValueNet { get; set; }
+        public decimal SummedValueVat { get; set; }
+        public decimal SummedValueGross { get; set; }
+    }
+    public class RelatedDocumentForReport
+    {
+        public string DocumentCode { get; set; }
+        public DateTime? DateW { get; set; }
+    }
     public class SaleDocumentRootDtoForReport { }
     public class OrderDocumentRootDtoForReport { }
 }

@@ -13,7 +13,10 @@ namespace Sage.PL.Handel.Core.Interfaces.Repositories.Contractors
 }
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.Orders
 {
-    public interface IOrderRepository { }
+    public interface IOrderRepository
+    {
+        Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderById(int id);
+    }
     public interface IDocumentTypeRepository { }
 }
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.Inventories

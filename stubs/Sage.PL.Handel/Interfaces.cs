@@ -281,7 +281,10 @@ namespace Sage.PL.Handel.Interfaces.Repositories
     {
         public enum AccountingSchemeOwnerName { Sales, InventoryDocument, Orders }
     }
-    public interface IRelatedDocumentsRepository { }
+    public interface IRelatedDocumentsRepository
+    {
+        List<Sage.PL.HandelBusinessLayer.Entities.RelatedDocuments> GetRelatedDocumentsForDocument(int documentId, Sage.PL.Handel.Interfaces.Enums.Tables table);
+    }
     public interface IDocumentsTypesDescriptionsRepository { }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.WorkParameters
@@ -302,6 +305,7 @@ namespace Sage.PL.Handel.Interfaces.Repositories.Sales
         Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO Get(int id);
         int GetConnectedDueDocumentId(int saleDocumentId);
         IEnumerable<Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO> GetCartPositionReservations(Guid positionGuid);
+        Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentNew GetSaleDocumentNewById(int id);
     }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Orders
@@ -313,7 +317,10 @@ namespace Sage.PL.Handel.Interfaces.Repositories.Orders
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Departments
 {
-    public interface IDepartmentRepository { }
+    public interface IDepartmentRepository
+    {
+        Sage.PL.Handel.BusinessLayer.Entities.Department GetById(int id);
+    }
 }
 namespace Sage.PL.Handel.Interfaces.Services.Reservations
 {
@@ -332,7 +339,11 @@ namespace Sage.PL.Handel.Interfaces.Services.Reservations
 namespace Sage.PL.Handel.Interfaces.Services.Documents
 {
     public interface IDocumentRelatedDataInfoService { }
-    public interface IDynamicColumnService { }
+    public interface IDynamicColumnService
+    {
+        IDictionary<string, DynamicColumnDef> GetDynamicColumnsDefinitions(string guid);
+        IDictionary<string, DynamicColumnDef> GetDynamicPositionColumnsDefinitions(string guid);
+    }
     public class DynamicColumnDef
     {
         public string Header { get; set; }
@@ -413,7 +424,8 @@ namespace Sage.PL.Handel.Interfaces.DataPersistence
 }
 namespace Sage.PL.Handel.Interfaces.Enums
 {
-    public enum Tables { Sales = 16, ZO = 45 }
+    /// <summary>The host's tables; the notes of a sale document are kept under its positions' table.</summary>
+    public enum Tables { Sales = 16, ZO = 45, Document = (int)Sage.PL.HandelBusinessLayer.Enums.DocumentTablesEnum.PosisSprze }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Pricing
 {

@@ -86,9 +86,9 @@ namespace Sage.PL.Handel.Interfaces.DTO
         public IList<ISalePositionDTO> Positions { get; set; } = new List<ISalePositionDTO>();
     }
 }
-namespace Sage.PL.Handel.Interfaces.DTO.Sale
+namespace Sage.PL.Handel.Interfaces.DTO
 {
-    public class SaleDocumentDTO : Sage.PL.Handel.Interfaces.DTO.CommonSaleDocumentDTO, ISaleDocumentDTO
+    public class SaleDocumentDTO : CommonSaleDocumentDTO, ISaleDocumentDTO
     {
         public decimal AmountToPay { get; set; }
         public bool FromFiscalReceipt { get; set; }
@@ -312,6 +312,10 @@ namespace Sage.PL.HandelBusinessLayer.Enums
 
     /// <summary>The host's table of the sale documents' positions.</summary>
     public enum DocumentTablesEnum { PosisSprze = 17 }
+}
+namespace Sage.PL.Handel.Interfaces.Enums
+{
+    public enum DepartmentFlag { DepartmentAtWork, Other, Closed }
 }
 namespace Sage.PL.Handel.Interfaces.Enums.Documents
 {

@@ -9,7 +9,17 @@ using Sage.PL.Handel.ApplicationLayer.Interfaces;
 using Sage.PL.Handel.BusinessLayer.Enums;
 using Sage.PL.Handel.Core.Interfaces.Repositories.Products;
 using Sage.PL.Handel.Core.Interfaces.Services.Inventories;
+using Sage.PL.Forte.Handel.Sale.Services.Reports;
+using Sage.PL.Handel.ApplicationLayer.Interfaces.Reports;
+using Sage.PL.Handel.ApplicationLayer.Services.Reports;
+using Sage.PL.Handel.BusinessLayer.DTO;
+using Sage.PL.Handel.BusinessLayer.DTO.Report;
 using Sage.PL.Handel.Core.Interfaces.Services.Documents;
+using Sage.PL.Handel.Interfaces.Enums;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Orders;
+using Sage.PL.Handel.Interfaces.Services.Documents;
+using Sage.PL.Handel.Interfaces.Repositories.Departments;
+using Sage.PL.Handel.BusinessLayer.Entities;
 using Sage.PL.Handel.Core.Interfaces.Services.Sale;
 using Sage.PL.Handel.Interfaces.DBO.Documents;
 using Sage.PL.Handel.Interfaces.DTO;
@@ -200,12 +210,17 @@ namespace HM.Tests
 
         /// <summary>The host and the trade core around the IORec services: the generator, the stored documents, notes, reservations and messages.</summary>
         private class Host : IHmfSaleDocFactory, IHmfOrderFactory, ISaleDocumentRepository, IForeignOrderRepository, IDocumentAttachmentsService, IDocumentNoticesService,
-            IDocumentToXMLToSQLRepository, IProductReservationService, Sage.PL.Common.Interfaces.IShowMessage
+            IDocumentToXMLToSQLRepository, IProductReservationService, Sage.PL.Common.Interfaces.IShowMessage, IOrderRepository, IRelatedDocumentsRepository, IDepartmentRepository,
+            Sage.PL.Company.Interfaces.Services.ICompanyDataService, Sage.PL.Handel.Dal.ITradeDbContextFactory, IFieldLookupRepository, IHmfAmountToWordsConverter
         {
             public HmfIORecGenerator Generator = new HmfIORecGenerator(40);
             public readonly List<string> Calls = new List<string>();
             public SaleDocumentDBO Sale;
             public ForeignOrderDBO Order;
+            public SaleDocumentNew SaleForPrint;
+            public OrderDocument OrderForPrint;
+            public List<RelatedDocuments> Related = new List<RelatedDocuments>();
+            public Department Department;
 
             IHmfSaleDocGenerator IHmfSaleDocFactory.CreateNew() => Generator;
             IHmfOrderGenerator IHmfOrderFactory.CreateNew() => Generator;
@@ -214,11 +229,18 @@ namespace HM.Tests
             SaleDocumentDBO ISaleDocumentRepository.Get(int id) => Sale;
             ForeignOrderDBO IForeignOrderRepository.Get(int id) => Order;
             public int GetConnectedDueDocumentId(int saleDocumentId) => 77;
+            public SaleDocumentNew GetSaleDocumentNewById(int id) => SaleForPrint;
+            public OrderDocument GetOrderById(int id) => OrderForPrint;
+            public List<RelatedDocuments> GetRelatedDocumentsForDocument(int documentId, Tables table) => Related;
+            public Department GetById(int id) => Department;
+            public IEnumerable<FieldLookup> GetLookupDataFromDictionaryByGuid(Guid dictionaryId) => new FieldLookup[0];
+            public IEnumerable<IAccountingScheme> GetAccountingSchemeLookup(AccountingSchemeOwner.AccountingSchemeOwnerName owner, string accountingPattern, int? documentTypeId) => new IAccountingScheme[0];
+            public string AmountToWordsConverter(double amount, string currencyName) => $"{amount} {currencyName}";
             public IEnumerable<ISalePositionSettlementDTO> GetCartPositionReservations(Guid positionGuid) => null;
             public void UpdateDocumentAttachments(List<DocumentAttachment> attachments) { }
             public IEnumerable<DocumentAttachment> GetAttachmentsForDocument(int documentId, int tableId) => new DocumentAttachment[0];
             public void UpdateDocumentNote(int documentId, int tableId, string noteText) => Calls.Add($"Note {tableId} {documentId} {noteText}");
-            public string GetNoteForDocument(int documentId, int tableId) => null;
+            public string GetNoteForDocument(int documentId, int tableId) => $"notatka {tableId}";
             public int SaveDocumentFromXML(string xml, int? id, DocumentBaseTypeEnum documentBaseType, bool calculateRequestOutValueMethod) => 12;
             public object[] SaveJsonForRI(string json, DocumentBaseTypeEnum documentBaseType) => null;
             public void DeleteTemporaryProductReservationsForDocument(Guid documentGuid) => Calls.Add("DeleteTemporary");
@@ -241,8 +263,14 @@ namespace HM.Tests
                 container.RegisterInstance(contract, host);
             container.RegisterInstance<IVatRatesRepository>(new VatRates());
             container.RegisterInstance<IAdditionalFieldsRepository>(fields);
+            container.RegisterInstance<Sage.PL.Handel.Interfaces.Repositories.WorkParameters.IWorkParametersRepository>(null);
             container.RegisterType<ISaleDocumentsService, SaleDocumentsIORecService>(new Unity.Lifetime.ContainerControlledLifetimeManager());
             container.RegisterType<IForeignOrdersService, ForeignOrdersIORecService>(new Unity.Lifetime.ContainerControlledLifetimeManager());
+            container.RegisterType<ISaleDocumentDataSourceService, SaleDocumentDataSourceService>();
+            container.RegisterType<IPrintReportObjectsGenerator<SaleDocumentRootDtoForReport, PositionDtoForReport>, PrintReportObjectsGenerator<SaleDocumentRootDtoForReport, PositionDtoForReport>>();
+            container.RegisterType<IDynamicColumnService, DynamicColumnService>();
+            container.RegisterType<IForeignOrderReportDataSourceService, ForeignOrderReportDataSourceService>();
+            container.RegisterType<IPrintReportObjectsGenerator<OrderDocumentRootDtoForReport, PositionDtoForReport>, PrintReportObjectsGenerator<OrderDocumentRootDtoForReport, PositionDtoForReport>>();
             return container;
         }
 
@@ -360,6 +388,76 @@ namespace HM.Tests
             Assert.Equal(4, positions.Count);
             Assert.Equal(new int?[] { 71, 72 }, dto.Positions.Select(p => p.Id));
             Assert.Equal(new[] { 5m, 3m }, new[] { inStore, toSale });
+        }
+    
+        /// <summary>The report mappings as 009's Module.InitializeAutoMapper makes them.</summary>
+        private static void MappingsAs009Initializes()
+        {
+            AutoMapper.Mapper.Reset();
+            AutoMapper.Mapper.Initialize(cfg =>
+            {
+                cfg.CreateMap<SaleDocumentDTO, SaleDocumentDtoForReport>();
+                cfg.CreateMap<Contractor, ContractorDtoForReport>();
+                cfg.CreateMap<OrderDocument, OrderDocumentDtoForReport>();
+            });
+        }
+
+        [Fact]
+        public void SaleDocumentPrintSourceSumsTheVatRatesAndSplitsTheRelatedDocuments()
+        {
+            MappingsAs009Initializes();
+            var host = new Host
+            {
+                SaleForPrint = new SaleDocumentNew { Document = new SaleDocumentDTO { DocumentNumber = "FS 1/2024", DepartmentId = 4 }, Buyer = new Contractor { Name = "Nabywca" }, Positions = { new SalePositionDTO(), new SalePositionDTO(), new SalePositionDTO() } },
+                Department = new Department { Flag = Sage.PL.Handel.Interfaces.Enums.DepartmentFlag.DepartmentAtWork, DepartmentCity = "Gdańsk" },
+                Related = { new RelatedDocuments { DocumentTypeId = 33, DocumentCode = "WZ 1" }, new RelatedDocuments { DocumentTypeId = 32, DocumentCode = "KP 1" }, new RelatedDocuments { DocumentTypeId = 45, DocumentCode = "MPP" } }
+            };
+            var service = ContainerAs012Registers(host, new NoFields()).Resolve<ISaleDocumentDataSourceService>();
+            var data = new AdditionalDataForDocumentReport
+            {
+                GrossValue = 135m, AmountToPay = 100m, SaleDate = new DateTime(2024, 5, 7),
+                PositionsDtoForReport = new List<PositionDtoForReport>
+                {
+                    new PositionDtoForReport { VatRateName = "23", ValueNet = 50m, ValueVat = 11.5m, ValueGross = 61.5m },
+                    new PositionDtoForReport { VatRateName = "8", ValueNet = 10m, ValueVat = 0.8m, ValueGross = 10.8m },
+                    new PositionDtoForReport { VatRateName = "23", ValueNet = 50m, ValueVat = 11.5m, ValueGross = 61.5m }
+                }
+            };
+
+            dynamic source = service.GetSaleDocumentReportDataSource(7, data);
+            dynamic designer = service.GetSaleDocumentReportDataSource();
+
+            SaleDocumentDtoForReport header = source.SaleDocumentDtoForReport;
+            Assert.Equal("FS 1/2024", header.DocumentNumber);
+            Assert.Equal(new[] { "100 złotych", "135 złotych" }, new[] { header.AmountToPayInWords, header.GrassValueInWords });
+            Assert.Equal($"notatka {(int)Tables.Document}", header.NoticeForReport);
+            Assert.Equal("Gdańsk", ((CompanyDtoForReport)source.CompanyDtoForReport).City);
+            Assert.Equal("Nabywca", ((ContractorDtoForReport)source.Buyer).Name);
+            var vat = (List<VatValuesSummary>)source.VatValuesForSummary;
+            Assert.Equal(new[] { "23", "8" }, vat.Select(v => v.VatRateName));
+            Assert.Equal(new[] { 100m, 23m, 123m }, new[] { vat[0].SummedValueNet, vat[0].SummedValueVat, vat[0].SummedValueGross });
+            Assert.Equal("WZ 1", ((List<RelatedDocumentForReport>)source.InventoryRelatedDocuments).Single().DocumentCode);
+            Assert.Equal("KP 1", ((List<RelatedDocumentForReport>)source.PaymentRelatedDocuments).Single().DocumentCode);
+            Assert.Equal(3, ((List<object>)source.Positions).Count);
+            Assert.Same(data.PositionsDtoForReport[1], ((dynamic)((List<object>)source.Positions)[1]).PositionDtoForReport);
+            Assert.Null(((SaleDocumentDtoForReport)designer.SaleDocumentDtoForReport).DocumentNumber);
+            Assert.Single((List<object>)designer.Positions);
+        }
+
+        [Fact]
+        public void ForeignOrderPrintSourceTakesTheOrderAndItsNote()
+        {
+            MappingsAs009Initializes();
+            var host = new Host { OrderForPrint = new OrderDocument { DocumentNumber = "ZO 2/2024", Elements = new List<OrderPosition> { new OrderPosition(), new OrderPosition() } } };
+            var service = ContainerAs012Registers(host, new NoFields()).Resolve<IForeignOrderReportDataSourceService>();
+
+            dynamic source = service.GetOrderDocumentReportDataSource(5, new AdditionalDataForDocumentReport { NetValue = 10m });
+
+            OrderDocumentDtoForReport header = source.OrderDocumentDtoForReport;
+            Assert.Equal("ZO 2/2024", header.DocumentNumber);
+            Assert.Equal(10m, header.NetValue);
+            Assert.Equal("notatka 45", header.NoticeForReport);
+            Assert.Equal(2, ((List<object>)source.Positions).Count);
         }
     }
 }
