@@ -157,7 +157,12 @@ namespace Sage.PL.App.Interfaces.BasUpdate
 
 namespace Sage.PL.App.Interfaces.Services
 {
-    public interface IAppLock { }
+    /// <summary>A lock taken on a resource (a document of a host table) while it is edited or issued.</summary>
+    public interface IAppLock
+    {
+        int ResourceType { get; }
+        int ResourceId { get; }
+    }
     public class EventPubSubService : System.IDisposable
     {
         public EventPubSubService(Prism.Events.IEventAggregator eventAggregator) { }

@@ -75,7 +75,7 @@ namespace Sage.PL.Handel.Interfaces.DTO.Sale
         IDictionary<string, object> AdditionalFieldsValues { get; set; }
         IList<Sage.PL.Handel.Interfaces.DTO.Attachments.IAttachmentDTO> Attachments { get; set; }
         string NoticeText { get; set; }
-        List<Sage.PL.Handel.Interfaces.DTO.DbLocks.IAppLock> AppLocks { get; set; }
+        List<Sage.PL.App.Interfaces.Services.IAppLock> AppLocks { get; set; }
     }
     public interface ISaleDocumentDTO : ICommonSaleDocumentDTO
     {

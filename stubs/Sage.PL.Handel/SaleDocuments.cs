@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Sage.PL.Handel.Interfaces.DTO.Attachments;
 using Sage.PL.Handel.Interfaces.DTO.Contractors;
-using Sage.PL.Handel.Interfaces.DTO.DbLocks;
 using Sage.PL.Handel.Interfaces.DTO.Positions;
 using Sage.PL.Handel.Interfaces.DTO.Sale;
 
@@ -82,7 +81,7 @@ namespace Sage.PL.Handel.Interfaces.DTO
         public IDictionary<string, object> AdditionalFieldsValues { get; set; } = new Dictionary<string, object>();
         public IList<IAttachmentDTO> Attachments { get; set; } = new List<IAttachmentDTO>();
         public string NoticeText { get; set; }
-        public List<IAppLock> AppLocks { get; set; }
+        public List<Sage.PL.App.Interfaces.Services.IAppLock> AppLocks { get; set; }
         public IList<ISalePositionDTO> Positions { get; set; } = new List<ISalePositionDTO>();
     }
 }
@@ -187,14 +186,6 @@ namespace Sage.PL.Handel.Interfaces.DTO.Attachments
         public string TemporaryFilePath { get; set; }
         public int UserId { get; set; }
         public string UserInfo { get; set; }
-    }
-}
-namespace Sage.PL.Handel.Interfaces.DTO.DbLocks
-{
-    public interface IAppLock
-    {
-        int ResourceType { get; }
-        int ResourceId { get; }
     }
 }
 namespace Sage.PL.Handel.Interfaces.DBO.Documents

@@ -292,7 +292,7 @@ namespace HM.Tests
             dto.ReceiverAddressData = new ContractorAddressDataDTO { Name = "Odbiorca", City = "Kraków" };
             dto.PaymentRegisterId = 2;
             dto.PaymentRegisterCode = "KASA";
-            dto.AppLocks = new List<Sage.PL.Handel.Interfaces.DTO.DbLocks.IAppLock>();
+            dto.AppLocks = new List<Sage.PL.App.Interfaces.Services.IAppLock>();
             dto.Positions = new List<ISalePositionDTO>
             {
                 new SalePositionDTO { OrdinalNumber = 1, ProductCode = "T1", Quantity = 2m, Price = 10m, ValueNet = 20m, ValueGross = 24.6m, VatRateId = 1, ReservationType = ReservationTypeEnum.FIFO,
@@ -353,7 +353,7 @@ namespace HM.Tests
         {
             var host = new Host();
             var container = ContainerAs012Registers(host, new NoFields());
-            var locks = new List<Sage.PL.Handel.Interfaces.DTO.DbLocks.IAppLock> { new Lock() };
+            var locks = new List<Sage.PL.App.Interfaces.Services.IAppLock> { new Lock() };
 
             container.Resolve<ISaleDocumentsService>().Issue(new SaleDocumentDTO { Id = 9, AppLocks = locks });
             container.Resolve<IForeignOrdersService>().Issue(new ForeignOrderDTO { Id = 6, AppLocks = locks });
@@ -361,7 +361,7 @@ namespace HM.Tests
             Assert.Equal(new[] { "Confirm 9 _32_7_", "Confirm 6 _32_7__45_6_" }, host.Calls);
         }
 
-        private class Lock : Sage.PL.Handel.Interfaces.DTO.DbLocks.IAppLock
+        private class Lock : Sage.PL.App.Interfaces.Services.IAppLock
         {
             public int ResourceType => 32;
             public int ResourceId => 7;
