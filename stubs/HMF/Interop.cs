@@ -3,9 +3,9 @@ namespace Lorvomex.HMF.ManagedExtensions.Implementations
 {
     using Sage.PL.Handel.Interfaces.HmfInterop;
 
-    public class SaleDocGenerator : IHmfSaleDocGenerator
+    public class SaleDocGenerator : HmfIORecGenerator
     {
-        public SaleDocGenerator(dynamic xFactory)
+        public SaleDocGenerator(dynamic xFactory) : base(NextHostId())
         {
             XFactory = xFactory;
         }
@@ -13,9 +13,9 @@ namespace Lorvomex.HMF.ManagedExtensions.Implementations
         public dynamic XFactory { get; }
     }
 
-    public class OrderGenerator : IHmfOrderGenerator
+    public class OrderGenerator : HmfIORecGenerator
     {
-        public OrderGenerator(dynamic xFactory)
+        public OrderGenerator(dynamic xFactory) : base(NextHostId())
         {
             XFactory = xFactory;
         }

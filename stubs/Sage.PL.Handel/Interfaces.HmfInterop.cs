@@ -63,17 +63,6 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
         int PublishDocument(int docId, List<int> storeDocumentIds);
     }
 
-    public interface IHmfSaleDocFactory : IHmfDocumentFactory
-    {
-        IHmfSaleDocGenerator CreateNew();
-    }
-
-    public interface IHmfOrderFactory : IHmfDocumentFactory
-    {
-        IHmfOrderGenerator CreateNew();
-        int CreateInvoice(int orderId);
-    }
-
     public interface IHmfInventoryDocumentFactory : IHmfDocumentFactory
     {
         IHmfInventoryDocumentGenerator CreateNew();
@@ -292,7 +281,6 @@ namespace Sage.PL.Handel.Interfaces.Services.Pricing
         PriceCalculationResult GetPrice(PriceCalculationParameters parameters);
     }
 }
-
 
 namespace Sage.PL.Handel.Interfaces.Repositories.WorkParameters
 {

@@ -55,7 +55,7 @@ namespace Sage.PL.Forte.Handel.Sale.Services.Reports
             IPrintReportObjectsGenerator<SaleDocumentRootDtoForReport, PositionDtoForReport> generator,
             ISaleDocumentRepository saleDocumentRepository,
             IDynamicColumnService dynamicColumnService,
-            Company.Interfaces.Services.ICompanyDataService companyDataService,
+            Sage.PL.Company.Interfaces.Services.ICompanyDataService companyDataService,
             IDocumentNoticesService noticesService,
             IHmfAmountToWordsConverter hmfAmountToWordsConverter,
             IDepartmentRepository departmentRepository,
