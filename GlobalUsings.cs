@@ -45,3 +45,7 @@ namespace Sage.PL.Handel.BusinessLayer.Services { }
 namespace Sage.PL.Handel.BusinessLayer.Services.Clasifications { }
 namespace Sage.PL.Handel.BusinessLayer.Services.Inventories { }
 namespace Sage.PL.Wpf.Core.ViewModel { }
+
+// The contact manager's (006, 008) imports without a type used.
+namespace Contacts.Interfaces.DTO { }
+namespace DevExpress.XtraScheduler.Internal.Implementations { }

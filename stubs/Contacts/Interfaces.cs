@@ -10,7 +10,13 @@ using Contacts.BusinessLayer.Model;
 using Sage.PL.Common.Application;
 
 namespace Contacts.Interfaces.DTO { }
-namespace Contacts.Interfaces.EntityDescriptors { }
+namespace Contacts.Interfaces.EntityDescriptors
+{
+    /// <summary>What the calendar's command plugins act on (ICommandPlugin&lt;SchedulerView&gt;).</summary>
+    public class SchedulerView
+    {
+    }
+}
 
 namespace Contacts.Interfaces.ApplicationServices
 {

@@ -14,15 +14,6 @@ namespace Sage.PL.Common.Interfaces.Enums
         LEVEL_COMPUTER
     }
 
-    public enum MessageResult
-    {
-        None,
-        OK,
-        Cancel,
-        Yes,
-        No
-    }
-
     public enum PossibleResults
     {
         OK,

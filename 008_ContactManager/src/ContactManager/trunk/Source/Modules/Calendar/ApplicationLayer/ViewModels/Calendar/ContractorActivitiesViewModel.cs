@@ -208,11 +208,11 @@ namespace Contacts.ApplicationLayer.ViewModels.Calendar
         /// <summary>
         /// Lista czynności 
         /// </summary>
-        public ObservableCollection<Contacts.BusinessLayer.Model.SchedulerActivity> Activities { get; set; }
+        public ObservableCollection<global::Contacts.BusinessLayer.Model.SchedulerActivity> Activities { get; set; }
         /// <summary>
         /// Lista zaznaczonych czynności 
         /// </summary>
-        public ObservableCollection<Contacts.BusinessLayer.Model.SchedulerActivity> SelectedActivities { get; set; }
+        public ObservableCollection<global::Contacts.BusinessLayer.Model.SchedulerActivity> SelectedActivities { get; set; }
         /// <summary>
         /// Lista poleceń dla toolbara
         /// </summary>
