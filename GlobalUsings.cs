@@ -3,6 +3,11 @@ global using Unity;
 global using CommonServiceLocator;
 global using Prism.Events;
 global using Prism.Commands;
+// One name for the suite's interfaces that the contact manager's files import from two namespaces.
+global using IAskBeforeClose = Sage.PL.App.Interfaces.IAskBeforeClose;
+global using IActiveAware = Microsoft.Practices.Prism.IActiveAware;
+global using ICustomZoomAreas = Sage.PL.Common.Interfaces.ICustomZoomAreas;
+global using KeyInputManager = Sage.PL.Common.Controls.Helpers.KeyInputManager;
 
 namespace Microsoft.Practices.Unity { }
 namespace Microsoft.Practices.ServiceLocation { }
@@ -48,4 +53,14 @@ namespace Sage.PL.Wpf.Core.ViewModel { }
 
 // The contact manager's (006, 008) imports without a type used.
 namespace Contacts.Interfaces.DTO { }
+namespace Contacts.BusinessLayer.Enums { }
+namespace Contacts.BusinessLayer.DTOs.Activities { }
+namespace Sage.PL.Common.Wpf.Extensions { }
+namespace Sage.PL.Common.Interfaces.Tasks.AsyncTask { }
+namespace Sage.PL.Common.Interfaces.Commands { }
+namespace Sage.PL.Common.Application.ViewModels.CardIndex { }
+namespace Sage.PL.Common.Logging { }
+namespace Sage.PL.Handel.Core.Interfaces.Providers { }
+namespace DevExpress.Utils.Serializing { }
+namespace DevExpress.Xpf.Scheduler.Native { }
 namespace DevExpress.XtraScheduler.Internal.Implementations { }

@@ -160,7 +160,15 @@ namespace Contacts.BusinessLayer.Model
         public int? ContractorId { get; set; }
         public int? ContactId { get; set; }
         public int? StatusId { get; set; }
+        public DateTime Date { get; set; }
         public List<OfferArticle> Articles { get; set; } = new List<OfferArticle>();
+    }
+
+    public class OfferStatus
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public bool IsInitial { get; set; }
     }
 
     public class OrderSeries
@@ -212,6 +220,30 @@ namespace Contacts.BusinessLayer.DTOs
         public string FirstName { get; set; }
         public string LastName { get; set; }
         public int? ContractorId { get; set; }
+    }
+
+    public class ContractorDTO
+    {
+        public int Id { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class ArticleDTO
+    {
+        public int Id { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
+        public decimal Price { get; set; }
+        public int VatRateId { get; set; }
+        public decimal VatRatePercent { get; set; }
+        public bool CanEditPrice { get; set; }
+        public List<string> UnitsOfMeasurement { get; set; } = new List<string>();
+    }
+
+    public class PriceTypeDTO
+    {
+        public string Symbol { get; set; }
     }
 
     public class ShowOrderDTO

@@ -26,6 +26,9 @@ namespace Contacts.Interfaces.ApplicationServices
         /// <summary>Removes the contacts; returns the ids of those that could not be removed.</summary>
         List<int> RemoveContacts(IEnumerable<int> ids);
         Contact GetById(int id);
+        List<ContactDTO> GetContacts();
+        List<ContractorDTO> GetContractors();
+        string GetAttachmentFilePath(int attachmentId);
     }
 
     public interface ICalendarApplicationService
@@ -38,16 +41,54 @@ namespace Contacts.Interfaces.ApplicationServices
         void RemoveSchedulerActivity(int id);
         bool HasAttachments(int activityId);
         List<ActivityType> GetActivityTypes();
+        List<SchedulerActivity> GetContactActivities(int contactId);
     }
 
     public interface IOfferApplicationService
     {
         string GetOfferNumberTemplate();
         Offer GetOfferById(int id);
+        int SaveOffer(Offer offer);
+        void SaveOfferNumberTemplate(string template);
+        List<Offer> GetContactOffers(int contactId);
+        List<Offer> GetContractorOffers(int contractorId);
+        List<ArticleDTO> GetArticles();
     }
 
     public interface IOfferStatusService
     {
+        List<OfferStatus> GetStatuses();
+        void SaveStatuses(List<OfferStatus> statuses);
+    }
+
+    /// <summary>The new offer documents (document-style editor, card index and kinds).</summary>
+    public interface IOfferDocumentApplicationService
+    {
+        Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO CreateNew(Sage.PL.Handel.Interfaces.DTO.NewDocumentParameters parameters);
+        Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO GetById(int id);
+        int? GetContractorId(int id);
+        List<ArticleDTO> SelectArticles();
+        object GetCardIndexSource();
+        string GetOfferKindName(int offerKindId);
+        int SaveOfferKind(int? offerKindId, string name);
+    }
+
+    public class OfferReportTemplate
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public bool IsDefault { get; set; }
+    }
+
+    /// <summary>The old offers' print templates, designer and printing.</summary>
+    public interface IOfferReportService
+    {
+        List<OfferReportTemplate> GetReportTemplates();
+        void EditTemplate(int templateId);
+        void NewTemplate();
+        void NewTemplateFromFile(string fileName);
+        void Print(List<int> offerIds, int templateId, int copies);
+        void Preview(int offerId, int templateId);
     }
 
     public interface IOfferArticleQuantityCompletedService
@@ -69,6 +110,10 @@ namespace Contacts.Interfaces.ApplicationServices
     public interface IOrderService
     {
         void ShowOrderFromList(int orderId);
+        List<OrderType> GetOrderTypes();
+        int CreateOrderFromOffer(Offer offer, List<OfferArticle> articles, int orderTypeId, int seriesId);
+        List<ShowOrderDTO> GetOrdersForOffer(int offerId);
+        event Action OrdersChanged;
     }
 }
 
@@ -283,6 +328,8 @@ namespace Contacts.ApplicationLayer.Managers
     public class QueryResult
     {
         public string FilterString { get; set; }
+        public string Query { get; set; }
+        public bool NoOffersFound { get; set; }
     }
 }
 
@@ -291,6 +338,7 @@ namespace Contacts.ApplicationLayer.Managers.Interfaces
     public interface IOfferDataSourceService
     {
         object GetOfferDocumentReportDataSource(int documentId, object additionalData);
+        object GetOfferDocumentReportDataSource();
     }
 }
 

@@ -16,17 +16,21 @@ namespace Sage.PL.App.Interfaces.Enums
         DialogWithCloseButton,
         FloatingSingle
     }
-
-    public enum FormState
-    {
-        NEW,
-        EDIT,
-        VIEW
-    }
 }
 
 namespace Sage.PL.App.Interfaces
 {
+    /// <summary>How an edit form opens (the files use both spellings).</summary>
+    public enum FormState
+    {
+        NEW,
+        EDIT,
+        VIEW,
+        New = NEW,
+        Edit = EDIT,
+        Open = VIEW
+    }
+
     public interface IAskBeforeClose
     {
         bool CanClose();

@@ -83,7 +83,6 @@ namespace Sage.PL.Common.Application { }
 namespace Sage.PL.Common.Application.ViewModels
 {
     public class LayoutManagerViewModel { }
-    public class LayoutDropDownViewModel { }
 }
 namespace Sage.PL.Common.Application.ViewModels.CardIndex { }
 namespace Sage.PL.Common.Logging { }

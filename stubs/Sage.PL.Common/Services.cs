@@ -14,6 +14,9 @@ namespace Sage.PL.Common.Interfaces.CardIndex
 {
     public class CardIndexMenuOperation { }
     public interface ICardIndexDetailsViewModel { }
+    public interface ICardIndexIdentifiersRepository { }
+    public interface ICardIndexLastViewedItemsRepository { }
+    public interface ICommonLayoutSettingsService { }
 }
 
 namespace Sage.PL.Common.Interfaces.ViewModels

@@ -74,6 +74,8 @@ namespace Sage.PL.Handel.ApplicationLayer.Events
 
 namespace Sage.PL.Handel.ApplicationLayer.ViewModels
 {
+    public class LayoutDropDownViewModel { }
+
     /// <summary>The positions of a document: the selected ones, and a notice when additional fields add columns.</summary>
     public class DocumentPositionsViewModel<TDocument, TPosition>
     {

@@ -35,6 +35,7 @@ namespace Sage.PL.Users.Interfaces.Services
     public interface IUsersService
     {
         string GetUserLoginById(int id);
+        List<User> GetUsers();
     }
 
     /// <summary>The permissions of the product's modules: an operation written as {'Lorvomex':'1010','LorvomexERP':'CMF1010'}.</summary>

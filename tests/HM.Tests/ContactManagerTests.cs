@@ -33,7 +33,45 @@ namespace HM.Tests
                 All.RemoveAll(c => ids.Contains(c.Id) && !failed.Contains(c.Id));
                 return failed;
             }
-            public Contact GetById(int id) => null;
+            public readonly List<Contact> Stored = new List<Contact>();
+            public Contact GetById(int id) => Stored.FirstOrDefault(c => c.Id == id);
+            public List<ContactDTO> GetContacts() => All;
+            public List<ContractorDTO> GetContractors() => new List<ContractorDTO>();
+            public string GetAttachmentFilePath(int attachmentId) => null;
+        }
+
+        /// <summary>The contacts' store: gives a new contact the next id.</summary>
+        private class ContactsStore : global::Contacts.Interfaces.Repositories.IContactsRepository
+        {
+            public readonly List<Contact> Saved = new List<Contact>();
+            public void SaveContact(Contact contact)
+            {
+                if (contact.Id == 0) contact.Id = Saved.Count + 100;
+                Saved.Add(contact);
+            }
+        }
+
+        private class StateManager : global::Contacts.ApplicationLayer.Managers.IContactStateManager
+        {
+            public bool IsSaving { get; set; }
+        }
+
+        private class Login : ILoginService
+        {
+            public User CurrentUser { get; } = new User { Id = 5, Login = "JAN" };
+            public event EventHandler<CancelEventArgs> UserLoggingOff { add { } remove { } }
+        }
+
+        private class Users : IUsersService
+        {
+            public string GetUserLoginById(int id) => "U" + id;
+            public List<User> GetUsers() => new List<User> { new User { Id = 5 }, new User { Id = 6 } };
+        }
+
+        private class Tab : global::Contacts.Interfaces.ViewModelsInterfaces.IContactPartialViewModel
+        {
+            public Contact Contact;
+            public void SetContact(Contact contact) => Contact = contact;
         }
 
         private class Messages : IShowMessage
@@ -89,6 +127,7 @@ namespace HM.Tests
         private class OfferDataSource : global::Contacts.ApplicationLayer.Managers.Interfaces.IOfferDataSourceService
         {
             public object GetOfferDocumentReportDataSource(int documentId, object additionalData) => new object[] { documentId, additionalData };
+            public object GetOfferDocumentReportDataSource() => null;
         }
 
         [Fact]
@@ -102,6 +141,94 @@ namespace HM.Tests
             vm.AdditionalData = "kopia";
 
             Assert.Equal(new object[] { 12, "kopia" }, (object[])vm.GetReportDataSourceWithData());
+        }
+    
+
+        /// <summary>The container as the contact manager's module would fill it for the contact editor.</summary>
+        private static IUnityContainer EditorContainer(Contacts contacts, ContactsStore store, Messages messages, Tab tab)
+        {
+            var container = ContainerWith(contacts, messages);
+            container.RegisterInstance<global::Contacts.Interfaces.Repositories.IContactsRepository>(store);
+            container.RegisterInstance<global::Contacts.ApplicationLayer.Managers.IContactStateManager>(new StateManager());
+            container.RegisterInstance<ILoginService>(new Login());
+            container.RegisterInstance<IUsersService>(new Users());
+            container.RegisterInstance<IEnumerable<global::Contacts.Interfaces.ViewModelsInterfaces.IContactPartialViewModel>>(new[] { tab });
+            return container;
+        }
+
+        [Fact]
+        public void ContactEditorSavesOnlyANamedContactAndTellsTheLists()
+        {
+            var contacts = new Contacts();
+            var store = new ContactsStore();
+            var messages = new Messages();
+            var tab = new Tab();
+            var container = EditorContainer(contacts, store, messages, tab);
+            var added = 0;
+            container.Resolve<IEventAggregator>().GetEvent<CompositePresentationEvent<global::Contacts.Interfaces.Events.NewContactEvent>>().Subscribe(_ => added++);
+            var vm = container.Resolve<global::Contacts.ApplicationLayer.ViewModels.Contacts.ContactDetailsMasterViewModel>();
+
+            Assert.False(vm.SetContactById(1));
+            vm.SetNewContact();
+            Assert.Same(vm.Contact, tab.Contact);
+            Assert.Equal(5, vm.Contact.OwnerId);
+            vm.ContractorId = 7;
+            Assert.True(vm.Contact.IsContactDirty);
+            Assert.False(vm.Save());
+            Assert.Empty(store.Saved);
+            Assert.Equal(2, messages.Shown.Count);
+
+            vm.Contact.LastName = "Nowak";
+            Assert.True(vm.Save());
+            Assert.Equal(new[] { 100 }, store.Saved.Select(c => c.Id));
+            Assert.Equal(7, store.Saved[0].ContractorId);
+            Assert.False(vm.Contact.IsContactDirty);
+            Assert.Equal(1, added);
+        }
+
+        [Fact]
+        public void ChangeOwnerNeedsAnOwnerThenSetsItOnEveryContact()
+        {
+            var contacts = new Contacts();
+            contacts.Stored.AddRange(new[] { new Contact { Id = 1, OwnerId = 5 }, new Contact { Id = 2, OwnerId = 5 } });
+            var store = new ContactsStore();
+            var container = EditorContainer(contacts, store, new Messages(), new Tab());
+            List<int> modified = null;
+            container.Resolve<IEventAggregator>().GetEvent<CompositePresentationEvent<global::Contacts.Interfaces.Events.ContactModifiedEvent>>().Subscribe(e => modified = e.Ids);
+            var vm = container.Resolve<global::Contacts.ApplicationLayer.ViewModels.Contacts.ChangeOwnerForContactsViewModel>();
+            var succeeded = false;
+            vm.OnSaveSucceed += () => succeeded = true;
+            vm.IdList = new List<int> { 1, 2 };
+
+            vm.SaveCommand.Execute(null);
+            Assert.Empty(store.Saved);
+            Assert.False(succeeded);
+
+            vm.OwnerId = 6;
+            vm.SaveCommand.Execute(null);
+            Assert.Equal(new[] { 6, 6 }, store.Saved.Select(c => c.OwnerId));
+            Assert.Equal(new[] { 1, 2 }, modified);
+            Assert.True(succeeded);
+        }
+
+        private class StatusItems : Sage.PL.Navigation.Interfaces.IStatusItemsRegistry
+        {
+            public readonly List<string> Calls = new List<string>();
+            public void AddStatusItemDirect(object item, Sage.PL.Navigation.Interfaces.StatusBarItemAlignment alignment) => Calls.Add(item + ":" + alignment);
+            public void RefreshStatusItem(object item) => Calls.Add(item + ":refresh");
+        }
+
+        [Fact]
+        public void StatusBarItemsGoToTheRegistryOnTheirSide()
+        {
+            var registry = new StatusItems();
+            var adder = new global::Contacts.ViewLayer.StatusBarItemsAdder(registry);
+
+            adder.AddControlToStatusBar("a", StatusBarControlAlignment.Left);
+            adder.AddControlToStatusBar("b", StatusBarControlAlignment.Right);
+            adder.RefreshControl("a", StatusBarControlAlignment.Left);
+
+            Assert.Equal(new[] { "a:Left", "b:Right", "a:refresh" }, registry.Calls);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace DevExpress.Xpf.Scheduler.Reporting
 
         public SchedulerControl SchedulerControl { get => (SchedulerControl)GetValue(SchedulerControlProperty); set => SetValue(SchedulerControlProperty, value); }
         public TimeInterval TimeInterval { get; set; }
-        public DayOfWeek FirstDayOfWeek { get; set; }
+        public DevExpress.XtraScheduler.FirstDayOfWeek FirstDayOfWeek { get; set; }
     }
 
     public class SchedulerWeekReport { }

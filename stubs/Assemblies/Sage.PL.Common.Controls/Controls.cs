@@ -20,12 +20,6 @@ namespace Sage.PL.Common.Controls
         public void Refresh() { }
         public void Refresh(int id) { }
     }
-
-    public static class IconsProvider
-    {
-        public static Func<string, System.Windows.Media.DrawingImage> Provider { get; private set; }
-        public static void Initialize(Func<string, System.Windows.Media.DrawingImage> provider) => Provider = provider;
-    }
 }
 
 namespace Sage.PL.Common.Controls.Helpers
@@ -69,6 +63,14 @@ namespace Sage.PL.Common.Controls.Helpers
 
 namespace Sage.PL.Common.Controls.Views
 {
+    using System;
+
+    public static class IconsProvider
+    {
+        public static Func<string, System.Windows.Media.DrawingImage> Provider { get; private set; }
+        public static void Initialize(Func<string, System.Windows.Media.DrawingImage> provider) => Provider = provider;
+    }
+
     public class CardIndexControl : UserControl
     {
         public void Initialize(object viewModel, object layoutManagerViewModel, ISettingsService settingsService, object identifiersRepository,

@@ -123,7 +123,7 @@ namespace Contacts.ViewLayer.ContactsDetails
 
                 if (message == MessageResult.Yes)
                 {
-                    _viewModel.Save();
+                    if (!_viewModel.Save()) return false;
                     _ = _viewModel.IsSaving;
                 }
 

@@ -1,0 +1,71 @@
+using Contacts.Interfaces.ApplicationServices;
+using Microsoft.Practices.Prism.Commands;
+using Sage.PL.Common.Wpf.ViewModel;
+using System.Windows.Input;
+
+namespace Contacts.ApplicationLayer.ViewModels.NewOffers
+{
+    /// <summary>
+    /// Kartoteka dokumentów ofert (siatkę i filtry obsługuje CardIndexControl)
+    /// </summary>
+    public class OffersCardIndexViewModel : ViewModelBase
+    {
+        public OffersCardIndexViewModel(IOfferDocumentApplicationService offerDocumentService)
+        {
+            Source = offerDocumentService.GetCardIndexSource();
+        }
+
+        public object Source { get; private set; }
+    }
+
+    /// <summary>
+    /// Panel filtrów własnych kartoteki ofert (pusty)
+    /// </summary>
+    public class OffersCustomFiltersViewModel : ViewModelBase
+    {
+    }
+
+    /// <summary>
+    /// Edycja rodzaju oferty
+    /// </summary>
+    public class OfferKindViewModel : ViewModelBase
+    {
+        private readonly IOfferDocumentApplicationService _offerDocumentService;
+        private bool? _dialogResult;
+        private int? _id;
+
+        public OfferKindViewModel(IOfferDocumentApplicationService offerDocumentService)
+        {
+            _offerDocumentService = offerDocumentService;
+            SaveCommand = new DelegateCommand(Save, () => !string.IsNullOrWhiteSpace(Name));
+            CancelCommand = new DelegateCommand(() => DialogResult = false);
+        }
+
+        public string Name { get; set; }
+        public ICommand SaveCommand { get; private set; }
+        public ICommand CancelCommand { get; private set; }
+
+        public bool? DialogResult
+        {
+            get { return _dialogResult; }
+            set
+            {
+                _dialogResult = value;
+                OnPropertyChanged(nameof(DialogResult));
+            }
+        }
+
+        public void InitializeForEdit(int offerKindId)
+        {
+            _id = offerKindId;
+            Name = _offerDocumentService.GetOfferKindName(offerKindId);
+            OnPropertyChanged(nameof(Name));
+        }
+
+        private void Save()
+        {
+            _id = _offerDocumentService.SaveOfferKind(_id, Name);
+            DialogResult = true;
+        }
+    }
+}

@@ -1,0 +1,128 @@
+using Contacts.BusinessLayer.DTOs.NewOffer;
+using Contacts.Interfaces.ApplicationServices;
+using Contacts.Interfaces.Events;
+using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.Events;
+using Sage.PL.Common.Wpf.ViewModel;
+using Sage.PL.Handel.ApplicationLayer.ViewModels;
+using Sage.PL.Handel.Interfaces.DTO;
+using Sage.PL.Handel.Interfaces.ViewModels.Documents;
+using Sage.PL.Users.Interfaces.Services;
+using System;
+using System.Linq;
+using System.Windows.Input;
+
+namespace Contacts.ApplicationLayer.ViewModels.NewOffers
+{
+    /// <summary>
+    /// Pozycja dokumentu oferty
+    /// </summary>
+    public class OfferDocumentPositionViewModel : ViewModelBase
+    {
+        public int? ArticleId { get; set; }
+        public string ArticleName { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal Price { get; set; }
+        public decimal DiscountPercent { get; set; }
+        public decimal Value => Math.Round(Quantity * Price * (100m - DiscountPercent) / 100m, 2);
+    }
+
+    /// <summary>
+    /// ViewModel dokumentu oferty (nowy edytor)
+    /// </summary>
+    public class OfferDocumentDetailsMasterViewModel : ViewModelBase, ISetDocumentDiscountViewModel
+    {
+        #region Constructor and Fields
+        private readonly IOfferDocumentApplicationService _offerDocumentService;
+        private readonly IEventAggregator _eventAggregator;
+        private IOfferDocumentDTO _document;
+
+        public OfferDocumentDetailsMasterViewModel(IOfferDocumentApplicationService offerDocumentService, IEventAggregator eventAggregator)
+        {
+            _offerDocumentService = offerDocumentService;
+            _eventAggregator = eventAggregator;
+            PositionsViewModel = new DocumentPositionsViewModel<IOfferDocumentDTO, OfferDocumentPositionViewModel>();
+            ContractorData = new DocumentContractorData();
+            WorkingContext = new WorkingContext();
+            EditCommand = new DelegateCommand(() => Edit(_document.Id.Value), () => IsReadOnly && _document?.Id != null);
+            _eventAggregator.GetEvent<CompositePresentationEvent<OfferModifiedEvent>>().Subscribe(OnOfferModified);
+        }
+        #endregion
+
+        #region Properties
+        public object PositionsViewModel { get; private set; }
+        public DocumentContractorData ContractorData { get; private set; }
+        public WorkingContext WorkingContext { get; private set; }
+        public int? ContactId { get; private set; }
+        public bool IsReadOnly { get; private set; }
+        public bool DocumentAllowEditPositions => _document != null;
+        public ICommand EditCommand { get; private set; }
+        public Action ShowAdditionalDataTabWithAddress { get; set; }
+
+        private DocumentPositionsViewModel<IOfferDocumentDTO, OfferDocumentPositionViewModel> Positions =>
+            (DocumentPositionsViewModel<IOfferDocumentDTO, OfferDocumentPositionViewModel>)PositionsViewModel;
+        #endregion
+
+        #region Public methods
+        public void NewDocument(NewDocumentParameters parameters)
+        {
+            _document = _offerDocumentService.CreateNew(parameters);
+            IsReadOnly = false;
+            Positions.Positions.Clear();
+        }
+
+        public void Open(int id)
+        {
+            _document = _offerDocumentService.GetById(id);
+            IsReadOnly = true;
+            ContractorData.ContractorId = _offerDocumentService.GetContractorId(id);
+        }
+
+        public void Edit(int id)
+        {
+            Open(id);
+            IsReadOnly = false;
+            OnPropertyChanged(nameof(IsReadOnly));
+        }
+
+        public void SetContact(int contactId)
+        {
+            ContactId = contactId;
+        }
+
+        /// <summary>
+        /// Dodaje pozycje wybrane z listy towarów
+        /// </summary>
+        public void AddManyItemsCommandExecuted()
+        {
+            foreach (var article in _offerDocumentService.SelectArticles())
+                Positions.Positions.Add(new OfferDocumentPositionViewModel { ArticleId = article.Id, ArticleName = article.Name, Quantity = 1, Price = article.Price });
+        }
+
+        /// <summary>
+        /// Rabat procentowy lub kwotowy dla zaznaczonych pozycji
+        /// </summary>
+        public void SetDiscount(decimal discount, bool isPercent)
+        {
+            foreach (var position in Positions.SelectedPositions)
+            {
+                if (isPercent)
+                    position.DiscountPercent = discount;
+                else
+                    position.Price = Math.Max(0m, position.Price - discount);
+            }
+        }
+
+        public void UnsubscribeEvents()
+        {
+            _eventAggregator.GetEvent<CompositePresentationEvent<OfferModifiedEvent>>().Unsubscribe(OnOfferModified);
+        }
+        #endregion
+
+        private void OnOfferModified(OfferModifiedEvent e)
+        {
+            if (IsReadOnly && _document?.Id == e.Id)
+                Open(e.Id);
+        }
+    }
+}

@@ -1,0 +1,198 @@
+using Contacts.BusinessLayer.Model;
+using Contacts.Interfaces.ApplicationServices;
+using Contacts.Interfaces.Events;
+using Microsoft.Practices.Prism;
+using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.Events;
+using Sage.PL.Common.Interfaces;
+using Sage.PL.Common.Wpf.ViewModel;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Input;
+
+namespace Contacts.ApplicationLayer.ViewModels.Offers
+{
+    /// <summary>
+    /// ViewModel kartoteki ofert: towar, według którego filtruje lista
+    /// </summary>
+    public class OffersCardIndexViewModel : ViewModelBase
+    {
+        public int? ArticleId { get; set; }
+        public string ArticleCode { get; set; }
+    }
+
+    /// <summary>
+    /// Warunki okna filtrowania ofert (zapytanie buduje IOfferSearchQueryBuilder)
+    /// </summary>
+    public class SearchOffersViewModel : ViewModelBase
+    {
+        public int? Id { get; set; }
+        public int? ContractorId { get; set; }
+        public int? ContactId { get; set; }
+        public int? ArticleId { get; set; }
+        public string ArticleCode { get; set; }
+        public DateTime? DateFrom { get; set; }
+        public DateTime? DateTo { get; set; }
+        public decimal? ValueFrom { get; set; }
+        public decimal? ValueTo { get; set; }
+    }
+
+    /// <summary>
+    /// Wyszukiwanie ofert kontrahenta
+    /// </summary>
+    public class SearchContactorOffersViewModel : ViewModelBase
+    {
+        private readonly IOfferApplicationService _offerApplicationService;
+
+        public SearchContactorOffersViewModel(IOfferApplicationService offerApplicationService)
+        {
+            _offerApplicationService = offerApplicationService;
+            Result = new List<Offer>();
+        }
+
+        public int ContractorId { get; set; }
+        public string Number { get; set; }
+        public DateTime? DateFrom { get; set; }
+        public DateTime? DateTo { get; set; }
+        public List<Offer> Result { get; private set; }
+
+        public void Search()
+        {
+            Result = _offerApplicationService.GetContractorOffers(ContractorId)
+                .Where(x => string.IsNullOrEmpty(Number) || (x.Number ?? string.Empty).Contains(Number))
+                .Where(x => !DateFrom.HasValue || x.Date >= DateFrom.Value)
+                .Where(x => !DateTo.HasValue || x.Date <= DateTo.Value)
+                .ToList();
+            OnPropertyChanged(nameof(Result));
+        }
+    }
+
+    /// <summary>
+    /// ViewModel zakładki ofert kontrahenta
+    /// </summary>
+    public class ContractorOffersViewModel : ViewModelBase
+    {
+        private readonly IOfferApplicationService _offerApplicationService;
+        private readonly IEventAggregator _eventAggregator;
+        private int _contractorId;
+
+        public ContractorOffersViewModel(IOfferApplicationService offerApplicationService, IEventAggregator eventAggregator)
+        {
+            _offerApplicationService = offerApplicationService;
+            _eventAggregator = eventAggregator;
+            Offers = new ObservableCollection<Offer>();
+            _eventAggregator.GetEvent<CompositePresentationEvent<NewOfferEvent>>().Subscribe(OnNewOffer);
+            _eventAggregator.GetEvent<CompositePresentationEvent<OfferModifiedEvent>>().Subscribe(OnOfferModified);
+        }
+
+        public ObservableCollection<Offer> Offers { get; private set; }
+
+        public int GetContractorId() => _contractorId;
+
+        public void SetContractor(int contractorId)
+        {
+            _contractorId = contractorId;
+            Reload();
+        }
+
+        private void OnNewOffer(NewOfferEvent e) => Reload();
+        private void OnOfferModified(OfferModifiedEvent e) => Reload();
+
+        private void Reload()
+        {
+            Offers.Clear();
+            Offers.AddRange(_offerApplicationService.GetContractorOffers(_contractorId));
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            _eventAggregator.GetEvent<CompositePresentationEvent<NewOfferEvent>>().Unsubscribe(OnNewOffer);
+            _eventAggregator.GetEvent<CompositePresentationEvent<OfferModifiedEvent>>().Unsubscribe(OnOfferModified);
+        }
+    }
+
+    /// <summary>
+    /// Rabat proponowany w oknie rabatu (rabat kontrahenta)
+    /// </summary>
+    public class OfferDiscountViewModel : ViewModelBase
+    {
+        public decimal Discount { get; set; }
+    }
+
+    /// <summary>
+    /// Strona ustawień: szablon numeracji ofert
+    /// </summary>
+    public class OfferNumberTemplateViewModel : ViewModelBase
+    {
+        private readonly IOfferApplicationService _offerApplicationService;
+
+        public OfferNumberTemplateViewModel(IOfferApplicationService offerApplicationService)
+        {
+            _offerApplicationService = offerApplicationService;
+            Template = _offerApplicationService.GetOfferNumberTemplate();
+            SaveCommand = new DelegateCommand(() => _offerApplicationService.SaveOfferNumberTemplate(Template), () => !string.IsNullOrWhiteSpace(Template));
+        }
+
+        public string Template { get; set; }
+        public ICommand SaveCommand { get; private set; }
+    }
+
+    /// <summary>
+    /// Strona ustawień: statusy ofert
+    /// </summary>
+    public class OfferStatusViewModel : ViewModelBase
+    {
+        private readonly IOfferStatusService _offerStatusService;
+
+        public OfferStatusViewModel(IOfferStatusService offerStatusService)
+        {
+            _offerStatusService = offerStatusService;
+            Statuses = new ObservableCollection<Models.OfferStatusModel>(_offerStatusService.GetStatuses()
+                .Select(x => new Models.OfferStatusModel { Id = x.Id, Name = x.Name, IsInitial = x.IsInitial }));
+            SaveCommand = new DelegateCommand(Save);
+        }
+
+        public ObservableCollection<Models.OfferStatusModel> Statuses { get; private set; }
+        public ICommand SaveCommand { get; private set; }
+
+        private void Save()
+        {
+            _offerStatusService.SaveStatuses(Statuses.Select(x => new OfferStatus { Id = x.Id, Name = x.Name, IsInitial = x.IsInitial }).ToList());
+        }
+    }
+
+    /// <summary>
+    /// Wybór statusu kopiowanej oferty
+    /// </summary>
+    public class StatusOfCopiedOfferViewModel : ViewModelBase
+    {
+        public StatusOfCopiedOfferViewModel(IOfferStatusService offerStatusService)
+        {
+            Statuses = offerStatusService.GetStatuses();
+            StatusId = Statuses.FirstOrDefault(x => x.IsInitial)?.Id;
+            ChangeStatusCommand = new DelegateCommand(() => OnChangeStatus?.Invoke(), () => StatusId.HasValue);
+        }
+
+        public event Action OnChangeStatus;
+
+        public int OfferId { get; set; }
+        public List<OfferStatus> Statuses { get; private set; }
+        public int? StatusId { get; set; }
+        public ICommand ChangeStatusCommand { get; private set; }
+    }
+}
+
+namespace Contacts.ApplicationLayer.ViewModels.Offers.Models
+{
+    /// <summary>
+    /// Wiersz siatki statusów ofert (tylko jeden status może być początkowy)
+    /// </summary>
+    public class OfferStatusModel
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public bool IsInitial { get; set; }
+    }
+}
