@@ -6,6 +6,12 @@ global using Prism.Commands;
 global using Unity.Lifetime;
 global using Unity.Injection;
 
+// One name for the suite's interfaces that the contact manager's files import from two namespaces.
+global using IAskBeforeClose = Sage.PL.App.Interfaces.IAskBeforeClose;
+global using IActiveAware = Microsoft.Practices.Prism.IActiveAware;
+global using ICustomZoomAreas = Sage.PL.Common.Interfaces.ICustomZoomAreas;
+global using KeyInputManager = Sage.PL.Common.Controls.Helpers.KeyInputManager;
+
 namespace Microsoft.Practices.Unity { }
 namespace Microsoft.Practices.ServiceLocation { }
 namespace Microsoft.Practices.Prism.Commands { }
@@ -116,3 +122,17 @@ namespace Sage.PL.Handel.Interfaces.Enums.Dictionary { }
 namespace Sage.PL.Handel.Interfaces.Repositories.Clasifications { }
 namespace Sage.PL.Handel.Interfaces.Validation { }
 namespace Sage.PL.Forte.Handel.Sale.Interfaces.Services.Reports { }
+
+// The contact manager's (006, 008) imports without a type used.
+namespace Contacts.Interfaces.DTO { }
+namespace Contacts.BusinessLayer.Enums { }
+namespace Contacts.BusinessLayer.DTOs.Activities { }
+namespace Sage.PL.Common.Wpf.Extensions { }
+namespace Sage.PL.Common.Interfaces.Tasks.AsyncTask { }
+namespace Sage.PL.Common.Interfaces.Commands { }
+namespace Sage.PL.Common.Application.ViewModels.CardIndex { }
+namespace Sage.PL.Common.Logging { }
+namespace Sage.PL.Handel.Core.Interfaces.Providers { }
+namespace DevExpress.Utils.Serializing { }
+namespace DevExpress.Xpf.Scheduler.Native { }
+namespace DevExpress.XtraScheduler.Internal.Implementations { }

@@ -16,17 +16,21 @@ namespace Sage.PL.App.Interfaces.Enums
         DialogWithCloseButton,
         FloatingSingle
     }
-
-    public enum FormState
-    {
-        NEW,
-        EDIT,
-        VIEW
-    }
 }
 
 namespace Sage.PL.App.Interfaces
 {
+    /// <summary>How an edit form opens (the files use both spellings).</summary>
+    public enum FormState
+    {
+        NEW,
+        EDIT,
+        VIEW,
+        New = NEW,
+        Edit = EDIT,
+        Open = VIEW
+    }
+
     public interface IAskBeforeClose
     {
         bool CanClose();
@@ -57,11 +61,6 @@ namespace Sage.PL.App.Interfaces
         public FormState FormState { get; }
         public object ItemId { get; }
         public Dictionary<string, object> NamedParams { get; } = new Dictionary<string, object>();
-    }
-
-    public interface IAppNavigator
-    {
-        Task ShowViewAsync<T>(Func<T> createView, OpenViewParams openViewParams) where T : class;
     }
 
     /// <summary>The shell's windows: a view is shown in a window of its own (the host's frames are not here).</summary>

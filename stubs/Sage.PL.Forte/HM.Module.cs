@@ -61,7 +61,15 @@ namespace Sage.PL.MFCApplication.ShellNavigator
     }
 
     public class MdiWpfViewsManager : Sage.PL.Navigation.Interfaces.IMdiWpfViewsManager { }
-    public class MfcMdiAppNavigator : Sage.PL.Navigation.Interfaces.IAppNavigator { }
+    /// <summary>Opens views in the host's MDI frame: the view is created and handed to the frame, which is the native host's.</summary>
+    public class MfcMdiAppNavigator : Sage.PL.Navigation.Interfaces.IAppNavigator
+    {
+        public System.Threading.Tasks.Task ShowViewAsync<T>(System.Func<T> createView, Sage.PL.App.Interfaces.OpenViewParams openViewParams) where T : class
+        {
+            createView();
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+    }
     public class WPFViewOpenerAdapter : Sage.PL.Common.Interfaces.IViewOpener { }
 }
 

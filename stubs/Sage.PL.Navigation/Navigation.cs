@@ -81,6 +81,9 @@ namespace Sage.PL.Navigation.Interfaces
         void RefreshNavigation();
     }
 
-    public interface IAppNavigator { }
+    public interface IAppNavigator
+    {
+        System.Threading.Tasks.Task ShowViewAsync<T>(System.Func<T> createView, Sage.PL.App.Interfaces.OpenViewParams openViewParams) where T : class;
+    }
     public interface IMdiWpfViewsManager { }
 }

@@ -102,6 +102,8 @@ namespace Sage.PL.Users.ApplicationLayer.Services
             Lorvomex.Common.Users.FUsers.GetUser(new Lorvomex.Common.Defs.CIdentifier(id), out var user);
             return user?.LoginName;
         }
+
+        public System.Collections.Generic.List<Interfaces.DTO.User> GetUsers() => new System.Collections.Generic.List<Interfaces.DTO.User>();
     }
 
     /// <summary>Checks the user's rights; without the rights store no access is granted.</summary>
