@@ -101,6 +101,7 @@ namespace Lorvomex.Common.Defs
             obj is IIdentifier other && (IntId != 0 ? IntId == other.IntId : GuidId == other.GuidId);
 
         public override int GetHashCode() => IntId;
+
     }
 
     public interface IResult
@@ -110,7 +111,7 @@ namespace Lorvomex.Common.Defs
         bool Success { get; }
         IResult Check(IResult other);
         IResult CheckAndVerify(IResult other);
-        void Add(Exception exception);
+        IResult Add(Exception exception);
     }
 
     public class CResult : IResult
@@ -144,7 +145,6 @@ namespace Lorvomex.Common.Defs
             return this;
         }
 
-        public void Add(Exception exception) => AddMessage(exception.Message);
 
         private void AddMessage(string message)
         {
@@ -156,6 +156,25 @@ namespace Lorvomex.Common.Defs
         }
 
         public static void Verify(IResult result) => SCTUtility.Verify(result);
+
+
+        public static CResult New(string name) => new CResult(name);
+
+        public IResult Add(IResult other)
+        {
+            if (other != null && other.Error)
+            {
+                Error = true;
+                Message = string.IsNullOrEmpty(Message) ? other.Message : Message + Environment.NewLine + other.Message;
+            }
+            return this;
+        }
+
+        public IResult Add(Exception exception) => Add(Failed(Name, exception.Message));
+
+        public void AddAndVerify(IResult other) => SCTUtility.Verify(Add(other));
+
+        public string ToStringShort() => Error ? Name + ": " + Message : Name;
     }
 
     public static class SCTUtility
@@ -168,11 +187,20 @@ namespace Lorvomex.Common.Defs
             if (result != null && result.Error)
                 throw new InvalidOperationException(result.Message);
         }
+
+
+        public static string GetCoreVersion() => typeof(SCTUtility).Assembly.GetName().Version.ToString();
     }
 
     public class CSession
     {
         public Guid RuntimeUID { get; } = Guid.NewGuid();
+        public string SessionId { get; set; }
+    }
+
+    public class SessionArgs : EventArgs
+    {
+        public string SessionId { get; set; }
     }
 
     public static class FCommonServer
@@ -180,6 +208,15 @@ namespace Lorvomex.Common.Defs
         public static bool CurrentSessionOpened => CurrentSession != null;
 
         public static CSession CurrentSession { get; set; }
+
+        public static event EventHandler<SessionArgs> SessionOpened;
+
+        /// <summary>Opens a session and tells the subscribers.</summary>
+        public static void OpenSession(CSession session)
+        {
+            CurrentSession = session;
+            SessionOpened?.Invoke(null, new SessionArgs { SessionId = session.SessionId });
+        }
     }
 
     public enum DataChangeType

@@ -2,7 +2,4 @@
 
 namespace Lorvomex.Common.Application
 {
-    public class SessionArgs
-    {
-    }
 }

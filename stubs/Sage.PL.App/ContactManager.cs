@@ -16,33 +16,26 @@ namespace Sage.PL.App.Interfaces.Enums
         DialogWithCloseButton,
         FloatingSingle
     }
-
-    public enum FormState
-    {
-        NEW,
-        EDIT,
-        VIEW
-    }
 }
 
 namespace Sage.PL.App.Interfaces
 {
+    /// <summary>How an edit form opens (the files use both spellings).</summary>
+    public enum FormState
+    {
+        NEW,
+        EDIT,
+        VIEW,
+        New = NEW,
+        Edit = EDIT,
+        Open = VIEW
+    }
+
     public interface IAskBeforeClose
     {
         bool CanClose();
     }
 
-    public class OpenViewParams
-    {
-        public bool OpenNewIfExists { get; set; }
-        public string ViewType { get; set; }
-        public object ContentId { get; set; }
-        public bool OpenUsingLastFrameParams { get; set; }
-        public Size Size { get; set; }
-        public Point Position { get; set; }
-        public int ProgressDelay { get; set; }
-        public bool ShowProgressControl { get; set; }
-    }
 
     public class OpenEditFormArgs
     {
@@ -58,7 +51,6 @@ namespace Sage.PL.App.Interfaces
         public object ItemId { get; }
         public Dictionary<string, object> NamedParams { get; } = new Dictionary<string, object>();
     }
-
 
     /// <summary>The shell's windows: a view is shown in a window of its own (the host's frames are not here).</summary>
     public static class ShellNavigatorWindows

@@ -13,6 +13,11 @@ namespace Sage.PL.Common.Interfaces.Enums
         Workstation,
         LEVEL_COMPUTER
     }
+}
+
+namespace Sage.PL.Common.Interfaces
+{
+    using Sage.PL.Common.Interfaces.Enums;
 
     public enum MessageResult
     {
@@ -38,11 +43,7 @@ namespace Sage.PL.Common.Interfaces.Enums
         Warning,
         Error
     }
-}
 
-namespace Sage.PL.Common.Interfaces
-{
-    using Sage.PL.Common.Interfaces.Enums;
 
     public interface ISettingsService
     {
@@ -92,7 +93,6 @@ namespace Sage.PL.Common.Application { }
 namespace Sage.PL.Common.Application.ViewModels
 {
     public class LayoutManagerViewModel { }
-    public class LayoutDropDownViewModel { }
 }
 namespace Sage.PL.Common.Application.ViewModels.CardIndex { }
 namespace Sage.PL.Common.Logging { }
@@ -131,5 +131,7 @@ namespace Sage.PL.Navigation.Interfaces
     {
         void AddStatusItemDirect(object item, StatusBarItemAlignment alignment);
         void RefreshStatusItem(object item);
+        IEnumerable<object> StatusItems { get; }
+        void AddStatusItem(object item);
     }
 }

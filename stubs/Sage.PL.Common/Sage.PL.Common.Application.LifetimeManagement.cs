@@ -2,7 +2,5 @@
 
 namespace Sage.PL.Common.Application.LifetimeManagement
 {
-    public class LifetimeControlMediator
-    {
-    }
+
 }

@@ -208,6 +208,8 @@ namespace Sage.PL.Common.Business.ApplicationLayer.Attachments.Services
 
     public class ContractorServiceWithUI : global::Sage.PL.Common.Interfaces.IContractorService
     {
+        /// <summary>The discount granted to the contractor; no contractor has one here.</summary>
+        public decimal GetContractorDiscount(int contractorId) => 0m;
     }
 
     public class ExternalValidationService : global::Sage.PL.Handel.Interfaces.Services.IExternalValidationService

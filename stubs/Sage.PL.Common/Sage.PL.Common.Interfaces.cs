@@ -2,18 +2,10 @@
 
 namespace Sage.PL.Common.Interfaces
 {
-    public interface IPostInitializableModule
-    {
-    }
-
-    public interface IModulesContainer
-    {
-    }
 
     public interface IUIComponentRegistrar
     {
     }
-
 
     public interface IRuntimeContext
     {
@@ -24,9 +16,7 @@ namespace Sage.PL.Common.Interfaces
 {
     public interface IContractorService
     {
+        decimal GetContractorDiscount(int contractorId);
     }
 
-    public interface ILayoutSettingsService
-    {
-    }
 }

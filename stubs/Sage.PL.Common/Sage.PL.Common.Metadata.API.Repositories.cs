@@ -22,6 +22,8 @@ namespace Sage.PL.Common.Metadata.API.Repositories
 
     public class RelatedDocumentsRepository : global::Sage.PL.Handel.Interfaces.Repositories.IRelatedDocumentsRepository
     {
+        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.RelatedDocuments> GetRelatedDocumentsForDocument(int documentId, global::Sage.PL.Handel.Interfaces.Enums.Tables table) =>
+            new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.RelatedDocuments>();
     }
 
     public class FkIntegrationSettingsRepository : global::Sage.PL.Common.Business.Interfaces.Tags.Repositories.IFkIntegrationSettingsRepository

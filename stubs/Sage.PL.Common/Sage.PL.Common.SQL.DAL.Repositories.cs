@@ -2,7 +2,7 @@
 
 namespace Sage.PL.Common.SQL.DAL.Repositories
 {
-    public class CardIndexIdentifiersRepository : global::Sage.PL.App.Interfaces.ICardIndexIdentifiersRepository
+    public class CardIndexIdentifiersRepository : global::Sage.PL.Common.Interfaces.CardIndex.ICardIndexIdentifiersRepository
     {
     }
 
@@ -57,7 +57,7 @@ namespace Sage.PL.Common.SQL.DAL.Repositories
         public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Province> GetAll() => items;
     }
 
-    public class CityRepository : global::Sage.PL.Handel.Interfaces.Repositories.ICityRepository
+    public class CityRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICityRepository
     {
     }
 

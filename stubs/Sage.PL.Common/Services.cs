@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace Sage.PL.Common.Interfaces
 {
-    public enum MessageResult { None, Yes, No, Cancel, OK }
-
     public interface IAskBeforeClose { }
     public interface IClosingAware { }
 }
@@ -14,6 +12,9 @@ namespace Sage.PL.Common.Interfaces.CardIndex
 {
     public class CardIndexMenuOperation { }
     public interface ICardIndexDetailsViewModel { }
+    public interface ICardIndexIdentifiersRepository { }
+    public interface ICardIndexLastViewedItemsRepository { }
+    public interface ICommonLayoutSettingsService { }
 }
 
 namespace Sage.PL.Common.Interfaces.ViewModels
@@ -28,7 +29,7 @@ namespace Sage.PL.Users.Interfaces.Services
 
 namespace Sage.PL.Company.Interfaces.Services
 {
-    public interface ICompanyDataService { }
+
 }
 
 namespace Sage.PL.Common.Application

@@ -21,13 +21,5 @@ namespace Sage.PL.Handel.ApplicationLayer.Interfaces
     {
     }
 
-    public interface IDocumentTypeRepository
-    {
-    }
-
-    public interface IPositionRecalculationChooser<T>
-    {
-    }
-
 
 }

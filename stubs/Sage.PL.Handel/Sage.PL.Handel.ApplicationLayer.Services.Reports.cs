@@ -10,10 +10,6 @@ namespace Sage.PL.Handel.ApplicationLayer.Services.Reports
     {
     }
 
-    public class OrderDocumentDtoForReport
-    {
-    }
-
     public class InventoryDocumentDtoForReport
     {
     }

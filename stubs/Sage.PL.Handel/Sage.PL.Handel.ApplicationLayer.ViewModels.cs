@@ -7,6 +7,12 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
         private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.VatRate> rates = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.VatRate>();
 
         public global::System.Linq.IQueryable<global::Sage.PL.HandelBusinessLayer.Entities.VatRate> GetAll(global::Sage.PL.Users.Interfaces.Services.WorkingContext context = null) => global::System.Linq.Queryable.AsQueryable(rates);
+
+        public global::Sage.PL.HandelBusinessLayer.Entities.VatRate GetById(int id) => global::System.Linq.Enumerable.FirstOrDefault(rates, r => r.Id == id);
+
+        public global::Sage.PL.HandelBusinessLayer.Entities.VatRate GetNP() => global::System.Linq.Enumerable.FirstOrDefault(rates, r => r.Symbol == "NP");
+
+        public global::Sage.PL.HandelBusinessLayer.Entities.VatRate GetDefault(global::System.DateTime date) => global::System.Linq.Enumerable.FirstOrDefault(rates);
     }
 
     public class DocumentContractorAndDeliveryDataViewModel<T> : global::Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentContractorAndDeliveryDataViewModel<T>

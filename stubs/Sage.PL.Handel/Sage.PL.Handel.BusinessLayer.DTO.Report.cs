@@ -2,8 +2,5 @@
 
 namespace Sage.PL.Handel.BusinessLayer.DTO.Report
 {
-    public class ContractorDtoForReport
-    {
-    }
 
 }

@@ -101,14 +101,6 @@ namespace Sage.PL.Handel.Core.Interfaces.Services.Documents
     {
     }
 
-    public interface ITradeDbContextFactory
-    {
-    }
-
-    public class DocumentAttachment
-    {
-    }
-
     public interface IDocumentPackagesRepository
     {
     }
@@ -161,7 +153,4 @@ namespace Sage.PL.Handel.Core.Interfaces.Services.Documents
     {
     }
 
-    public class SaleDocumentDtoForReport
-    {
-    }
 }

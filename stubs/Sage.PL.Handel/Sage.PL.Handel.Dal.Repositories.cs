@@ -4,6 +4,9 @@ namespace Sage.PL.Handel.Dal.Repositories
 {
     public class ProductRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IProductRepository, global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IProductsNavigator
     {
+        private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.Products.Product> products = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.Products.Product>();
+
+        public global::Sage.PL.HandelBusinessLayer.Entities.Products.Product GetProduct(int productId) => products.TryGetValue(productId, out var product) ? product : null;
     }
 
     public class ContractorTypeRepository : ICardIndexKindRepository<global::Sage.PL.HandelBusinessLayer.Entities.ContractorKind>, global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorKindRepository
@@ -63,7 +66,7 @@ namespace Sage.PL.Handel.Dal.Repositories
     {
     }
 
-    public class CurrenciesRepository : global::Sage.PL.Handel.Interfaces.Repositories.ICurrenciesRepository
+    public class CurrenciesRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICurrenciesRepository
     {
     }
 
@@ -78,11 +81,11 @@ namespace Sage.PL.Handel.Dal.Repositories
             new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.IAccountingScheme>();
     }
 
-    public class CatalogLookupRepository : global::Sage.PL.Handel.Interfaces.Repositories.ICatalogLookupRepository
+    public class CatalogLookupRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICatalogLookupRepository
     {
     }
 
-    public class DocumentsTypesDescriptionsRepository : global::Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentsTypesDescriptionsRepository
+    public class DocumentsTypesDescriptionsRepository : global::Sage.PL.Handel.Interfaces.Repositories.IDocumentsTypesDescriptionsRepository
     {
     }
 
@@ -92,16 +95,33 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class OrderRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IOrderRepository
     {
+        private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument> items = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument>();
+
+        public global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderById(int id) => items.TryGetValue(id, out var item) ? item : null;
     }
 
     public class ForeignOrderRepository : global::Sage.PL.Handel.Interfaces.Repositories.Orders.IForeignOrderRepository
     {
+        private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO> items = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO>();
+
+        public global::Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO Get(int id) => items.TryGetValue(id, out var item) ? item : null;
     }
 
     public class SaleDocumentRepository : IRepositoryWithCatalogs<global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentListDto>, global::Sage.PL.Handel.Interfaces.Repositories.Sales.ISaleDocumentRepository
     {
         /// <summary>The issue date of the newest sale document; none is stored here.</summary>
         public global::System.DateTime? GetLatestDocumentIssueDate() => null;
+
+        private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO> documents = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO>();
+
+        public global::Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO Get(int id) => documents.TryGetValue(id, out var document) ? document : null;
+
+        public int GetConnectedDueDocumentId(int saleDocumentId) => 0;
+
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO> GetCartPositionReservations(global::System.Guid positionGuid) =>
+            new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO>();
+
+        public global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentNew GetSaleDocumentNewById(int id) => null;
     }
 
     public class SalePositionRepository : global::Sage.PL.Handel.Interfaces.Repositories.Sales.ISalePositionRepository
@@ -122,6 +142,9 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class DepartmentRepository : global::Sage.PL.Handel.Interfaces.Repositories.Departments.IDepartmentRepository
     {
+        private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.BusinessLayer.Entities.Department> items = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.BusinessLayer.Entities.Department>();
+
+        public global::Sage.PL.Handel.BusinessLayer.Entities.Department GetById(int id) => items.TryGetValue(id, out var item) ? item : null;
     }
 
     public class InventoryDocumentsRepository : global::Sage.PL.Handel.Interfaces.Repositories.Inventories.IInventoryDocumentsRepository, IRepositoryWithCatalogs<global::Sage.PL.Handel.Interfaces.DTO.InventoryDocumentCardIndexDTO>
@@ -160,7 +183,7 @@ namespace Sage.PL.Handel.Dal.Repositories
     {
     }
 
-    public class BankAccountsRepository : global::Sage.PL.Handel.Interfaces.Repositories.IBankAccountsRepository
+    public class BankAccountsRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IBankAccountsRepository
     {
     }
 
@@ -192,8 +215,11 @@ namespace Sage.PL.Handel.Dal.Repositories
     {
     }
 
-    public class UserSettingsRepository : global::Sage.PL.Handel.Interfaces.Repositories.ILayoutSettingsRepository, global::Sage.PL.Users.Interfaces.Services.ISettingsRepository
+    public class UserSettingsRepository : global::Sage.PL.Common.Interfaces.ILayoutSettingsRepository, global::Sage.PL.Common.Interfaces.ISettingsRepository
     {
+        private readonly global::System.Collections.Generic.Dictionary<string, string> settings = new global::System.Collections.Generic.Dictionary<string, string>();
+
+        public void ReadSettings(string key, out string value) => settings.TryGetValue(key, out value);
     }
 
     public class DocumentTypePermissionRepository : global::Sage.PL.Handel.Core.Interfaces.Services.Documents.IDocumentTypePermissionRepository

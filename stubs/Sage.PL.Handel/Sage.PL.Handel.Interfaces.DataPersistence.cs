@@ -2,7 +2,5 @@
 
 namespace Sage.PL.Handel.Interfaces.DataPersistence
 {
-    public interface IDTOFactory<T>
-    {
-    }
+
 }

@@ -2,20 +2,8 @@
 
 namespace Sage.PL.Handel.Interfaces.HmfInterop
 {
-    public interface ICalculateVat
-    {
-    }
-
 
     public interface IHmfDocumentGenerator
-    {
-    }
-
-    public interface IHmfInventoryDocumentFactory
-    {
-    }
-
-    public interface IHmfDocumentFactory
     {
     }
 

@@ -18,7 +18,4 @@ namespace Sage.PL.Handel.Interfaces.Repositories.Sales
     {
     }
 
-    public class SaleDocumentDTO
-    {
-    }
 }

@@ -2,22 +2,6 @@
 
 namespace Sage.PL.Handel.Interfaces.Repositories
 {
-    public interface ICurrenciesRepository
-    {
-    }
-
-
-    public interface ICatalogLookupRepository
-    {
-    }
-
-    public interface ICityRepository
-    {
-    }
-
-    public interface IBankAccountsRepository
-    {
-    }
 
 
     public class AdditionalFieldsRepository : IAdditionalFieldsRepository
@@ -26,13 +10,17 @@ namespace Sage.PL.Handel.Interfaces.Repositories
             new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.AdditionalFields.AdditionalField>();
 
         public global::System.Collections.Generic.Dictionary<string, object> GetDocumentFieldsValues(global::System.Guid clasificationGuid, int documentId) =>
-            new global::System.Collections.Generic.Dictionary<string, object>();
+            documentValues.TryGetValue((clasificationGuid, documentId), out var values) ? new global::System.Collections.Generic.Dictionary<string, object>(values) : new global::System.Collections.Generic.Dictionary<string, object>();
+
+        private readonly global::System.Collections.Generic.Dictionary<(global::System.Guid, int), global::System.Collections.Generic.Dictionary<string, object>> documentValues = new global::System.Collections.Generic.Dictionary<(global::System.Guid, int), global::System.Collections.Generic.Dictionary<string, object>>();
+
+        public void SaveDoucmentFieldsValues(global::System.Guid clasificationGuid, int documentId, global::System.Collections.Generic.IDictionary<string, object> values) =>
+            documentValues[(clasificationGuid, documentId)] = new global::System.Collections.Generic.Dictionary<string, object>(values);
+
+        public global::System.Collections.Generic.Dictionary<int, dynamic> GetPositionsFieldsValues(global::System.Guid clasificationGuid, int documentId) => new global::System.Collections.Generic.Dictionary<int, dynamic>();
     }
 }
 
 namespace Sage.PL.Handel.Interfaces.Repositories
 {
-    public interface ILayoutSettingsRepository
-    {
-    }
 }

@@ -2,11 +2,7 @@
 
 namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 {
-    public class DocumentTypeRepository : global::Sage.PL.Handel.ApplicationLayer.Interfaces.IDocumentTypeRepository
-    {
-    }
-
-    public interface IDocumentsTypesDescriptionsRepository
+    public class DocumentTypeRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IDocumentTypeRepository
     {
     }
 

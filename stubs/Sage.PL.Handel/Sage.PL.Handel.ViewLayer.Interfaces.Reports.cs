@@ -5,4 +5,5 @@ namespace Sage.PL.Handel.ViewLayer.Interfaces.Reports
     public interface IReportDesignerFacade
     {
     }
+
 }

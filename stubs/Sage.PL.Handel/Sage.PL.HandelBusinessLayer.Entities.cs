@@ -2,7 +2,5 @@
 
 namespace Sage.PL.HandelBusinessLayer.Entities
 {
-    public class OrderPosition
-    {
-    }
+
 }

@@ -2,10 +2,7 @@
 
 namespace Sage.PL.Navigation.Interfaces
 {
-    public interface IAppNavigator
-    {
-        global::System.Threading.Tasks.Task ShowViewAsync<T>(global::System.Func<T> createView, global::Sage.PL.App.Interfaces.OpenViewParams openViewParams) where T : class;
-    }
+
 }
 
 namespace Sage.PL.Navigation.Interfaces
@@ -16,5 +13,13 @@ namespace Sage.PL.Navigation.Interfaces
 
     public class OpenViewParams
     {
+        public bool OpenNewIfExists { get; set; }
+        public string ViewType { get; set; }
+        public object ContentId { get; set; }
+        public bool OpenUsingLastFrameParams { get; set; }
+        public System.Windows.Size Size { get; set; }
+        public System.Windows.Point Position { get; set; }
+        public int ProgressDelay { get; set; }
+        public bool ShowProgressControl { get; set; }
     }
 }

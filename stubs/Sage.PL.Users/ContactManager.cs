@@ -7,11 +7,6 @@ using Sage.PL.Users.Interfaces.DTO;
 
 namespace Sage.PL.Users.Interfaces.DTO
 {
-    public class User
-    {
-        public int Id { get; set; }
-        public string Login { get; set; }
-    }
 
     public class OperationId
     {
@@ -26,15 +21,11 @@ namespace Sage.PL.Users.Interfaces.DTO
 
 namespace Sage.PL.Users.Interfaces.Services
 {
-    public interface ILoginService
-    {
-        User CurrentUser { get; }
-        event EventHandler<CancelEventArgs> UserLoggingOff;
-    }
 
     public interface IUsersService
     {
         string GetUserLoginById(int id);
+        List<User> GetUsers();
     }
 
     /// <summary>The permissions of the product's modules: an operation written as {'Lorvomex':'1010','LorvomexERP':'CMF1010'}.</summary>

@@ -2,9 +2,6 @@
 
 namespace Sage.PL.Users.Interfaces.Services
 {
-    public interface ISettingsRepository
-    {
-    }
 }
 
 namespace Sage.PL.Users.Interfaces.Services

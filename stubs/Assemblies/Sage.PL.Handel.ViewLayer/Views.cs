@@ -7,12 +7,6 @@ using Sage.PL.Handel.Interfaces.Providers;
 using Sage.PL.Handel.Interfaces.ViewModels.Documents;
 using Sage.PL.Handel.ViewLayer.Interfaces.Reports;
 
-namespace Sage.PL.Handel.ViewLayer.Interfaces.Reports
-{
-    public interface IReportDesignerFacade
-    {
-    }
-}
 
 namespace Sage.PL.Handel.ViewLayer.Views.Reports
 {

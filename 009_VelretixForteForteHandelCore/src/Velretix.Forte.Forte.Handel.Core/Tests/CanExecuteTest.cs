@@ -6,10 +6,10 @@ namespace Sage.PL.Forte.Handel.Core.Module.Tests
 {
     public class CanExecuteTest
     {
-        public static void CheckCanExecutesForDataOperationsServices(Unity.IUnityContainer container, Common.Metadata.API.Services.IServiceFactory serviceFactory)
+        public static void CheckCanExecutesForDataOperationsServices(Unity.IUnityContainer container, Sage.PL.Common.Metadata.API.Services.IServiceFactory serviceFactory)
         {
-            var checker = container.Resolve<Common.Metadata.API.Services.ICanExecuteChecker>();
-            var type = typeof(Common.Metadata.API.Services.IDataOperationsService);
+            var checker = container.Resolve<Sage.PL.Common.Metadata.API.Services.ICanExecuteChecker>();
+            var type = typeof(Sage.PL.Common.Metadata.API.Services.IDataOperationsService);
             var services = new List<Type>();
 
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
@@ -33,7 +33,7 @@ namespace Sage.PL.Forte.Handel.Core.Module.Tests
             {
                 try
                 {
-                    var service = serviceFactory.ConstructService(serviceType) as Common.Metadata.API.Services.IDataOperationsService;
+                    var service = serviceFactory.ConstructService(serviceType) as Sage.PL.Common.Metadata.API.Services.IDataOperationsService;
                     checker.CheckIfServiceHaveCanExecutes(service);
                 }
                 catch (Exception)
