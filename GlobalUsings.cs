@@ -17,7 +17,6 @@ namespace Microsoft.Practices.ServiceLocation { }
 namespace Microsoft.Practices.Prism.Commands { }
 
 // Namespaces of the suite that the first commit imports without using a type of them.
-namespace Sage.PL.Handel.Core.Interfaces.DTO.Contractors { }
 namespace Sage.PL.Defs { }
 namespace Sage.PL.Attachments { }
 namespace Sage.PL.OLE { }
@@ -102,7 +101,6 @@ namespace Sage.PL.Handel.BusinessLayer.InteropObject { }
 namespace Sage.PL.Handel.Interfaces.Sales.DocumentPositionKind { }
 namespace Sage.PL.Handel.Interfaces.DTO.Taxes { }
 namespace Sage.PL.Handel.ApplicationLayer.Services { }
-namespace Sage.PL.Forte.Handel.Core.Module.Application { }
 namespace Sage.PL.HandelBusinessLayer.Interfaces.Navigators { }
 namespace Sage.PL.HandelBusinessLayer.Common { }
 namespace Sage.PL.Handel.BusinessLayer.Entities.Products { }

@@ -21,6 +21,33 @@ namespace Lorvomex.Common.Application
         public static void SetResourcesParametersFromApplicationInfo()
         {
         }
+
+        /// <summary>Raised when the application enters a company's instance.</summary>
+        public static event ResultEventHandler<EventArgs> EnteredInstance;
+
+        public static IResult EnterInstance()
+        {
+            IResult result = new CResult(nameof(EnterInstance));
+            foreach (ResultEventHandler<EventArgs> handler in EnteredInstance?.GetInvocationList() ?? new Delegate[0])
+                result = handler(null, EventArgs.Empty);
+            return result;
+        }
+    }
+
+    /// <summary>The environment of the installation: its folders.</summary>
+    public static class FEnvironment
+    {
+        public static class Paths
+        {
+            public static string AllUsersAppDataPathWithCommons =>
+                System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Lorvomex", "Commons");
+        }
+    }
+
+    /// <summary>The platform's service locator: the container's, through CommonServiceLocator.</summary>
+    public static class FServiceLocator
+    {
+        public static T GetInstance<T>() => CommonServiceLocator.ServiceLocator.Current.GetInstance<T>();
     }
 }
 

@@ -4,6 +4,7 @@ namespace Lorvomex.PL.Common.eArchive.API.Interfaces
 {
     public interface IPermissionsCacheManager
     {
+        bool VerifyAccess(string permission);
     }
 }
 

@@ -2,12 +2,31 @@
 
 namespace Lorvomex.PL.Vindication.ApplicationLayer.Services
 {
+    /// <summary>The user's permissions, asked of the permissions manager once each.</summary>
     public class PermissionsCacheManager : global::Lorvomex.PL.Common.eArchive.API.Interfaces.IPermissionsCacheManager
     {
+        private readonly global::Sage.PL.Users.Interfaces.Services.IPermissionsManager permissionsManager;
+        private readonly global::System.Collections.Generic.Dictionary<string, bool> verified = new global::System.Collections.Generic.Dictionary<string, bool>();
+
+        public PermissionsCacheManager(global::Sage.PL.Users.Interfaces.Services.IPermissionsManager permissionsManager)
+        {
+            this.permissionsManager = permissionsManager;
+        }
+
+        public bool VerifyAccess(string permission)
+        {
+            if (!verified.TryGetValue(permission, out var access))
+                verified[permission] = access = permissionsManager.SafeVerifyAccess(new[] { permission });
+            return access;
+        }
     }
 
     public class HMFTelemetryService : global::Sage.PL.Handel.Interfaces.Services.IHMFTelemetryService
     {
+        /// <summary>Collects the telemetry data and sends it; the telemetry server is not here, so nothing is collected.</summary>
+        public void CollectAndSendTelemetry()
+        {
+        }
     }
 
     public class ProcessWrapper : global::Lorvomex.PL.Common.eArchive.API.Interfaces.IProcessWrapper
@@ -84,5 +103,8 @@ namespace Lorvomex.PL.Vindication.ApplicationLayer.Services
 
     public class ShowWebContent
     {
+        public string Url { get; private set; }
+
+        public void SetUrl(string url) => Url = url;
     }
 }

@@ -14,7 +14,10 @@ namespace Sage.PL.App.Interfaces.Enums
         Normal,
         Dialog,
         DialogWithCloseButton,
-        FloatingSingle
+        FloatingSingle,
+        FormWindow,
+        Modal,
+        InsetDialog
     }
 }
 

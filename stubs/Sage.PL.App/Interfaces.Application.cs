@@ -52,6 +52,22 @@ namespace Sage.PL.App.Interfaces
         public static void AddMenuItem(this IShellNavigator shell, string regionName, MenuItem item, string itemName = null)
         {
         }
+
+        public static void AddNavigationItem(this IShellNavigator shell, string name, string header, Action execute, Func<bool> canExecute, Func<bool> isVisible, int order)
+        {
+        }
+
+        public static void AddNavigationItem(this IShellNavigator shell, string groupName, string groupHeader, string header, ICommand command, Func<bool> isVisible, int order)
+        {
+        }
+
+        public static void Show(this IShellNavigator shell, object view, ShowWindowParams parameters)
+        {
+        }
+
+        public static void ShowWindow(this IShellNavigator shell, object view, string title, Sage.PL.App.Interfaces.Enums.WindowLayoutType layoutType, bool isModal)
+        {
+        }
     }
 }
 

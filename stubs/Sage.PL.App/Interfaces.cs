@@ -125,6 +125,9 @@ namespace Sage.PL.App.Interfaces.DynamicDataAccess
     public interface IDynamicDataRepository
     {
         IQueryable<T> GetQuery<T>(string viewName) where T : class;
+
+        void Initialize(string dataSourceName, string dataSourceSchema, global::System.Data.Entity.Core.Objects.ObjectParameter[] parameters, global::Sage.PL.App.Interfaces.DynamicDataAccess.ColumnDescriptionDTO[] columns, global::System.Type elementType);
+        global::System.Linq.IQueryable GetDataQueryable();
     }
 
     /// <summary>A grid layout: its columns.</summary>

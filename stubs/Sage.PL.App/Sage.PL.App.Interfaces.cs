@@ -3,3 +3,14 @@
 namespace Sage.PL.App.Interfaces
 {
 }
+
+namespace Sage.PL.App.Interfaces
+{
+    public class ShowWindowParams
+    {
+        public bool IsDialog { get; set; }
+        public string Title { get; set; }
+        public Sage.PL.App.Interfaces.Enums.WindowLayoutType WindowLayoutType { get; set; }
+        public global::System.Windows.Size? Size { get; set; }
+    }
+}

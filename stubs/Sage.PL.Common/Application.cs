@@ -199,14 +199,6 @@ namespace Sage.PL.Common.Application.LifetimeManagement
         protected override LifetimeManager OnCreateLifetimeManager() => new ExplicitLifetimeManager(mediator);
     }
 
-    public static class UnityContainerPolicyExtensions
-    {
-        public static IUnityContainer RegisterTypeWithOurPolicy<TFrom, TTo>(this IUnityContainer container, params Unity.Injection.InjectionMember[] members) where TTo : TFrom =>
-            container.RegisterType<TFrom, TTo>(members);
-
-        public static IUnityContainer RegisterTypeWithOurPolicy<TFrom, TTo>(this IUnityContainer container, ITypeLifetimeManager lifetimeManager) where TTo : TFrom =>
-            container.RegisterType<TFrom, TTo>(lifetimeManager);
-    }
 }
 
 namespace Sage.PL.Common.Tools
@@ -246,6 +238,11 @@ namespace Sage.PL.Common.SQL.DAL.DynamicDataAccess
     {
         public IQueryable<T> GetQuery<T>(string viewName) where T : class =>
             throw new NotSupportedException("Widoki dynamiczne czyta serwer SQL");
+
+        public void Initialize(string dataSourceName, string dataSourceSchema, global::System.Data.Entity.Core.Objects.ObjectParameter[] parameters, global::Sage.PL.App.Interfaces.DynamicDataAccess.ColumnDescriptionDTO[] columns, global::System.Type elementType) =>
+            throw new NotSupportedException("Funkcje tabelaryczne czyta serwer SQL");
+
+        public IQueryable GetDataQueryable() => throw new NotSupportedException("Funkcje tabelaryczne czyta serwer SQL");
     }
 
     public class DynamicQueryGenerator : Sage.PL.Users.Interfaces.Services.IDynamicQueryGenerator { }
@@ -368,5 +365,34 @@ namespace Sage.PL.Common.Business.Interfaces.Settings.Repositories
     public static class GusProvider
     {
         public static bool KasOrGusDataValidation(bool showMessages) => false;
+    }
+}
+
+namespace Sage.PL.Common.Application
+{
+    using Unity;
+    using Unity.Lifetime;
+
+    /// <summary>The suite's registration policy: a type is registered with the lifetime it is given, transient otherwise.</summary>
+    public static class CommonRegistration
+    {
+        public static IUnityContainer RegisterTypeWithOurPolicy<TFrom, TTo>(this IUnityContainer container, ITypeLifetimeManager lifetimeManager = null) where TTo : TFrom =>
+            container.RegisterType<TFrom, TTo>(lifetimeManager ?? new TransientLifetimeManager());
+
+        public static IUnityContainer RegisterTypeWithOurPolicy<TFrom, TTo>(this IUnityContainer container, string name, ITypeLifetimeManager lifetimeManager = null) where TTo : TFrom =>
+            container.RegisterType<TFrom, TTo>(name, lifetimeManager ?? new TransientLifetimeManager());
+
+        public static IUnityContainer RegisterTypeWithOurPolicy<TFrom, TTo>(this IUnityContainer container, params Unity.Injection.InjectionMember[] members) where TTo : TFrom =>
+            container.RegisterType<TFrom, TTo>(members);
+    }
+}
+
+namespace Sage.PL.Common.Interfaces.UserSettings
+{
+    public static class UserSettingsHelper
+    {
+        /// <summary>Whether views open with the frame of their last opening: the user's setting "OpenUsingLastFrameParams".</summary>
+        public static bool ShouldUseLastFrameParams(IUserSettingsService userSettingsService) =>
+            userSettingsService?.GetValue<bool?>("OpenUsingLastFrameParams") ?? true;
     }
 }

@@ -87,7 +87,10 @@ namespace Sage.PL.Common.Interfaces.Commands { }
 namespace Sage.PL.Common.Interfaces.Tasks.AsyncTask { }
 namespace Sage.PL.Common.Interfaces.UserSettings
 {
-    public interface IUserSettingsService { }
+    public interface IUserSettingsService
+    {
+        T GetValue<T>(string key);
+    }
 }
 namespace Sage.PL.Common.Application { }
 namespace Sage.PL.Common.Application.ViewModels

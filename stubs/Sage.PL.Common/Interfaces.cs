@@ -65,5 +65,7 @@ namespace Sage.PL.Common.Business.Interfaces.Tags.Repositories
         event TagsCleanupEventHandler CleanupRequested;
         IEnumerable<Tag> Get(string owner);
         IEnumerable<Tag> Get(string owner, Func<Tag, bool> predicate);
+
+        void RegisterTags(string owner, global::System.Guid tagsRootId);
     }
 }

@@ -254,18 +254,26 @@ namespace Sage.PL.Common.Business.ApplicationLayer.Attachments.Services
 
     public class SetElementsDataOperationService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(SetElementsDataOperationService) };
     }
 
     public class UoMEventsDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(UoMEventsDataOperationsService) };
     }
 
     public class BarCodesEventsDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(BarCodesEventsDataOperationsService) };
     }
 
     public class AttachmentUIDataOperationsService
     {
+        /// <summary>The XPaths of the attachments of one data name.</summary>
+        public static global::System.Collections.Generic.IList<string> DataXPaths(string dataName) => new[] { "/" + dataName + "/Attachments" };
     }
 
     public class CustomizationUIDataOperationsService
@@ -278,98 +286,140 @@ namespace Sage.PL.Common.Business.ApplicationLayer.Attachments.Services
 
     public class BasePositionsDataOperationServiceWithGui
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(BasePositionsDataOperationServiceWithGui) };
     }
 
     public class SalePositionsDataOperationService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(SalePositionsDataOperationService) };
     }
 
     public class SaleBasePositionsDataOperationService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(SaleBasePositionsDataOperationService) };
     }
 
     public class PurchasePositionsDataOperationService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(PurchasePositionsDataOperationService) };
     }
 
     public class TradeBasePositionsDataOperationService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(TradeBasePositionsDataOperationService) };
     }
 
     public class ChangeDiscountDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ChangeDiscountDataOperationsService) };
     }
 
     public class DimensioningDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(DimensioningDataOperationsService) };
     }
 
     public class PositionDetailsViewerDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(PositionDetailsViewerDataOperationsService) };
     }
 
     public class ContractorsDropOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ContractorsDropOperationsService) };
     }
 
     public class AdvanceInvoiceParametersDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(AdvanceInvoiceParametersDataOperationsService) };
     }
 
     public class AdvanceInvoiceSettlementAdvancePositionsDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(AdvanceInvoiceSettlementAdvancePositionsDataOperationsService) };
     }
 
     public class AdvanceInvoiceCorrectionParametersDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(AdvanceInvoiceCorrectionParametersDataOperationsService) };
     }
 
     public class InventoryPositionsDataOperationService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(InventoryPositionsDataOperationService) };
     }
 
     public class ForeignOrderVersionsDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ForeignOrderVersionsDataOperationsService) };
     }
 
     public class AdvanceInvoiceSettlementDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(AdvanceInvoiceSettlementDataOperationsService) };
     }
 
     public class RelatedElementsDataOperationServiceWithGUI
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(RelatedElementsDataOperationServiceWithGUI) };
     }
 
     public class ForeignOrderPositionsDataOperationServiceWithGUI
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ForeignOrderPositionsDataOperationServiceWithGUI) };
     }
 
     public class NoteDataOperationsServiceWithGui
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(NoteDataOperationsServiceWithGui) };
     }
 
     public class ForeignOrderPositionsDataOperationService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ForeignOrderPositionsDataOperationService) };
     }
 
     public class ContactPersonDataOperationsServiceWithGUI
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ContactPersonDataOperationsServiceWithGUI) };
     }
 
     public class PaymentsDataOperationService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(PaymentsDataOperationService) };
     }
 
     public class NotSavedSetDataOperationService
     {
-    }
-
-    public class PreallocateKind
-    {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(NotSavedSetDataOperationService) };
     }
 
     public class TradeDictionaryUIDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(TradeDictionaryUIDataOperationsService) };
     }
 
     public class PaymentCardIndexDTO
@@ -382,10 +432,14 @@ namespace Sage.PL.Common.Business.ApplicationLayer.Attachments.Services
 
     public class WorkParametersNotificationServicePlugin
     {
+        /// <summary>The data names whose changes the plugin is told of.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataNames = new[] { "WorkParameters" };
     }
 
     public class ClasificationDefinitionNotificationServicePlugin
     {
+        /// <summary>The data names whose changes the plugin is told of.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataNames = new[] { "ClasificationDefinition" };
     }
 
     public class CopyPositionsFromClipboardService : global::Sage.PL.Handel.Interfaces.Services.ICopyPositionsFromClipboardService

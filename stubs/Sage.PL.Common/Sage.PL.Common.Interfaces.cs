@@ -5,10 +5,13 @@ namespace Sage.PL.Common.Interfaces
 
     public interface IUIComponentRegistrar
     {
+        void RegisterStyles();
+        void RegisterSources();
     }
 
     public interface IRuntimeContext
     {
+        string ModuleLicenceCode { get; }
     }
 }
 
@@ -19,4 +22,14 @@ namespace Sage.PL.Common.Interfaces
         decimal GetContractorDiscount(int contractorId);
     }
 
+}
+
+namespace Sage.PL.Common.Interfaces
+{
+    /// <summary>How the product lists search: by any part of the text or from its first letter.</summary>
+    public enum FilterCondition
+    {
+        Contains,
+        FirstLetter
+    }
 }

@@ -14,3 +14,21 @@ namespace Sage.PL.Common.Metadata.API.Interfaces
     {
     }
 }
+
+namespace Sage.PL.Common.Metadata.API.Interfaces
+{
+    [global::System.Flags]
+    public enum PreallocateKind
+    {
+        None = 0,
+        PreallocateOnLogon = 1,
+        PreallocateOnCardIndexOpen = 2,
+        RevertOnClose = 4
+    }
+
+    /// <summary>The pool of metadata forms: the data names whose forms are kept, with how they are preallocated.</summary>
+    public interface IMetadataViewPool
+    {
+        void RegisterDataName(string dataName, PreallocateKind preallocateKind, global::System.Func<global::System.Collections.Generic.Dictionary<string, object>> parametersFactory, ushort minimum, ushort maximum, ushort preallocated);
+    }
+}

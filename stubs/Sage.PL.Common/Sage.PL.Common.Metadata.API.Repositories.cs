@@ -36,9 +36,9 @@ namespace Sage.PL.Common.Metadata.API.Repositories
 
     public class CountryRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICountryRepository
     {
-        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Country> items = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Country>();
+        private readonly global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.Country> items = new global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.Country>();
 
-        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Country> GetAll() => items;
+        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.Country> GetAll() => items;
     }
 
     public class NotesRepository : global::Sage.PL.Common.Business.Interfaces.Tags.Repositories.INotesRepository

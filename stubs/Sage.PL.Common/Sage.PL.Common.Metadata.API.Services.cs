@@ -4,6 +4,7 @@ namespace Sage.PL.Common.Metadata.API.Services
 {
     public interface IServiceFactory
     {
+        object ConstructService(global::System.Type serviceType);
     }
 }
 
@@ -11,46 +12,65 @@ namespace Sage.PL.Common.Metadata.API.Services
 {
     public interface IMainDataOperationsService
     {
+        void RegisterDataOperationsService<T>(global::System.Collections.Generic.IEnumerable<string> dataXPaths);
     }
 
     public class ProductUIMetadataService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ProductUIMetadataService) };
     }
 
     public class BaseDocumentUIMetadataService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(BaseDocumentUIMetadataService) };
     }
 
     public class TradeBaseDocumentUIMetadataService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(TradeBaseDocumentUIMetadataService) };
     }
 
     public class SaleDocumentUIMetadataService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(SaleDocumentUIMetadataService) };
     }
 
     public class ForeignOrderDocumentUIMetadataService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ForeignOrderDocumentUIMetadataService) };
     }
 
     public class AdvanceInvoiceParametersUIMetadataService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(AdvanceInvoiceParametersUIMetadataService) };
     }
 
     public class InventoryDocumentUIMetadataService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(InventoryDocumentUIMetadataService) };
     }
 
     public class PurchaseDocumentUIMetadataService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(PurchaseDocumentUIMetadataService) };
     }
 
     public interface IDataNotificationsService
     {
+        void RegisterDataNotificationsPlugin<T>(global::System.Collections.Generic.IEnumerable<string> dataNames);
     }
 
     public interface ICanExecuteChecker
     {
+        void CheckIfServiceHaveCanExecutes(IDataOperationsService service);
     }
 
     public interface IDataOperationsService

@@ -4,9 +4,19 @@ namespace Sage.PL.Common.Wpf.Services
 {
     public class GlobalResourcesManager
     {
+        /// <summary>Adds the dictionary to the application's resources.</summary>
+        public void RegisterResourceDictionary(global::System.Windows.ResourceDictionary dictionary) =>
+            global::System.Windows.Application.Current.Resources.MergedDictionaries.Add(dictionary);
     }
 
+    /// <summary>The UI strings of one resource set, for bindings.</summary>
     public class StringsProvider
     {
+        public StringsProvider(string resourceSetName)
+        {
+            ResourceSetName = resourceSetName;
+        }
+
+        public string ResourceSetName { get; }
     }
 }

@@ -24,7 +24,13 @@ namespace Sage.PL.Common.Interfaces.ViewModels
 
 namespace Sage.PL.Users.Interfaces.Services
 {
-    public class WorkingContext { }
+    /// <summary>The working context of a query: the connection it holds until disposed.</summary>
+    public class WorkingContext : IDisposable
+    {
+        public bool Disposed { get; private set; }
+
+        public void Dispose() => Disposed = true;
+    }
 }
 
 namespace Sage.PL.Company.Interfaces.Services

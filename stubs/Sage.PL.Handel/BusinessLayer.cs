@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 namespace Sage.PL.HandelBusinessLayer.Enums
 {
+    public enum PriceKind { Net, Gross }
     public enum DocumentBaseTypeEnum { None, Sale, Order, ForeignOrder, Inventory, Purchase }
     public enum DocumentTypeEnum { }
     public enum ProductType { Normal, Service, Composite, NormalItem, Stock, Kit,

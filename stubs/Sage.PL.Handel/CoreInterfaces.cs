@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Sage.PL.App.Interfaces.Navigation;
+using Sage.PL.Handel.Core.Interfaces.DTO.Contractors;
 using Sage.PL.Handel.Core.Interfaces.DTO.Products;
 using Sage.PL.Handel.Core.Interfaces.ViewModels.Contractors;
 using Sage.PL.HandelBusinessLayer.Entities;

@@ -21,7 +21,10 @@ namespace Sage.PL.Handel.Core.Interfaces.Repositories.Orders
 }
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.Inventories
 {
-    public interface IInventoryRepository { }
+    public interface IInventoryRepository
+    {
+        global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.Inventory> GetAll();
+    }
 }
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.Products
 {
@@ -86,7 +89,7 @@ namespace Sage.PL.Handel.Dal
 }
 namespace Sage.PL.Handel.Dal.Repositories
 {
-    public class SaleVatRegistersRepository
+    public class SaleVatRegistersRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.VatRegisters.IVatRegistersRepository
     {
         private readonly List<Sage.PL.Handel.Interfaces.DTO.Sale.VatRegister> registers = new List<Sage.PL.Handel.Interfaces.DTO.Sale.VatRegister>();
 

@@ -81,10 +81,6 @@ namespace Sage.PL.HandelBusinessLayer.Entities
     {
     }
 
-    public class Country
-    {
-    }
-
     public class CashRegistry
     {
     }
@@ -95,6 +91,14 @@ namespace Sage.PL.HandelBusinessLayer.Entities
     }
 
     public class ContractorCatalog
+    {
+    }
+
+}
+
+namespace Sage.PL.Handel.Core.Interfaces.DTO.Contractors
+{
+    public class Country
     {
     }
 

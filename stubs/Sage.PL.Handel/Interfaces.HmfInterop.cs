@@ -19,9 +19,21 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
 
     public interface IHmfNavigator
     {
-        void OpenSalesDocument(int documentId);
-        void OpenForeignOrder(int orderId);
-        void OpenInventoryDocument(int documentId);
+        void OpenSalesDocument(int documentId, bool readOnly = false);
+        void OpenForeignOrder(int orderId, bool readOnly = false);
+        void OpenInventoryDocument(int documentId, bool readOnly = false);
+        void OpenPurchaseDocument(int documentId, bool readOnly = false);
+        void OpenPaymentDocument(int documentId, bool readOnly = false);
+        void OpenOwnOrder(int orderId, bool readOnly = false);
+        void OpenContractor(int contractorId, bool readOnly = false);
+        void OpenProduct(int productId, bool readOnly = false);
+        void OpenEmployee(int employeeId, bool readOnly = false);
+        void OpenTaxOffice(int taxOfficeId, bool readOnly = false);
+        void OpenCommission(int commissionId);
+        void OpenOffer(int offerId);
+        void NewContractorKind();
+        void OpenContractorKind(int contractorKindId);
+        void ShowMessageOnStatusBar(string message);
         void OpenOverdueList();
         void SwitchUser();
     }
@@ -127,6 +139,10 @@ namespace Sage.PL.Handel.Interfaces.Providers
     {
         bool IsOwnOrdersFuncAvailable { get; }
         bool IsOrdersFuncAvailable { get; }
+
+        bool VisibilityClientSupport { get; }
+        string LicenceNumber { get; }
+        bool VisibilityCardIndexDeliveryAndReservationCardIndex { get; }
     }
 }
 
@@ -291,5 +307,25 @@ namespace Sage.PL.Handel.Dal.Repositories
     {
         OrderPositionProduct GetOrderPositionById(int orderPositionId);
         IEnumerable<OrderPositionProduct> GetOrderPositionsById(IEnumerable<int> orderPositionIds);
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.HmfInterop
+{
+    /// <summary>A node of the host's settings tree.</summary>
+    public class TreeNode
+    {
+        public TreeNode(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
+
+    /// <summary>The host's registry of embedded views: the settings views with their place in the settings tree.</summary>
+    public interface IHmfViewRegistry
+    {
+        void AddSettingsView(global::System.Type viewType, TreeNode node, TreeNode parentNode);
     }
 }

@@ -359,7 +359,17 @@ namespace Sage.PL.Handel.Interfaces.DataPersistence
 namespace Sage.PL.Handel.Interfaces.Enums
 {
     /// <summary>The host's tables; the notes of a sale document are kept under its positions' table.</summary>
-    public enum Tables { Sales = 16, ZO = 45, Document = (int)Sage.PL.HandelBusinessLayer.Enums.DocumentTablesEnum.PosisSprze }
+    /// <summary>The host's tables; the files of several versions name them differently, so each table has each of its names.</summary>
+    public enum Tables
+    {
+        Sales = 16, Optim = Sales, tbDokumentHandlowyHeader = Sales,
+        ZO = 45, Obdok = ZO, tbZlecenieObce = ZO,
+        Document = (int)Sage.PL.HandelBusinessLayer.Enums.DocumentTablesEnum.PosisSprze,
+        Dndok = 33, tbDokMagazynowyHeader = Dndok,
+        Rozch = 32, tbRozliczenieHeader = Rozch,
+        Nabyw = 18, tbDokumentZakupuHeader = Nabyw,
+        Zodok = 46, tbZlecenieTowaruHeader = Zodok
+    }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Pricing
 {

@@ -4,6 +4,16 @@ namespace Sage.PL.Handel.ApplicationLayer.Documents.Services
 {
     public class RelatedDocumentService : global::Sage.PL.Handel.Core.Interfaces.Services.Documents.IRelatedDocumentsService
     {
+        private readonly global::Sage.PL.Handel.Interfaces.Repositories.IRelatedDocumentsRepository relatedDocumentsRepository;
+
+        public RelatedDocumentService(global::Sage.PL.Handel.Interfaces.Repositories.IRelatedDocumentsRepository relatedDocumentsRepository)
+        {
+            this.relatedDocumentsRepository = relatedDocumentsRepository;
+        }
+
+        /// <summary>The documents related to a document: the repository's rows.</summary>
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.RelatedDocuments> GetRelatedDocumentsForDocument(int documentId, global::Sage.PL.Handel.Interfaces.Enums.Tables table) =>
+            relatedDocumentsRepository.GetRelatedDocumentsForDocument(documentId, table);
     }
 
     public class GridItemsService : global::Sage.PL.Handel.Interfaces.Services.IGridItemsService
@@ -188,6 +198,8 @@ namespace Sage.PL.Handel.ApplicationLayer.Documents.Services
 
     public class DocumentNumberDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(DocumentNumberDataOperationsService) };
     }
 
     public class ChangeDocRealisationStateService : global::Sage.PL.Handel.Interfaces.Services.IChangeDocRealisationStateService
@@ -200,77 +212,115 @@ namespace Sage.PL.Handel.ApplicationLayer.Documents.Services
 
     public class SaleBaseDocumentDataOperationsServiceWithGUI
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(SaleBaseDocumentDataOperationsServiceWithGUI) };
     }
 
     public class SaleDocumentDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(SaleDocumentDataOperationsService) };
     }
 
     public class BaseDocumentDropOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(BaseDocumentDropOperationsService) };
     }
 
     public class ForeignOrderDocumentDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ForeignOrderDocumentDataOperationsService) };
     }
 
     public class InventoryDocumentDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(InventoryDocumentDataOperationsService) };
     }
 
     public class PurchaseDocumentDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(PurchaseDocumentDataOperationsService) };
     }
 
     public class SaleDocumentOssDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(SaleDocumentOssDataOperationsService) };
     }
 
     public class BaseDocumentDataOperationsServiceWithGUI
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(BaseDocumentDataOperationsServiceWithGUI) };
     }
 
     public class TradeBaseDocumentDataOperationsServiceWithGUI
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(TradeBaseDocumentDataOperationsServiceWithGUI) };
     }
 
     public class SaleDocumentDataOperationsServiceWithGUI
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(SaleDocumentDataOperationsServiceWithGUI) };
     }
 
     public class SaleDocumentContractorLimitDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(SaleDocumentContractorLimitDataOperationsService) };
     }
 
     public class ForeignOrderDocumentDataOperationsServiceWithGUI
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ForeignOrderDocumentDataOperationsServiceWithGUI) };
     }
 
     public class InventoryDocumentDataOperationsServiceWithGUI
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(InventoryDocumentDataOperationsServiceWithGUI) };
     }
 
     public class IssueDocumentDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(IssueDocumentDataOperationsService) };
     }
 
     public class PurchaseDocumentDataOperationsServiceWithGUI
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(PurchaseDocumentDataOperationsServiceWithGUI) };
     }
 
     public class OfferDocumentDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(OfferDocumentDataOperationsService) };
     }
 
     public class PrintDocumentDataOperationService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(PrintDocumentDataOperationService) };
     }
 
     public class OfferDocumentDataOperationsServiceWithGUI
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(OfferDocumentDataOperationsServiceWithGUI) };
     }
 
     public class AmBasicDocumentOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(AmBasicDocumentOperationsService) };
     }
 }

@@ -4,22 +4,21 @@ namespace Sage.PL.Handel.ApplicationLayer.Interfaces
 {
     public interface IAppSettingsProvider
     {
+        T Get<T>(string key);
+        bool UseMetadataFormCache { get; }
     }
 }
 
 namespace Sage.PL.Handel.ApplicationLayer.Interfaces
 {
-    public interface IHmfViewRegistry
-    {
-    }
 
     public interface IObjectPool<T>
     {
+        T Acquire();
     }
 
     public interface IClassificationsDependentSqlViewsRefresher
     {
     }
-
 
 }

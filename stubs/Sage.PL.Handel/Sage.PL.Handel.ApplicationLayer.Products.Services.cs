@@ -20,21 +20,31 @@ namespace Sage.PL.Handel.ApplicationLayer.Products.Services
 
     public class ProductsDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ProductsDataOperationsService) };
     }
 
     public class ProductsDropOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ProductsDropOperationsService) };
     }
 
     public class ProductsUIDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ProductsUIDataOperationsService) };
     }
 
     public class ProductEventsDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ProductEventsDataOperationsService) };
     }
 
     public class ProductPackagesEventsDataOperationsService
     {
+        /// <summary>The XPaths of the data that the service handles.</summary>
+        public static readonly global::System.Collections.Generic.IList<string> DataXPaths = new[] { "/" + nameof(ProductPackagesEventsDataOperationsService) };
     }
 }

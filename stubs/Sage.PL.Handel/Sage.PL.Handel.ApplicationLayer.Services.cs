@@ -2,8 +2,17 @@
 
 namespace Sage.PL.Handel.ApplicationLayer.Services
 {
-    public class ViewPool<T>
+    /// <summary>A pool of views: a view is taken from the container when one is asked for.</summary>
+    public class ViewPool<T> : global::Sage.PL.Handel.ApplicationLayer.Interfaces.IObjectPool<T> where T : class
     {
+        private readonly global::Unity.IUnityContainer container;
+
+        public ViewPool(global::Prism.Events.IEventAggregator aggregator, global::Unity.IUnityContainer container, global::Sage.PL.Common.Interfaces.IRuntimeContext runtimeContext)
+        {
+            this.container = container;
+        }
+
+        public T Acquire() => global::Unity.UnityContainerExtensions.Resolve<T>(container);
     }
 }
 
@@ -17,16 +26,13 @@ namespace Sage.PL.Handel.ApplicationLayer.Services
     {
     }
 
-    public class TreeNode
-    {
-    }
-
     public class DispatcherWrapper : global::Lorvomex.PL.Common.eArchive.API.Interfaces.IDispatcherWrapper
     {
     }
 
     public class TradeDbContext : global::Lorvomex.PL.Common.eArchive.API.Interfaces.ITradeDbContext
     {
+        public static string ViewsCacheFilePath { get; set; }
     }
 
     public class PositionRecalculationChooser<T> : global::Sage.PL.Handel.Interfaces.ViewModels.Documents.IPositionRecalculationChooser<T>

@@ -6,3 +6,13 @@ namespace Sage.PL.Handel.Core.Interfaces.DTO.Products
     {
     }
 }
+
+namespace Sage.PL.Handel.Core.Interfaces.DTO.Products
+{
+    /// <summary>The quantity in which the inventory states are shown.</summary>
+    public enum TitersOfQuantity
+    {
+        SaleQuantity,
+        BaseQuantity
+    }
+}

@@ -4,6 +4,7 @@ namespace Sage.PL.Handel.Core.Interfaces.Repositories.Products
 {
     public interface IProductKindsRepository
     {
+        global::System.Linq.IQueryable<global::Sage.PL.HandelBusinessLayer.Entities.Products.ProductKind> GetIQueryable(global::Sage.PL.Users.Interfaces.Services.WorkingContext workingContext);
     }
 }
 

@@ -8,6 +8,7 @@ namespace Sage.PL.Handel.Core.Interfaces.Services.Documents
 
     public interface IRelatedDocumentsService
     {
+        global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.RelatedDocuments> GetRelatedDocumentsForDocument(int documentId, global::Sage.PL.Handel.Interfaces.Enums.Tables table);
     }
 }
 
@@ -127,10 +128,14 @@ namespace Sage.PL.Handel.Core.Interfaces.Services.Documents
 
     public interface ICustomRelatedDocumentsOpener
     {
+        void OpenRelatedDocument(global::Sage.PL.Handel.Interfaces.DTO.RelatedDocuments relatedDocument);
     }
 
     public class CustomRelatedDocumentsOpener : ICustomRelatedDocumentsOpener
     {
+        /// <summary>Opens a related document of a table that the host does not open itself; no module adds such tables here.</summary>
+        public void OpenRelatedDocument(global::Sage.PL.Handel.Interfaces.DTO.RelatedDocuments relatedDocument) =>
+            throw new global::System.NotSupportedException($"Brak modułu otwierającego dokumenty tabeli {relatedDocument.DocumentTypeId}.");
     }
 
     public interface IDocumentTypePermissionRepository

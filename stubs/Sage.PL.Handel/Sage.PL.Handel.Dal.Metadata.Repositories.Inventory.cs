@@ -2,7 +2,7 @@
 
 namespace Sage.PL.Handel.Dal.Metadata.Repositories.Inventory
 {
-    public class InventoryStateRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Inventories.IInventoryStateRepository
+    public class InventoryStateRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IInventoryStateRepository
     {
     }
 

@@ -6,11 +6,8 @@ namespace Sage.PL.Handel.Dal.Repositories.Pricing
     {
     }
 
-    public class SellingPriceTypesRepository : global::Sage.PL.HandelBusinessLayer.Interfaces.Navigators.ISellingPriceTypesNavigator, global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.ISellingPriceTypesRepository
+    public class SellingPriceTypesRepository : global::Sage.PL.Handel.Interfaces.Repositories.Pricing.ISellingPriceTypesRepository
     {
-        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Prices.SellingPriceType> items = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Prices.SellingPriceType>();
-
-        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.Prices.SellingPriceType> GetActiveSellingPriceTypes() => items;
     }
 
     public class PricingDbContextFactory : global::Sage.PL.Handel.Interfaces.Repositories.Pricing.IPricingDbContextFactory

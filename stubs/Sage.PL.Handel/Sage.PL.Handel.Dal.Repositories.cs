@@ -9,11 +9,11 @@ namespace Sage.PL.Handel.Dal.Repositories
         public global::Sage.PL.HandelBusinessLayer.Entities.Products.Product GetProduct(int productId) => products.TryGetValue(productId, out var product) ? product : null;
     }
 
-    public class ContractorTypeRepository : ICardIndexKindRepository<global::Sage.PL.HandelBusinessLayer.Entities.ContractorKind>, global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorKindRepository
+    public class ContractorTypeRepository : ICardIndexKindRepository<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.ContractorKind>, global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorKindRepository
     {
-        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorKind> items = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorKind>();
+        private readonly global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.ContractorKind> items = new global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.ContractorKind>();
 
-        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorKind> GetAll() => items;
+        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.ContractorKind> GetAll() => items;
     }
 
     public class ContractorCatalogsRepository : ICardIndexCatalogRepository<global::Sage.PL.Subjects.Interfaces.Contractors.DTO.ContractorsCardIndexDTO>, global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorCatalogsRepository
@@ -64,6 +64,9 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class ProductKindsRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IProductKindsNavigator, global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IProductKindsRepository
     {
+        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Products.ProductKind> kinds = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Products.ProductKind>();
+
+        public global::System.Linq.IQueryable<global::Sage.PL.HandelBusinessLayer.Entities.Products.ProductKind> GetIQueryable(global::Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => global::System.Linq.Queryable.AsQueryable(kinds);
     }
 
     public class CurrenciesRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICurrenciesRepository
@@ -134,6 +137,9 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class InventoryRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Inventories.IInventoryRepository
     {
+        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Inventory> inventories = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Inventory>();
+
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.Inventory> GetAll() => inventories;
     }
 
     public class InventorySettlementsRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Inventories.IInventorySettlementsRepository
@@ -228,5 +234,19 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class ContractorGroupPermissionRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorGroupPermissionRepository
     {
+    }
+}
+
+namespace Sage.PL.Handel.Dal.Repositories
+{
+    public class InventoryStateRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Inventories.IInventoryStateRepository
+    {
+    }
+
+    public class SellingPriceTypesRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.ISellingPriceTypesRepository, global::Sage.PL.HandelBusinessLayer.Interfaces.Navigators.ISellingPriceTypesNavigator
+    {
+        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Prices.SellingPriceType> items = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Prices.SellingPriceType>();
+
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.Prices.SellingPriceType> GetActiveSellingPriceTypes() => items;
     }
 }

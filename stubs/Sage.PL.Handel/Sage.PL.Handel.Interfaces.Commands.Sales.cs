@@ -2,7 +2,9 @@
 
 namespace Sage.PL.Handel.Interfaces.Commands.Sales
 {
-    public class IncorrectlyMigratedDocumentsUICommands
+    public static class IncorrectlyMigratedDocumentsUICommands
     {
+        public static readonly global::System.Windows.Input.ICommand ViewIncorrectlyMigratedDocument =
+            new global::System.Windows.Input.RoutedUICommand("Przeglądaj", nameof(ViewIncorrectlyMigratedDocument), typeof(IncorrectlyMigratedDocumentsUICommands));
     }
 }

@@ -5,6 +5,6 @@ namespace Sage.PL.Handel.Interfaces.Commands
 {
     public static class ChatUICommands
     {
-        public static readonly RoutedUICommand ShowOnlineHelpDialog = new RoutedUICommand("Wsparcie online", nameof(ShowOnlineHelpDialog), typeof(ChatUICommands));
+        public static readonly ICommand ShowOnlineHelpDialog = new RoutedUICommand("Wsparcie online", nameof(ShowOnlineHelpDialog), typeof(ChatUICommands));
     }
 }

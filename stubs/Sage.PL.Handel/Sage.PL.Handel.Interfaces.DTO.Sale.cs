@@ -4,5 +4,7 @@ namespace Sage.PL.Handel.Interfaces.DTO.Sale
 {
     public class IncorrectlyMigratedDocumentsCardIndexDTO
     {
+        public string DocumentType { get; set; }
+        public int IdDok { get; set; }
     }
 }

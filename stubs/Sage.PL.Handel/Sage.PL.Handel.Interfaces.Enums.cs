@@ -8,13 +8,31 @@ namespace Sage.PL.Handel.Interfaces.Enums
 {
     public interface IEnumValueProvider
     {
+        void Register(string name, global::System.Type enumType);
+        void Register(global::System.Type enumType);
     }
 
-    public class DocumentStatuses
+    public enum DocumentStatuses
     {
     }
 
-    public class ManualSettlementStatus
+    public enum ManualSettlementStatus
     {
+    }
+
+    public enum RelatedElementType
+    {
+        tbDokumentHandlowyHeader,
+        tbKontrahent,
+        tbTowar,
+        tbRozliczenieHeader,
+        tbDokMagazynowyHeader,
+        tbDokumentZakupuHeader,
+        tbZlecenieObce,
+        tbZlecenieTowaruHeader,
+        tbPracownik,
+        tbUrzadSkarbowy,
+        tbProwizja,
+        tbOfertaDokument
     }
 }

@@ -98,3 +98,10 @@ namespace Sage.PL.Handel.Interfaces.Metadata.Repositories
     {
     }
 }
+
+namespace Sage.PL.Handel.Interfaces.Metadata.Repositories
+{
+    public interface IInventoryStateRepository
+    {
+    }
+}

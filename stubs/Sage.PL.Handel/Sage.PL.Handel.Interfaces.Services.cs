@@ -4,6 +4,7 @@ namespace Sage.PL.Handel.Interfaces.Services
 {
     public interface IHMFTelemetryService
     {
+        void CollectAndSendTelemetry();
     }
 }
 
@@ -73,7 +74,7 @@ namespace Sage.PL.Handel.Interfaces.Services
     {
     }
 
-    public interface IORecService
+    public class IORecService : global::Sage.PL.Handel.Interfaces.Services.Documents.IIORecService
     {
     }
 
@@ -295,6 +296,7 @@ namespace Sage.PL.Handel.Interfaces.Services
 
     public interface IMainUIMetadataService
     {
+        void RegisterUIMetadataService<T>(global::System.Collections.Generic.IEnumerable<string> dataXPaths);
     }
 
     public interface ICopyPositionsFromClipboardService

@@ -8,5 +8,6 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 
     public class CardIndexCommandParam
     {
+        public object CurrentItem { get; set; }
     }
 }

@@ -8,6 +8,8 @@ namespace Sage.PL.Handel.Interfaces.Views
 
     public interface IPositionsDimensioningView
     {
+        string HeaderInfo { get; }
+        void Open(int documentId, bool lockObject);
     }
 
     public interface IRelatedElementsViewer
@@ -17,7 +19,4 @@ namespace Sage.PL.Handel.Interfaces.Views
 
 namespace Sage.PL.Handel.Interfaces.Views
 {
-    public interface IMetadataViewPool
-    {
-    }
 }

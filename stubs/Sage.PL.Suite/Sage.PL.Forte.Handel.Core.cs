@@ -2,14 +2,8 @@
 
 namespace Sage.PL.Forte.Handel.Core
 {
-    public class RelatedElementType
-    {
-    }
 }
 
 namespace Sage.PL.Forte.Handel.Core
 {
-    public class FilterCondition
-    {
-    }
 }

@@ -21,5 +21,7 @@ namespace Sage.PL.Navigation.Interfaces
         public System.Windows.Point Position { get; set; }
         public int ProgressDelay { get; set; }
         public bool ShowProgressControl { get; set; }
+        public bool OpenFullScreen { get; set; }
+        public string Title { get; set; }
     }
 }

@@ -117,3 +117,12 @@ namespace Sage.PL.Users.ApplicationLayer.Interceptors
 {
     public class OperationIdFromStringDecoder : Interfaces.Services.IOperationIdFromStringDecoder { }
 }
+
+namespace Sage.PL.Users.Interfaces.Services
+{
+    public static class LoginServiceExtensions
+    {
+        /// <summary>Whether a user is logged on: the service has a current user.</summary>
+        public static bool IsUserLoggedOn(this ILoginService loginService) => loginService.CurrentUser != null;
+    }
+}

@@ -12,6 +12,7 @@ using Sage.PL.Contractors.ApplicationLayer.Events;
 using Sage.PL.Contractors.ApplicationLayer.Services;
 using Sage.PL.Contractors.ApplicationLayer.ViewModels;
 using Sage.PL.Handel.Core.Interfaces.Plugins.Contractors;
+using Sage.PL.Handel.Core.Interfaces.DTO.Contractors;
 using Sage.PL.Handel.Core.Interfaces.Repositories.Contractors;
 using Sage.PL.Handel.Core.Interfaces.Repositories.Products;
 using Sage.PL.Handel.Core.Interfaces.Sources.Contractors;

@@ -9,5 +9,8 @@ namespace DevExpress.Xpf.Core.ServerMode
             DependencyProperty.Register("Data", typeof(object), typeof(EntityServerModeDataSource));
 
         public object Data { get => GetValue(DataProperty); set => SetValue(DataProperty, value); }
+
+        public static readonly DependencyProperty QueryableSourceProperty =
+            DependencyProperty.Register("QueryableSource", typeof(object), typeof(EntityServerModeDataSource));
     }
 }

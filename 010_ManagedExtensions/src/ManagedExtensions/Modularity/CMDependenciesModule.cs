@@ -48,7 +48,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls.Primitives;
-using Sage.PL.Forte.Handel.Core.Module.Application;
 using Sage.PL.Forte.Handel.Core.Module.LifetimeCacheReset;
 
 

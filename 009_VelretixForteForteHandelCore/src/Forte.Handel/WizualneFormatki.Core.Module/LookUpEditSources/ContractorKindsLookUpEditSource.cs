@@ -1,6 +1,6 @@
 using DevExpress.Xpf.Core.ServerMode;
 using Sage.PL.Handel.Core.Interfaces.Repositories.Contractors;
-using Sage.PL.HandelBusinessLayer.Entities;
+using Sage.PL.Handel.Core.Interfaces.DTO.Contractors;
 using Sage.PL.Users.Interfaces.Services;
 using System;
 using System.Linq;
