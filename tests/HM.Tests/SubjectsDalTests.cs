@@ -124,6 +124,8 @@ namespace HM.Tests
             public IEnumerable<Tag> Get(string owner, Func<Tag, bool> predicate) => Get(owner).Where(predicate);
 
             public void RequestCleanup(string owner) => CleanupRequested?.Invoke(this, new TagsCleanupEventArgs(owner));
+
+            public void RegisterTags(string owner, Guid tagsRootId) => throw new NotSupportedException();
         }
 
         [Fact]
@@ -180,6 +182,10 @@ namespace HM.Tests
                 Views.Add(viewName);
                 return new List<T>().AsQueryable();
             }
+
+            public void Initialize(string dataSourceName, string dataSourceSchema, System.Data.Entity.Core.Objects.ObjectParameter[] parameters, ColumnDescriptionDTO[] columns, Type elementType) => throw new NotSupportedException();
+
+            public IQueryable GetDataQueryable() => throw new NotSupportedException();
         }
 
         [Fact]

@@ -606,6 +606,7 @@ namespace Sage.PL.Handel.Core.Module
                 new Action(() =>
                 {
                     this.uiComponentRegistrar.Value.RegisterStyles();
+                    this.uiComponentRegistrar.Value.RegisterSources();
                 }),
                 DispatcherPriority.Background);
         }
