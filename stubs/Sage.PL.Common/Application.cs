@@ -186,9 +186,17 @@ namespace Sage.PL.Common.Application.LifetimeManagement
         }
     }
 
-    public class ExplicitLifetimeManager : ContainerControlledLifetimeManager
+    /// <summary>Keeps one instance until its mediator unloads it; the next resolve then builds a new one.</summary>
+    public class ExplicitLifetimeManager : LifetimeManager, ITypeLifetimeManager, IInstanceLifetimeManager, IFactoryLifetimeManager
     {
         private readonly LifetimeControlMediator mediator;
+        private object value = NoValue;
+
+        public override object GetValue(ILifetimeContainer container = null) => value;
+
+        public override void SetValue(object newValue, ILifetimeContainer container = null) => value = newValue;
+
+        public override void RemoveValue(ILifetimeContainer container = null) => value = NoValue;
 
         public ExplicitLifetimeManager(LifetimeControlMediator mediator)
         {

@@ -155,9 +155,9 @@ namespace HM.Tests
             Assert.Equal(PreallocateKind.PreallocateOnLogon | PreallocateKind.RevertOnClose, platform.PooledDataNames["SaleDocument"]);
             Assert.Equal(PreallocateKind.None, platform.PooledDataNames["Contractor"]);
 
-            Assert.Equal(8, platform.Tags.Count);
+            Assert.Equal(9, platform.Tags.Count);
             var choosers = container.ResolveAll<QuickTagChooser>().ToList();
-            Assert.Equal(8, choosers.Count);
+            Assert.Equal(9, choosers.Count);
             Assert.All(choosers, c => Assert.Contains("'2328'", c.Permission));
             Assert.Equal(2, platform.NotificationPlugins.Count);
             Assert.IsType<WorkParameterDefinitionsRepository>(container.Resolve<Sage.PL.Handel.Interfaces.Repositories.WorkParameters.IWorkParameterDefinitionsRepository>());

@@ -315,6 +315,9 @@ namespace HM.Tests
             public bool NewFormsCardIndexAvailable => true;
             public bool IsOwnOrdersFuncAvailable => true;
             public bool IsOrdersFuncAvailable => false;
+            public bool VisibilityClientSupport => false;
+            public string LicenceNumber => null;
+            public bool VisibilityCardIndexDeliveryAndReservationCardIndex => false;
             public CardIndexViewVisibility GetViewVisibility(string cardIndexName) =>
                 cardIndexName == "Sprzedaż" ? CardIndexViewVisibility.NewButRecommended : cardIndexName == "Towary" ? CardIndexViewVisibility.OldButRecommended : CardIndexViewVisibility.Visible;
         }
