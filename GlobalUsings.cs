@@ -136,3 +136,37 @@ namespace Sage.PL.Handel.Core.Interfaces.Providers { }
 namespace DevExpress.Utils.Serializing { }
 namespace DevExpress.Xpf.Scheduler.Native { }
 namespace DevExpress.XtraScheduler.Internal.Implementations { }
+
+// 011 editors: namespaces imported without using a type of them.
+namespace Sage.Common.Messaging { }
+namespace Sage.Common.Utilities { }
+namespace Sage.PL.App.Interfaces.Services.Notifications { }
+namespace Sage.PL.Common.Wpf.COnverter { }
+namespace Sage.PL.Common.Wpf.Dialogs { }
+namespace Sage.PL.Common.Wpf.Editors { }
+namespace Sage.PL.FTE.Core.Extensions { }
+namespace Sage.PL.Forte.Handel.Sale.ViewModels.Common.SalePosition { }
+namespace Sage.PL.Handel.ApplicationLayer.Session { }
+namespace Sage.PL.Handel.ApplicationLayer.Settings { }
+namespace Sage.PL.Handel.ApplicationLayer.ViewModels.Products { }
+namespace Sage.PL.Handel.BusinessLayer.Entities.JPK { }
+namespace Sage.PL.Handel.Core.Constants { }
+namespace Sage.PL.Handel.Core.Interfaces.Services.Accounting { }
+namespace Sage.PL.Handel.Core.Interfaces.Services.WarehouseMultiDocument { }
+namespace Sage.PL.Handel.DAL.DAO.Orders { }
+namespace Sage.PL.Handel.DAL.Repositories.Pricing { }
+namespace Sage.PL.Handel.DomainValidation.Strategy.Context.Positions { }
+namespace Sage.PL.Handel.Interfaces.DTO.Dictionaries { }
+namespace Sage.PL.Handel.Interfaces.Events.Positions { }
+namespace Sage.PL.Handel.Interfaces.Messages.Positions { }
+namespace Sage.PL.Handel.Interfaces.Repositories.DBO.MessageUserSettings { }
+namespace Sage.PL.Handel.Interfaces.Repositories.HandelSymbols { }
+namespace Sage.PL.Handel.Interfaces.Repositories.ProductGroups { }
+namespace Sage.PL.Handel.Interfaces.Repositories.ProductPriceLevels { }
+namespace Sage.PL.Handel.Interfaces.Repositories.Products { }
+namespace Sage.PL.Handel.Interfaces.Repositories.UoM { }
+namespace Sage.PL.Handel.Interfaces.Rules.Orders { }
+namespace Sage.PL.Handel.Interfaces.Utilities { }
+namespace Sage.PL.Handel.Interfaces.ViewModels.Common.SearchProductMode { }
+namespace Sage.PL.Handel.Interfaces.ViewModels.Positions { }
+namespace Sage.PL.Handel.Interfaces.DTO.DbLocks { }

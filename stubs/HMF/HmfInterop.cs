@@ -14,6 +14,8 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
         IHmfOrderGenerator CreateNew();
         int Confirm(int docId, string dontLockIds);
         int CreateInvoice(int orderId);
+        int CanEditDocument(int docId);
+        int PublishDocument(int orderId, List<int> storeDocumentIds);
     }
     public interface IHmfOrderGenerator : IDisposable
     {
@@ -24,11 +26,17 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
         int Create();
         int Edit();
     }
-    public interface IHmfPositionManager { }
+    public interface IHmfPositionManager
+    {
+        int GetInventoryIdFromDepartmentId(int departmentId);
+        void AskForProductCurrencyRate(DateTime operationDate, int sellingPriceTypeId, int[] productIds, int count);
+    }
     public interface IHmfSaleDocFactory
     {
         IHmfSaleDocGenerator CreateNew();
         int Confirm(int docId, string dontLockIds);
+        int CanEditDocument(int docId);
+        int PublishDocument(int docId, List<int> storeDocumentIds);
     }
     /// <summary>The host's IORec record of a sale document: fields and nested sections, then Create (new document) or Edit.</summary>
     public interface IHmfSaleDocGenerator : IDisposable

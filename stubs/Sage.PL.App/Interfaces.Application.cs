@@ -67,6 +67,8 @@ namespace Sage.PL.App.Interfaces.BasUpdate
 {
     public interface IBasUpdateSubscription
     {
+        void Subscribe(Action<BasUpdateInfoEx> action, string tableName);
+        void UnSubscribe();
     }
 
     public interface IBasUpdateLegacyService

@@ -144,14 +144,43 @@ namespace Sage.PL.App.Interfaces.DynamicDataAccess
 
 namespace Sage.PL.App.Interfaces.Commands
 {
-    public interface ICommandPlugin<T> : ICommand
+    public interface ICommandPlugin : ICommand
     {
+        string HeaderInfo { get; }
+    }
+
+    public interface ICommandPlugin<T> : ICommandPlugin
+    {
+    }
+}
+
+namespace Sage.PL.App.Interfaces.DTO
+{
+    public class CommandParameterWithParent
+    {
+        public object Parent { get; set; }
+    }
+
+    public class DetailsViewCommandParam : CommandParameterWithParent
+    {
+        public List<object> Sources { get; } = new List<object>();
     }
 }
 
 namespace Sage.PL.App.Interfaces.BasUpdate
 {
-    public class BasUpdateInfoEx { }
+    /// <summary>A change notice with the changed record's fields.</summary>
+    public class BasUpdateInfoEx
+    {
+        public OperationType Operation { get; set; }
+        public int RecordId { get; set; }
+        public bool isLocalChange { get; set; }
+        public IDictionary<string, string> Fields { get; } = new Dictionary<string, string>();
+
+        public bool HasData() => Fields.Count > 0;
+
+        public int? FieldToInt(string name) => Fields.TryGetValue(name, out var value) && int.TryParse(value, out var result) ? result : (int?)null;
+    }
 
 }
 
@@ -166,6 +195,8 @@ namespace Sage.PL.App.Interfaces.Services
     public class EventPubSubService : System.IDisposable
     {
         public EventPubSubService(Prism.Events.IEventAggregator eventAggregator) { }
+        public void Publish<T>(T message) { }
+        public void Subscribe<T>(Action<T> action, Func<T, bool> filter = null) { }
         public void Dispose() { }
     }
 }

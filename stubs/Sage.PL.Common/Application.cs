@@ -159,7 +159,15 @@ namespace Sage.PL.Common.Application.Services
     public class LayoutSettingsService : ILayoutSettingsService { }
     public class SettingsRepository : ISettingsRepository { }
     public class UserSettingsRepository : ISettingsRepository, ILayoutSettingsRepository { }
-    public class BasUpdateSubscription : Sage.PL.App.Interfaces.BasUpdate.IBasUpdateSubscription { }
+    /// <summary>The change-notice subscriptions of one editor, by table.</summary>
+    public class BasUpdateSubscription : Sage.PL.App.Interfaces.BasUpdate.IBasUpdateSubscription
+    {
+        private readonly List<KeyValuePair<string, Action<Sage.PL.App.Interfaces.BasUpdate.BasUpdateInfoEx>>> subscriptions = new List<KeyValuePair<string, Action<Sage.PL.App.Interfaces.BasUpdate.BasUpdateInfoEx>>>();
+
+        public void Subscribe(Action<Sage.PL.App.Interfaces.BasUpdate.BasUpdateInfoEx> action, string tableName) => subscriptions.Add(new KeyValuePair<string, Action<Sage.PL.App.Interfaces.BasUpdate.BasUpdateInfoEx>>(tableName, action));
+
+        public void UnSubscribe() => subscriptions.Clear();
+    }
 }
 
 namespace Sage.PL.Common.Application.LifetimeManagement
@@ -273,6 +281,11 @@ namespace Sage.PL.Common.Controls
         public void ShowMessage(string message, string caption = null) => ShowMessage(message, caption, PossibleResults.OK, MessageType.Information);
 
         public MessageResult ShowQuestion(string message, string caption = null) => ShowMessage(message, caption, PossibleResults.YesNo, MessageType.Question);
+
+        public void ShowMessage(string message, object owner) => ShowMessage(message, (string)null);
+
+        public MessageResult ShowMessage(string message, string caption, PossibleResults possibleResults, MessageType messageType, MessageResult defaultResult, object owner) =>
+            ShowMessage(message, caption, possibleResults, messageType, defaultResult);
 
         public MessageResult ShowMessage(string message, string caption, PossibleResults possibleResults, MessageType messageType, MessageResult defaultResult = MessageResult.None)
         {

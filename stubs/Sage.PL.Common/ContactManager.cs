@@ -23,6 +23,7 @@ namespace Sage.PL.Common.Interfaces
     {
         None,
         OK,
+        Ok = OK,
         Cancel,
         Yes,
         No
@@ -31,9 +32,11 @@ namespace Sage.PL.Common.Interfaces
     public enum PossibleResults
     {
         OK,
+        Ok = OK,
         OKCancel,
         YesNo,
-        YesNoCancel
+        YesNoCancel,
+        YESNOCANCEL = YesNoCancel
     }
 
     public enum MessageType
@@ -58,6 +61,8 @@ namespace Sage.PL.Common.Interfaces
         void ShowWarning(string message, string caption = null);
         void ShowMessage(string message, string caption = null);
         MessageResult ShowMessage(string message, string caption, PossibleResults possibleResults, MessageType messageType, MessageResult defaultResult = MessageResult.None);
+        void ShowMessage(string message, object owner);
+        MessageResult ShowMessage(string message, string caption, PossibleResults possibleResults, MessageType messageType, MessageResult defaultResult, object owner);
         MessageResult ShowQuestion(string message, string caption = null);
     }
 

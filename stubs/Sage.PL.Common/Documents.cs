@@ -18,7 +18,8 @@ namespace Sage.PL.Common.Wpf.Validation.ErrorInformation
     public enum ErrorSeverity
     {
         Warning,
-        Error
+        Error,
+        Critical
     }
 
     public class ValidationErrorInfo
@@ -65,8 +66,16 @@ namespace Sage.PL.Common.Wpf.ViewModel
         public virtual bool IsDirty
         {
             get => isDirty || DirtyCheckProperties.Any(p => !snapshot.TryGetValue(p.Name, out var old) || !Equals(old, p.GetValue(this)));
-            set => isDirty = value;
+            set
+            {
+                if (isDirty == value)
+                    return;
+                isDirty = value;
+                IsDirtyChanged?.Invoke(this, value);
+            }
         }
+
+        public event EventHandler<bool> IsDirtyChanged;
 
         protected void TrackIsObservableCollectionDirty(System.Collections.Specialized.INotifyCollectionChanged collection)
         {

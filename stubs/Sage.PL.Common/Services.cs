@@ -10,7 +10,15 @@ namespace Sage.PL.Common.Interfaces
 
 namespace Sage.PL.Common.Interfaces.CardIndex
 {
-    public class CardIndexMenuOperation { }
+    public class CardIndexMenuOperation
+    {
+        public string HeaderInfo { get; set; }
+        public int SecondLevel { get; set; }
+        public List<CardIndexMenuOperation> CardIndexMenuOperations { get; set; }
+        public string InputGestureText { get; set; }
+        public object HotKey { get; set; }
+        public System.Windows.Input.ICommand Command { get; set; }
+    }
     public interface ICardIndexDetailsViewModel { }
     public interface ICardIndexIdentifiersRepository { }
     public interface ICardIndexLastViewedItemsRepository { }
@@ -24,7 +32,10 @@ namespace Sage.PL.Common.Interfaces.ViewModels
 
 namespace Sage.PL.Users.Interfaces.Services
 {
-    public class WorkingContext { }
+    public class WorkingContext : IDisposable
+    {
+        public void Dispose() { }
+    }
 }
 
 namespace Sage.PL.Company.Interfaces.Services

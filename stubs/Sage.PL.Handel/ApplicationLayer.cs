@@ -1,6 +1,7 @@
 // Stand-in for the trade application layer (Sage.PL.Handel.ApplicationLayer.*): document view-model bases, report bases, validation attributes and the recalculation contracts.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Sage.PL.Handel.ApplicationLayer.Providers
 {
@@ -32,6 +33,7 @@ namespace Sage.PL.Handel.ApplicationLayer.Interfaces
     }
     public interface IVatRatesViewModel
     {
+        IEnumerable<Sage.PL.HandelBusinessLayer.Entities.VatRate> VatRatesSource { get; }
         bool IsGross { get; set; }
         short CalculateVatMethod { get; set; }
         decimal? CurrencyRate { set; }
@@ -43,7 +45,13 @@ namespace Sage.PL.Handel.ApplicationLayer.Interfaces
         string ProgressStatus { set; }
     }
     public interface IPositionRecalculationContext<T> { }
-    public enum RecalculateContext { }
+    public enum RecalculateContext
+    {
+        None, Other, Currency, CurrencyChange, CurrencyRateChange, IssueDateChanged, IssueDateChangedNotP, IssueDateChangedWithForeignCurrencyRecalculate,
+        SaleDateChanged, DepartmentChange, Contractor, ContractorChange, ContractorChanged, Receiver, ReceiverChange,
+        Brutto, Netto, BruttoToNetto, NetToBrutto, NetToBrutto_OnDocumentDiscountChange, BruttoToIsPrintedWithVat_OnNoDisplayVATChange,
+        NetToIsPrintedWithVat_OnNoDisplayVATChange, DocumentTotal, DocumentTotalBrutto, UpdateRates
+    }
 }
 namespace Sage.PL.Handel.ApplicationLayer.ViewModels
 {
@@ -58,6 +66,132 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
         where T : class
     {
         protected DateTime? issueDate;
+        protected string documentTypeShortcut;
+        protected Sage.PL.HandelBusinessLayer.Entities.DocumentNumeration documentNumeration;
+        protected string documentNumerationCode;
+        protected int? documentNumerationId;
+        private readonly List<Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentPartViewModel<T>> childViewModels = new List<Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentPartViewModel<T>>();
+        private bool isIssued;
+        private bool isReadOnly;
+        private Sage.PL.HandelBusinessLayer.Entities.DocumentType documentType;
+
+        [Unity.Dependency]
+        public Sage.PL.Common.Interfaces.IShowMessage ShowMessageService { get; set; }
+
+        [Unity.Dependency]
+        public Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IDocumentTypeRepository DocumentTypeRepository { get; set; }
+
+        [Unity.Dependency]
+        public Sage.PL.Handel.Interfaces.Services.Documents.IDocumentRelatedDataInfoService RelatedDataInfoService { get; set; }
+
+        public Sage.PL.Users.Interfaces.Services.WorkingContext WorkingContext { get; set; }
+
+        public Sage.PL.Common.Application.ViewModels.LayoutManagerViewModel LayoutManagerViewModel { get; set; }
+
+        public string LayoutTypeName { get; set; }
+
+        public object LinkClient { get; set; }
+
+        public Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentBaseViewModel<T> MasterViewModel => this;
+
+        public Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum DocumentBaseType { get; set; }
+
+        public Guid Guid { get; set; }
+
+        public Guid DocumentGuid => Guid;
+
+        public int? DocumentId => Id;
+
+        public bool IsIssued
+        {
+            get => isIssued;
+            set
+            {
+                isIssued = value;
+                OnPropertyChanged(nameof(IsIssued));
+            }
+        }
+
+        public bool IsGoingIssue { get; protected set; }
+
+        public bool IsBeingIssued { get; set; }
+
+        public virtual bool IsReadOnly
+        {
+            get => isReadOnly;
+            set
+            {
+                isReadOnly = value;
+                OnPropertyChanged(nameof(IsReadOnly));
+            }
+        }
+
+        public bool HmImported { get; set; }
+
+        public bool IsArchived { get; set; }
+
+        public int? KindId { get; set; }
+
+        public int? CatalogId { get; set; }
+
+        public string TagField { get; set; }
+
+        public string HeaderInfo { get; set; }
+
+        public DateTime? InRegisterDate { get; set; }
+
+        public bool? DialogResult { get; set; }
+
+        /// <summary>The document type; setting it updates the editor by its type.</summary>
+        public Sage.PL.HandelBusinessLayer.Entities.DocumentType DocumentType
+        {
+            get => documentType;
+            set
+            {
+                documentType = value;
+                DocumentTypeId = value?.Id;
+                OnPropertyChanged(nameof(DocumentType));
+                if (value != null && !IsLoadingData)
+                    OnDocumentTypeUpdate();
+            }
+        }
+
+        public string DocumentTypeShortcut => documentTypeShortcut ?? DocumentType?.Code;
+
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.DocumentNumeration> DocumentNumerationsSource { get; set; }
+
+        public Sage.PL.HandelBusinessLayer.Entities.DocumentNumeration DocumentNumeration => documentNumeration;
+
+        public string DocumentNumerationCode => documentNumerationCode;
+
+        public int? DocumentNumerationId => documentNumerationId;
+
+        /// <summary>A part of the editor (positions, contractor, attachments, plugins): it is initialized, loaded and collected with the document.</summary>
+        protected void AddChildViewModel(Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentPartViewModel<T> childViewModel)
+        {
+            if (childViewModel != null && !childViewModels.Contains(childViewModel))
+                childViewModels.Add(childViewModel);
+        }
+
+        /// <summary>Initializes the editor's parts with the editor.</summary>
+        public void Initialize()
+        {
+            OnInitialize(this);
+            foreach (var child in childViewModels.ToList())
+                child.Initialize(this);
+        }
+
+        public void Initialize(Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentBaseViewModel<T> masterViewModel) => Initialize();
+
+        public bool Save() => SaveDocument();
+
+        public void TryToLeaveField() { }
+
+        public void SaveRelated() => SaveDocument();
+
+        public void Edit(int id) { }
+
+        public bool Cancel() => OnCancel();
 
         protected DocumentBaseViewModel(Sage.PL.App.Interfaces.BasUpdate.IBasUpdateSubscription basUpdateSubscription)
         {
@@ -109,6 +243,8 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
             try
             {
                 OnLoadData(dto);
+                foreach (var child in childViewModels.ToList())
+                    child.LoadData(dto);
             }
             finally
             {
@@ -120,8 +256,15 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
         public T CollectData()
         {
             var dto = CreateDTO();
-            OnCollectData(dto);
+            CollectData(dto);
             return dto;
+        }
+
+        public void CollectData(T dto)
+        {
+            OnCollectData(dto);
+            foreach (var child in childViewModels.ToList())
+                child.CollectData(dto);
         }
 
         public bool SaveDocument()
@@ -136,8 +279,16 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
         public bool IssueDocument()
         {
             bool canIssue = true;
-            OnBeforeIssue(ref canIssue);
-            return canIssue && Issue(CollectData());
+            IsGoingIssue = true;
+            try
+            {
+                OnBeforeIssue(ref canIssue);
+                return canIssue && Issue(CollectData());
+            }
+            finally
+            {
+                IsGoingIssue = false;
+            }
         }
 
         public bool EditDocument()
@@ -170,9 +321,37 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
         public virtual void RecalculateDeadline() { }
         public virtual void SetAmountToPay(decimal gross) { }
     }
-    public class RelatedDocumentsViewModel { }
-    public class DocumentDetailsAttachmentsViewModel<T> { }
-    public class DocumentDetailsNoticeViewModel<T> { }
+    /// <summary>The documents related to the edited one, read from the repository.</summary>
+    public class RelatedDocumentsViewModel
+    {
+        [Unity.Dependency]
+        public Sage.PL.Handel.Interfaces.Repositories.IRelatedDocumentsRepository RelatedDocumentsRepository { get; set; }
+
+        public int DocumentId { get; set; }
+
+        public Sage.PL.Handel.Interfaces.Enums.Tables TableId { get; set; }
+
+        public List<Sage.PL.HandelBusinessLayer.Entities.RelatedDocuments> RelatedDocuments { get; private set; } = new List<Sage.PL.HandelBusinessLayer.Entities.RelatedDocuments>();
+
+        public void InitializeReletedDocumentSource() =>
+            RelatedDocuments = RelatedDocumentsRepository?.GetRelatedDocumentsForDocument(DocumentId, TableId) ?? new List<Sage.PL.HandelBusinessLayer.Entities.RelatedDocuments>();
+
+        public bool RelatedDocumentOfTypeExists(int documentTypeId) => RelatedDocuments.Any(d => d.DocumentTypeId == documentTypeId);
+
+        public bool RelatedDocumentOfTypeAndIdExists(int documentTypeId, int documentId) => RelatedDocuments.Any(d => d.DocumentTypeId == documentTypeId && d.DocumentId == documentId);
+    }
+    public class DocumentDetailsAttachmentsViewModel<T> : Sage.PL.Common.Wpf.ViewModel.DirtyCheckViewModel, Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentPartViewModel<T>
+    {
+        public void Initialize(Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentBaseViewModel<T> masterViewModel) { }
+        public void LoadData(T dto) { }
+        public void CollectData(T dto) { }
+    }
+    public class DocumentDetailsNoticeViewModel<T> : Sage.PL.Common.Wpf.ViewModel.DirtyCheckViewModel, Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentPartViewModel<T>
+    {
+        public void Initialize(Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentBaseViewModel<T> masterViewModel) { }
+        public void LoadData(T dto) { }
+        public void CollectData(T dto) { }
+    }
     /// <summary>Editing a print template: the empty data source of the designer.</summary>
     public abstract class EditReportTemplateViewModel : Sage.PL.Common.Wpf.ViewModel.ViewModelBase
     {
@@ -195,14 +374,35 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
     using Sage.PL.Common.Wpf.ViewModel;
     using Sage.PL.Handel.Interfaces.ViewModels.Documents;
 
-    /// <summary>The positions grid of a sale document: keeps the rows, loads them and removes the selected ones.</summary>
-    public abstract class CommonSalePositionsViewModel<TDto, TPosition> : DirtyCheckViewModel, IDirtyChecking
+    /// <summary>The positions grid of a sale document: keeps the rows, collects them into the document and removes the selected ones.</summary>
+    public abstract class CommonSalePositionsViewModel<TDto, TPosition> : DirtyCheckViewModel, IDirtyChecking, IDocumentPartViewModel<TDto>
         where TDto : class
         where TPosition : Sage.PL.Forte.Handel.Sale.ViewModels.Common.Details.CommonSalePositionViewModel<TDto>
     {
         private ObservableCollection<TPosition> positions = new ObservableCollection<TPosition>();
+        protected readonly Prism.Commands.DelegateCommand removeSelectedPositionsCommand;
+
+        protected CommonSalePositionsViewModel()
+        {
+            removeSelectedPositionsCommand = new Prism.Commands.DelegateCommand(RemoveSelectedPositions, CanExecuteRemoveSelectedPositionCommand);
+        }
 
         public IDocumentBaseViewModel<TDto> MasterViewModel { get; private set; }
+
+        [Unity.Dependency]
+        public Sage.PL.Handel.Interfaces.Services.Reservations.IDocumentReservationManager ReservationManager { get; set; }
+
+        [Unity.Dependency]
+        public Sage.PL.Handel.Interfaces.HmfInterop.IHmfPositionManager HmfPositionManager { get; set; }
+
+        [Unity.Dependency]
+        public Sage.PL.Handel.Core.Interfaces.Repositories.Products.IUoMRepository UoMRepository { get; set; }
+
+        [Unity.Dependency]
+        public Sage.PL.Handel.Interfaces.Providers.IDocumentPositionPermissionsProvider DocumentPositionPermissionsProvider { get; set; }
+
+        [Unity.Dependency]
+        public Sage.PL.Handel.Core.Interfaces.Services.Inventories.IInventorySettlementsService InventorySettlementsService { get; set; }
 
         public ObservableCollection<TPosition> Positions
         {
@@ -216,11 +416,20 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
 
         public ObservableCollection<TPosition> SelectedPositions { get; set; } = new ObservableCollection<TPosition>();
 
+        public System.Windows.Input.ICommand RemoveSelectedPositionsCommand => removeSelectedPositionsCommand;
+
         public virtual Guid? PositionsAdditionalFieldsClasificationGuid => null;
 
         public void Initialize(IDocumentBaseViewModel<TDto> masterViewModel) => OnInitialize(masterViewModel);
 
         public void LoadData(TDto dto) => OnLoadData(dto);
+
+        /// <summary>Collects every position into the document.</summary>
+        public void CollectData(TDto dto)
+        {
+            foreach (var position in Positions)
+                position.CollectData(dto);
+        }
 
         public virtual void InitializePosition(TPosition positionViewModel) => positionViewModel.Initialize(MasterViewModel);
 
@@ -237,6 +446,33 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
         protected virtual bool CanExecuteRemoveSelectedPositionCommand() => SelectedPositions.Any();
 
         protected virtual void OnProductSavedByLinkClient(Sage.PL.Handel.Interfaces.DBO.Documents.DocumentProductInfoDBO productDto) { }
+
+        private void RemoveSelectedPositions()
+        {
+            var removed = SelectedPositions.ToList();
+            foreach (var position in removed)
+                Positions.Remove(position);
+            OnPositionsRemoved(removed);
+        }
+
+        /// <summary>Gives the position the values of its additional fields.</summary>
+        protected void AssignAdditionalValuesToPosition(dynamic dynamicFields, TPosition positionViewModel) => positionViewModel.DynamicFields = dynamicFields;
+
+        protected void StartTask(System.Threading.Tasks.Task task) => task.Start();
+
+        protected void RunEventOnTaskErrors(System.Threading.Tasks.Task task) { }
+
+        public decimal GetMaximumAmountDiscount() => 100m;
+
+        public decimal GetCurrentPositionsAmountDiscount() => 0m;
+
+        public bool VerifyDiscountValue(decimal discount, bool isPercentageDiscount, out string messageError)
+        {
+            messageError = null;
+            return true;
+        }
+
+        public void SetPositionsDiscount(decimal discount, bool discountPercent) { }
     }
 }
 namespace Sage.PL.Handel.ApplicationLayer.ViewModels.Reports
@@ -394,10 +630,93 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.Common.Details
     using Sage.PL.Common.Wpf.ViewModel;
     using Sage.PL.Handel.Interfaces.ViewModels.Documents;
 
-    /// <summary>One position row of a sale document.</summary>
-    public abstract class CommonSalePositionViewModel<T> : DirtyCheckViewModel where T : class
+    /// <summary>One position row of a sale document: its state, its recalculation through the host's calculator, and its part of the collected document.</summary>
+    public abstract class CommonSalePositionViewModel<T> : DirtyCheckViewModel, Sage.PL.Handel.Interfaces.Services.Reservations.IProductReservationContext where T : class
     {
+        protected int? id;
+        protected int ordinalNumber;
+        protected int? productId;
+        protected string productCode;
+        protected string productDescription;
+        protected string unitOfMeasurement;
+        protected string evidenceUnitOfMeasurement;
+        protected decimal quantity;
+        protected decimal evidenceQuantity;
+        protected decimal conversionFactor;
+        protected int? positionSellingPriceTypeId;
+        protected decimal price;
+        protected decimal discountPercent;
+        protected decimal discountAmount;
+        protected decimal valueNet;
+        protected decimal valueVat;
+        protected decimal valueGross;
+        protected decimal priceListPrice;
+        protected int? vatRateId;
+        protected bool isReverseCharge;
+        protected Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO productInfo;
+        protected decimal valueBeforDiscount;
+        protected decimal valueAfterDiscount;
+        protected string accountingPattern;
+        protected Sage.PL.Handel.BusinessLayer.Enums.ReservationType reservationType;
+        protected int? vatRegister;
+
         public IDocumentBaseViewModel<T> MasterViewModel { get; private set; }
+
+        public bool ValidateAll() => !ValidationErrors.Any();
+
+        public Sage.PL.Handel.Interfaces.HmfInterop.IHmfDocumentCalculator HmfDocumentCalculator { get; set; }
+        public Sage.PL.Handel.Core.Interfaces.Repositories.Products.IUoMRepository UoMRepository { get; set; }
+        public Sage.PL.Handel.Interfaces.Services.Documents.IDocumentRelatedDataInfoService RelatedDataInfoService { get; set; }
+        public Sage.PL.Handel.Interfaces.Services.Reservations.IDocumentReservationManager ReservationManager { get; set; }
+        public Sage.PL.Handel.Interfaces.Repositories.WorkParameters.IWorkParametersRepository WorkParametersRepository { get; set; }
+        public Sage.PL.Handel.Interfaces.Providers.IDocumentPositionPermissionsProvider DocumentPositionPermissionsProvider { get; set; }
+        public Sage.PL.Common.Interfaces.IShowMessage ShowMessage { get; set; }
+        public Sage.PL.Handel.Interfaces.HmfInterop.IHmfPositionManager HmfPositionManager { get; set; }
+        public Sage.PL.Handel.Core.Interfaces.Repositories.Products.IVatRatesRepository VatRatesRepository { get; set; }
+        public Sage.PL.Handel.Core.Interfaces.Services.Inventories.IInventorySettlementsService InventorySettlementsService { get; set; }
+
+        public event Action PostionRecalculated;
+
+        public int? Id { get => id; set { id = value; OnPropertyChanged(nameof(Id)); } }
+        public int? PositionId => id;
+        public Guid Guid { get; set; }
+        public Guid PositionGuid => Guid;
+        public int OrdinalNumber { get => ordinalNumber; set { ordinalNumber = value; OnPropertyChanged(nameof(OrdinalNumber)); } }
+        public int? ProductId { get => productId; set { productId = value; OnPropertyChanged(nameof(ProductId)); } }
+        public string ProductCode { get => productCode; set { productCode = value; OnPropertyChanged(nameof(ProductCode)); } }
+        public string ProductName => productInfo?.Name;
+        public string ProductDescription { get => productDescription; set { productDescription = value; OnPropertyChanged(nameof(ProductDescription)); } }
+        public Sage.PL.HandelBusinessLayer.Enums.ProductType? ProductType => productInfo?.ProductType;
+        public Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO ProductInfo => productInfo;
+        public string PKWiU { get; set; }
+        public string PCN { get; set; }
+        public string UnitOfMeasurement { get => unitOfMeasurement; set { unitOfMeasurement = value; OnPropertyChanged(nameof(UnitOfMeasurement)); } }
+        public string EvidenceUnitOfMeasurement { get => evidenceUnitOfMeasurement; set => evidenceUnitOfMeasurement = value; }
+        public decimal Quantity { get => quantity; set { quantity = value; OnPropertyChanged(nameof(Quantity)); } }
+        public decimal EvidenceQuantity { get => evidenceQuantity; set => evidenceQuantity = value; }
+        public int? PositionSellingPriceTypeId { get => positionSellingPriceTypeId; set { positionSellingPriceTypeId = value; OnPropertyChanged(nameof(PositionSellingPriceTypeId)); } }
+        public int? DocumentSellingPriceTypeId { get; set; }
+        public decimal Price { get => price; set { price = value; OnPropertyChanged(nameof(Price)); } }
+        public decimal PriceListPrice { get => priceListPrice; set => priceListPrice = value; }
+        public decimal StartPrice { get; set; }
+        public decimal DiscountPercent => discountPercent;
+        public decimal DiscountAmount => discountAmount;
+        public decimal ValueNet { get => valueNet; set => valueNet = value; }
+        public decimal ValueVat { get => valueVat; set => valueVat = value; }
+        public decimal ValueGross { get => valueGross; set => valueGross = value; }
+        public decimal ValueBeforDiscount => valueBeforDiscount;
+        public decimal ValueAfterDiscount => valueAfterDiscount;
+        public int? VatRateId { get => vatRateId; set { vatRateId = value; OnPropertyChanged(nameof(VatRateId)); } }
+        public bool IsReverseCharge { get => isReverseCharge; set => isReverseCharge = value; }
+        public string JPK_V7 { get; set; }
+        public bool SubjectToReservation { get; set; }
+        public dynamic DynamicFields { get; set; }
+        public object ExtraData { get; set; }
+        public string AccountingPattern { get => accountingPattern; set => accountingPattern = value; }
+        public Sage.PL.Handel.BusinessLayer.Enums.ReservationType ReservationType { get => reservationType; set => reservationType = value; }
+        public int? VatRegister { get => vatRegister; set => vatRegister = value; }
+        public IList<Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO> SalePositionSettlements { get; set; }
+        public Sage.PL.Handel.BusinessLayer.Enums.RecalculateVariant Calculation { get; set; }
 
         public void Initialize(IDocumentBaseViewModel<T> masterViewModel) => OnInitialize(masterViewModel);
 
@@ -406,6 +725,54 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.Common.Details
         protected virtual void OnInitialize(IDocumentBaseViewModel<T> masterViewModel) => MasterViewModel = masterViewModel;
 
         protected virtual void OnCollectData(T dto) { }
+
+        /// <summary>Recalculates the row through the host's calculator from its product, quantity, price and VAT rate.</summary>
+        public void RecalculateRow(bool calledFromDiscountPercent = false)
+        {
+            var result = HmfDocumentCalculator.RecalculatePosition(new Sage.PL.Handel.Interfaces.DTO.Pricings.PositionRecalculationRequest
+            {
+                PositionId = id ?? 0,
+                ProductId = productId,
+                VatRateId = vatRateId,
+                IsReverseCharge = isReverseCharge,
+                UnitOfMeasure = unitOfMeasurement,
+                Quantity = quantity,
+                Price = priceListPrice,
+                PriceWithDiscount = price,
+                Calculation = Calculation
+            });
+            price = result.PriceWithDiscount;
+            valueNet = result.ValueNet;
+            valueGross = result.ValueGross;
+            valueVat = result.ValueGross - result.ValueNet;
+            valueBeforDiscount = priceListPrice * quantity;
+            OnPropertyChanged(nameof(Price));
+            PostionRecalculated?.Invoke();
+        }
+
+        public void RecalculateRowAfterChangeCurrency(bool calledFromDiscountPercent) => RecalculateRow(calledFromDiscountPercent);
+
+        public void ClearCustomDiscount()
+        {
+            discountPercent = 0;
+            discountAmount = 0;
+        }
+
+        public void RaiseSellingPriceTypeChanged() => OnPropertyChanged(nameof(PositionSellingPriceTypeId));
+
+        /// <summary>The settlements of the position with the deliveries of the inventory: kept, or read again when asked to refresh.</summary>
+        public IList<Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO> GetSalePositionSettlements(int inventoryId, bool refresh) =>
+            SalePositionSettlements ?? new List<Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO>();
+
+        /// <summary>Takes the values that the position-properties dialog gives back.</summary>
+        public void ProceedWithPositionDetailsChanges(dynamic dto)
+        {
+            accountingPattern = dto.AccountingPattern;
+            reservationType = (Sage.PL.Handel.BusinessLayer.Enums.ReservationType)dto.ReservationType;
+            vatRegister = dto.VatRegister;
+            JPK_V7 = dto.JPK_V7;
+            SalePositionSettlements = dto.SalePositionSettlements;
+        }
     }
 
 }

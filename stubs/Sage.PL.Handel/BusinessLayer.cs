@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 namespace Sage.PL.HandelBusinessLayer.Enums
 {
-    public enum DocumentBaseTypeEnum { None, Sale, Order, ForeignOrder, Inventory, Purchase }
-    public enum DocumentTypeEnum { }
+    public enum DocumentBaseTypeEnum { None, Sale, Order, ForeignOrder, Inventory, Purchase, ZO = ForeignOrder }
+    public enum DocumentTypeEnum { SalePosition = 40, SaleInvoice = 41, ForeignOrder = 70, ForeignOrderForexes = 71 }
     public enum ProductType { Normal, Service, Composite, NormalItem, Stock, Kit,
         Article,
         ProductSetWithoutPrice,
@@ -32,15 +32,34 @@ namespace Sage.PL.Handel.BusinessLayer.Enums
         ChangeProduct,
         ChangeDocumentBaseDocument,
         ChangeCurrencyPrice,
-        ChangePriceGross
+        ChangePriceGross,
+        None, Brutto2Netto, NetToBrutto, ChangeContractor, EditNet, EditGross
     }
 }
 namespace Sage.PL.HandelBusinessLayer.Entities
 {
-    public class DocumentType { }
-    public class DocumentsTypesDescriptions { }
+    public class DocumentType
+    {
+        public int? Id { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
+        public int Flag { get; set; }
+        public bool Active { get; set; }
+        public Sage.PL.HandelBusinessLayer.Enums.DocumentTypeEnum Type { get; set; }
+        public int? AccountingSchemaId { get; set; }
+        public int? RegisterId { get; set; }
+        public Sage.PL.Handel.BusinessLayer.Enums.DocumentTypeInRegisterDateEnum? InRegisterDate { get; set; }
+    }
+    public class DocumentsTypesDescriptions
+    {
+        public char IdDocumentType { get; set; }
+        public string Description { get; set; }
+    }
     public class CatalogLookup { }
-    public class ContractorPostOfficeAddresses { }
+    public class ContractorPostOfficeAddresses
+    {
+        public int Khid { get; set; }
+    }
     public class SaleDocument { }
     public class OrderDocument
     {
@@ -55,14 +74,20 @@ namespace Sage.PL.HandelBusinessLayer.Entities
     public class OrderPosition { }
     public class RelatedDocuments
     {
+        public int DocumentId { get; set; }
         public int DocumentTypeId { get; set; }
         public string DocumentCode { get; set; }
         public DateTime? DateW { get; set; }
     }
-    public class Inventory { }
+    public class Inventory
+    {
+        public int Id { get; set; }
+        public string Shortcut { get; set; }
+    }
     public class VatRate
     {
         public int Id { get; set; }
+        public string Name { get; set; }
         public string Symbol { get; set; }
         public decimal Rate { get; set; }
         public short Type { get; set; }
@@ -73,7 +98,15 @@ namespace Sage.PL.HandelBusinessLayer.Entities
         public string Shortcut { get; set; }
         public bool? IsActive { get; set; }
     }
-    public class Currency { }
+    public class Currency
+    {
+        public string Shortcut { get; set; }
+        public bool IsActive { get; set; }
+    }
+    public class City
+    {
+        public string Title { get; set; }
+    }
 }
 namespace Sage.PL.Handel.BusinessLayer.Entities
 {
@@ -88,11 +121,14 @@ namespace Sage.PL.Handel.BusinessLayer.Entities
         public string HouseNo { get; set; }
         public string ApartmentNo { get; set; }
         public string PostalCode { get; set; }
+        public bool IsActive { get; set; }
+        public int? PaymentFormId { get; set; }
+        public int? PaymentRegisterId { get; set; }
     }
     public class WorkParameter
     {
         public int Id { get; set; }
-        public decimal? NumericValue { get; set; }
+        public double? NumericValue { get; set; }
         public string TextValue { get; set; }
     }
 }
@@ -135,6 +171,7 @@ namespace Sage.PL.Handel.BusinessLayer.DTO.Report
     }
     public class PositionDtoForReport
     {
+        public double? VatRateValue { get; set; }
         public string VatRateName { get; set; }
         public decimal ValueNet { get; set; }
         public decimal ValueVat { get; set; }

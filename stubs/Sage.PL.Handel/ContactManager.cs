@@ -49,7 +49,6 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 {
     public interface ISetDocumentDiscountViewModel
     {
-        void SetDiscount(decimal discount, bool isPercent);
     }
 }
 

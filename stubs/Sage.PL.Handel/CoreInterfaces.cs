@@ -78,11 +78,16 @@ namespace Sage.PL.Handel.Core.Interfaces.Repositories.Contractors
     public interface ICashRegistryRepository
     {
         List<CashRegistry> GetAll();
+        int GetDefaultRegistry(int userId);
     }
 
     public interface IPaymentFormRepository
     {
         List<PaymentForm> GetAll();
+        PaymentForm GetById(int id);
+        PaymentForm GetByKlient(int klient);
+        int? GetDefaultPaymentForm(int userId);
+        int? GetFormRegisterType(int klient);
     }
 }
 

@@ -5,23 +5,46 @@ using System.Linq;
 
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.Contractors
 {
-    public interface ICatalogLookupRepository { }
-    public interface ICityRepository { }
-    public interface IBankAccountsRepository { }
-    public interface IContractorPostOfficeAddressesRepository { }
-    public interface ICurrenciesRepository { }
+    public interface ICatalogLookupRepository
+    {
+        IEnumerable<Sage.PL.HandelBusinessLayer.Entities.CatalogLookup> GetCatalogLookupById(int rootId);
+    }
+    public interface ICityRepository
+    {
+        IEnumerable<Sage.PL.HandelBusinessLayer.Entities.City> GetAll();
+    }
+    public interface IBankAccountsRepository
+    {
+        Sage.PL.HandelBusinessLayer.Entities.BankAccount GetById(int id);
+    }
+    public interface IContractorPostOfficeAddressesRepository
+    {
+        IQueryable<Sage.PL.HandelBusinessLayer.Entities.ContractorPostOfficeAddresses> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext);
+    }
+    public interface ICurrenciesRepository
+    {
+        IEnumerable<Sage.PL.HandelBusinessLayer.Entities.Currency> GetAll();
+    }
 }
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.Orders
 {
     public interface IOrderRepository
     {
         Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderById(int id);
+        short GetOrderStateById(int id);
     }
-    public interface IDocumentTypeRepository { }
+    public interface IDocumentTypeRepository
+    {
+        Sage.PL.HandelBusinessLayer.Entities.DocumentType GetByDocumentCode(string code);
+        IQueryable<Sage.PL.HandelBusinessLayer.Entities.DocumentType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext);
+    }
 }
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.Inventories
 {
-    public interface IInventoryRepository { }
+    public interface IInventoryRepository
+    {
+        IEnumerable<Sage.PL.HandelBusinessLayer.Entities.Inventory> GetAllUserInventories(int userId);
+    }
 }
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.Products
 {
@@ -105,7 +128,10 @@ namespace Sage.PL.Forte.Dictionaries.Interfaces.Services
     {
         Lorvomex.Common.Defs.IResult GetElements(ref Sage.PL.Forte.Dictionary.Struct.ElementsDataTable elements, Lorvomex.Common.Defs.IIdentifier dictionaryId);
     }
-    public interface IDictionaryUIService { }
+    public interface IDictionaryUIService
+    {
+        void ShowDictionaryElementsMultiSelectDialog(Guid dictionaryId, ref string selected, string title, string filter, bool singleSelect);
+    }
 }
 namespace Sage.PL.Forte.Dictionary.Struct
 {

@@ -83,15 +83,29 @@ namespace Sage.PL.HandelBusinessLayer.Entities
 
     public class Country
     {
+        public string Name { get; set; }
+        public bool IsActive { get; set; }
     }
 
     public class CashRegistry
     {
+        public int Id { get; set; }
+        public string Code { get; set; }
+        public bool Active { get; set; }
+        public bool VatRegister { get; set; }
+        public int? RegistryType { get; set; }
+        public int? DefaultIdPaymentForm { get; set; }
+        public int BankAccountId { get; set; }
     }
 
     public class PaymentForm
     {
         public int Id { get; set; }
+        public int? Klient { get; set; }
+        public string Name { get; set; }
+        public int Long { get; set; }
+        public short Active { get; set; }
+        public int? RegistryType { get; set; }
     }
 
     public class ContractorCatalog
@@ -109,6 +123,9 @@ namespace Sage.PL.HandelBusinessLayer.Entities.Prices
     {
         public int Id { get; set; }
         public string Name { get; set; }
+        public string Symbol { get; set; }
+        public bool? IsActive { get; set; }
+        public bool? DefinedType { get; set; }
     }
 }
 

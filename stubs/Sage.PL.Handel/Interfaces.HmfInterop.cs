@@ -24,6 +24,14 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
         void OpenInventoryDocument(int documentId);
         void OpenOverdueList();
         void SwitchUser();
+        void ChooseProducts(object linkClient, Action<int, IEnumerable<int>> productsChosen);
+        void CreateFormRelated(int documentId, int table);
+        void OpenDocumentFiscalization(int documentId);
+        void OpenOldForeignOrder(int orderId);
+        void OpenOldSalesDocument(int documentId);
+        void OpenProduct(int productId, bool edit);
+        int OpenRelatedDocuments(int contractorId, int table, int departmentId, bool edit, int documentId);
+        void ShowMessageOnStatusBar(string message);
     }
 
     public interface IHmfContextManager
@@ -41,6 +49,8 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
     public interface IHmfCurrencyManager
     {
         double GetCurrencyRateWithoutFactorForDate(string currency, bool sell, DateTime date, bool average, bool previousDay);
+        double GetCurrencyRateWithoutFactorForDate(string pstrKod, bool bNowy = true, DateTime? dtDate = null, bool bSave = true, bool bShowMsg = true);
+        double GetCurrencyRateWithoutFactorForDateForceDialog(string pstrKod, bool bNowy = true, DateTime? dtDate = null, bool bSave = true, bool bShowMsg = true);
     }
 
     public interface IHmfDocumentCalculator
@@ -152,6 +162,8 @@ namespace Sage.PL.Handel.Interfaces.DTO.Products
         public ProductType ProductTypeExt { get; set; }
         public bool IsActive { get; set; }
         public bool Mpp { get; set; }
+        public string PKWiU { get; set; }
+        public ProductSaleMethod SettlementMethod { get; set; }
         public string JPK_V7 { get; set; }
         public string RecordUnitOfMeasurement { get; set; }
         public string DefaultUnitOfMeasurement { get; set; }

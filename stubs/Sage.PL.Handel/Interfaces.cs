@@ -5,9 +5,17 @@ using System.Linq;
 
 namespace Sage.PL.Handel.Interfaces.DTO
 {
-    public interface IAccountingScheme { }
+    public interface IAccountingScheme
+    {
+        int AccountingSchemeId { get; }
+        string AccountingPattern { get; }
+    }
     public class FieldLookup { }
-    public interface IDocumentContractorInfoDTO { }
+    public interface IDocumentContractorInfoDTO
+    {
+        int? PaymentFormId { get; }
+        int? PaymentRegistryId { get; }
+    }
 }
 namespace Sage.PL.Handel.Interfaces.DTO.AdditionalFields
 {
@@ -40,8 +48,8 @@ namespace Sage.PL.Handel.Interfaces.DTO.Sale
         string DocumentNumber { get; set; }
         short DocumentStatus { get; set; }
         string DocumentStatusDescription { get; set; }
-        int CatalogId { get; set; }
-        int KindId { get; set; }
+        int? CatalogId { get; set; }
+        int? KindId { get; set; }
         string Tag { get; set; }
         string Description { get; set; }
         DateTime? IssueDate { get; set; }
@@ -79,7 +87,7 @@ namespace Sage.PL.Handel.Interfaces.DTO.Sale
     }
     public interface ISaleDocumentDTO : ICommonSaleDocumentDTO
     {
-        decimal AmountToPay { get; set; }
+        decimal? AmountToPay { get; set; }
         bool FromFiscalReceipt { get; set; }
         bool IsSettled { get; set; }
         string JpkV7 { get; set; }
@@ -138,6 +146,15 @@ namespace Sage.PL.Handel.Interfaces.DTO.Positions
 {
     public interface ISalePositionDTO
     {
+        string PKWiU { get; set; }
+        string PCN { get; set; }
+        string EvidenceUnitOfMeasurement { get; set; }
+        decimal EvidenceQuantity { get; set; }
+        decimal DiscountPercent { get; set; }
+        decimal DiscountAmountInCurrency { get; set; }
+        int? VatRegister { get; set; }
+        object ExtraData { get; set; }
+        Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO Product { get; set; }
         int? Id { get; set; }
         Guid Guid { get; set; }
         int OrdinalNumber { get; set; }
@@ -180,7 +197,15 @@ namespace Sage.PL.Handel.Interfaces.DTO.VAT
 }
 namespace Sage.PL.Handel.Interfaces.DBO.Documents
 {
-    public class DocumentProductInfoDBO { }
+    public class DocumentProductInfoDBO
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string DefaultUoM { get; set; }
+        public int? VatRateId { get; set; }
+        public bool IsReverseCharge { get; set; }
+        public string JPK_V7 { get; set; }
+    }
     public class SalePositionDBO
     {
         public int Id { get; set; }
@@ -206,11 +231,22 @@ namespace Sage.PL.Handel.Interfaces.Repositories
         int SaveDocumentFromXML(string xml, int? id, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentBaseType, bool calculateRequestOutValueMethod);
         object[] SaveJsonForRI(string json, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentBaseType);
     }
-    public interface IDocumentsKindsRepository { }
+    public interface IDocumentsKindsRepository
+    {
+        IEnumerable<Sage.PL.HandelBusinessLayer.Entities.DocumentsKinds> GetDocumentKindForSaleDocument(int kindId);
+        IEnumerable<Sage.PL.HandelBusinessLayer.Entities.DocumentsKinds> GetDocumentKindForOrderDocument(int kindId);
+    }
     public interface IFieldLookupRepository
     {
+        IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetOrderKindLookup(int documentCharacterId);
+        IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetSalesDocKindLookup(int documentCharacterId);
+        IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetTagLookupByTagOwner(TagOwner.OwnerName owner, string tag);
         IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetLookupDataFromDictionaryByGuid(Guid dictionaryId);
         IEnumerable<Sage.PL.Handel.Interfaces.DTO.IAccountingScheme> GetAccountingSchemeLookup(AccountingSchemeOwner.AccountingSchemeOwnerName owner, string accountingPattern, int? documentTypeId);
+    }
+    public static class TagOwner
+    {
+        public enum OwnerName { Sales, Orders }
     }
     public static class AccountingSchemeOwner
     {
@@ -219,8 +255,14 @@ namespace Sage.PL.Handel.Interfaces.Repositories
     public interface IRelatedDocumentsRepository
     {
         List<Sage.PL.HandelBusinessLayer.Entities.RelatedDocuments> GetRelatedDocumentsForDocument(int documentId, Sage.PL.Handel.Interfaces.Enums.Tables table);
+        List<Sage.PL.App.Interfaces.Services.IAppLock> LockDocumentWithRelatedDocuments(int documentId, Sage.PL.Handel.Interfaces.Enums.Tables table, Sage.PL.Users.Interfaces.Services.WorkingContext workingContext);
+        void ReleaseDocumentsLocks(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext, List<Sage.PL.App.Interfaces.Services.IAppLock> locks);
     }
-    public interface IDocumentsTypesDescriptionsRepository { }
+    public interface IDocumentsTypesDescriptionsRepository
+    {
+        IQueryable<Sage.PL.HandelBusinessLayer.Entities.DocumentsTypesDescriptions> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext);
+        void SaveDocumentsTypesDescriptions(string description, char documentType);
+    }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.WorkParameters
 {
@@ -230,6 +272,8 @@ namespace Sage.PL.Handel.Interfaces.Repositories.WorkParameters
         bool IssueDatePrices();
         bool ContractorPrices();
         decimal CashLimitValue();
+        bool CanGetDefaultAddress();
+        bool DefaultCalculateVatMethod();
     }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Sales
@@ -241,6 +285,9 @@ namespace Sage.PL.Handel.Interfaces.Repositories.Sales
         int GetConnectedDueDocumentId(int saleDocumentId);
         IEnumerable<Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO> GetCartPositionReservations(Guid positionGuid);
         Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentNew GetSaleDocumentNewById(int id);
+        decimal GetDocumentAmountToPay(int id);
+        decimal? GetDocumentPaymentsSum(int id);
+        Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO GetSaleDocumentCurrentData(int id);
     }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Orders
@@ -255,11 +302,21 @@ namespace Sage.PL.Handel.Interfaces.Repositories.Departments
     public interface IDepartmentRepository
     {
         Sage.PL.Handel.BusinessLayer.Entities.Department GetById(int id);
+        IEnumerable<Sage.PL.Handel.BusinessLayer.Entities.Department> GetAllUserDepartments(int userId);
     }
 }
 namespace Sage.PL.Handel.Interfaces.Services.Reservations
 {
-    public interface IDocumentReservationManager { }
+    /// <summary>The reservations of a document's positions.</summary>
+    public interface IDocumentReservationManager
+    {
+        void RemoveReservations(IEnumerable<IProductReservationContext> positions);
+        void GetPositionReservationInventoryId(int documentId, Guid documentGuid, int positionId, Guid positionGuid, ref int inventoryId);
+        void UpdateDocumentIssueDate(object document);
+        void UpdateContractor(object document, int? contractorId);
+        void CleanupReservationCart(object document);
+        void CleanupLostReservationsAsync();
+    }
     public interface IProductReservationService
     {
         void DeleteTemporaryProductReservationsForDocument(Guid documentGuid);
@@ -273,7 +330,10 @@ namespace Sage.PL.Handel.Interfaces.Services.Reservations
 }
 namespace Sage.PL.Handel.Interfaces.Services.Documents
 {
-    public interface IDocumentRelatedDataInfoService { }
+    public interface IDocumentRelatedDataInfoService
+    {
+        Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO GetDocumentProductInfoDTO(int productId);
+    }
     public interface IDynamicColumnService
     {
         IDictionary<string, DynamicColumnDef> GetDynamicColumnsDefinitions(string guid);
@@ -310,7 +370,10 @@ namespace Sage.PL.Handel.Interfaces.Services.Orders
         void BeforeIssue(int orderId);
         void AfterIssue(int orderId);
     }
-    public interface IForeignOrderViewModelPlugin { }
+    public interface IForeignOrderViewModelPlugin : Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentPartViewModel<Sage.PL.Handel.Interfaces.DTO.Orders.IForeignOrderDTO>
+    {
+        string PluginUniqueKeyName { get; }
+    }
 }
 namespace Sage.PL.Handel.Interfaces.Services.Reports
 {
@@ -318,6 +381,11 @@ namespace Sage.PL.Handel.Interfaces.Services.Reports
 }
 namespace Sage.PL.Handel.Interfaces.Providers
 {
+    public interface IDocumentPositionPermissionsProvider
+    {
+        bool CanNegotiatePricesAndDiscounts { get; }
+        bool CanNegotiatePricesForSelectedContractors { get; }
+    }
 
 }
 namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
@@ -330,23 +398,85 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 
         bool IsArchived { get; }
     }
-    public interface IDocumentContractorDataViewModel<T> { }
-    public interface IDocumentContractorAndDeliveryDataViewModel<T> : IDocumentContractorDataViewModel<T> { }
+    public interface IDocumentContractorDataViewModel<T> : IDocumentPartViewModel<T>
+    {
+        Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO CurrentContractorInfo { get; }
+        int? ContractorId { get; }
+    }
+    /// <summary>The contractor and delivery part of a document editor.</summary>
+    public interface IDocumentContractorAndDeliveryDataViewModel<T> : IDocumentContractorDataViewModel<T>
+    {
+        event ContractorChanged ContractorChanged;
+        event ContractorChanged ContractorDataChanged;
+        event ReceiverChanged ReceiverChanged;
+        Action<Sage.PL.Handel.Interfaces.DTO.IDocumentContractorInfoDTO> AssignAdditionalDataFromContractor { get; set; }
+        Sage.PL.Common.Wpf.Validation.ErrorInformation.ErrorSeverity MissingContractorSeverity { get; set; }
+        bool IsIncidentalContractor { get; }
+        bool IsIncidentalReceiver { get; }
+        bool IsReceiverFromContractor { get; }
+        string ContractorShortcut { get; }
+        string ContractorName { get; }
+        string ContractorStreet { get; }
+        string ContractorStreetNumber { get; }
+        string ContractorFlatNumber { get; }
+        string ContractorNip { get; }
+        string ContractorPostalCode { get; }
+        string ContractorCity { get; }
+        string ContractorCountry { get; }
+        int? ReceiverId { get; }
+        string ReceiverShortcut { get; }
+        string ReceiverAddressName { get; }
+        string ReceiverName { get; }
+        string ReceiverStreet { get; }
+        string ReceiverStreetNumber { get; }
+        string ReceiverFlatNumber { get; }
+        string ReceiverNip { get; }
+        string ReceiverPostalCode { get; }
+        string ReceiverCity { get; }
+        void BlockReceiverEditionPosibility();
+    }
     public interface ISettlementCheck { }
-    public class ContractorChangedEventArgs : EventArgs { }
-    public class ReceiverChangedEventArgs : EventArgs { }
+    public class ContractorChangedEventArgs : EventArgs
+    {
+        public Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO NewContractorInfo { get; set; }
+    }
+    public class ReceiverChangedEventArgs : EventArgs
+    {
+        public Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO NewReceiverInfo { get; set; }
+        public bool IsReceiverCopiedFromContractor { get; set; }
+    }
 }
 namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 {
-    public interface IPositionRecalculationChooser<T> { }
+    /// <summary>Whether the article positions are to be recalculated after a change of the document.</summary>
+    public interface IPositionRecalculationChooser<T>
+    {
+        bool ShouldRecalculateArticlePositions(Sage.PL.Handel.ApplicationLayer.Interfaces.RecalculateContext context, Sage.PL.Handel.ApplicationLayer.Interfaces.IPositionRecalculationContext<T> recalculationContext);
+    }
     public interface ICommonSaleMasterViewModel<T> { }
-    public interface IDocumentBaseViewModel<T> { }
-    public interface IDocumentPartViewModel<T> { }
-    public interface IDocumentAdditionalFieldsViewModel<T> { }
+    /// <summary>A document editor as its parts see it.</summary>
+    public interface IDocumentBaseViewModel<T>
+    {
+        bool IsIssued { get; }
+        bool IsGoingIssue { get; }
+        Sage.PL.Common.Interfaces.IShowMessage ShowMessageService { get; }
+        Sage.PL.Users.Interfaces.Services.WorkingContext WorkingContext { get; }
+    }
+    /// <summary>A part of a document editor: initialized with the editor, loaded from and collected into the document.</summary>
+    public interface IDocumentPartViewModel<T>
+    {
+        void Initialize(IDocumentBaseViewModel<T> masterViewModel);
+        void LoadData(T dto);
+        void CollectData(T dto);
+    }
+    public interface IDocumentAdditionalFieldsViewModel<T> : IDocumentPartViewModel<T> { }
 }
 namespace Sage.PL.Handel.Interfaces.ViewModels.Documents.Plugins
 {
-    public interface ISaleDocumentViewModelPlugin { }
+    public interface ISaleDocumentViewModelPlugin
+    {
+        string PluginUniqueKeyName { get; }
+    }
 }
 namespace Sage.PL.Handel.Interfaces.ViewModels.PositionsGrid
 {
@@ -359,11 +489,16 @@ namespace Sage.PL.Handel.Interfaces.DataPersistence
 namespace Sage.PL.Handel.Interfaces.Enums
 {
     /// <summary>The host's tables; the notes of a sale document are kept under its positions' table.</summary>
-    public enum Tables { Sales = 16, ZO = 45, Document = (int)Sage.PL.HandelBusinessLayer.Enums.DocumentTablesEnum.PosisSprze }
+    public enum Tables { Sales = 16, ZO = 45, Document = (int)Sage.PL.HandelBusinessLayer.Enums.DocumentTablesEnum.PosisSprze, WarehouseDocuments = 33, OrderDocuments = 44 }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Pricing
 {
-    public interface ISellingPriceTypesRepository { }
+    public interface ISellingPriceTypesRepository
+    {
+        IQueryable<Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext);
+        Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType GetById(int id);
+        bool IsIndividualSelingPriceForContractorActive(int contractorId, int productId);
+    }
 }
 namespace Sage.PL.Handel.Interfaces.DTO
 {

@@ -24,6 +24,13 @@ namespace Sage.PL.Handel.Interfaces.DTO
         public string Shortcut { get; set; }
         public string Name { get; set; }
         public string NIP { get; set; }
+        public string ContactPerson { get; set; }
+        public short? NaturalPerson { get; set; }
+        public bool? CanNegotiatePrice { get; set; }
+        public Sage.PL.HandelBusinessLayer.Enums.PriceKind PriceKind { get; set; }
+        public int? PriceTypeId { get; set; }
+        public int? PaymentFormId { get; set; }
+        public int? PaymentRegistryId { get; set; }
     }
 
     /// <summary>The header that sale documents and foreign orders share.</summary>
@@ -46,8 +53,8 @@ namespace Sage.PL.Handel.Interfaces.DTO
         public string DocumentNumber { get; set; }
         public short DocumentStatus { get; set; }
         public string DocumentStatusDescription { get; set; }
-        public int CatalogId { get; set; }
-        public int KindId { get; set; }
+        public int? CatalogId { get; set; }
+        public int? KindId { get; set; }
         public string Tag { get; set; }
         public string Description { get; set; }
         public DateTime? IssueDate { get; set; }
@@ -89,7 +96,7 @@ namespace Sage.PL.Handel.Interfaces.DTO
 {
     public class SaleDocumentDTO : CommonSaleDocumentDTO, ISaleDocumentDTO
     {
-        public decimal AmountToPay { get; set; }
+        public decimal? AmountToPay { get; set; }
         public bool FromFiscalReceipt { get; set; }
         public bool IsSettled { get; set; }
         public string JpkV7 { get; set; }
@@ -120,6 +127,15 @@ namespace Sage.PL.Handel.Interfaces.DTO.Positions
             OrdinalNumber = position.OrdinalNumber;
         }
 
+        public string PKWiU { get; set; }
+        public string PCN { get; set; }
+        public string EvidenceUnitOfMeasurement { get; set; }
+        public decimal EvidenceQuantity { get; set; }
+        public decimal DiscountPercent { get; set; }
+        public decimal DiscountAmountInCurrency { get; set; }
+        public int? VatRegister { get; set; }
+        public object ExtraData { get; set; }
+        public Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO Product { get; set; }
         public int? Id { get; set; }
         public Guid Guid { get; set; }
         public int OrdinalNumber { get; set; }

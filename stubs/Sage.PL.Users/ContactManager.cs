@@ -36,6 +36,10 @@ namespace Sage.PL.Users.Interfaces.Services
 
     public static class PermissionsManagerExtensions
     {
+        public static bool VerifyAccess(this IPermissionsManager manager, string[] permissions) => manager.SafeVerifyAccess(permissions);
+
+        public static bool SafeVerifyAccess(this IPermissionsManager manager, string permission) => manager.SafeVerifyAccess(new[] { permission });
+
         public static bool VerifyAccess(this IPermissionsManager manager, List<OperationId> operations) =>
             manager.SafeVerifyAccess(operations.Select(o => o.Id).ToArray());
     }

@@ -91,6 +91,8 @@ namespace HM.Tests
             public void ShowMessage(string message, string caption = null) => Shown.Add(message);
             public MessageResult ShowMessage(string message, string caption, PossibleResults possibleResults, MessageType messageType, MessageResult defaultResult = MessageResult.None) { Shown.Add(message); return Answer; }
             public MessageResult ShowQuestion(string message, string caption = null) { Shown.Add(message); return Answer; }
+            public void ShowMessage(string message, object owner) => Shown.Add(message);
+            public MessageResult ShowMessage(string message, string caption, PossibleResults possibleResults, MessageType messageType, MessageResult defaultResult, object owner) { Shown.Add(message); return Answer; }
         }
 
         /// <summary>The container as the contact manager's module would fill it (the shared calendar is a WPF control: not here).</summary>

@@ -65,6 +65,11 @@ namespace HM.Tests
             List<ContractorCatalog> IContractorCatalogsRepository.GetAll() => new List<ContractorCatalog>();
             List<CashRegistry> ICashRegistryRepository.GetAll() => new List<CashRegistry>();
             List<PaymentForm> IPaymentFormRepository.GetAll() => new List<PaymentForm> { new PaymentForm { Id = 1 }, new PaymentForm { Id = 2 } };
+            int ICashRegistryRepository.GetDefaultRegistry(int userId) => throw new NotSupportedException();
+            PaymentForm IPaymentFormRepository.GetById(int id) => throw new NotSupportedException();
+            PaymentForm IPaymentFormRepository.GetByKlient(int klient) => throw new NotSupportedException();
+            int? IPaymentFormRepository.GetDefaultPaymentForm(int userId) => throw new NotSupportedException();
+            int? IPaymentFormRepository.GetFormRegisterType(int klient) => throw new NotSupportedException();
             IEnumerable<SellingPriceType> ISellingPriceTypesRepository.GetActiveSellingPriceTypes() =>
                 new[] { new SellingPriceType { Id = 4, Name = "Detaliczna" } };
         }
@@ -176,6 +181,7 @@ namespace HM.Tests
         private class Command : ICommandPlugin<Contractor>
         {
             public event EventHandler CanExecuteChanged;
+            public string HeaderInfo => null;
             public bool CanExecute(object parameter) => true;
             public void Execute(object parameter) { }
         }

@@ -60,7 +60,7 @@ namespace HM.Tests
         /// <summary>The trade data that the calculator reads: one article at 23 % VAT, a gross price list, work parameters.</summary>
         private class TradeData : IHmfCurrencyManager, IVatRatesRepository, ISellingPriceTypesRepository, IPriceService, IProductRepository, IContractorRepository, IWorkParametersRepository
         {
-            public readonly Dictionary<int, decimal> Parameters = new Dictionary<int, decimal> { { 1189, 1 }, { 1050, 1 }, { 1130, 2 } };
+            public readonly Dictionary<int, double> Parameters = new Dictionary<int, double> { { 1189, 1 }, { 1050, 1 }, { 1130, 2 } };
             public PriceCalculationResult Price = new PriceCalculationResult { Price = 123m, Currency = "" };
             public PriceCalculationParameters Asked;
             private readonly VatRate[] rates = { new VatRate { Id = 2, Value = 0.23 }, new VatRate { Id = 3, Value = 0.08 } };
@@ -81,6 +81,10 @@ namespace HM.Tests
             public bool IssueDatePrices() => false;
             public bool ContractorPrices() => false;
             public decimal CashLimitValue() => 0;
+            public bool CanGetDefaultAddress() => false;
+            public bool DefaultCalculateVatMethod() => false;
+            public double GetCurrencyRateWithoutFactorForDate(string pstrKod, bool bNowy = true, DateTime? dtDate = null, bool bSave = true, bool bShowMsg = true) => throw new NotSupportedException();
+            public double GetCurrencyRateWithoutFactorForDateForceDialog(string pstrKod, bool bNowy = true, DateTime? dtDate = null, bool bSave = true, bool bShowMsg = true) => throw new NotSupportedException();
         }
 
         /// <summary>The calculator as CMDependenciesModule registers it: the repository-based one is registered last and wins.</summary>

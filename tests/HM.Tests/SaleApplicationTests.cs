@@ -260,6 +260,20 @@ namespace HM.Tests
             public void ShowError(string message, string caption = null) => Calls.Add("Error " + message);
             public Sage.PL.Common.Interfaces.MessageResult ShowMessage(string message, string caption, Sage.PL.Common.Interfaces.PossibleResults possibleResults, Sage.PL.Common.Interfaces.MessageType messageType, Sage.PL.Common.Interfaces.MessageResult defaultResult = Sage.PL.Common.Interfaces.MessageResult.None) => defaultResult;
             public int CreateInvoice(int orderId) => throw new NotSupportedException();
+            public int CanEditDocument(int docId) => throw new NotSupportedException();
+            public int PublishDocument(int docId, List<int> storeDocumentIds) => throw new NotSupportedException();
+            public decimal GetDocumentAmountToPay(int id) => throw new NotSupportedException();
+            public decimal? GetDocumentPaymentsSum(int id) => throw new NotSupportedException();
+            public SaleDocumentDBO GetSaleDocumentCurrentData(int id) => throw new NotSupportedException();
+            public short GetOrderStateById(int id) => throw new NotSupportedException();
+            public List<Sage.PL.App.Interfaces.Services.IAppLock> LockDocumentWithRelatedDocuments(int documentId, Tables table, Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => throw new NotSupportedException();
+            public void ReleaseDocumentsLocks(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext, List<Sage.PL.App.Interfaces.Services.IAppLock> locks) => throw new NotSupportedException();
+            public IEnumerable<Department> GetAllUserDepartments(int userId) => throw new NotSupportedException();
+            public void ShowMessage(string message, object owner) => Calls.Add("Message " + message);
+            public Sage.PL.Common.Interfaces.MessageResult ShowMessage(string message, string caption, Sage.PL.Common.Interfaces.PossibleResults possibleResults, Sage.PL.Common.Interfaces.MessageType messageType, Sage.PL.Common.Interfaces.MessageResult defaultResult, object owner) => defaultResult;
+            public IEnumerable<FieldLookup> GetOrderKindLookup(int documentCharacterId) => throw new NotSupportedException();
+            public IEnumerable<FieldLookup> GetSalesDocKindLookup(int documentCharacterId) => throw new NotSupportedException();
+            public IEnumerable<FieldLookup> GetTagLookupByTagOwner(TagOwner.OwnerName owner, string tag) => throw new NotSupportedException();
         }
 
         /// <summary>The services as 012's SaleModule.ConfigureContainer registers them, on the host.</summary>

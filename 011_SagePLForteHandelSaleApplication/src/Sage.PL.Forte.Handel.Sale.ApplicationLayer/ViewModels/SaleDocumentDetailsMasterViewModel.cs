@@ -134,6 +134,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
     private decimal? amountToPay;
     private bool isLoadedFromBuffer;
     private string referenceField;
+    private string jpkV7;
     private ICommand descriptionAddCommand;
     private IEnumerable<SellingPriceType> sellingPriceTypesSourceExtended;
     private List<IAppLock> appLocks;
@@ -931,6 +932,28 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
     }
 
     public ICommand OpenJPKV7Command { get; private set; }
+
+    /// <summary>
+    /// Oznaczenia JPK_V7 dokumentu (symbole ze słownika JPK_V7 rozdzielone przecinkami)
+    /// </summary>
+    [DirtyCheck]
+    public string JpkV7
+    {
+      get => jpkV7;
+      set
+      {
+        jpkV7 = value;
+        OnPropertyChanged(nameof(JpkV7));
+      }
+    }
+
+    /// <summary>
+    /// Nowy dokument zaczyna bez oznaczeń JPK_V7
+    /// </summary>
+    private void SetJpkV7InitialValue()
+    {
+      JpkV7 = string.Empty;
+    }
 
     public ICommand OpenOldInvoiceViewCommand { get; private set; }
 

@@ -60,7 +60,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.ForeignOrders
             productInfo = positionDto.Product;
             if (this.productInfo != null)
             {
-                SubjectToReservation = productInfo.ProductTypeExt == ProductType.NormalItem || productInfo.ProductTypeExt == ProductType.Service;
+                SubjectToReservation = productInfo.ProductTypeExt == HandelBusinessLayer.Enums.ProductType.NormalItem || productInfo.ProductTypeExt == HandelBusinessLayer.Enums.ProductType.Service;
             }
             else
             {

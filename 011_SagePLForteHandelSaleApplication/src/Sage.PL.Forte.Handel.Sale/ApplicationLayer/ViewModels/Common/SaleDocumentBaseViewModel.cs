@@ -574,6 +574,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.Common
             {
                 if (departmentId != value)
                 {
+                    var oldDepartmentId = departmentId;
                     departmentId = value;
 
 
@@ -590,6 +591,8 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.Common
                     OnPropertyChanged("DepartmentId");
                     OnPropertyChanged("Department");
                     OnPropertyChanged("InventoryId");
+                    if (!IsLoadingData)
+                        DepartmentChanged(oldDepartmentId, departmentId);
                 }
             }
         }
@@ -665,6 +668,11 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.Common
         #endregion Movements
 
         public bool CanSetUoM => workParametersRepository.GetParameterById(1167).NumericValue == 1d;
+
+        /// <summary>
+        /// Czy rozliczenia pozycji mają być odczytane ponownie przy następnym otwarciu jej właściwości
+        /// </summary>
+        protected bool RefreshPositionSettlements { get; set; }
 
         #endregion Properties
 
@@ -764,7 +772,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.Common
             dto.Tag = TagField;
             dto.DocumentNumber = DocumentNumber;
 
-            dto.ValueNet = NetValue;
+            dto.ValueNetInCurrency = NetValue;
 
             dto.ValueVat = VatValue;
 

@@ -360,6 +360,9 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details
                     var index = Positions.IndexOf(pos);
                     indexes.Add(index);
                 }
+                var removedPositions = indexes.Distinct().OrderByDescending(i => i).Select(i => Positions[i]).ToList();
+                removedPositions.ForEach(p => Positions.Remove(p));
+                OnPositionsRemoved(removedPositions);
                 answer = true;
             }
 

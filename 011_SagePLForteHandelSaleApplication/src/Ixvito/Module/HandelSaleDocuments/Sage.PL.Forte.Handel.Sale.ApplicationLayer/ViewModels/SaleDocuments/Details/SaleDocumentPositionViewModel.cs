@@ -69,7 +69,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details
             isReverseCharge = positionDto.ReverseCharge;
             productInfo = positionDto.Product;
             JPK_V7 = positionDto.JPK_V7;
-            SubjectToReservation = productInfo != null && (productInfo.ProductTypeExt == ProductType.Stock || productInfo.ProductTypeExt == ProductType.Kit);
+            SubjectToReservation = productInfo != null && (productInfo.ProductTypeExt == HandelBusinessLayer.Enums.ProductType.Stock || productInfo.ProductTypeExt == HandelBusinessLayer.Enums.ProductType.Kit);
             valueBeforDiscount = priceListPrice*quantity;
 
             valueAfterDiscount = dto.IsGross == true ? valueGross : ValueNet;
