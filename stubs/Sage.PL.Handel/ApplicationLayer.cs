@@ -387,7 +387,7 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
             removeSelectedPositionsCommand = new Prism.Commands.DelegateCommand(RemoveSelectedPositions, CanExecuteRemoveSelectedPositionCommand);
         }
 
-        public IDocumentBaseViewModel<TDto> MasterViewModel { get; private set; }
+        public IDocumentBaseViewModel<TDto> MasterViewModel { get; protected set; }
 
         [Unity.Dependency]
         public Sage.PL.Handel.Interfaces.Services.Reservations.IDocumentReservationManager ReservationManager { get; set; }

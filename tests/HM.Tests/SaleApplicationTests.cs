@@ -39,6 +39,10 @@ using Sage.PL.Handel.Interfaces.Services.Reservations;
 using Sage.PL.HandelBusinessLayer.Entities;
 using Sage.PL.HandelBusinessLayer.Enums;
 using Sage.PL.SaleDocuments.ApplicationLayer.ViewModels.Documents;
+using Sage.PL.Forte.Handel.Sale.ViewModels.Common;
+using Sage.PL.Forte.Handel.Sale.ViewModels.ForeignOrders;
+using Sage.PL.Handel.ApplicationLayer.ViewModels;
+using Sage.PL.Handel.Interfaces.ViewModels.Documents;
 using Unity;
 using Xunit;
 
@@ -479,6 +483,100 @@ namespace HM.Tests
             Assert.Equal(10m, header.NetValue);
             Assert.Equal("notatka 45", header.NoticeForReport);
             Assert.Equal(2, ((List<object>)source.Positions).Count);
+        }
+
+        /// <summary>The editor around the header and the positions: its messages, the reservations of its rows, the department's inventory and the work parameters.</summary>
+        private class Editor : IDocumentBaseViewModel<ISaleDocumentDTO>, IDocumentReservationManager, IHmfPositionManager, Sage.PL.Handel.Interfaces.Repositories.WorkParameters.IWorkParametersRepository
+        {
+            public readonly List<Guid> Released = new List<Guid>();
+            public bool IsIssued => false;
+            public bool IsGoingIssue => false;
+            public Sage.PL.Common.Interfaces.IShowMessage ShowMessageService { get; } = new Host();
+            public Sage.PL.Users.Interfaces.Services.WorkingContext WorkingContext => null;
+            public void RemoveReservations(IEnumerable<IProductReservationContext> positions) => Released.AddRange(positions.Select(p => p.Guid));
+            public void GetPositionReservationInventoryId(int documentId, Guid documentGuid, int positionId, Guid positionGuid, ref int inventoryId) { }
+            public void UpdateDocumentIssueDate(object document) { }
+            public void UpdateContractor(object document, int? contractorId) { }
+            public void CleanupReservationCart(object document) { }
+            public void CleanupLostReservationsAsync() { }
+            public int GetInventoryIdFromDepartmentId(int departmentId) => departmentId * 10;
+            public void AskForProductCurrencyRate(DateTime operationDate, int sellingPriceTypeId, int[] productIds, int count) { }
+            public WorkParameter GetParameterById(int id) => null;
+            public bool IssueDatePrices() => false;
+            public bool ContractorPrices() => false;
+            public decimal CashLimitValue() => 15000m;
+            public bool CanGetDefaultAddress() => false;
+            public bool DefaultCalculateVatMethod() => false;
+        }
+
+        /// <summary>The header that both editors share (the masters themselves hold WPF brushes), over a foreign order's positions.</summary>
+        private class Header : SaleDocumentBaseViewModel<IForeignOrderDTO, ForeignOrderPositionsViewModel, ForeignOrderPositionViewModel>
+        {
+            public Header(Editor editor, Host host) : base(editor, new Sage.PL.Users.ApplicationLayer.Services.PermissionsManager(), new Sage.PL.Common.Application.Services.BasUpdateSubscription())
+            {
+                departmentRepository = host;
+                hmfPositionManager = editor;
+                VatRatesViewModel = ContainerAs009Registers(new RecordingCalculator()).Resolve<IVatRatesViewModel>();
+                RelatedDocumentsViewModel = new RelatedDocumentsViewModel();
+                PositionsViewModel = new ForeignOrderPositionsViewModel();
+                ContractorData = new DocumentContractorAndDeliveryDataViewModel<IForeignOrderDTO>();
+            }
+
+            public override bool AreDocumentPositionsNotEditable => false;
+            public override DateTime? SaleDate { get; set; }
+            protected override IForeignOrderDTO CreateDTO() => new ForeignOrderDTO();
+        }
+
+        [Fact]
+        public void HeaderValuesSurviveCollectAndLoadAndADepartmentChangeIsAnnounced()
+        {
+            var host = new Host { Department = new Department { Id = 2, Shortcut = "HURT" } };
+            var editor = new Editor();
+            var header = new Header(editor, host) { IssueDate = new DateTime(2024, 5, 6), KindId = 3700, CatalogId = 2700, TagField = "5", DocumentNumber = "ZO 1/2024" };
+            var changes = new List<string>();
+            header.DepartmentChanged += (oldId, newId) => changes.Add($"{oldId}->{newId}");
+            header.DepartmentId = 2;
+            header.NetValue = 100m;
+            header.VatValue = 23m;
+            header.GrossValue = 123m;
+
+            var dto = header.CollectData();
+            var loaded = new Header(editor, host);
+            loaded.DepartmentChanged += (oldId, newId) => changes.Add($"loaded {oldId}->{newId}");
+            loaded.LoadData(dto);
+
+            Assert.Equal(new[] { "0->2" }, changes);
+            Assert.Equal(20, header.InventoryId);
+            Assert.Equal(new object[] { 2, "HURT", 3700, 2700, "5", "ZO 1/2024", 100m, 23m, 123m },
+                new object[] { loaded.DepartmentId, dto.DepartmentCode, loaded.KindId, loaded.CatalogId, loaded.TagField, loaded.DocumentNumber, loaded.NetValue, loaded.VatValue, loaded.GrossValue });
+        }
+
+        /// <summary>The sale positions grid; its master is the sale editor (a WPF type), so here the editor stands in for it and the VAT header is counted.</summary>
+        private class Grid : Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details.SaleDocumentPositionsViewModel
+        {
+            public int VatHeaderRecalculations;
+            protected override void OnInitialize(IDocumentBaseViewModel<ISaleDocumentDTO> masterViewModel) => MasterViewModel = masterViewModel;
+            protected override void RecalculateVatHeaderInfo() => VatHeaderRecalculations++;
+        }
+
+        [Fact]
+        public void RemovingSelectedSalePositionsRemovesThemReleasesTheirReservationsAndRenumbers()
+        {
+            var editor = new Editor();
+            var grid = new Grid { ReservationManager = editor };
+            grid.Initialize(editor);
+            var dto = new SaleDocumentDTO();
+            foreach (var product in new[] { 1, 2, 3 })
+                grid.Positions.Add(new Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details.SaleDocumentPositionViewModel(dto, new SalePositionDTO { ProductId = product, OrdinalNumber = product, Guid = Guid.NewGuid() }));
+            grid.SelectedPositions.Add(grid.Positions[0]);
+            grid.SelectedPositions.Add(grid.Positions[2]);
+            var removed = new[] { grid.Positions[0].Guid, grid.Positions[2].Guid };
+
+            Assert.True(grid.AskAndRemovePositions());
+
+            Assert.Equal(new[] { (2, 1) }, grid.Positions.Select(p => (p.ProductId.Value, p.OrdinalNumber)));
+            Assert.Equal(removed.OrderBy(g => g), editor.Released.OrderBy(g => g));
+            Assert.Equal(1, grid.VatHeaderRecalculations);
         }
     }
 }
