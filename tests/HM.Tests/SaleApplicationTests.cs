@@ -63,7 +63,14 @@ namespace HM.Tests
                 return new VatCalculationResult { Positions = positions, ValueNet = positions.Sum(p => p.ValueNet) };
             }
 
-            public PositionRecalculationResult RecalculatePosition(PositionRecalculationRequest request) => null;
+            public readonly List<PositionRecalculationRequest> Rows = new List<PositionRecalculationRequest>();
+
+            public PositionRecalculationResult RecalculatePosition(PositionRecalculationRequest request)
+            {
+                Rows.Add(request);
+                return new PositionRecalculationResult { ProductInfo = new Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO { Shortcut = "SRUBA", Name = "Śruba" }, UnitOfMeasurement = request.UnitOfMeasure,
+                    Price = 10m, PriceWithDiscount = 9m, ValueNet = 9m * request.Quantity, ValueGross = 11.07m * request.Quantity, ValueVatPL = 2.07m * request.Quantity };
+            }
             public Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO GetPositionProductInfo(int productId) => throw new NotSupportedException();
             public DateTime CalculateSaleDocumentPaymentDeadline(DateTime? saleDate, DateTime? issueDate, int paymentDelay) => throw new NotSupportedException();
         }
@@ -577,6 +584,22 @@ namespace HM.Tests
             Assert.Equal(new[] { (2, 1) }, grid.Positions.Select(p => (p.ProductId.Value, p.OrdinalNumber)));
             Assert.Equal(removed.OrderBy(g => g), editor.Released.OrderBy(g => g));
             Assert.Equal(1, grid.VatHeaderRecalculations);
+        }
+
+        [Fact]
+        public void GridRowRecalculatesThroughTheHostCalculatorWhenItsQuantityChanges()
+        {
+            var calculator = new RecordingCalculator();
+            var row = new Sage.PL.Forte.Handel.Sale.ViewModels.PositionsGrid.SalePositionViewModel(1, 7, 1m) { workParametersRepository = new Editor() };
+            row.EndInitialization(calculator, null);
+            var recalculated = 0;
+            row.PostionRecalculated += () => recalculated++;
+
+            row.Quantity = 3m;
+
+            var request = calculator.Rows.Single();
+            Assert.Equal(new object[] { 7, 3m, 1 }, new object[] { request.ProductId, request.Quantity, recalculated });
+            Assert.Equal(new object[] { "SRUBA", 10m, 9m, 27m, 33.21m, 6.21m }, new object[] { row.ProductCode, row.PriceListPrice, row.Price, row.ValueNet, row.ValueGross, row.ValueVat });
         }
     }
 }
