@@ -1,9 +1,31 @@
 // Stand-in for the suite's Sage.PL.Common.Metadata.API.Repositories: declarations that the first commit uses.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Sage.PL.App.Interfaces.Navigation;
+using Sage.PL.Handel.Core.Interfaces.DTO.Contractors;
+using Sage.PL.Handel.Core.Interfaces.DTO.Products;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Contractors;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Inventories;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Orders;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Products;
+using Sage.PL.Handel.Core.Interfaces.ViewModels.Contractors;
+using Sage.PL.Handel.Interfaces.Repositories;
+using Sage.PL.Handel.Interfaces.Repositories.Departments;
+using Sage.PL.Handel.Interfaces.Repositories.Pricing;
+using Sage.PL.HandelBusinessLayer.Entities;
+using Sage.PL.HandelBusinessLayer.Entities.Prices;
+using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace Sage.PL.Common.Metadata.API.Repositories
 {
     public class DocumentsKindsRepository : global::Sage.PL.Handel.Interfaces.Repositories.IDocumentsKindsRepository
     {
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.DocumentsKinds> GetDocumentKindForOrderDocument(int kindId) => default;
+
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.DocumentsKinds> GetDocumentKindForSaleDocument(int kindId) => default;
     }
 
     public class RegistryRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICashRegistryRepository
@@ -11,6 +33,8 @@ namespace Sage.PL.Common.Metadata.API.Repositories
         private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.CashRegistry> items = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.CashRegistry>();
 
         public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.CashRegistry> GetAll() => items;
+
+        public int GetDefaultRegistry(int userId) => default;
     }
 
     public class PaymentFormRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IPaymentFormRepository
@@ -18,12 +42,26 @@ namespace Sage.PL.Common.Metadata.API.Repositories
         private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.PaymentForm> items = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.PaymentForm>();
 
         public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.PaymentForm> GetAll() => items;
+
+        public PaymentForm GetById(int id) => default;
+
+        public PaymentForm GetByKlient(int klient) => default;
+
+        public int? GetDefaultPaymentForm(int userId) => default;
+
+        public int? GetFormRegisterType(int klient) => default;
     }
 
     public class RelatedDocumentsRepository : global::Sage.PL.Handel.Interfaces.Repositories.IRelatedDocumentsRepository
     {
         public global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.RelatedDocuments> GetRelatedDocumentsForDocument(int documentId, global::Sage.PL.Handel.Interfaces.Enums.Tables table) =>
             new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.RelatedDocuments>();
+
+        public List<Sage.PL.App.Interfaces.Services.IAppLock> LockDocumentWithRelatedDocuments(int documentId, Sage.PL.Handel.Interfaces.Enums.Tables table, Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => default;
+
+        public void ReleaseDocumentsLocks(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext, List<Sage.PL.App.Interfaces.Services.IAppLock> locks)
+        {
+        }
     }
 
     public class FkIntegrationSettingsRepository : global::Sage.PL.Common.Business.Interfaces.Tags.Repositories.IFkIntegrationSettingsRepository

@@ -1,4 +1,23 @@
 // Stand-in for the suite's Sage.PL.Common.SQL.DAL.Repositories: declarations that the first commit uses.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Sage.PL.App.Interfaces.Navigation;
+using Sage.PL.Handel.Core.Interfaces.DTO.Contractors;
+using Sage.PL.Handel.Core.Interfaces.DTO.Products;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Contractors;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Inventories;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Orders;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Products;
+using Sage.PL.Handel.Core.Interfaces.ViewModels.Contractors;
+using Sage.PL.Handel.Interfaces.Repositories;
+using Sage.PL.Handel.Interfaces.Repositories.Departments;
+using Sage.PL.Handel.Interfaces.Repositories.Pricing;
+using Sage.PL.HandelBusinessLayer.Entities;
+using Sage.PL.HandelBusinessLayer.Entities.Prices;
+using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace Sage.PL.Common.SQL.DAL.Repositories
 {
@@ -59,6 +78,7 @@ namespace Sage.PL.Common.SQL.DAL.Repositories
 
     public class CityRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICityRepository
     {
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.City> GetAll() => default;
     }
 
     public class UserLoginWithNamesRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IUserLoginWithNamesRepository

@@ -26,7 +26,6 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
         void OpenPaymentDocument(int documentId, bool readOnly = false);
         void OpenOwnOrder(int orderId, bool readOnly = false);
         void OpenContractor(int contractorId, bool readOnly = false);
-        void OpenProduct(int productId, bool readOnly = false);
         void OpenEmployee(int employeeId, bool readOnly = false);
         void OpenTaxOffice(int taxOfficeId, bool readOnly = false);
         void OpenCommission(int commissionId);
@@ -36,6 +35,13 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
         void ShowMessageOnStatusBar(string message);
         void OpenOverdueList();
         void SwitchUser();
+        void ChooseProducts(object linkClient, Action<int, IEnumerable<int>> productsChosen);
+        void CreateFormRelated(int documentId, int table);
+        void OpenDocumentFiscalization(int documentId);
+        void OpenOldForeignOrder(int orderId);
+        void OpenOldSalesDocument(int documentId);
+        void OpenProduct(int productId, bool edit);
+        int OpenRelatedDocuments(int contractorId, int table, int departmentId, bool edit, int documentId);
     }
 
     public interface IHmfContextManager
@@ -53,6 +59,7 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
     public interface IHmfCurrencyManager
     {
         double GetCurrencyRateWithoutFactorForDate(string pstrKod, bool bNowy = true, DateTime? dtDate = null, bool bSave = true, bool bShowMsg = true);
+        double GetCurrencyRateWithoutFactorForDateForceDialog(string pstrKod, bool bNowy = true, DateTime? dtDate = null, bool bSave = true, bool bShowMsg = true);
     }
 
     public interface IHmfDocumentCalculator
@@ -166,6 +173,8 @@ namespace Sage.PL.Handel.Interfaces.DTO.Products
         public ProductType ProductTypeExt { get; set; }
         public bool IsActive { get; set; }
         public bool Mpp { get; set; }
+        public string PKWiU { get; set; }
+        public ProductSaleMethod SettlementMethod { get; set; }
         public string JPK_V7 { get; set; }
         public string RecordUnitOfMeasurement { get; set; }
         public string DefaultUnitOfMeasurement { get; set; }

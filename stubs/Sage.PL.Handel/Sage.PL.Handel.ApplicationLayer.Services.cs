@@ -37,6 +37,7 @@ namespace Sage.PL.Handel.ApplicationLayer.Services
 
     public class PositionRecalculationChooser<T> : global::Sage.PL.Handel.Interfaces.ViewModels.Documents.IPositionRecalculationChooser<T>
     {
+        public bool ShouldRecalculateArticlePositions(Sage.PL.Handel.ApplicationLayer.Interfaces.RecalculateContext context, Sage.PL.Handel.ApplicationLayer.Interfaces.IPositionRecalculationContext<T> recalculationContext) => default;
     }
 
     public class DocumentAttachmentsService : global::Sage.PL.Handel.Core.Interfaces.Services.Documents.IDocumentAttachmentsService
@@ -71,6 +72,7 @@ namespace Sage.PL.Handel.ApplicationLayer.Services
 
     public class DocumentRelatedDataInfoService : global::Sage.PL.Handel.Interfaces.Services.Documents.IDocumentRelatedDataInfoService
     {
+        public Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO GetDocumentProductInfoDTO(int productId) => default;
     }
 
     public class ContractorStatusCheckerService : global::Sage.PL.Handel.Interfaces.Services.IContractorStatusCheckerService

@@ -15,7 +15,4 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
         public global::Sage.PL.HandelBusinessLayer.Entities.VatRate GetDefault(global::System.DateTime date) => global::System.Linq.Enumerable.FirstOrDefault(rates);
     }
 
-    public class DocumentContractorAndDeliveryDataViewModel<T> : global::Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentContractorAndDeliveryDataViewModel<T>
-    {
-    }
 }

@@ -106,10 +106,6 @@ namespace Sage.PL.Handel.Core.Interfaces.Services.Documents
     {
     }
 
-    public interface IDocumentPositionPermissionsProvider
-    {
-    }
-
     public interface IDocumentAttachmentsRepository
     {
     }

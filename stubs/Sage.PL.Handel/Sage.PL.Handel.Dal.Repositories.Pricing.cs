@@ -1,4 +1,23 @@
 // Stand-in for the suite's Sage.PL.Handel.Dal.Repositories.Pricing: declarations that the first commit uses.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Sage.PL.App.Interfaces.Navigation;
+using Sage.PL.Handel.Core.Interfaces.DTO.Contractors;
+using Sage.PL.Handel.Core.Interfaces.DTO.Products;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Contractors;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Inventories;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Orders;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Products;
+using Sage.PL.Handel.Core.Interfaces.ViewModels.Contractors;
+using Sage.PL.Handel.Interfaces.Repositories;
+using Sage.PL.Handel.Interfaces.Repositories.Departments;
+using Sage.PL.Handel.Interfaces.Repositories.Pricing;
+using Sage.PL.HandelBusinessLayer.Entities;
+using Sage.PL.HandelBusinessLayer.Entities.Prices;
+using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace Sage.PL.Handel.Dal.Repositories.Pricing
 {
@@ -8,6 +27,9 @@ namespace Sage.PL.Handel.Dal.Repositories.Pricing
 
     public class SellingPriceTypesRepository : global::Sage.PL.Handel.Interfaces.Repositories.Pricing.ISellingPriceTypesRepository
     {
+        public IQueryable<Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => default;
+        public Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType GetById(int id) => default;
+        public bool IsIndividualSelingPriceForContractorActive(int contractorId, int productId) => default;
     }
 
     public class PricingDbContextFactory : global::Sage.PL.Handel.Interfaces.Repositories.Pricing.IPricingDbContextFactory

@@ -1,4 +1,23 @@
 // Stand-in for the suite's Sage.PL.Handel.Dal.Repositories: declarations that the first commit uses.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Sage.PL.App.Interfaces.Navigation;
+using Sage.PL.Handel.Core.Interfaces.DTO.Contractors;
+using Sage.PL.Handel.Core.Interfaces.DTO.Products;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Contractors;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Inventories;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Orders;
+using Sage.PL.Handel.Core.Interfaces.Repositories.Products;
+using Sage.PL.Handel.Core.Interfaces.ViewModels.Contractors;
+using Sage.PL.Handel.Interfaces.Repositories;
+using Sage.PL.Handel.Interfaces.Repositories.Departments;
+using Sage.PL.Handel.Interfaces.Repositories.Pricing;
+using Sage.PL.HandelBusinessLayer.Entities;
+using Sage.PL.HandelBusinessLayer.Entities.Prices;
+using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace Sage.PL.Handel.Dal.Repositories
 {
@@ -71,6 +90,7 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class CurrenciesRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICurrenciesRepository
     {
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.Currency> GetAll() => default;
     }
 
     public class FieldLookupRepository : global::Sage.PL.Handel.Interfaces.Repositories.IFieldLookupRepository
@@ -82,18 +102,31 @@ namespace Sage.PL.Handel.Dal.Repositories
 
         public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.IAccountingScheme> GetAccountingSchemeLookup(global::Sage.PL.Handel.Interfaces.Repositories.AccountingSchemeOwner.AccountingSchemeOwnerName owner, string accountingPattern, int? documentTypeId) =>
             new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.IAccountingScheme>();
+
+        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetOrderKindLookup(int documentCharacterId) => default;
+
+        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetSalesDocKindLookup(int documentCharacterId) => default;
+
+        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetTagLookupByTagOwner(TagOwner.OwnerName owner, string tag) => default;
     }
 
     public class CatalogLookupRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICatalogLookupRepository
     {
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.CatalogLookup> GetCatalogLookupById(int rootId) => default;
     }
 
     public class DocumentsTypesDescriptionsRepository : global::Sage.PL.Handel.Interfaces.Repositories.IDocumentsTypesDescriptionsRepository
     {
+        public IQueryable<Sage.PL.HandelBusinessLayer.Entities.DocumentsTypesDescriptions> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => default;
+
+        public void SaveDocumentsTypesDescriptions(string description, char documentType)
+        {
+        }
     }
 
     public class ContractorPostOfficeAddressesRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorPostOfficeAddressesRepository
     {
+        public IQueryable<Sage.PL.HandelBusinessLayer.Entities.ContractorPostOfficeAddresses> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => default;
     }
 
     public class OrderRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IOrderRepository
@@ -101,6 +134,8 @@ namespace Sage.PL.Handel.Dal.Repositories
         private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument> items = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument>();
 
         public global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderById(int id) => items.TryGetValue(id, out var item) ? item : null;
+
+        public short GetOrderStateById(int id) => default;
     }
 
     public class ForeignOrderRepository : global::Sage.PL.Handel.Interfaces.Repositories.Orders.IForeignOrderRepository
@@ -125,6 +160,12 @@ namespace Sage.PL.Handel.Dal.Repositories
             new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO>();
 
         public global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentNew GetSaleDocumentNewById(int id) => null;
+
+        public decimal GetDocumentAmountToPay(int id) => default;
+
+        public decimal? GetDocumentPaymentsSum(int id) => default;
+
+        public Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO GetSaleDocumentCurrentData(int id) => default;
     }
 
     public class SalePositionRepository : global::Sage.PL.Handel.Interfaces.Repositories.Sales.ISalePositionRepository
@@ -140,6 +181,8 @@ namespace Sage.PL.Handel.Dal.Repositories
         private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Inventory> inventories = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Inventory>();
 
         public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.Inventory> GetAll() => inventories;
+
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.Inventory> GetAllUserInventories(int userId) => default;
     }
 
     public class InventorySettlementsRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Inventories.IInventorySettlementsRepository
@@ -151,6 +194,8 @@ namespace Sage.PL.Handel.Dal.Repositories
         private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.BusinessLayer.Entities.Department> items = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.BusinessLayer.Entities.Department>();
 
         public global::Sage.PL.Handel.BusinessLayer.Entities.Department GetById(int id) => items.TryGetValue(id, out var item) ? item : null;
+
+        public IEnumerable<Sage.PL.Handel.BusinessLayer.Entities.Department> GetAllUserDepartments(int userId) => default;
     }
 
     public class InventoryDocumentsRepository : global::Sage.PL.Handel.Interfaces.Repositories.Inventories.IInventoryDocumentsRepository, IRepositoryWithCatalogs<global::Sage.PL.Handel.Interfaces.DTO.InventoryDocumentCardIndexDTO>
@@ -191,6 +236,7 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class BankAccountsRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IBankAccountsRepository
     {
+        public Sage.PL.HandelBusinessLayer.Entities.BankAccount GetById(int id) => default;
     }
 
     public class KindSaleRepository : global::Sage.PL.Handel.Interfaces.Repositories.Sales.IKindSaleRepository

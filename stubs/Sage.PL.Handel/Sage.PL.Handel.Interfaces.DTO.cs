@@ -6,6 +6,7 @@ namespace Sage.PL.Handel.Interfaces.DTO
     public class RelatedDocuments
     {
         public int Id { get; set; }
+        public int DocumentId { get; set; }
         public int DocumentTypeId { get; set; }
         public int CharakterDocumentId { get; set; }
         public string DocumentCode { get; set; }

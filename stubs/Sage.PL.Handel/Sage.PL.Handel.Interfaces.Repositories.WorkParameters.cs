@@ -13,6 +13,10 @@ namespace Sage.PL.Handel.Interfaces.Repositories.WorkParameters
         public bool ContractorPrices() => false;
 
         public decimal CashLimitValue() => 0m;
+
+        public bool CanGetDefaultAddress() => default;
+
+        public bool DefaultCalculateVatMethod() => default;
     }
 
     public class AdvanceInvoiceProcess

@@ -162,8 +162,10 @@ namespace Sage.PL.Handel.Interfaces.Services.Documents
     {
     }
 
-    public class DocumentPositionPermissionsProvider : global::Sage.PL.Handel.Core.Interfaces.Services.Documents.IDocumentPositionPermissionsProvider
+    public class DocumentPositionPermissionsProvider : global::Sage.PL.Handel.Interfaces.Providers.IDocumentPositionPermissionsProvider
     {
+        public bool CanNegotiatePricesAndDiscounts { get; set; }
+        public bool CanNegotiatePricesForSelectedContractors { get; set; }
     }
 
 }

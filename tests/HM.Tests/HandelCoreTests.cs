@@ -188,6 +188,12 @@ namespace HM.Tests
             public void ShowMessageOnStatusBar(string message) => Opened.Add("status " + message);
             public void OpenOverdueList() => throw new NotSupportedException();
             public void SwitchUser() => throw new NotSupportedException();
+            public void ChooseProducts(object linkClient, Action<int, IEnumerable<int>> productsChosen) => throw new NotSupportedException();
+            public void CreateFormRelated(int documentId, int table) => throw new NotSupportedException();
+            public void OpenDocumentFiscalization(int documentId) => throw new NotSupportedException();
+            public void OpenOldForeignOrder(int orderId) => throw new NotSupportedException();
+            public void OpenOldSalesDocument(int documentId) => throw new NotSupportedException();
+            public int OpenRelatedDocuments(int contractorId, int table, int departmentId, bool edit, int documentId) => throw new NotSupportedException();
         }
 
         [Fact]

@@ -39,6 +39,10 @@ using Sage.PL.Handel.Interfaces.Services.Reservations;
 using Sage.PL.HandelBusinessLayer.Entities;
 using Sage.PL.HandelBusinessLayer.Enums;
 using Sage.PL.SaleDocuments.ApplicationLayer.ViewModels.Documents;
+using Sage.PL.Forte.Handel.Sale.ViewModels.Common;
+using Sage.PL.Forte.Handel.Sale.ViewModels.ForeignOrders;
+using Sage.PL.Handel.ApplicationLayer.ViewModels;
+using Sage.PL.Handel.Interfaces.ViewModels.Documents;
 using Unity;
 using Xunit;
 
@@ -59,7 +63,14 @@ namespace HM.Tests
                 return new VatCalculationResult { Positions = positions, ValueNet = positions.Sum(p => p.ValueNet) };
             }
 
-            public PositionRecalculationResult RecalculatePosition(PositionRecalculationRequest request) => null;
+            public readonly List<PositionRecalculationRequest> Rows = new List<PositionRecalculationRequest>();
+
+            public PositionRecalculationResult RecalculatePosition(PositionRecalculationRequest request)
+            {
+                Rows.Add(request);
+                return new PositionRecalculationResult { ProductInfo = new Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO { Shortcut = "SRUBA", Name = "Śruba" }, UnitOfMeasurement = request.UnitOfMeasure,
+                    Price = 10m, PriceWithDiscount = 9m, ValueNet = 9m * request.Quantity, ValueGross = 11.07m * request.Quantity, ValueVatPL = 2.07m * request.Quantity };
+            }
             public Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO GetPositionProductInfo(int productId) => throw new NotSupportedException();
             public DateTime CalculateSaleDocumentPaymentDeadline(DateTime? saleDate, DateTime? issueDate, int paymentDelay) => throw new NotSupportedException();
         }
@@ -260,6 +271,20 @@ namespace HM.Tests
             public void ShowError(string message, string caption = null) => Calls.Add("Error " + message);
             public Sage.PL.Common.Interfaces.MessageResult ShowMessage(string message, string caption, Sage.PL.Common.Interfaces.PossibleResults possibleResults, Sage.PL.Common.Interfaces.MessageType messageType, Sage.PL.Common.Interfaces.MessageResult defaultResult = Sage.PL.Common.Interfaces.MessageResult.None) => defaultResult;
             public int CreateInvoice(int orderId) => throw new NotSupportedException();
+            public int CanEditDocument(int docId) => throw new NotSupportedException();
+            public int PublishDocument(int docId, List<int> storeDocumentIds) => throw new NotSupportedException();
+            public decimal GetDocumentAmountToPay(int id) => throw new NotSupportedException();
+            public decimal? GetDocumentPaymentsSum(int id) => throw new NotSupportedException();
+            public SaleDocumentDBO GetSaleDocumentCurrentData(int id) => throw new NotSupportedException();
+            public short GetOrderStateById(int id) => throw new NotSupportedException();
+            public List<Sage.PL.App.Interfaces.Services.IAppLock> LockDocumentWithRelatedDocuments(int documentId, Tables table, Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => throw new NotSupportedException();
+            public void ReleaseDocumentsLocks(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext, List<Sage.PL.App.Interfaces.Services.IAppLock> locks) => throw new NotSupportedException();
+            public IEnumerable<Department> GetAllUserDepartments(int userId) => throw new NotSupportedException();
+            public void ShowMessage(string message, object owner) => Calls.Add("Message " + message);
+            public Sage.PL.Common.Interfaces.MessageResult ShowMessage(string message, string caption, Sage.PL.Common.Interfaces.PossibleResults possibleResults, Sage.PL.Common.Interfaces.MessageType messageType, Sage.PL.Common.Interfaces.MessageResult defaultResult, object owner) => defaultResult;
+            public IEnumerable<FieldLookup> GetOrderKindLookup(int documentCharacterId) => throw new NotSupportedException();
+            public IEnumerable<FieldLookup> GetSalesDocKindLookup(int documentCharacterId) => throw new NotSupportedException();
+            public IEnumerable<FieldLookup> GetTagLookupByTagOwner(TagOwner.OwnerName owner, string tag) => throw new NotSupportedException();
         }
 
         /// <summary>The services as 012's SaleModule.ConfigureContainer registers them, on the host.</summary>
@@ -465,6 +490,116 @@ namespace HM.Tests
             Assert.Equal(10m, header.NetValue);
             Assert.Equal("notatka 45", header.NoticeForReport);
             Assert.Equal(2, ((List<object>)source.Positions).Count);
+        }
+
+        /// <summary>The editor around the header and the positions: its messages, the reservations of its rows, the department's inventory and the work parameters.</summary>
+        private class Editor : IDocumentBaseViewModel<ISaleDocumentDTO>, IDocumentReservationManager, IHmfPositionManager, Sage.PL.Handel.Interfaces.Repositories.WorkParameters.IWorkParametersRepository
+        {
+            public readonly List<Guid> Released = new List<Guid>();
+            public bool IsIssued => false;
+            public bool IsGoingIssue => false;
+            public Sage.PL.Common.Interfaces.IShowMessage ShowMessageService { get; } = new Host();
+            public Sage.PL.Users.Interfaces.Services.WorkingContext WorkingContext => null;
+            public void RemoveReservations(IEnumerable<IProductReservationContext> positions) => Released.AddRange(positions.Select(p => p.Guid));
+            public void GetPositionReservationInventoryId(int documentId, Guid documentGuid, int positionId, Guid positionGuid, ref int inventoryId) { }
+            public void UpdateDocumentIssueDate(object document) { }
+            public void UpdateContractor(object document, int? contractorId) { }
+            public void CleanupReservationCart(object document) { }
+            public void CleanupLostReservationsAsync() { }
+            public int GetInventoryIdFromDepartmentId(int departmentId) => departmentId * 10;
+            public void AskForProductCurrencyRate(DateTime operationDate, int sellingPriceTypeId, int[] productIds, int count) { }
+            public WorkParameter GetParameterById(int id) => null;
+            public bool IssueDatePrices() => false;
+            public bool ContractorPrices() => false;
+            public decimal CashLimitValue() => 15000m;
+            public bool CanGetDefaultAddress() => false;
+            public bool DefaultCalculateVatMethod() => false;
+        }
+
+        /// <summary>The header that both editors share (the masters themselves hold WPF brushes), over a foreign order's positions.</summary>
+        private class Header : SaleDocumentBaseViewModel<IForeignOrderDTO, ForeignOrderPositionsViewModel, ForeignOrderPositionViewModel>
+        {
+            public Header(Editor editor, Host host) : base(editor, new Sage.PL.Users.ApplicationLayer.Services.PermissionsManager(), new Sage.PL.Common.Application.Services.BasUpdateSubscription())
+            {
+                departmentRepository = host;
+                hmfPositionManager = editor;
+                VatRatesViewModel = ContainerAs009Registers(new RecordingCalculator()).Resolve<IVatRatesViewModel>();
+                RelatedDocumentsViewModel = new RelatedDocumentsViewModel();
+                PositionsViewModel = new ForeignOrderPositionsViewModel();
+                ContractorData = new DocumentContractorAndDeliveryDataViewModel<IForeignOrderDTO>();
+            }
+
+            public override bool AreDocumentPositionsNotEditable => false;
+            public override DateTime? SaleDate { get; set; }
+            protected override IForeignOrderDTO CreateDTO() => new ForeignOrderDTO();
+        }
+
+        [Fact]
+        public void HeaderValuesSurviveCollectAndLoadAndADepartmentChangeIsAnnounced()
+        {
+            var host = new Host { Department = new Department { Id = 2, Shortcut = "HURT" } };
+            var editor = new Editor();
+            var header = new Header(editor, host) { IssueDate = new DateTime(2024, 5, 6), KindId = 3700, CatalogId = 2700, TagField = "5", DocumentNumber = "ZO 1/2024" };
+            var changes = new List<string>();
+            header.DepartmentChanged += (oldId, newId) => changes.Add($"{oldId}->{newId}");
+            header.DepartmentId = 2;
+            header.NetValue = 100m;
+            header.VatValue = 23m;
+            header.GrossValue = 123m;
+
+            var dto = header.CollectData();
+            var loaded = new Header(editor, host);
+            loaded.DepartmentChanged += (oldId, newId) => changes.Add($"loaded {oldId}->{newId}");
+            loaded.LoadData(dto);
+
+            Assert.Equal(new[] { "0->2" }, changes);
+            Assert.Equal(20, header.InventoryId);
+            Assert.Equal(new object[] { 2, "HURT", 3700, 2700, "5", "ZO 1/2024", 100m, 23m, 123m },
+                new object[] { loaded.DepartmentId, dto.DepartmentCode, loaded.KindId, loaded.CatalogId, loaded.TagField, loaded.DocumentNumber, loaded.NetValue, loaded.VatValue, loaded.GrossValue });
+        }
+
+        /// <summary>The sale positions grid; its master is the sale editor (a WPF type), so here the editor stands in for it and the VAT header is counted.</summary>
+        private class Grid : Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details.SaleDocumentPositionsViewModel
+        {
+            public int VatHeaderRecalculations;
+            protected override void OnInitialize(IDocumentBaseViewModel<ISaleDocumentDTO> masterViewModel) => MasterViewModel = masterViewModel;
+            protected override void RecalculateVatHeaderInfo() => VatHeaderRecalculations++;
+        }
+
+        [Fact]
+        public void RemovingSelectedSalePositionsRemovesThemReleasesTheirReservationsAndRenumbers()
+        {
+            var editor = new Editor();
+            var grid = new Grid { ReservationManager = editor };
+            grid.Initialize(editor);
+            var dto = new SaleDocumentDTO();
+            foreach (var product in new[] { 1, 2, 3 })
+                grid.Positions.Add(new Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details.SaleDocumentPositionViewModel(dto, new SalePositionDTO { ProductId = product, OrdinalNumber = product, Guid = Guid.NewGuid() }));
+            grid.SelectedPositions.Add(grid.Positions[0]);
+            grid.SelectedPositions.Add(grid.Positions[2]);
+            var removed = new[] { grid.Positions[0].Guid, grid.Positions[2].Guid };
+
+            Assert.True(grid.AskAndRemovePositions());
+
+            Assert.Equal(new[] { (2, 1) }, grid.Positions.Select(p => (p.ProductId.Value, p.OrdinalNumber)));
+            Assert.Equal(removed.OrderBy(g => g), editor.Released.OrderBy(g => g));
+            Assert.Equal(1, grid.VatHeaderRecalculations);
+        }
+
+        [Fact]
+        public void GridRowRecalculatesThroughTheHostCalculatorWhenItsQuantityChanges()
+        {
+            var calculator = new RecordingCalculator();
+            var row = new Sage.PL.Forte.Handel.Sale.ViewModels.PositionsGrid.SalePositionViewModel(1, 7, 1m) { workParametersRepository = new Editor() };
+            row.EndInitialization(calculator, null);
+            var recalculated = 0;
+            row.PostionRecalculated += () => recalculated++;
+
+            row.Quantity = 3m;
+
+            var request = calculator.Rows.Single();
+            Assert.Equal(new object[] { 7, 3m, 1 }, new object[] { request.ProductId, request.Quantity, recalculated });
+            Assert.Equal(new object[] { "SRUBA", 10m, 9m, 27m, 33.21m, 6.21m }, new object[] { row.ProductCode, row.PriceListPrice, row.Price, row.ValueNet, row.ValueGross, row.ValueVat });
         }
     }
 }
