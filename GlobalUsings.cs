@@ -55,7 +55,8 @@ namespace Sage.PL.Wpf.Core.ViewModel { }
 
 // 005/010: namespaces that 005/010 import without using a type of them.
 namespace Microsoft.Practices.Prism.Regions { }
-namespace Microsoft.Practices.Prism.UnityExtensions { }
+namespace Microsoft.Practices.Unity.InterceptionExtension { }
+namespace Sage.PL.Forte.Handel.Pricing.Module { }
 namespace Lorvomex.Common.BusinessLogic.ClientServer.Controls.BindableCombobox { }
 namespace Lorvomex.HMOI.ManagedExtensions.UmmOperations { }
 namespace Lorvomex.Handel.BusinessLogic.ExpressionRepositories { }

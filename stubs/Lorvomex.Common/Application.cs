@@ -7,6 +7,12 @@ using Lorvomex.Common.Defs;
 
 namespace Lorvomex.Common.Application
 {
+    /// <summary>What the running application is: whether it administers companies.</summary>
+    public class CApplicationInfo
+    {
+        public bool AdministrationModule { get; set; }
+    }
+
     public enum ApplicationState
     {
         NotStarted,
@@ -17,6 +23,8 @@ namespace Lorvomex.Common.Application
     public static class FApplication
     {
         public static ApplicationState State { get; set; }
+
+        public static CApplicationInfo Info { get; } = new CApplicationInfo();
 
         public static void SetResourcesParametersFromApplicationInfo()
         {
@@ -361,5 +369,24 @@ namespace Lorvomex.Common.Subjects.Company
 
         public static ICompany FindCompany(string server, string database) =>
             companies.TryGetValue(server + "." + database, out var company) ? company : null;
+    }
+}
+
+namespace Lorvomex.Common.Subjects.Company
+{
+    using System;
+    using System.Collections.Generic;
+
+    public class StartingDBAndCompanyUpgradeEventArgs : EventArgs
+    {
+    }
+
+    public class CantStartDBAndCompanyUpgradeEventArgs : EventArgs
+    {
+    }
+
+    public class UpgradeDBAndCompanyNeededEventArgs : EventArgs
+    {
+        public Dictionary<string, Lorvomex.Common.DAL.CModuleToLoad> ModulesToInstallOrUpgrade { get; } = new Dictionary<string, Lorvomex.Common.DAL.CModuleToLoad>();
     }
 }

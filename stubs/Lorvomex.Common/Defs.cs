@@ -194,8 +194,19 @@ namespace Lorvomex.Common.Defs
 
     public class CSession
     {
+        private readonly System.Collections.Generic.Dictionary<string, object> data = new System.Collections.Generic.Dictionary<string, object>();
+
         public Guid RuntimeUID { get; } = Guid.NewGuid();
         public string SessionId { get; set; }
+
+        /// <summary>The data that the session keeps under a key.</summary>
+        public object this[string key]
+        {
+            get => data.TryGetValue(key, out var value) ? value : null;
+            set => data[key] = value;
+        }
+
+        public T GetData<T>(string key) where T : class => this[key] as T;
     }
 
     public class SessionArgs : EventArgs

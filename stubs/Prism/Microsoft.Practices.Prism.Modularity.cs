@@ -54,8 +54,15 @@ namespace Microsoft.Practices.Prism.Modularity
         }
     }
 
+    public interface IModuleCatalog
+    {
+        IEnumerable<ModuleInfo> Modules { get; }
+
+        IEnumerable<ModuleInfo> CompleteListWithDependencies(IEnumerable<ModuleInfo> modules);
+    }
+
     /// <summary>The modules of the program, each after the modules that it depends on.</summary>
-    public class ModuleCatalog
+    public class ModuleCatalog : IModuleCatalog
     {
         private readonly List<ModuleInfo> items = new List<ModuleInfo>();
         private bool loaded;
@@ -67,6 +74,12 @@ namespace Microsoft.Practices.Prism.Modularity
             items.Add(moduleInfo);
             return this;
         }
+
+        public ModuleCatalog AddModule(Type moduleType, params string[] dependsOn) =>
+            AddModule(moduleType.Name, moduleType.AssemblyQualifiedName, dependsOn);
+
+        public ModuleCatalog AddModule(string moduleName, string moduleType, params string[] dependsOn) =>
+            AddModule(new ModuleInfo(moduleName, moduleType, dependsOn));
 
         public void Load()
         {
@@ -161,8 +174,16 @@ namespace Microsoft.Practices.Prism.Modularity
         {
             try
             {
-                var module = (IModule)serviceLocator.GetInstance(Type.GetType(moduleInfo.ModuleType, true));
-                module.Initialize();
+                var module = serviceLocator.GetInstance(Type.GetType(moduleInfo.ModuleType, true));
+                if (module is IModule prismModule)
+                {
+                    prismModule.Initialize();
+                }
+                else
+                {
+                    ((global::Prism.Modularity.IModule)module).RegisterTypes(null);
+                    ((global::Prism.Modularity.IModule)module).OnInitialized(null);
+                }
             }
             catch (Exception ex)
             {

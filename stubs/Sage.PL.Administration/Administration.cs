@@ -75,6 +75,10 @@ namespace Sage.PL.Administration.Interfaces
 {
     using Sage.PL.Administration.Interfaces.Models;
 
+    public interface IDBAdmin
+    {
+    }
+
     public interface ICreateCompany
     {
         bool CompanyCreate(IAddCompanyData data, bool createDemoData = false);
@@ -83,6 +87,14 @@ namespace Sage.PL.Administration.Interfaces
 
 namespace Sage.PL.Administration.Interfaces.Services
 {
+    public interface IOnlineBackupService
+    {
+    }
+
+    public interface IDisconnectCompanyService
+    {
+    }
+
     public interface ICompanyDataListService
     {
         ICollection<ICompanyInfo> GetCompanyInfoCollection();
@@ -179,6 +191,14 @@ namespace Sage.PL.OnlineLicencing.Interfaces.Entities
 
 namespace Sage.PL.OnlineLicencing.Interfaces
 {
+    public interface ILicencesAdminApp
+    {
+    }
+
+    public interface ILicenceToRegisterValidator
+    {
+    }
+
     public interface ILicencingManager
     {
         void SetRequiredModuleLicencesAndFunctionalitiesCodes(IDictionary<string, IList<string>> moduleFunctionalitiesCodes);
@@ -253,4 +273,19 @@ namespace Lorvomex.PL.Common.eArchive.API.Interfaces
     }
 
     public interface IInvoiceImportService { }
+}
+
+namespace Sage.PL.Administration.ApplicationLayer.Services
+{
+    public class DisconnectCompanyService : Sage.PL.Administration.Interfaces.Services.IDisconnectCompanyService
+    {
+    }
+}
+
+namespace Sage.PL.BackupOnline.Service
+{
+    /// <summary>The online backup: a service of the suite's servers, not reachable here.</summary>
+    public class OnlineBackupService : Sage.PL.Administration.Interfaces.Services.IOnlineBackupService
+    {
+    }
 }

@@ -13,6 +13,10 @@ using Unity.Lifetime;
 
 namespace Sage.PL.Common.Interfaces
 {
+    public interface IAppStateManager { }
+
+    public interface IHelpOnline { }
+
     public interface IPostInitializableModule
     {
         void PostInitialize();
@@ -112,6 +116,8 @@ namespace Sage.PL.Common.Cryptography
 
 namespace Sage.PL.Common.Application
 {
+    public class AppStateManager : IAppStateManager { }
+
     public class ApplicationManager : IApplicationManager { }
     public class ApplicationFolders : IApplicationFolders { }
 
@@ -144,21 +150,6 @@ namespace Sage.PL.Common.Application
 
 namespace Sage.PL.Common.Application.Services
 {
-    public interface IAppStateManager { }
-    public class AppStateManager : IAppStateManager { }
-    /// <summary>The settings of the company, the user and the machine, kept in memory by level and key.</summary>
-    public class SettingsService : ISettingsService
-    {
-        private readonly Dictionary<(Sage.PL.Common.Interfaces.Enums.SettingsLevel, string), byte[]> settings = new Dictionary<(Sage.PL.Common.Interfaces.Enums.SettingsLevel, string), byte[]>();
-
-        public bool IsExist(Sage.PL.Common.Interfaces.Enums.SettingsLevel level, string key) => settings.ContainsKey((level, key));
-
-        public void ReadSettings(Sage.PL.Common.Interfaces.Enums.SettingsLevel level, string key, out System.IO.MemoryStream stream) =>
-            stream = settings.TryGetValue((level, key), out var data) ? new System.IO.MemoryStream(data) : null;
-
-        public void SaveSettings(Sage.PL.Common.Interfaces.Enums.SettingsLevel level, string key, System.IO.MemoryStream stream) =>
-            settings[(level, key)] = stream.ToArray();
-    }
     public class LayoutSettingsService : ILayoutSettingsService { }
     /// <summary>The company's settings, kept in memory by key.</summary>
     public class SettingsRepository : ISettingsRepository
@@ -219,6 +210,34 @@ namespace Sage.PL.Common.Application.LifetimeManagement
 
 namespace Sage.PL.Common.Tools
 {
+    /// <summary>The settings of the company, the user and the machine, kept in memory by level and key.</summary>
+    public class SettingsService : ISettingsService
+    {
+        private readonly Dictionary<(Sage.PL.Common.Interfaces.Enums.SettingsLevel, string), byte[]> settings = new Dictionary<(Sage.PL.Common.Interfaces.Enums.SettingsLevel, string), byte[]>();
+
+        public bool IsExist(Sage.PL.Common.Interfaces.Enums.SettingsLevel level, string key) => settings.ContainsKey((level, key));
+
+        public void ReadSettings(Sage.PL.Common.Interfaces.Enums.SettingsLevel level, string key, out System.IO.MemoryStream stream) =>
+            stream = settings.TryGetValue((level, key), out var data) ? new System.IO.MemoryStream(data) : null;
+
+        public void SaveSettings(Sage.PL.Common.Interfaces.Enums.SettingsLevel level, string key, System.IO.MemoryStream stream) =>
+            settings[(level, key)] = stream.ToArray();
+    }
+
+    /// <summary>Where the help opens: online, for this module and product line.</summary>
+    public static class HelpProvider
+    {
+        public static bool OnlineHelp { get; set; }
+
+        public static string ModuleCode { get; set; }
+
+        public static string ProductLine { get; set; }
+    }
+
+    public class HelpOnlineID : Sage.PL.Common.Interfaces.IHelpOnline
+    {
+    }
+
     public class ExceptionHandler : IExceptionHandler
     {
         private readonly List<object> resolvers = new List<object>();
@@ -284,37 +303,6 @@ namespace Sage.PL.Common.Controls
         public static readonly ICommand ClearMessageStore = new RoutedUICommand();
     }
 
-    /// <summary>Shows the messages in DevExpress's message box.</summary>
-    public class DXShowMessage : IShowMessage
-    {
-        public void ShowError(string message, string caption = null) => ShowMessage(message, caption, PossibleResults.OK, MessageType.Error);
-
-        public void ShowWarning(string message, string caption = null) => ShowMessage(message, caption, PossibleResults.OK, MessageType.Warning);
-
-        public void ShowMessage(string message, string caption = null) => ShowMessage(message, caption, PossibleResults.OK, MessageType.Information);
-
-        public MessageResult ShowQuestion(string message, string caption = null) => ShowMessage(message, caption, PossibleResults.YesNo, MessageType.Question);
-
-        public void ShowMessage(string message, object owner) => ShowMessage(message, (string)null);
-
-        public MessageResult ShowMessage(string message, string caption, PossibleResults possibleResults, MessageType messageType, MessageResult defaultResult, object owner) =>
-            ShowMessage(message, caption, possibleResults, messageType, defaultResult);
-
-        public MessageResult ShowMessage(string message, string caption, PossibleResults possibleResults, MessageType messageType, MessageResult defaultResult = MessageResult.None)
-        {
-            var button = possibleResults == PossibleResults.OK ? System.Windows.MessageBoxButton.OK
-                : possibleResults == PossibleResults.OKCancel ? System.Windows.MessageBoxButton.OKCancel
-                : possibleResults == PossibleResults.YesNo ? System.Windows.MessageBoxButton.YesNo : System.Windows.MessageBoxButton.YesNoCancel;
-            var image = messageType == MessageType.Error ? System.Windows.MessageBoxImage.Error
-                : messageType == MessageType.Warning ? System.Windows.MessageBoxImage.Warning
-                : messageType == MessageType.Question ? System.Windows.MessageBoxImage.Question : System.Windows.MessageBoxImage.Information;
-            var result = DevExpress.Xpf.Core.DXMessageBox.Show(message, caption, button, image);
-            return result == System.Windows.MessageBoxResult.Yes ? MessageResult.Yes
-                : result == System.Windows.MessageBoxResult.No ? MessageResult.No
-                : result == System.Windows.MessageBoxResult.Cancel ? MessageResult.Cancel
-                : result == System.Windows.MessageBoxResult.OK ? MessageResult.OK : MessageResult.None;
-        }
-    }
 }
 
 namespace Sage.PL.Common.Controls.Sources
@@ -415,5 +403,42 @@ namespace Sage.PL.Common.Interfaces.UserSettings
         /// <summary>Whether views open with the frame of their last opening: the user's setting "OpenUsingLastFrameParams".</summary>
         public static bool ShouldUseLastFrameParams(IUserSettingsService userSettingsService) =>
             userSettingsService?.GetValue<bool?>("OpenUsingLastFrameParams") ?? true;
+    }
+}
+
+namespace Sage.PL.Common.Wpf
+{
+    using Sage.PL.Common.Controls;
+
+    /// <summary>Shows the messages in DevExpress's message box.</summary>
+    public class DXShowMessage : IShowMessage
+    {
+        public void ShowError(string message, string caption = null) => ShowMessage(message, caption, PossibleResults.OK, MessageType.Error);
+
+        public void ShowWarning(string message, string caption = null) => ShowMessage(message, caption, PossibleResults.OK, MessageType.Warning);
+
+        public void ShowMessage(string message, string caption = null) => ShowMessage(message, caption, PossibleResults.OK, MessageType.Information);
+
+        public MessageResult ShowQuestion(string message, string caption = null) => ShowMessage(message, caption, PossibleResults.YesNo, MessageType.Question);
+
+        public void ShowMessage(string message, object owner) => ShowMessage(message, (string)null);
+
+        public MessageResult ShowMessage(string message, string caption, PossibleResults possibleResults, MessageType messageType, MessageResult defaultResult, object owner) =>
+            ShowMessage(message, caption, possibleResults, messageType, defaultResult);
+
+        public MessageResult ShowMessage(string message, string caption, PossibleResults possibleResults, MessageType messageType, MessageResult defaultResult = MessageResult.None)
+        {
+            var button = possibleResults == PossibleResults.OK ? System.Windows.MessageBoxButton.OK
+                : possibleResults == PossibleResults.OKCancel ? System.Windows.MessageBoxButton.OKCancel
+                : possibleResults == PossibleResults.YesNo ? System.Windows.MessageBoxButton.YesNo : System.Windows.MessageBoxButton.YesNoCancel;
+            var image = messageType == MessageType.Error ? System.Windows.MessageBoxImage.Error
+                : messageType == MessageType.Warning ? System.Windows.MessageBoxImage.Warning
+                : messageType == MessageType.Question ? System.Windows.MessageBoxImage.Question : System.Windows.MessageBoxImage.Information;
+            var result = DevExpress.Xpf.Core.DXMessageBox.Show(message, caption, button, image);
+            return result == System.Windows.MessageBoxResult.Yes ? MessageResult.Yes
+                : result == System.Windows.MessageBoxResult.No ? MessageResult.No
+                : result == System.Windows.MessageBoxResult.Cancel ? MessageResult.Cancel
+                : result == System.Windows.MessageBoxResult.OK ? MessageResult.OK : MessageResult.None;
+        }
     }
 }

@@ -9,7 +9,18 @@ namespace Sage.PL.Forte.HM.Module
         Basic,
         Advanced,
         Forte,
-        Berg
+        Berg,
+        hm50c
+    }
+
+    public class ModuleLicenceProperties : IModuleLicenceProperties
+    {
+        public ModuleLicenceProperties(string moduleLicenceCode)
+        {
+            ModuleLicenceCode = moduleLicenceCode;
+        }
+
+        public string ModuleLicenceCode { get; }
     }
 
     public interface IModuleLicenceProperties
@@ -39,6 +50,12 @@ namespace Sage.PL.Forte.HM.Module
 
 namespace Sage.PL.MFCApplication.ShellNavigator
 {
+    /// <summary>The host's shell navigator: its messages go to the host's frame, here to the error output.</summary>
+    public class ShellNavigatorHM : Sage.PL.App.Interfaces.IShellNavigator
+    {
+        public void ShowError(string message) => System.Console.Error.WriteLine(message);
+    }
+
     /// <summary>The WPF navigation panel inside the host's frame.</summary>
     public class WPFLeftNavigationPanel
     {

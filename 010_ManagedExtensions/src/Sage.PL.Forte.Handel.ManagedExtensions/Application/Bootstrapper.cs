@@ -93,8 +93,9 @@ namespace Lorvomex.HMF.ManagedExtensions.Application
 
 		public static void Run(bool isOleVersion)
 		{
-			throw new Exception("Trying to run Bootstrapper");
-			
+			DataToRunSession = new CSessionData { IsOleVersion = isOleVersion, SessionIdToRun = FCommonServer.CurrentSession.SessionId, ModuleLicenceCode = new Sage50cApplicationInfo().ModuleLicenceCode };
+			FCommonServer.SessionOpened -= FCommonServer_SessionOpened;
+			FCommonServer.SessionOpened += FCommonServer_SessionOpened;
 		}
 
 		private static void FCommonServer_SessionOpened(object sender, SessionArgs e)
@@ -181,9 +182,9 @@ namespace Lorvomex.HMF.ManagedExtensions.Application
 			get { return BootstrapperRunner.Container; }
 		}
 
-		public static Microsoft.Practices.ServiceLocation.IServiceLocator GetServiceLocator()
+		public static IServiceLocator GetServiceLocator()
 		{
-			return Container.Resolve<Microsoft.Practices.ServiceLocation.IServiceLocator>();
+			return Container.Resolve<IServiceLocator>();
 		}
 		
 		public static TInterface Resolve<TInterface>()

@@ -6,7 +6,7 @@ namespace Lorvomex.HMF.ManagedExtensions.Application
    /// <summary>
    /// represents a object containing informations about a running Sage50c application.
    /// </summary>
-   public class Sage50cApplicationInfo : BaseApplicationInfo, IApplicationInfo, IProductLineInfo
+   public class Sage50cApplicationInfo : BaseApplicationInfo, IApplicationInfo, IProductLineInfo, IModuleLicenceCode
    {
       /// <summary>
       /// creates a new instance of the <see cref="Sage50cApplicationInfo"/> class.

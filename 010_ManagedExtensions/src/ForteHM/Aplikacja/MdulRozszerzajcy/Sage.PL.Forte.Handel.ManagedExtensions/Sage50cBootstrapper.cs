@@ -103,7 +103,7 @@ namespace Lorvomex.HMF.ManagedExtensions.Application
       {
          var moduleCatalog = (ModuleCatalog)ModuleCatalog;
 
-         moduleCatalog.AddModule( typeof( System.Windows.Navigation.NavigationMode ) );
+         moduleCatalog.AddModule( typeof( Sage.PL.Navigation.WPF.Module.NavigationModule ) );
 
          if (_externalModules != null)
          {
@@ -130,7 +130,7 @@ namespace Lorvomex.HMF.ManagedExtensions.Application
 
       protected override IModuleCatalog CreateModuleCatalog()
       {
-         return null;
+         return new ModuleCatalog();
       }
 
 

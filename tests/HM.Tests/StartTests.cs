@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Linq;
+using Lorvomex.Common.Defs;
+using Lorvomex.HMF.ManagedExtensions.Application;
+using Lorvomex.HMF.ManagedExtensions.Modularity;
+using Microsoft.Practices.Prism.Modularity;
+using Microsoft.Practices.Prism.UnityExtensions;
+using Sage.PL.App.Interfaces;
+using Sage.PL.CMNLibs.Interfaces;
+using Sage.PL.Common.Interfaces;
+using Sage.PL.MFCApplication.ShellNavigator;
+using Sage.PL.Navigation.Interfaces;
+using Sage.PL.OnlineLicencing.Interfaces;
+using Unity;
+using Unity.Lifetime;
+using Xunit;
+
+namespace HM.Tests
+{
+    /// <summary>The start (005 HMBootstrapper and its Main) and the host's OLE path (010 BootstrapperRunner, Sage50cBootstrapper).</summary>
+    public class StartTests
+    {
+        private static readonly string[] FirstCommitModules =
+        {
+            "MainWindowModule", "WPFNavigationUIModule", "CMDependenciesModule", "HmCoreUIModule",
+            "HandelCoreModule", "HandelMetadataModule", "SaleModule", "InventoryDocumentsModule"
+        };
+
+        /// <summary>Runs HMBootstrapper as Main does: on Mono it stops where it creates the WPF shell.</summary>
+        private static UnityBootstrapper RunTheStart()
+        {
+            var bootstrapper = (UnityBootstrapper)Activator.CreateInstance(typeof(CompanyStateProvider).Assembly.GetType("HM.Application.HMBootstrapper"));
+            var stop = Record.Exception(() => bootstrapper.Run(true));
+            Assert.IsType<FileNotFoundException>(stop);
+            Assert.Contains("PresentationFramework", stop.Message);
+            return bootstrapper;
+        }
+
+        [Fact]
+        public void StartConfiguresTheCatalogAndTheContainerBeforeTheShell()
+        {
+            var container = RunTheStart().Container;
+
+            var catalog = container.Resolve<IModuleCatalog>();
+            Assert.Equal(34, catalog.Modules.Count());
+            var loadable = catalog.Modules.Select(m => Type.GetType(m.ModuleType)).Where(t => t != null).Select(t => t.Name).ToList();
+            Assert.All(FirstCommitModules, name => Assert.Contains(name, loadable));
+            Assert.Equal(new[] { "AdministrationSQLModule" }, catalog.Modules.Single(m => m.ModuleName == "UsersExtendedSQLModule").DependsOn);
+
+            foreach (var registration in container.Registrations.Where(r => r.RegisteredType.Assembly != typeof(IUnityContainer).Assembly))
+                Assert.NotNull(container.Resolve(registration.RegisteredType, registration.Name));
+            Assert.Equal("WAH", container.Resolve<IRuntimeContext>().ModuleLicenceCode);
+            Assert.IsType<CustomModuleInitializer>(container.Resolve<IModuleInitializer>());
+        }
+    
+        [Fact]
+        public void ModulesInitializeThroughTheStartsInitializerAsFarAsMonoLoadsThem()
+        {
+            var container = RunTheStart().Container;
+            var initializer = container.Resolve<IModuleInitializer>();
+            var initialized = container.Resolve<IModuleCatalog>().Modules.Where(m => Record.Exception(() => initializer.Initialize(m)) == null).Select(m => m.ModuleName).ToList();
+
+            // The rest stop in WPF code, on a platform service that their missing platform module registers, or are not in this repository;
+            // the error handler then shows a WPF message box, which Mono cannot load.
+            Assert.Equal(new[] { "NavigationModule", "WPFNavigationUIModule", "WPFViewRegistrarModule", "AdministrationSQLModule", "AnonymizationSQLModule",
+                "DictionariesSQLModule", "SubjectsSQLModule", "ProductsModule", "ReservationsModule", "SaleModule", "OrdersModule", "PurchaseModule",
+                "InventoryDocumentsModule", "PaymentsModule", "LorvomexUpdateModule", "UsersExtendedSQLModule" }, initialized);
+            Assert.NotNull(container.Resolve<INavigationRegistry>());
+            var wpfNavigation = Record.Exception(() => container.Resolve<IModulesExtender>().PostInitializeModules());
+            Assert.Contains("IMainWindowHandleProvider", wpfNavigation.Message);
+        }
+
+        [Fact]
+        public void OleRunStartsSage50cBootstrapperWhenItsSessionOpensAndTheLicenceStaysInForce()
+        {
+            var session = new CSession { SessionId = "OLE-RUN" };
+            FCommonServer.CurrentSession = session;
+            BootstrapperRunner.Run(true);
+            var runner = Record.Exception(() => FCommonServer.OpenSession(session));
+            Assert.Contains("PresentationFramework", runner.Message);
+            Assert.Null(BootstrapperRunner.Container);
+
+            // What the runner's Run() does next, without its WPF error box: Sage50cBootstrapper stops at the first platform module that is not here.
+            var bootstrapper = new Sage50cBootstrapper();
+            var stop = Record.Exception(() => bootstrapper.Run());
+            Assert.IsType<ModuleInitializeException>(stop);
+            Assert.Contains("DatabaseSQLModule", stop.Message);
+            var catalog = bootstrapper.Container.Resolve<IModuleCatalog>().Modules.ToList();
+            Assert.Equal("NavigationModule", catalog.First().ModuleName);
+            Assert.Equal(new[] { "OnlineLicencingSQLModule" }, catalog.Single(m => m.ModuleName == "Sage50cModule").DependsOn);
+            Assert.IsType<ShellNavigatorHM>(bootstrapper.Container.Resolve<IShellNavigator>());
+            Assert.Equal("HMF", bootstrapper.Container.Resolve<ICMNLibsRunParams>().ClientId);
+            Assert.True(bootstrapper.Container.Resolve<ISessionWithGUI>().WithGUI);
+
+            bootstrapper.Container.RegisterType<ILicencingManager, LicencingManager>(new ContainerControlledLifetimeManager());
+            bootstrapper.Container.RegisterType<IFunctionalitiesUseManager, LicencingManager>(new ContainerControlledLifetimeManager());
+            Assert.Throws<LicenceException>(() => bootstrapper.Container.Resolve<LicenceUseRegistrar>().RegisterLicenceUse(new Sage50cApplicationInfo().ModuleLicenceCode));
+        }
+    }
+}
