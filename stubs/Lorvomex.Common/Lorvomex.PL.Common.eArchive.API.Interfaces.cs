@@ -2,10 +2,6 @@
 
 namespace Lorvomex.PL.Common.eArchive.API.Interfaces
 {
-    public interface IPermissionsCacheManager
-    {
-        bool VerifyAccess(string permission);
-    }
 }
 
 namespace Lorvomex.PL.Common.eArchive.API.Interfaces

@@ -3,7 +3,7 @@
 namespace Lorvomex.PL.Vindication.ApplicationLayer.Services
 {
     /// <summary>The user's permissions, asked of the permissions manager once each.</summary>
-    public class PermissionsCacheManager : global::Lorvomex.PL.Common.eArchive.API.Interfaces.IPermissionsCacheManager
+    public class PermissionsCacheManager : global::Sage.PL.Handel.Interfaces.Services.IPermissionsCacheManager
     {
         private readonly global::Sage.PL.Users.Interfaces.Services.IPermissionsManager permissionsManager;
         private readonly global::System.Collections.Generic.Dictionary<string, bool> verified = new global::System.Collections.Generic.Dictionary<string, bool>();

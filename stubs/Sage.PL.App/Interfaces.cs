@@ -32,6 +32,8 @@ namespace Sage.PL.App.Interfaces
     public interface IShellNavigator
     {
         void ShowError(string message);
+
+        void AddNavigationItem(string id, string group, string name, System.Windows.Input.ICommand command, Func<bool> canExecute, int position);
     }
 
     public interface IDialogResultInform

@@ -4,5 +4,11 @@ namespace Sage.PL.App.Interfaces.DynamicDataAccess
 {
     public class ColumnDescriptionDTO
     {
+        public string FieldName { get; set; }
+        public System.Type FieldType { get; set; }
+        public string FieldTypeName { get; set; }
+        public bool IsVisible { get; set; }
+        public string HeaderText { get; set; }
+        public bool IncludeInSerachPanel { get; set; }
     }
 }

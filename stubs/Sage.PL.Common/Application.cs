@@ -336,6 +336,19 @@ namespace Sage.PL.Common.Controls.Commands
         public void Execute(object parameter) => command.Execute(parameter);
     }
 
+    /// <summary>A command of a details view's toolbar: shown while isVisible answers true, default while isDefault does.</summary>
+    public class DetailsViewCommandWrapperPlugin<T> : DgcCommandWrapperPlugin<T>
+    {
+        public DetailsViewCommandWrapperPlugin(ICommand command, Func<bool> isVisible, Func<bool> isDefault, InputGesture[] gestures) : base(command)
+        {
+            IsVisible = isVisible;
+            IsDefault = isDefault;
+        }
+
+        public Func<bool> IsVisible { get; }
+        public Func<bool> IsDefault { get; }
+    }
+
     /// <summary>The grid commands of the suite's WPF grids.</summary>
     public static class CustomDynamicGridControlCommands
     {

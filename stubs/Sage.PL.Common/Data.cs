@@ -24,7 +24,7 @@ namespace Sage.PL.Common.SQL.DAL
     }
 
     /// <summary>A card-index source: the rows of one SQL view, with its additional-field classifications.</summary>
-    public abstract class CardIndexQueryableSource<T> where T : class
+    public abstract class CardIndexQueryableSource<T> : ICardIndexQueryableSource<T> where T : class
     {
         protected readonly IDynamicDataRepository dynamicDataRepository;
         protected readonly IColumnDescriptionNavigator columnDescriptionNavigator;
@@ -45,6 +45,63 @@ namespace Sage.PL.Common.SQL.DAL
         public IReadOnlyList<Guid> ClassificationGuids { get; }
 
         public virtual IQueryable Query => dynamicDataRepository.GetQuery<T>(ViewName);
+
+        protected readonly List<ColumnDescriptionDTO> columnsDescriptions = new List<ColumnDescriptionDTO>();
+        private bool columnsPrepared;
+
+        /// <summary>The columns that the source adds to the view's own (prepared once, when first asked for).</summary>
+        public IReadOnlyList<ColumnDescriptionDTO> ColumnsDescriptions
+        {
+            get
+            {
+                if (!columnsPrepared)
+                {
+                    columnsPrepared = true;
+                    PrepareColumnsDescriptions();
+                }
+                return columnsDescriptions;
+            }
+        }
+
+        protected virtual void PrepareColumnsDescriptions()
+        {
+        }
+
+        public virtual void SetParams(IDictionary<string, object> dictParams)
+        {
+        }
+
+        public event EventHandler QueryChanged;
+
+        protected void FireQueryChanged() => QueryChanged?.Invoke(this, EventArgs.Empty);
+    }
+
+    public static class QueryableConditionExtensions
+    {
+        /// <summary>Filters the rows by a condition written over a shape class: its members are read from the row's members of the same name.</summary>
+        public static IQueryable AddCondition<TShape>(this IQueryable query, System.Linq.Expressions.Expression<Func<TShape, bool>> condition)
+        {
+            var row = System.Linq.Expressions.Expression.Parameter(query.ElementType, condition.Parameters[0].Name);
+            var body = new ShapeToRowVisitor(condition.Parameters[0], row).Visit(condition.Body);
+            var predicate = System.Linq.Expressions.Expression.Lambda(body, row);
+            return query.Provider.CreateQuery(System.Linq.Expressions.Expression.Call(typeof(Queryable), nameof(Queryable.Where),
+                new[] { query.ElementType }, query.Expression, System.Linq.Expressions.Expression.Quote(predicate)));
+        }
+
+        private class ShapeToRowVisitor : System.Linq.Expressions.ExpressionVisitor
+        {
+            private readonly System.Linq.Expressions.ParameterExpression shape;
+            private readonly System.Linq.Expressions.ParameterExpression row;
+
+            public ShapeToRowVisitor(System.Linq.Expressions.ParameterExpression shape, System.Linq.Expressions.ParameterExpression row)
+            {
+                this.shape = shape;
+                this.row = row;
+            }
+
+            protected override System.Linq.Expressions.Expression VisitMember(System.Linq.Expressions.MemberExpression node) =>
+                node.Expression == shape ? System.Linq.Expressions.Expression.PropertyOrField(row, node.Member.Name) : base.VisitMember(node);
+        }
     }
 }
 

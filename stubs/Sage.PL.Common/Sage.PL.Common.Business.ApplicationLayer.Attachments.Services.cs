@@ -242,6 +242,10 @@ namespace Sage.PL.Common.Business.ApplicationLayer.Attachments.Services
 
     public class RepXPrintService : global::Sage.PL.Handel.ApplicationLayer.Services.IRepXDocumentPrintService
     {
+        /// <summary>The RepX report engine is not installed here.</summary>
+        public bool IsAvailable() => false;
+
+        public void PrintDocument<T>(int documentId) => throw new global::System.NotSupportedException("Wydruki RepX drukuje silnik raportów");
     }
 
     public class AdvanceInvoiceSettlementService : global::Sage.PL.Handel.Interfaces.Services.IAdvanceInvoiceSettlementService

@@ -10,16 +10,21 @@ namespace Sage.PL.Common.Interfaces
 
 namespace Sage.PL.Common.Interfaces.CardIndex
 {
-    public class CardIndexMenuOperation { }
     public interface ICardIndexDetailsViewModel { }
     public interface ICardIndexIdentifiersRepository { }
-    public interface ICardIndexLastViewedItemsRepository { }
+    public interface ICardIndexLastViewedItemsRepository
+    {
+        System.Threading.Tasks.Task SaveLastViewedItemsAsync(string cardIndexName, int itemId);
+    }
     public interface ICommonLayoutSettingsService { }
 }
 
 namespace Sage.PL.Common.Interfaces.ViewModels
 {
-    public interface ICurrentItemTracking { }
+    public interface ICurrentItemTracking
+    {
+        dynamic GetCurrentItemId();
+    }
 }
 
 namespace Sage.PL.Users.Interfaces.Services

@@ -64,10 +64,9 @@ namespace Sage.PL.MFCApplication.ShellNavigator
     /// <summary>Opens views in the host's MDI frame: the view is created and handed to the frame, which is the native host's.</summary>
     public class MfcMdiAppNavigator : Sage.PL.Navigation.Interfaces.IAppNavigator
     {
-        public System.Threading.Tasks.Task ShowViewAsync<T>(System.Func<T> createView, Sage.PL.Navigation.Interfaces.OpenViewParams openViewParams) where T : class
+        public System.Threading.Tasks.Task<T> ShowViewAsync<T>(System.Func<T> createView, Sage.PL.Navigation.Interfaces.OpenViewParams openViewParams) where T : class
         {
-            createView();
-            return System.Threading.Tasks.Task.CompletedTask;
+            return System.Threading.Tasks.Task.FromResult(createView());
         }
     }
     public class WPFViewOpenerAdapter : Sage.PL.Common.Interfaces.IViewOpener { }

@@ -82,6 +82,30 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
 
         public string DocumentNumber { get; set; }
 
+        public Sage.PL.HandelBusinessLayer.Entities.DocumentType DocumentType { get; set; }
+
+        public virtual bool IsIssued { get; set; }
+
+        public virtual bool IsReadOnly { get; set; }
+
+        public Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentBaseViewModel<T> MasterViewModel => this;
+
+        /// <summary>Opens the document to view: loads it read-only.</summary>
+        public virtual void Open(int id)
+        {
+            Id = id;
+            IsReadOnly = true;
+            LoadData();
+        }
+
+        /// <summary>Opens the document to edit: loads it and asks whether it may be edited.</summary>
+        public virtual void Edit(int id)
+        {
+            Id = id;
+            LoadData();
+            IsReadOnly = !EditDocument();
+        }
+
         public virtual void NewDocument(Sage.PL.Handel.Interfaces.DTO.NewDocumentParameters parameters)
         {
             IsLoadingData = true;

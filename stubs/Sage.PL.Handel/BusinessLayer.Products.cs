@@ -133,6 +133,14 @@ namespace Sage.PL.Handel.Core.Interfaces.Repositories.Products
     public interface IProductRepository
     {
         Product GetProduct(int productId);
+        System.Linq.IQueryable<ProductShort> GetProductsShortIQueryable();
+    }
+
+    /// <summary>A product's id and name.</summary>
+    public class ProductShort
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
     }
 }
 

@@ -6,7 +6,41 @@ namespace Sage.PL.HandelBusinessLayer.Enums
 {
     public enum PriceKind { Net, Gross }
     public enum DocumentBaseTypeEnum { None, Sale, Order, ForeignOrder, Inventory, Purchase }
-    public enum DocumentTypeEnum { }
+    /// <summary>The document types (the host's numbers are not known: these are the stand-in's).</summary>
+    public enum DocumentTypeEnum
+    {
+        Undefined,
+        MMkm,
+        MM,
+        ForeignOrder,
+        SalesOrder,
+        SaleInvoice,
+        RIP_Inventory,
+        Order,
+        Offer,
+        MMw,
+        MMp,
+        ForeignOrderForexes,
+        CashSale,
+        ServiceOrder,
+        SalesRecipeOrder,
+        SalesRecipe,
+        SalesProFormOrder,
+        SalesOutOfWarehouse,
+        SalesInvoiceRec,
+        SaleVat7112,
+        SalePosition,
+        RIP_Release,
+        PreOrder,
+        MWz,
+        MWp,
+        MMz,
+        Invoice71,
+        Invoice,
+        IncomeOffer,
+        ForeignOrder33,
+        ForeignOrder21
+    }
     public enum ProductType { Normal, Service, Composite, NormalItem, Stock, Kit,
         Article,
         ProductSetWithoutPrice,
@@ -38,7 +72,16 @@ namespace Sage.PL.Handel.BusinessLayer.Enums
 }
 namespace Sage.PL.HandelBusinessLayer.Entities
 {
-    public class DocumentType { }
+    public class DocumentType
+    {
+        public int Id { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
+        public bool Active { get; set; }
+        public Sage.PL.HandelBusinessLayer.Enums.DocumentTypeEnum Type { get; set; }
+        public Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum BaseType { get; set; }
+        public int Flag { get; set; }
+    }
     public class DocumentsTypesDescriptions { }
     public class CatalogLookup { }
     public class ContractorPostOfficeAddresses { }
@@ -46,6 +89,7 @@ namespace Sage.PL.HandelBusinessLayer.Entities
     public class OrderDocument
     {
         public int Id { get; set; }
+        public int SubType { get; set; }
         public string DocumentNumber { get; set; }
         public Contractor Buyer { get; set; }
         public Contractor BuyerAddress { get; set; }

@@ -16,8 +16,12 @@ namespace Sage.PL.Handel.Core.Interfaces.Repositories.Orders
     public interface IOrderRepository
     {
         Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderById(int id);
+        Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderWithoutPosById(int id);
     }
-    public interface IDocumentTypeRepository { }
+    public interface IDocumentTypeRepository
+    {
+        System.Collections.Generic.IEnumerable<Sage.PL.HandelBusinessLayer.Entities.DocumentType> GetAll();
+    }
 }
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.Inventories
 {

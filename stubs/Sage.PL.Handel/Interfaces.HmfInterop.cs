@@ -36,6 +36,19 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
         void ShowMessageOnStatusBar(string message);
         void OpenOverdueList();
         void SwitchUser();
+        void OpenDocumentAttribution(int documentId, int tableCode);
+        void OpenDocumentVATRegistry(int documentId, int registerType);
+        void OpenDocumentFiscalization(int documentId);
+        void OpenNewPaymentDocument(int documentId);
+        void CreateCorrectionSaleDocument(int documentId);
+        void CreateCorrectionInventoryDocument(int documentId);
+        void NewSalesDocumentsKind();
+        void OpenSalesDocumentsKind(int kindId);
+        void NewInventoryDocumentsKind();
+        void OpenInventoryDocumentsKind(int kindId);
+        void CheckNIPAccordingVATRegistration(int contractorId, string nip);
+        void CheckNIPAccordingVIESRegistration(int contractorId, string nip);
+        void CheckNIPAccordingKASRegistration(int contractorId, string nip);
     }
 
     public interface IHmfContextManager
@@ -135,8 +148,9 @@ namespace Sage.PL.Handel.Interfaces.DataPersistence
 
 namespace Sage.PL.Handel.Interfaces.Providers
 {
-    public interface IHMFCardIndexFeaturesSwitch
+    public interface IHMFCardIndexFeaturesSwitch : Sage.PL.Common.Interfaces.CardIndex.ICardIndexFeaturesSwitch
     {
+        bool NewDocumentFormsAvailable { get; }
         bool IsOwnOrdersFuncAvailable { get; }
         bool IsOrdersFuncAvailable { get; }
 

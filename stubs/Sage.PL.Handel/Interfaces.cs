@@ -230,6 +230,8 @@ namespace Sage.PL.Handel.Interfaces.Repositories.WorkParameters
         bool IssueDatePrices();
         bool ContractorPrices();
         decimal CashLimitValue();
+        bool IsInventoryDocumentInMetadataView();
+        Sage.PL.Handel.BusinessLayer.Enums.ContractorDataVerificationSource GetContractorDataVerificationSource();
     }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Sales
@@ -241,6 +243,17 @@ namespace Sage.PL.Handel.Interfaces.Repositories.Sales
         int GetConnectedDueDocumentId(int saleDocumentId);
         IEnumerable<Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO> GetCartPositionReservations(Guid positionGuid);
         Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentNew GetSaleDocumentNewById(int id);
+        System.Linq.IQueryable<SaleDocumentRow> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext context);
+    }
+
+    /// <summary>A row of the sale documents' table (HM.DK) as the form handler reads it.</summary>
+    public class SaleDocumentRow
+    {
+        public int Id { get; set; }
+        public int BaseType { get; set; }
+        public bool IsArchived { get; set; }
+        public int Canceled { get; set; }
+        public int statusMig { get; set; }
     }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Orders
@@ -248,6 +261,14 @@ namespace Sage.PL.Handel.Interfaces.Repositories.Orders
     public interface IForeignOrderRepository
     {
         Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO Get(int id);
+        System.Linq.IQueryable<ForeignOrderRow> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext context);
+    }
+
+    /// <summary>A row of the foreign orders' table (HM.ZO) as the form handler reads it.</summary>
+    public class ForeignOrderRow
+    {
+        public int Id { get; set; }
+        public int statusMig { get; set; }
     }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Departments
@@ -322,17 +343,36 @@ namespace Sage.PL.Handel.Interfaces.Providers
 }
 namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 {
-    public interface IDirtyChecking { }
-    public interface IIssuableDocument { }
+    public interface IDirtyChecking
+    {
+        bool IsDirty { get; }
+    }
+    public interface IIssuableDocument
+    {
+        bool IsIssued { get; }
+        int DocumentStatus { get; }
+        int Publish(List<int> invoices);
+    }
     public interface ILockAndReadOnlyCheck
     {
         bool HmImported { get; }
 
         bool IsArchived { get; }
+
+        bool IsCancelled { get; }
+
+        bool IsReadOnly { get; }
+
+        bool GetAppLock();
+
+        void ReleaseAppLocks();
     }
     public interface IDocumentContractorDataViewModel<T> { }
     public interface IDocumentContractorAndDeliveryDataViewModel<T> : IDocumentContractorDataViewModel<T> { }
-    public interface ISettlementCheck { }
+    public interface ISettlementCheck
+    {
+        bool IsSettled { get; }
+    }
     public class ContractorChangedEventArgs : EventArgs { }
     public class ReceiverChangedEventArgs : EventArgs { }
 }
@@ -340,9 +380,18 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 {
     public interface IPositionRecalculationChooser<T> { }
     public interface ICommonSaleMasterViewModel<T> { }
-    public interface IDocumentBaseViewModel<T> { }
+    public interface IDocumentBaseViewModel<T>
+    {
+        int? Id { get; }
+        bool IsIssued { get; }
+        bool IsReadOnly { get; }
+    }
     public interface IDocumentPartViewModel<T> { }
-    public interface IDocumentAdditionalFieldsViewModel<T> { }
+    public interface IDocumentAdditionalFieldsViewModel<T>
+    {
+        Guid ClasificationGuid { get; set; }
+        Guid ClasificationDefGuid { get; set; }
+    }
 }
 namespace Sage.PL.Handel.Interfaces.ViewModels.Documents.Plugins
 {
@@ -420,5 +469,10 @@ namespace Sage.PL.Handel.Interfaces.Consts
         public static readonly Guid ForeignOrdersPositionsAdditionalFieldsClasificationGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c07");
         public static readonly Guid ForeignOrdersPositionsAdditionalFieldsClasificationDefinitionGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c08");
         public static readonly Guid WarehouseDeliveryAdditonalFieldsClasificationGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c09");
+        public static readonly Guid WarehouseDeliveryAdditionalFieldsClasificationDefinitionGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c0a");
+        public static readonly Guid InventoryDocumentsAdditonalFieldsClasificationGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c0b");
+        public static readonly Guid InventoryDocumentsAdditonalFieldsClasificationDefinitionGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c0c");
+        public static readonly Guid InventoryDocumentsPositionsAdditonalFieldsClasificationGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c0d");
+        public static readonly Guid InventoryDocumentsPositionsAdditonalFieldsClasificationDefinitionGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c0e");
     }
 }

@@ -19,6 +19,7 @@ namespace Sage.PL.Handel.ApplicationLayer.Interfaces
 
     public interface IClassificationsDependentSqlViewsRefresher
     {
+        void RegisterSqlViewClassificationDefDependency(string sqlViewName, System.Guid classificationDefinitionGuid);
     }
 
 }

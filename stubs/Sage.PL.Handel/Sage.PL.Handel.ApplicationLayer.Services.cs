@@ -20,6 +20,8 @@ namespace Sage.PL.Handel.ApplicationLayer.Services
 {
     public interface IRepXDocumentPrintService
     {
+        bool IsAvailable();
+        void PrintDocument<T>(int documentId);
     }
 
     public class TradeDbContextFactory : global::Sage.PL.Handel.Dal.ITradeDbContextFactory
@@ -30,9 +32,16 @@ namespace Sage.PL.Handel.ApplicationLayer.Services
     {
     }
 
-    public class TradeDbContext : global::Lorvomex.PL.Common.eArchive.API.Interfaces.ITradeDbContext
+    public class TradeDbContext : global::Lorvomex.PL.Common.eArchive.API.Interfaces.ITradeDbContext, global::System.IDisposable
     {
         public static string ViewsCacheFilePath { get; set; }
+
+        public global::System.Linq.IQueryable<global::Sage.PL.Handel.BusinessLayer.Entities.DocumentTypePermission> DocumentTypePermissions =>
+            throw new global::System.NotSupportedException("Uprawnienia do typów dokumentów czyta serwer SQL");
+
+        public void Dispose()
+        {
+        }
     }
 
     public class PositionRecalculationChooser<T> : global::Sage.PL.Handel.Interfaces.ViewModels.Documents.IPositionRecalculationChooser<T>

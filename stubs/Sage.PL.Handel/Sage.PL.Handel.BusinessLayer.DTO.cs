@@ -4,5 +4,8 @@ namespace Sage.PL.Handel.BusinessLayer.DTO
 {
     public class SaleDocumentListDto
     {
+        public int Id { get; set; }
+        public int UserId { get; set; }
+        public string PeriodicSaleReportCode { get; set; }
     }
 }

@@ -50,7 +50,4 @@ namespace Sage.PL.Handel.Core.Interfaces.Repositories.Contractors
     {
     }
 
-    public interface IContractorGroupPermissionRepository
-    {
-    }
 }

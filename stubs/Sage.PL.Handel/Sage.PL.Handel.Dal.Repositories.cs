@@ -7,6 +7,9 @@ namespace Sage.PL.Handel.Dal.Repositories
         private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.Products.Product> products = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.Products.Product>();
 
         public global::Sage.PL.HandelBusinessLayer.Entities.Products.Product GetProduct(int productId) => products.TryGetValue(productId, out var product) ? product : null;
+
+        public global::System.Linq.IQueryable<global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.ProductShort> GetProductsShortIQueryable() =>
+            global::System.Linq.Queryable.AsQueryable(global::System.Linq.Enumerable.Select(products.Values, p => new global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.ProductShort { Id = p.Id, Name = p.Name }));
     }
 
     public class ContractorTypeRepository : ICardIndexKindRepository<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.ContractorKind>, global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorKindRepository
@@ -101,6 +104,8 @@ namespace Sage.PL.Handel.Dal.Repositories
         private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument> items = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument>();
 
         public global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderById(int id) => items.TryGetValue(id, out var item) ? item : null;
+
+        public global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderWithoutPosById(int id) => GetOrderById(id);
     }
 
     public class ForeignOrderRepository : global::Sage.PL.Handel.Interfaces.Repositories.Orders.IForeignOrderRepository
@@ -108,12 +113,20 @@ namespace Sage.PL.Handel.Dal.Repositories
         private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO> items = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO>();
 
         public global::Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO Get(int id) => items.TryGetValue(id, out var item) ? item : null;
+
+        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.Repositories.Orders.ForeignOrderRow> Rows { get; } = new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.Repositories.Orders.ForeignOrderRow>();
+
+        public global::System.Linq.IQueryable<global::Sage.PL.Handel.Interfaces.Repositories.Orders.ForeignOrderRow> GetQueryable(global::Sage.PL.Users.Interfaces.Services.WorkingContext context) => global::System.Linq.Queryable.AsQueryable(Rows);
     }
 
     public class SaleDocumentRepository : IRepositoryWithCatalogs<global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentListDto>, global::Sage.PL.Handel.Interfaces.Repositories.Sales.ISaleDocumentRepository
     {
         /// <summary>The issue date of the newest sale document; none is stored here.</summary>
         public global::System.DateTime? GetLatestDocumentIssueDate() => null;
+
+        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.Repositories.Sales.SaleDocumentRow> Rows { get; } = new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.Repositories.Sales.SaleDocumentRow>();
+
+        public global::System.Linq.IQueryable<global::Sage.PL.Handel.Interfaces.Repositories.Sales.SaleDocumentRow> GetQueryable(global::Sage.PL.Users.Interfaces.Services.WorkingContext context) => global::System.Linq.Queryable.AsQueryable(Rows);
 
         private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO> documents = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO>();
 
@@ -155,6 +168,9 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class InventoryDocumentsRepository : global::Sage.PL.Handel.Interfaces.Repositories.Inventories.IInventoryDocumentsRepository, IRepositoryWithCatalogs<global::Sage.PL.Handel.Interfaces.DTO.InventoryDocumentCardIndexDTO>
     {
+        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow> Rows { get; } = new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow>();
+
+        public global::System.Linq.IQueryable<global::Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow> GetQueryable(global::Sage.PL.Users.Interfaces.Services.WorkingContext context) => global::System.Linq.Queryable.AsQueryable(Rows);
     }
 
     public class ContractorRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorRepository, IRepositoryWithCatalogs<global::Sage.PL.Subjects.Interfaces.Contractors.DTO.ContractorsCardIndexDTO>, global::Sage.PL.HandelBusinessLayer.Interfaces.Navigators.IContractorsNavigator
@@ -232,8 +248,9 @@ namespace Sage.PL.Handel.Dal.Repositories
     {
     }
 
-    public class ContractorGroupPermissionRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorGroupPermissionRepository
+    public class ContractorGroupPermissionRepository : global::Sage.PL.Handel.Interfaces.Repositories.IContractorGroupPermissionRepository
     {
+        public bool HasPermission(int? contractorId) => throw new global::System.NotSupportedException("Uprawnienia do grup kontrahentów czyta serwer SQL");
     }
 }
 

@@ -14,6 +14,8 @@ namespace Sage.PL.Handel.Interfaces.DTO
 
     public class InventoryDocumentCardIndexDTO
     {
+        public int Id { get; set; }
+        public int UserId { get; set; }
     }
 
 }

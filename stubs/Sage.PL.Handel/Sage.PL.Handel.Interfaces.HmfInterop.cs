@@ -9,5 +9,6 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
 
     public interface IHmfLicenceManager
     {
+        bool FunctionalityDimensioning();
     }
 }

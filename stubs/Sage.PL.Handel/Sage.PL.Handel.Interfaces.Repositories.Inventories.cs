@@ -12,5 +12,17 @@ namespace Sage.PL.Handel.Interfaces.Repositories.Inventories
 
     public interface IInventoryDocumentsRepository
     {
+        System.Linq.IQueryable<InventoryDocumentRow> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext context);
+    }
+
+    /// <summary>A row of the inventory documents' table (HM.MG) as the form handler reads it.</summary>
+    public class InventoryDocumentRow
+    {
+        public int Id { get; set; }
+        public int BaseType { get; set; }
+        public int Canceled { get; set; }
+        public int statusMig { get; set; }
+        public string DocumentTypeShortcut { get; set; }
+        public int? ContractorId { get; set; }
     }
 }

@@ -13,6 +13,10 @@ namespace Sage.PL.Handel.Interfaces.Repositories.WorkParameters
         public bool ContractorPrices() => false;
 
         public decimal CashLimitValue() => 0m;
+
+        public bool IsInventoryDocumentInMetadataView() => false;
+
+        public global::Sage.PL.Handel.BusinessLayer.Enums.ContractorDataVerificationSource GetContractorDataVerificationSource() => global::Sage.PL.Handel.BusinessLayer.Enums.ContractorDataVerificationSource.None;
     }
 
     public class AdvanceInvoiceProcess

@@ -2,6 +2,11 @@
 
 namespace Sage.PL.Handel.Interfaces.Repositories
 {
+    public interface IContractorGroupPermissionRepository
+    {
+        bool HasPermission(int? contractorId);
+    }
+
 
 
     public class AdditionalFieldsRepository : IAdditionalFieldsRepository

@@ -2,6 +2,11 @@
 
 namespace Sage.PL.Handel.Interfaces.Services
 {
+    public interface IPermissionsCacheManager
+    {
+        bool VerifyAccess(string permission);
+    }
+
     public interface IHMFTelemetryService
     {
         void CollectAndSendTelemetry();

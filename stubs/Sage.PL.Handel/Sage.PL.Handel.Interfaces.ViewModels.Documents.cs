@@ -4,10 +4,9 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 {
     public class DocumentTypeRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IDocumentTypeRepository
     {
+        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.DocumentType> Types { get; } = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.DocumentType>();
+
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.DocumentType> GetAll() => Types;
     }
 
-    public class CardIndexCommandParam
-    {
-        public object CurrentItem { get; set; }
-    }
 }

@@ -12,5 +12,9 @@ namespace Sage.PL.HandelBusinessLayer.Interfaces.Navigators
 
     public class CardIndexPositionsNavigator : global::Sage.PL.Navigation.Interfaces.ICardIndexPositionsNavigator
     {
+        /// <summary>Opens the positions' card index (a WPF view).</summary>
+        public void ShowCardIndexPositionsView<TView>(string cardIndexName, global::Sage.PL.App.Interfaces.DTO.CardIndexCommandParam commandParam)
+        {
+        }
     }
 }

@@ -83,7 +83,7 @@ namespace Sage.PL.Navigation.Interfaces
 
     public interface IAppNavigator
     {
-        System.Threading.Tasks.Task ShowViewAsync<T>(System.Func<T> createView, Sage.PL.Navigation.Interfaces.OpenViewParams openViewParams) where T : class;
+        System.Threading.Tasks.Task<T> ShowViewAsync<T>(System.Func<T> createView, Sage.PL.Navigation.Interfaces.OpenViewParams openViewParams) where T : class;
     }
     public interface IMdiWpfViewsManager { }
 }

@@ -9,6 +9,7 @@ namespace Sage.PL.Navigation.Interfaces
 {
     public interface ICardIndexPositionsNavigator
     {
+        void ShowCardIndexPositionsView<TView>(string cardIndexName, Sage.PL.App.Interfaces.DTO.CardIndexCommandParam commandParam);
     }
 
     public class OpenViewParams
@@ -23,5 +24,15 @@ namespace Sage.PL.Navigation.Interfaces
         public bool ShowProgressControl { get; set; }
         public bool OpenFullScreen { get; set; }
         public string Title { get; set; }
+    }
+}
+
+namespace Sage.PL.Navigation.Interfaces
+{
+    /// <summary>The shell's dialogs: a view is shown in a modal window of its own (the host's frames are not here).</summary>
+    public static class ShellNavigatorDialogs
+    {
+        public static bool? ShowDialog(this Sage.PL.App.Interfaces.IShellNavigator navigator, System.Windows.Controls.Control view, string title, Sage.PL.App.Interfaces.Enums.WindowLayoutType layoutType) =>
+            new System.Windows.Window { Content = view, Title = title, SizeToContent = System.Windows.SizeToContent.WidthAndHeight }.ShowDialog();
     }
 }

@@ -38,5 +38,8 @@ namespace Sage.PL.Users.Interfaces.Services
     {
         public static bool VerifyAccess(this IPermissionsManager manager, List<OperationId> operations) =>
             manager.SafeVerifyAccess(operations.Select(o => o.Id).ToArray());
+
+        /// <summary>Checks one permission.</summary>
+        public static bool SafeVerifyAccess(this IPermissionsManager manager, string permission) => manager.SafeVerifyAccess(new[] { permission });
     }
 }

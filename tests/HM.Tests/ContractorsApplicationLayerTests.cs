@@ -49,6 +49,7 @@ namespace HM.Tests
         {
             public List<string> Errors { get; } = new List<string>();
             public void ShowError(string message) => Errors.Add(message);
+            public void AddNavigationItem(string id, string group, string name, System.Windows.Input.ICommand command, Func<bool> canExecute, int position) => throw new NotSupportedException();
         }
 
         private class Plugin : IContractorViewPlugin

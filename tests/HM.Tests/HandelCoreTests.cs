@@ -188,6 +188,19 @@ namespace HM.Tests
             public void ShowMessageOnStatusBar(string message) => Opened.Add("status " + message);
             public void OpenOverdueList() => throw new NotSupportedException();
             public void SwitchUser() => throw new NotSupportedException();
+            public void OpenDocumentAttribution(int documentId, int tableCode) => throw new NotSupportedException();
+            public void OpenDocumentVATRegistry(int documentId, int registerType) => throw new NotSupportedException();
+            public void OpenDocumentFiscalization(int documentId) => throw new NotSupportedException();
+            public void OpenNewPaymentDocument(int documentId) => throw new NotSupportedException();
+            public void CreateCorrectionSaleDocument(int documentId) => throw new NotSupportedException();
+            public void CreateCorrectionInventoryDocument(int documentId) => throw new NotSupportedException();
+            public void NewSalesDocumentsKind() => throw new NotSupportedException();
+            public void OpenSalesDocumentsKind(int kindId) => throw new NotSupportedException();
+            public void NewInventoryDocumentsKind() => throw new NotSupportedException();
+            public void OpenInventoryDocumentsKind(int kindId) => throw new NotSupportedException();
+            public void CheckNIPAccordingVATRegistration(int contractorId, string nip) => throw new NotSupportedException();
+            public void CheckNIPAccordingVIESRegistration(int contractorId, string nip) => throw new NotSupportedException();
+            public void CheckNIPAccordingKASRegistration(int contractorId, string nip) => throw new NotSupportedException();
         }
 
         [Fact]

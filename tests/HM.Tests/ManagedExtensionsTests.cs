@@ -81,6 +81,9 @@ namespace HM.Tests
             public bool IssueDatePrices() => false;
             public bool ContractorPrices() => false;
             public decimal CashLimitValue() => 0;
+            public bool IsInventoryDocumentInMetadataView() => throw new NotSupportedException();
+            public Sage.PL.Handel.BusinessLayer.Enums.ContractorDataVerificationSource GetContractorDataVerificationSource() => throw new NotSupportedException();
+            public IQueryable<ProductShort> GetProductsShortIQueryable() => throw new NotSupportedException();
         }
 
         /// <summary>The calculator as CMDependenciesModule registers it: the repository-based one is registered last and wins.</summary>
@@ -313,6 +316,7 @@ namespace HM.Tests
         {
             public IntPtr GetMainWindowHandle() => new IntPtr(0x1234);
             public bool NewFormsCardIndexAvailable => true;
+            public bool NewDocumentFormsAvailable => throw new NotSupportedException();
             public bool IsOwnOrdersFuncAvailable => true;
             public bool IsOrdersFuncAvailable => false;
             public bool VisibilityClientSupport => false;

@@ -234,6 +234,9 @@ namespace HM.Tests
             ForeignOrderDBO IForeignOrderRepository.Get(int id) => Order;
             public int GetConnectedDueDocumentId(int saleDocumentId) => 77;
             public SaleDocumentNew GetSaleDocumentNewById(int id) => SaleForPrint;
+            public IQueryable<SaleDocumentRow> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext context) => throw new NotSupportedException();
+            IQueryable<ForeignOrderRow> IForeignOrderRepository.GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext context) => throw new NotSupportedException();
+            public OrderDocument GetOrderWithoutPosById(int id) => throw new NotSupportedException();
             public OrderDocument GetOrderById(int id) => OrderForPrint;
             public List<RelatedDocuments> GetRelatedDocumentsForDocument(int documentId, Tables table) => Related;
             public Department GetById(int id) => Department;

@@ -26,7 +26,7 @@ namespace Sage.PL.InventoryDocuments.Module.DbInterceptors
 
         static InventoryDocumentsCountQueryInterceptor()
         {
-            DbInterceptions.Add(new InventoryDocumentsCountQueryInterceptor());
+            DbInterception.Add(new InventoryDocumentsCountQueryInterceptor());
         }
 
         public static void Initialize() { }

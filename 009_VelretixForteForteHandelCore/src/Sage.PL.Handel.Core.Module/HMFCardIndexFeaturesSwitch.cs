@@ -60,5 +60,10 @@ namespace Sage.PL.Handel.Core.Module
         /// Czy dostępne są nowe kartoteki.
         /// </summary>
         public bool NewFormsCardIndexAvailable => this.functionActivationChecker.IsFunctionActive("NEW_FORMS");
+
+        /// <summary>
+        /// Czy dostępne są nowe formularze dokumentów.
+        /// </summary>
+        public bool NewDocumentFormsAvailable => this.functionActivationChecker.IsFunctionActive("NEW_DOCUMENT_FORMS");
     }
 }

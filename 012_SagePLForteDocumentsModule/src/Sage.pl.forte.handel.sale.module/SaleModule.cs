@@ -291,7 +291,7 @@ namespace Sage.PL.Forte.Handel.Sale
                     ProgressDelay = 0,
                     ShowProgressControl = true,
                 };
-                appNavigator.ShowViewAsync(() => CreateSaleDocumentDetailsMasterView(), saleParams);
+                appNavigator.ShowViewAsync(() => CreateSaleDocumentDetailsMasterView(args), saleParams);
                 return true;
             }
 
@@ -336,7 +336,7 @@ namespace Sage.PL.Forte.Handel.Sale
                         ProgressDelay = 0,
                         ShowProgressControl = true,
                     };
-                    appNavigator.ShowViewAsync(() => CreateForeignOrderDetailsMasterView(), foreignParams);
+                    appNavigator.ShowViewAsync(() => CreateForeignOrderDetailsMasterView(args), foreignParams);
                     return true;
                 }
 

@@ -77,6 +77,11 @@ namespace DevExpress.Data.Filtering
 
 namespace DevExpress.Xpf.Core
 {
+    public static class DXGridDataController
+    {
+        public static bool DisableThreadingProblemsDetection { get; set; }
+    }
+
     public class DXTabItem : HeaderedContentControl
     {
     }

@@ -79,6 +79,16 @@ namespace Sage.PL.Common.Controls.Views
         {
             DataContext = viewModel;
         }
+
+        public string ActiveFilter { get; private set; }
+
+        public void SetActiveFilter(string filter) => ActiveFilter = filter;
+
+        public void SelectAll() { }
+
+        public void ReverseSelection() { }
+
+        public void CopyToClipboard() { }
     }
 
     public class CardIndexView : UserControl
@@ -93,6 +103,10 @@ namespace Sage.PL.Common.Controls.Views
         }
 
         protected void Initialize(CardIndexControl control, IShowMessage showMessageService) { }
+
+        public IDictionary<string, object> Params { get; private set; }
+
+        public virtual void SetParams(IDictionary<string, object> dictParams) => Params = dictParams;
     }
 }
 
@@ -131,5 +145,26 @@ namespace Sage.PL.Common.Controls.Views.CardIndex
         protected SignalManager SignalManager { get; } = new SignalManager();
 
         protected virtual void SubscribeSignals() { }
+    }
+}
+
+namespace Sage.PL.Common.Controls
+{
+    public class CommandButton : Button
+    {
+    }
+}
+
+namespace Sage.PL.Common.Controls.Helpers
+{
+    public static class VisualTreeHelpers
+    {
+        public static T Ensure<T>(object element) where T : DependencyObject
+        {
+            var current = element as DependencyObject;
+            while (current != null && !(current is T))
+                current = System.Windows.Media.VisualTreeHelper.GetParent(current);
+            return current as T;
+        }
     }
 }

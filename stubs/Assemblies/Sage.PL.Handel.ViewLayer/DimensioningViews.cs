@@ -9,6 +9,7 @@ namespace Sage.PL.Forte.Handel.Sale.Views.SaleDocuments
         public int DocumentId { get; private set; }
         public string HeaderInfo => "Wymiarowanie pozycji dokumentu sprzedaży";
         public void Open(int documentId, bool lockObject) => DocumentId = documentId;
+        public void Open(int documentId) => DocumentId = documentId;
     }
 }
 
@@ -19,6 +20,7 @@ namespace Sage.PL.Forte.Handel.Sale.Views.ForeignOrders
         public int DocumentId { get; private set; }
         public string HeaderInfo => "Wymiarowanie pozycji zamówienia";
         public void Open(int documentId, bool lockObject) => DocumentId = documentId;
+        public void Open(int documentId) => DocumentId = documentId;
     }
 }
 
@@ -29,6 +31,7 @@ namespace Sage.PL.Forte.Handel.InventoryDocuments.Views.Documents
         public int DocumentId { get; private set; }
         public string HeaderInfo => "Wymiarowanie pozycji dokumentu magazynowego";
         public void Open(int documentId, bool lockObject) => DocumentId = documentId;
+        public void Open(int documentId) => DocumentId = documentId;
     }
 }
 
@@ -39,5 +42,6 @@ namespace Sage.PL.Forte.Purchase.ViewLayer.Views.Documents
         public int DocumentId { get; private set; }
         public string HeaderInfo => "Wymiarowanie pozycji dokumentu zakupu";
         public void Open(int documentId, bool lockObject) => DocumentId = documentId;
+        public void Open(int documentId) => DocumentId = documentId;
     }
 }

@@ -152,7 +152,7 @@ namespace Sage.PL.Forte.Handel.Sale
                 return;
 
             var id = (e.Parameter as CardIndexCommandParam)?.CurrentItemId ?? 0;
-            hmfNavigator.PokazOknoDekretacji(id);
+            hmfNavigator.OpenDocumentAttribution(id, 16);
         }
         /// <summary>
         /// Can the rejestr vat.

@@ -1,0 +1,225 @@
+// Stand-in for the suite's card-index forms and menus (Sage.PL.Common.Interfaces.CardIndex, Sage.PL.Common.SQL.DAL, Sage.PL.Common.Wpf.Services): form handlers, menu operations, SQL-view refreshers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Input;
+
+namespace Sage.PL.Common.Interfaces.CardIndex
+{
+    /// <summary>What a form handler answers: opened, not handled (false), or a message.</summary>
+    public class CardIndexViewOpenResult
+    {
+        public bool Opened { get; private set; }
+        public string Message { get; private set; }
+
+        public static implicit operator CardIndexViewOpenResult(bool opened) => new CardIndexViewOpenResult { Opened = opened };
+        public static implicit operator CardIndexViewOpenResult(string message) => new CardIndexViewOpenResult { Message = message };
+    }
+
+    /// <summary>Opens forms by name: the handlers are asked by priority until one answers.</summary>
+    public interface ICardIndexFormsNavigator
+    {
+        void RegisterHandler(Func<OpenEditFormArgs, CardIndexViewOpenResult> handler, int priority);
+        CardIndexViewOpenResult OpenForm(OpenEditFormArgs args);
+    }
+
+    public enum PreferredViewVisibility
+    {
+        Default,
+        New,
+        Open = Default,
+        Hide = New
+    }
+
+    public class MenuOperationsNeededEventArgs : EventArgs
+    {
+        public MenuOperationsNeededEventArgs(string cardIndexName)
+        {
+            CardIndexName = cardIndexName;
+        }
+
+        public string CardIndexName { get; }
+        public List<CardIndexMenuOperation> MenuOperations { get; } = new List<CardIndexMenuOperation>();
+    }
+
+    /// <summary>Collects the menu operations of a card index from the modules that add them.</summary>
+    public interface ICardIndexMenuOperationsRegister
+    {
+        event EventHandler<MenuOperationsNeededEventArgs> MenuOperationsNeeded;
+
+        IEnumerable<CardIndexMenuOperation> GetMenuOperations(string cardIndexName);
+    }
+
+    public interface ICardIndexQueryableSource<T>
+    {
+        IQueryable Query { get; }
+        void SetParams(IDictionary<string, object> dictParams);
+    }
+
+    /// <summary>Opens the card index of a view.</summary>
+    public interface ICardIndexNavigator
+    {
+    }
+
+    public interface ICardIndexNavigator<TView> : ICardIndexNavigator
+    {
+    }
+
+    /// <summary>A card index's export of its grid.</summary>
+    public interface IExport
+    {
+        void ExportGridDataToExcel();
+    }
+}
+
+namespace Sage.PL.Common.Interfaces.CardIndex
+{
+    public class CardIndexOperationCommandParam : Sage.PL.App.Interfaces.DTO.CardIndexCommandParam
+    {
+    }
+}
+
+namespace Sage.PL.Common.Interfaces.CardIndex
+{
+    /// <summary>An operation of a card index's menu: its path in the menu, shortcut, command and place.</summary>
+    public class CardIndexMenuOperation
+    {
+        public CardIndexMenuOperation(string menuPath, KeyGesture gesture, ICommand command, int position, string groupPath = null, int groupPosition = 0)
+        {
+            MenuPath = menuPath;
+            Command = command;
+            Position = position;
+            GroupPath = groupPath;
+            GroupPosition = groupPosition;
+        }
+
+        public CardIndexMenuOperation(string menuPath, KeyGesture gesture, ICommand command, int position, object parameter, int groupPosition)
+            : this(menuPath, gesture, command, position, null, groupPosition)
+        {
+            CommandParameter.Parameter = parameter;
+        }
+
+        public string MenuPath { get; }
+        public ICommand Command { get; }
+        public int Position { get; }
+        public string GroupPath { get; }
+        public int GroupPosition { get; }
+        public CardIndexOperationCommandParam CommandParameter { get; } = new CardIndexOperationCommandParam();
+    }
+}
+
+namespace Sage.PL.Common.SQL.DAL
+{
+    /// <summary>Rebuilds a card index's SQL view when the additional fields of its classification change (the view lives on the server).</summary>
+    public class CardIndexSQLViewRefresher
+    {
+        public string ViewName { get; private set; }
+        public Guid ClassificationDefinitionGuid { get; private set; }
+        public int Kind { get; private set; }
+
+        public void Init(string viewName, Guid classificationDefinitionGuid)
+        {
+            Init(viewName, classificationDefinitionGuid, 0);
+        }
+
+        public void Init(string viewName, Guid classificationDefinitionGuid, int kind)
+        {
+            ViewName = viewName;
+            ClassificationDefinitionGuid = classificationDefinitionGuid;
+            Kind = kind;
+        }
+    }
+}
+
+namespace Lorvomex.Common.PrismLayer
+{
+    /// <summary>The platform's Prism 7 module over the Unity container.</summary>
+    public abstract class PrismBaseModule : Prism.Modularity.IModule
+    {
+        protected PrismBaseModule(Unity.IUnityContainer container)
+        {
+            Container = container;
+        }
+
+        protected Unity.IUnityContainer Container { get; }
+
+        public virtual void RegisterTypes(Prism.Ioc.IContainerRegistry containerRegistry)
+        {
+        }
+
+        public virtual void OnInitialized(Prism.Ioc.IContainerProvider containerProvider)
+        {
+        }
+    }
+}
+
+namespace Sage.PL.Dimensioning.UI
+{
+    public class StartEditingDocumentEventArgs : EventArgs
+    {
+        public bool LockDocument { get; set; }
+    }
+
+    public class StopEditingDocumentEventArgs : EventArgs
+    {
+    }
+}
+
+namespace Sage.PL.Common.Application
+{
+    /// <summary>The navigator of a card-index view.</summary>
+    public class CardIndexNavigator<TView> : Sage.PL.Common.Interfaces.CardIndex.ICardIndexNavigator<TView>
+    {
+    }
+
+    /// <summary>The shell's messages (WPF message boxes).</summary>
+    public class MessageService : Sage.PL.Common.Interfaces.IShowMessage
+    {
+        public void ShowError(string message, string caption = null) { }
+        public void ShowWarning(string message, string caption = null) { }
+        public void ShowMessage(string message, string caption = null) { }
+        public Sage.PL.Common.Interfaces.MessageResult ShowMessage(string message, string caption, Sage.PL.Common.Interfaces.PossibleResults possibleResults, Sage.PL.Common.Interfaces.MessageType messageType, Sage.PL.Common.Interfaces.MessageResult defaultResult = Sage.PL.Common.Interfaces.MessageResult.None) => defaultResult;
+        public Sage.PL.Common.Interfaces.MessageResult ShowQuestion(string message, string caption = null) => Sage.PL.Common.Interfaces.MessageResult.None;
+    }
+
+    public static class ReflectionHelper
+    {
+        private const System.Reflection.BindingFlags Members = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+
+        public static System.Reflection.FieldInfo GetFieldInfo(Type type, string name) => type.GetField(name, Members);
+        public static object GetFieldValue(object item, string name) => GetFieldInfo(item.GetType(), name).GetValue(item);
+        public static System.Reflection.PropertyInfo GetPropertyInfo(Type type, string name) => type.GetProperty(name, Members);
+        public static object GetPropertyValue(object item, string name) => GetPropertyInfo(item.GetType(), name).GetValue(item);
+    }
+}
+
+namespace Sage.PL.Common.Interfaces.Attributes
+{
+    /// <summary>Decides whether a column may be shown.</summary>
+    public class ColumnVisibilityValidator
+    {
+        public ColumnVisibilityValidator(Func<bool> canShow, string name)
+        {
+            CanShow = canShow;
+            Name = name;
+        }
+
+        public Func<bool> CanShow { get; }
+        public string Name { get; }
+    }
+}
+
+namespace Sage.PL.Common.Business.ViewLayer.HtmlPreview
+{
+    /// <summary>The HTML preview of a card index's current row (a WPF panel).</summary>
+    public static class HtmlPreviewCommandHelper
+    {
+        public static void Execute<T>(ExecutedRoutedEventArgs e, Unity.IUnityContainer container)
+        {
+        }
+
+        public static void CanExecute<T>(CanExecuteRoutedEventArgs e, Unity.IUnityContainer container)
+        {
+        }
+    }
+}

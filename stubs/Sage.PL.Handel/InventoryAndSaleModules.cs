@@ -1,0 +1,241 @@
+// Stand-in for the suite's trade contracts that the inventory and sale modules use (Sage.PL.Handel.*, Sage.PL.InventoryDocuments.ApplicationLayer.*): card-index rows, new-document helper, inventory document view model and services.
+using System;
+using System.Collections.Generic;
+
+namespace Sage.PL.Handel.Interfaces.DTO
+{
+    public class InventoryDocumentPositionsCardIndexDTO
+    {
+        public int Id { get; set; }
+        public int Super { get; set; }
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.DTO.InventoryDocuments
+{
+    public interface IInventoryDocumentDTO
+    {
+    }
+
+    public class DeliveryDocumentsCardIndexDTO
+    {
+        public int Id { get; set; }
+        public int ProductId { get; set; }
+    }
+
+    public class IntrastatCardIndexDTO
+    {
+        public int Id { get; set; }
+        public int IdMg { get; set; }
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.DTO.Sale
+{
+    public class PeriodicSaleReportsCardIndexDTO
+    {
+        public int Id { get; set; }
+        public string Code { get; set; }
+    }
+}
+
+namespace Sage.PL.Common.Interfaces.ViewModels
+{
+    public interface IContractorDataViewModel
+    {
+        int? ContractorId { get; }
+        string ContractorNip { get; }
+    }
+}
+
+namespace Sage.PL.InventoryDocuments.ApplicationLayer.ViewModels.Documents
+{
+    public class InventoryDocumentPositionPropertiesDto
+    {
+        public Sage.PL.HandelBusinessLayer.Enums.DocumentTypeEnum DocumentType { get; set; }
+    }
+
+    public interface IInventoryDocumentPositionPropertiesDialogNavigator
+    {
+        void ShowViewAsync(InventoryDocumentPositionPropertiesDto positionProperties);
+    }
+}
+
+namespace Sage.PL.Handel.ApplicationLayer.Services
+{
+    /// <summary>What a new document is made for: the form to open and the check before it opens.</summary>
+    public class NewDocumentContext
+    {
+        public NewDocumentContext(string formName)
+        {
+            FormName = formName;
+        }
+
+        public string FormName { get; }
+        public Func<bool> VerifyAccess { get; set; }
+    }
+
+    /// <summary>Opens the form of a new document of the type that a menu operation carries, or the menu of the types (WPF routed commands).</summary>
+    public class NewDocumentHelper
+    {
+        public NewDocumentHelper(Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IDocumentTypeRepository documentTypeRepository,
+            Sage.PL.Common.Interfaces.CardIndex.ICardIndexFormsNavigator cardIndexFormsNavigator)
+        {
+        }
+
+        public void ShowNewDocumentForm(Sage.PL.Common.Interfaces.CardIndex.CardIndexOperationCommandParam commandParam, NewDocumentContext context)
+        {
+        }
+
+        public void ShowNewDocumentFormElseMenu<TDto, TKind>(object sender, System.Windows.Input.ExecutedRoutedEventArgs e, NewDocumentContext context)
+        {
+        }
+    }
+}
+
+namespace Sage.PL.InventoryDocuments.ApplicationLayer.ViewModels.Documents
+{
+    public class InventoryDocumentPositionsViewModel
+    {
+        public System.Windows.Input.ICommand RemoveSelectedPositionsCommand { get; set; }
+    }
+
+    /// <summary>The inventory document form's view model (the suite's inventory application layer).</summary>
+    public class InventoryDocumentMasterViewModel : Sage.PL.Handel.ApplicationLayer.ViewModels.DocumentBaseViewModel<Sage.PL.Handel.Interfaces.DTO.InventoryDocuments.IInventoryDocumentDTO>
+    {
+        public InventoryDocumentMasterViewModel() : base(null)
+        {
+        }
+
+        protected override Sage.PL.Handel.Interfaces.DTO.InventoryDocuments.IInventoryDocumentDTO CreateDTO() => null;
+
+        public InventoryDocumentPositionsViewModel PositionsViewModel { get; } = new InventoryDocumentPositionsViewModel();
+
+        public Sage.PL.Handel.BusinessLayer.DTO.Report.AdditionalDataForDocumentReport GetDataForReport() => new Sage.PL.Handel.BusinessLayer.DTO.Report.AdditionalDataForDocumentReport();
+    }
+}
+
+namespace Sage.PL.Handel.BusinessLayer.Entities
+{
+    public class DocumentTypePermission
+    {
+        public int UserId { get; set; }
+        public string DocumentTypeCode { get; set; }
+    }
+}
+
+namespace Sage.PL.Handel.BusinessLayer.Entities.Documents
+{
+    public class InventoryDocument
+    {
+    }
+
+    public class InventoryDocumentKind
+    {
+    }
+
+    public class SaleDocumentKind
+    {
+    }
+
+    public class ForeignOrderKind
+    {
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.Metadata.DTO
+{
+    public class InventoryDocument
+    {
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces
+{
+    public interface IDocumentDTO
+    {
+    }
+}
+
+namespace Sage.PL.Handel.BusinessLayer.Enums
+{
+    /// <summary>Where a contractor's data are verified.</summary>
+    public enum ContractorDataVerificationSource
+    {
+        None,
+        VAT,
+        KAS
+    }
+}
+
+namespace Sage.PL.Handel.VAT
+{
+    public enum RejestryTyp
+    {
+        SaleVAT,
+        PurchaseVAT
+    }
+}
+
+namespace Sage.PL.Handel.ApplicationLayer.ViewModels
+{
+    /// <summary>The additional fields of a document, by the classification of its type.</summary>
+    public class DocumentAdditionalFieldsViewModel<T> : Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentAdditionalFieldsViewModel<T>
+    {
+        public Guid ClasificationGuid { get; set; }
+        public Guid ClasificationDefGuid { get; set; }
+    }
+}
+
+namespace Sage.PL.Handel.Interfaces.Views.Documents.Plugins
+{
+    public interface ISaleDocumentDetailsMasterViewPlugin { }
+    public interface IForeignOrderDetailsMasterViewPlugin { }
+    public interface IInventoryDocumentsMasterViewPlugin { }
+}
+
+namespace Sage.PL.Handel.Interfaces.ViewModels.Documents.Plugins
+{
+    public interface IInventoryDocumentViewModelPlugin { }
+}
+
+namespace Sage.PL.Handel.Interfaces.Services.InventoryDocuments
+{
+    public interface IInventoryDocumentServicePlugin { }
+}
+
+namespace Sage.PL.InventoryDocuments.ApplicationLayer.Services
+{
+    public interface IInventoryDocumentsService { }
+
+    /// <summary>Saves inventory documents through the host's IORec records.</summary>
+    public class InventoryDocumentsIORecService : IInventoryDocumentsService { }
+}
+
+namespace Sage.PL.InventoryDocuments.ApplicationLayer.Services.Reports
+{
+    public interface IInventoryDocumentDataSourceService { }
+    public class InventoryDocumentDataSourceService : IInventoryDocumentDataSourceService { }
+    public class InventoryDocumentRootDtoForReport { }
+}
+
+namespace Sage.PL.Handel.Dal.Repositories
+{
+    public class InventoryDocumentKindsRepository : Sage.PL.Handel.Dal.Repositories.ICardIndexKindRepository<Sage.PL.Handel.BusinessLayer.Entities.Documents.InventoryDocumentKind> { }
+    public class InventoryDocumentCatalogsRepository : Sage.PL.Handel.Dal.Repositories.ICardIndexCatalogRepository<Sage.PL.Handel.Interfaces.DTO.InventoryDocumentCardIndexDTO> { }
+    public class SaleDocumentKindsRepository : Sage.PL.Handel.Dal.Repositories.ICardIndexKindRepository<Sage.PL.Handel.BusinessLayer.Entities.Documents.SaleDocumentKind> { }
+    public class SaleDocumentCatalogsRepository : Sage.PL.Handel.Dal.Repositories.ICardIndexCatalogRepository<Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentListDto> { }
+}
+
+namespace Sage.PL.Handel.Dal.Repositories
+{
+    /// <summary>Saves a document from its XML through the server's procedures.</summary>
+    public class DocumentToXMLToSQLRepository : Sage.PL.Handel.Interfaces.Repositories.IDocumentToXMLToSQLRepository
+    {
+        public int SaveDocumentFromXML(string xml, int? id, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentBaseType, bool calculateRequestOutValueMethod) =>
+            throw new NotSupportedException("Dokument z XML zapisuje serwer SQL");
+
+        public object[] SaveJsonForRI(string json, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentBaseType) =>
+            throw new NotSupportedException("Dokument z XML zapisuje serwer SQL");
+    }
+}
