@@ -93,22 +93,14 @@ namespace Sage.PL.Forte.Handel.Sale
             container.RegisterType<
                 IDocumentAdditionalFieldsViewModel<ISaleDocumentDTO>,
                 DocumentAdditionalFieldsViewModel<ISaleDocumentDTO>>
-                (new InjectionProperty(nameof(IDocumentAdditionalFieldsViewModel<IDocumentDTO>.ClasificationGuid), Clasifications.SaleDocumentsAdditionalFieldsClasificationGuid));
-
-            container.RegisterType<
-                IDocumentAdditionalFieldsViewModel<ISaleDocumentDTO>,
-                DocumentAdditionalFieldsViewModel<ISaleDocumentDTO>>
-                (new InjectionProperty(nameof(IDocumentAdditionalFieldsViewModel<IDocumentDTO>.ClasificationDefGuid), Clasifications.SaleDocumentsAdditionalFieldsClasificationDefinitionGuid));
+                (new InjectionProperty(nameof(IDocumentAdditionalFieldsViewModel<IDocumentDTO>.ClasificationGuid), Clasifications.SaleDocumentsAdditionalFieldsClasificationGuid),
+                new InjectionProperty(nameof(IDocumentAdditionalFieldsViewModel<IDocumentDTO>.ClasificationDefGuid), Clasifications.SaleDocumentsAdditionalFieldsClasificationDefinitionGuid));
 
             container.RegisterType<
                 IDocumentAdditionalFieldsViewModel<IForeignOrderDTO>,
                 DocumentAdditionalFieldsViewModel<IForeignOrderDTO>>
-                (new InjectionProperty(nameof(IDocumentAdditionalFieldsViewModel<IDocumentDTO>.ClasificationGuid), Clasifications.ForeignOrdersAdditionalFieldsClasificationGuid));
-
-            container.RegisterType<
-                IDocumentAdditionalFieldsViewModel<IForeignOrderDTO>,
-                DocumentAdditionalFieldsViewModel<IForeignOrderDTO>>
-                (new InjectionProperty(nameof(IDocumentAdditionalFieldsViewModel<IDocumentDTO>.ClasificationDefGuid), Clasifications.ForeignOrdersAdditionalFieldsClasificationDefinitionGuid));
+                (new InjectionProperty(nameof(IDocumentAdditionalFieldsViewModel<IDocumentDTO>.ClasificationGuid), Clasifications.ForeignOrdersAdditionalFieldsClasificationGuid),
+                new InjectionProperty(nameof(IDocumentAdditionalFieldsViewModel<IDocumentDTO>.ClasificationDefGuid), Clasifications.ForeignOrdersAdditionalFieldsClasificationDefinitionGuid));
 
             CommonRegistration.RegisterTypeWithOurPolicy<
                 ICardIndexQueryableSource<PeriodicSaleReportsCardIndexDTO>,
