@@ -189,8 +189,6 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
 
         public void SaveRelated() => SaveDocument();
 
-        public void Edit(int id) { }
-
         public bool Cancel() => OnCancel();
 
         protected DocumentBaseViewModel(Sage.PL.App.Interfaces.BasUpdate.IBasUpdateSubscription basUpdateSubscription)
@@ -215,6 +213,22 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
         public virtual bool IsCurrencyDocument { get; set; }
 
         public string DocumentNumber { get; set; }
+
+        /// <summary>Opens the document to view: loads it read-only.</summary>
+        public virtual void Open(int id)
+        {
+            Id = id;
+            IsReadOnly = true;
+            LoadData();
+        }
+
+        /// <summary>Opens the document to edit: loads it and asks whether it may be edited.</summary>
+        public virtual void Edit(int id)
+        {
+            Id = id;
+            LoadData();
+            IsReadOnly = !EditDocument();
+        }
 
         public virtual void NewDocument(Sage.PL.Handel.Interfaces.DTO.NewDocumentParameters parameters)
         {

@@ -6,7 +6,41 @@ namespace Sage.PL.HandelBusinessLayer.Enums
 {
 
     public enum DocumentBaseTypeEnum { None, Sale, Order, ForeignOrder, Inventory, Purchase, ZO = ForeignOrder }
-    public enum DocumentTypeEnum { SalePosition = 40, SaleInvoice = 41, ForeignOrder = 70, ForeignOrderForexes = 71 }
+    /// <summary>The document types (the host's numbers are not known: the stand-in's, but for the four that the sale editors store).</summary>
+    public enum DocumentTypeEnum
+    {
+        SalePosition = 40,
+        SaleInvoice = 41,
+        ForeignOrder = 70,
+        ForeignOrderForexes = 71,
+        Undefined = 100,
+        MMkm,
+        MM,
+        SalesOrder,
+        RIP_Inventory,
+        Order,
+        Offer,
+        MMw,
+        MMp,
+        CashSale,
+        ServiceOrder,
+        SalesRecipeOrder,
+        SalesRecipe,
+        SalesProFormOrder,
+        SalesOutOfWarehouse,
+        SalesInvoiceRec,
+        SaleVat7112,
+        RIP_Release,
+        PreOrder,
+        MWz,
+        MWp,
+        MMz,
+        Invoice71,
+        Invoice,
+        IncomeOffer,
+        ForeignOrder33,
+        ForeignOrder21
+    }
     public enum ProductType { Normal, Service, Composite, NormalItem, Stock, Kit,
         Article,
         ProductSetWithoutPrice,
@@ -47,6 +81,7 @@ namespace Sage.PL.HandelBusinessLayer.Entities
         public int Flag { get; set; }
         public bool Active { get; set; }
         public Sage.PL.HandelBusinessLayer.Enums.DocumentTypeEnum Type { get; set; }
+        public Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum BaseType { get; set; }
         public int? AccountingSchemaId { get; set; }
         public int? RegisterId { get; set; }
         public Sage.PL.Handel.BusinessLayer.Enums.DocumentTypeInRegisterDateEnum? InRegisterDate { get; set; }
@@ -65,6 +100,7 @@ namespace Sage.PL.HandelBusinessLayer.Entities
     public class OrderDocument
     {
         public int Id { get; set; }
+        public int SubType { get; set; }
         public string DocumentNumber { get; set; }
         public Contractor Buyer { get; set; }
         public Contractor BuyerAddress { get; set; }

@@ -42,6 +42,18 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
         void OpenOldSalesDocument(int documentId);
         void OpenProduct(int productId, bool edit);
         int OpenRelatedDocuments(int contractorId, int table, int departmentId, bool edit, int documentId);
+        void OpenDocumentAttribution(int documentId, int tableCode);
+        void OpenDocumentVATRegistry(int documentId, int registerType);
+        void OpenNewPaymentDocument(int documentId);
+        void CreateCorrectionSaleDocument(int documentId);
+        void CreateCorrectionInventoryDocument(int documentId);
+        void NewSalesDocumentsKind();
+        void OpenSalesDocumentsKind(int kindId);
+        void NewInventoryDocumentsKind();
+        void OpenInventoryDocumentsKind(int kindId);
+        void CheckNIPAccordingVATRegistration(int contractorId, string nip);
+        void CheckNIPAccordingVIESRegistration(int contractorId, string nip);
+        void CheckNIPAccordingKASRegistration(int contractorId, string nip);
     }
 
     public interface IHmfContextManager
@@ -142,8 +154,9 @@ namespace Sage.PL.Handel.Interfaces.DataPersistence
 
 namespace Sage.PL.Handel.Interfaces.Providers
 {
-    public interface IHMFCardIndexFeaturesSwitch
+    public interface IHMFCardIndexFeaturesSwitch : Sage.PL.Common.Interfaces.CardIndex.ICardIndexFeaturesSwitch
     {
+        bool NewDocumentFormsAvailable { get; }
         bool IsOwnOrdersFuncAvailable { get; }
         bool IsOrdersFuncAvailable { get; }
 

@@ -17,6 +17,9 @@ namespace Sage.PL.Handel.Interfaces.Repositories.WorkParameters
         public bool CanGetDefaultAddress() => default;
 
         public bool DefaultCalculateVatMethod() => default;
+        public bool IsInventoryDocumentInMetadataView() => false;
+
+        public global::Sage.PL.Handel.BusinessLayer.Enums.ContractorDataVerificationSource GetContractorDataVerificationSource() => global::Sage.PL.Handel.BusinessLayer.Enums.ContractorDataVerificationSource.None;
     }
 
     public class AdvanceInvoiceProcess

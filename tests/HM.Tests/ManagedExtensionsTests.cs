@@ -84,6 +84,9 @@ namespace HM.Tests
             public bool CanGetDefaultAddress() => false;
             public bool DefaultCalculateVatMethod() => false;
             public double GetCurrencyRateWithoutFactorForDateForceDialog(string pstrKod, bool bNowy = true, DateTime? dtDate = null, bool bSave = true, bool bShowMsg = true) => throw new NotSupportedException();
+            public bool IsInventoryDocumentInMetadataView() => throw new NotSupportedException();
+            public Sage.PL.Handel.BusinessLayer.Enums.ContractorDataVerificationSource GetContractorDataVerificationSource() => throw new NotSupportedException();
+            public IQueryable<ProductShort> GetProductsShortIQueryable() => throw new NotSupportedException();
         }
 
         /// <summary>The calculator as CMDependenciesModule registers it: the repository-based one is registered last and wins.</summary>
@@ -316,6 +319,7 @@ namespace HM.Tests
         {
             public IntPtr GetMainWindowHandle() => new IntPtr(0x1234);
             public bool NewFormsCardIndexAvailable => true;
+            public bool NewDocumentFormsAvailable => throw new NotSupportedException();
             public bool IsOwnOrdersFuncAvailable => true;
             public bool IsOrdersFuncAvailable => false;
             public bool VisibilityClientSupport => false;
