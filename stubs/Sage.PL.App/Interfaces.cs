@@ -32,6 +32,8 @@ namespace Sage.PL.App.Interfaces
     public interface IShellNavigator
     {
         void ShowError(string message);
+
+        void AddNavigationItem(string id, string group, string name, System.Windows.Input.ICommand command, Func<bool> canExecute, int position);
     }
 
     public interface IDialogResultInform
@@ -159,15 +161,7 @@ namespace Sage.PL.App.Interfaces.Commands
 
 namespace Sage.PL.App.Interfaces.DTO
 {
-    public class CommandParameterWithParent
-    {
-        public object Parent { get; set; }
-    }
 
-    public class DetailsViewCommandParam : CommandParameterWithParent
-    {
-        public List<object> Sources { get; } = new List<object>();
-    }
 }
 
 namespace Sage.PL.App.Interfaces.BasUpdate

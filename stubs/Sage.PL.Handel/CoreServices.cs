@@ -32,12 +32,15 @@ namespace Sage.PL.Handel.Core.Interfaces.Repositories.Orders
     {
         Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderById(int id);
         short GetOrderStateById(int id);
+        Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderWithoutPosById(int id);
     }
     public interface IDocumentTypeRepository
     {
         Sage.PL.HandelBusinessLayer.Entities.DocumentType GetByDocumentCode(string code);
         IQueryable<Sage.PL.HandelBusinessLayer.Entities.DocumentType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext);
+        System.Collections.Generic.IEnumerable<Sage.PL.HandelBusinessLayer.Entities.DocumentType> GetAll();
     }
+
 }
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.Inventories
 {

@@ -274,6 +274,8 @@ namespace Sage.PL.Handel.Interfaces.Repositories.WorkParameters
         decimal CashLimitValue();
         bool CanGetDefaultAddress();
         bool DefaultCalculateVatMethod();
+        bool IsInventoryDocumentInMetadataView();
+        Sage.PL.Handel.BusinessLayer.Enums.ContractorDataVerificationSource GetContractorDataVerificationSource();
     }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Sales
@@ -288,6 +290,17 @@ namespace Sage.PL.Handel.Interfaces.Repositories.Sales
         decimal GetDocumentAmountToPay(int id);
         decimal? GetDocumentPaymentsSum(int id);
         Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO GetSaleDocumentCurrentData(int id);
+        System.Linq.IQueryable<SaleDocumentRow> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext context);
+    }
+
+    /// <summary>A row of the sale documents' table (HM.DK) as the form handler reads it.</summary>
+    public class SaleDocumentRow
+    {
+        public int Id { get; set; }
+        public int BaseType { get; set; }
+        public bool IsArchived { get; set; }
+        public int Canceled { get; set; }
+        public int statusMig { get; set; }
     }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Orders
@@ -295,6 +308,14 @@ namespace Sage.PL.Handel.Interfaces.Repositories.Orders
     public interface IForeignOrderRepository
     {
         Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO Get(int id);
+        System.Linq.IQueryable<ForeignOrderRow> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext context);
+    }
+
+    /// <summary>A row of the foreign orders' table (HM.ZO) as the form handler reads it.</summary>
+    public class ForeignOrderRow
+    {
+        public int Id { get; set; }
+        public int statusMig { get; set; }
     }
 }
 namespace Sage.PL.Handel.Interfaces.Repositories.Departments
@@ -390,13 +411,29 @@ namespace Sage.PL.Handel.Interfaces.Providers
 }
 namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 {
-    public interface IDirtyChecking { }
-    public interface IIssuableDocument { }
+    public interface IDirtyChecking
+    {
+        bool IsDirty { get; }
+    }
+    public interface IIssuableDocument
+    {
+        bool IsIssued { get; }
+        short DocumentStatus { get; }
+        int Publish(List<int> invoices);
+    }
     public interface ILockAndReadOnlyCheck
     {
         bool HmImported { get; }
 
         bool IsArchived { get; }
+
+        bool IsCancelled { get; }
+
+        bool IsReadOnly { get; }
+
+        bool GetAppLock();
+
+        void ReleaseAppLocks();
     }
     public interface IDocumentContractorDataViewModel<T> : IDocumentPartViewModel<T>
     {
@@ -435,7 +472,10 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
         string ReceiverCity { get; }
         void BlockReceiverEditionPosibility();
     }
-    public interface ISettlementCheck { }
+    public interface ISettlementCheck
+    {
+        bool IsSettled { get; }
+    }
     public class ContractorChangedEventArgs : EventArgs
     {
         public Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO NewContractorInfo { get; set; }
@@ -445,6 +485,7 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
         public Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO NewReceiverInfo { get; set; }
         public bool IsReceiverCopiedFromContractor { get; set; }
     }
+
 }
 namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 {
@@ -461,6 +502,8 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
         bool IsGoingIssue { get; }
         Sage.PL.Common.Interfaces.IShowMessage ShowMessageService { get; }
         Sage.PL.Users.Interfaces.Services.WorkingContext WorkingContext { get; }
+        int? Id { get; }
+        bool IsReadOnly { get; }
     }
     /// <summary>A part of a document editor: initialized with the editor, loaded from and collected into the document.</summary>
     public interface IDocumentPartViewModel<T>
@@ -469,7 +512,12 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
         void LoadData(T dto);
         void CollectData(T dto);
     }
-    public interface IDocumentAdditionalFieldsViewModel<T> : IDocumentPartViewModel<T> { }
+    public interface IDocumentAdditionalFieldsViewModel<T> : IDocumentPartViewModel<T>
+    {
+        Guid ClasificationGuid { get; set; }
+        Guid ClasificationDefGuid { get; set; }
+    }
+
 }
 namespace Sage.PL.Handel.Interfaces.ViewModels.Documents.Plugins
 {
@@ -557,5 +605,10 @@ namespace Sage.PL.Handel.Interfaces.Consts
         public static readonly Guid ForeignOrdersPositionsAdditionalFieldsClasificationGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c07");
         public static readonly Guid ForeignOrdersPositionsAdditionalFieldsClasificationDefinitionGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c08");
         public static readonly Guid WarehouseDeliveryAdditonalFieldsClasificationGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c09");
+        public static readonly Guid WarehouseDeliveryAdditionalFieldsClasificationDefinitionGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c0a");
+        public static readonly Guid InventoryDocumentsAdditonalFieldsClasificationGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c0b");
+        public static readonly Guid InventoryDocumentsAdditonalFieldsClasificationDefinitionGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c0c");
+        public static readonly Guid InventoryDocumentsPositionsAdditonalFieldsClasificationGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c0d");
+        public static readonly Guid InventoryDocumentsPositionsAdditonalFieldsClasificationDefinitionGuid = new Guid("5b0c6f6e-3c9f-4f55-8e0a-8f2b7d6a1c0e");
     }
 }

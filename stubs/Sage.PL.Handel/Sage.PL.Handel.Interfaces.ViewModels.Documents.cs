@@ -26,10 +26,9 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
         public Sage.PL.HandelBusinessLayer.Entities.DocumentType GetByDocumentCode(string code) => default;
 
         public IQueryable<Sage.PL.HandelBusinessLayer.Entities.DocumentType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => default;
+        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.DocumentType> Types { get; } = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.DocumentType>();
+
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.DocumentType> GetAll() => Types;
     }
 
-    public class CardIndexCommandParam
-    {
-        public object CurrentItem { get; set; }
-    }
 }

@@ -42,5 +42,6 @@ namespace Sage.PL.Users.Interfaces.Services
 
         public static bool VerifyAccess(this IPermissionsManager manager, List<OperationId> operations) =>
             manager.SafeVerifyAccess(operations.Select(o => o.Id).ToArray());
+
     }
 }

@@ -245,6 +245,9 @@ namespace HM.Tests
             ForeignOrderDBO IForeignOrderRepository.Get(int id) => Order;
             public int GetConnectedDueDocumentId(int saleDocumentId) => 77;
             public SaleDocumentNew GetSaleDocumentNewById(int id) => SaleForPrint;
+            public IQueryable<SaleDocumentRow> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext context) => throw new NotSupportedException();
+            IQueryable<ForeignOrderRow> IForeignOrderRepository.GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext context) => throw new NotSupportedException();
+            public OrderDocument GetOrderWithoutPosById(int id) => throw new NotSupportedException();
             public OrderDocument GetOrderById(int id) => OrderForPrint;
             public List<RelatedDocuments> GetRelatedDocumentsForDocument(int documentId, Tables table) => Related;
             public Department GetById(int id) => Department;
@@ -514,6 +517,10 @@ namespace HM.Tests
             public decimal CashLimitValue() => 15000m;
             public bool CanGetDefaultAddress() => false;
             public bool DefaultCalculateVatMethod() => false;
+            public int? Id => null;
+            public bool IsReadOnly => false;
+            public bool IsInventoryDocumentInMetadataView() => throw new NotSupportedException();
+            public Sage.PL.Handel.BusinessLayer.Enums.ContractorDataVerificationSource GetContractorDataVerificationSource() => throw new NotSupportedException();
         }
 
         /// <summary>The header that both editors share (the masters themselves hold WPF brushes), over a foreign order's positions.</summary>
