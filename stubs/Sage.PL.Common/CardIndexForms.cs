@@ -183,7 +183,7 @@ namespace Sage.PL.Common.Application
 
     /// <summary>The shell's messages (WPF message boxes).</summary>
     /// <summary>The suite's message service: DevExpress's message box.</summary>
-    public class MessageService : Sage.PL.Common.Controls.DXShowMessage
+    public class MessageService : Sage.PL.Common.Wpf.DXShowMessage
     {
     }
 

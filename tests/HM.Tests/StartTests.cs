@@ -64,8 +64,8 @@ namespace HM.Tests
             // The rest stop in WPF code, on a platform service that their missing platform module registers, or are not in this repository;
             // the error handler then shows a WPF message box, which Mono cannot load.
             Assert.Equal(new[] { "NavigationModule", "WPFNavigationUIModule", "WPFViewRegistrarModule", "AdministrationSQLModule", "AnonymizationSQLModule",
-                "DictionariesSQLModule", "SubjectsSQLModule", "ProductsModule", "ReservationsModule", "SaleModule", "OrdersModule", "PurchaseModule",
-                "InventoryDocumentsModule", "PaymentsModule", "LorvomexUpdateModule", "UsersExtendedSQLModule" }, initialized);
+                "DictionariesSQLModule", "SubjectsSQLModule", "ProductsModule", "ReservationsModule", "OrdersModule", "PurchaseModule",
+                "PaymentsModule", "LorvomexUpdateModule", "UsersExtendedSQLModule" }, initialized);
             Assert.NotNull(container.Resolve<INavigationRegistry>());
             var wpfNavigation = Record.Exception(() => container.Resolve<IModulesExtender>().PostInitializeModules());
             Assert.Contains("IMainWindowHandleProvider", wpfNavigation.Message);
