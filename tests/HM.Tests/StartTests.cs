@@ -69,6 +69,11 @@ namespace HM.Tests
             Assert.NotNull(container.Resolve<INavigationRegistry>());
             var wpfNavigation = Record.Exception(() => container.Resolve<IModulesExtender>().PostInitializeModules());
             Assert.Contains("IMainWindowHandleProvider", wpfNavigation.Message);
+
+            // The host's session opens after the start, and closing the program disposes the container: the login service that
+            // CMDependenciesModule registered leaves the host's log-on events of its session.
+            FCommonServer.OpenSession(new CSession { SessionId = "HM-START" });
+            container.Dispose();
         }
 
         [Fact]
