@@ -1,13 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data;
 using System.Data.Common;
+using System.Data.Entity;
+using System.Data.Entity.Infrastructure;
 using System.Data.Entity.Infrastructure.Interception;
 using System.Data.SqlClient;
 using System.Linq;
 using Sage.PL.App.Interfaces.DynamicDataAccess;
 using Sage.PL.App.Interfaces.Repositories;
 using Sage.PL.Common.Interfaces.CardIndex;
+using Sage.PL.Common.SQL.DAL;
 using Sage.PL.Forte.Handel.Sale.DbInterceptors;
 using Sage.PL.Forte.SaleDocuments.Module.Sources;
 using Sage.PL.Handel.BusinessLayer.DTO;
@@ -26,18 +30,123 @@ namespace HM.Tests
     /// <summary>003_DbInterceptors and 012_SagePLForteDocumentsModule: the inventory and sale modules' query sources and EF6 interceptors.</summary>
     public class InventoryAndSaleModulesTests
     {
-        #region EF6 command texts of the card indexes
+        #region The card indexes' views as EF6 maps them, and a server faked through EF6's interception
 
-        private static string Count(string view) => "SELECT \n    [GroupBy1].[A1] AS [C1]\n    FROM ( SELECT \n        COUNT(1) AS [A1]\n        FROM [HM].[" + view +
-            "] AS [Extent1]\n        WHERE [Extent1].[UserId] = @p__linq__0\n    )  AS [GroupBy1]";
+        public class Row { public int Id { get; set; } public int UserId { get; set; } }
+        public class Inventory : Row { }
+        public class InventoryWithoutGuk : Row { }
+        public class Deliveries : Row { }
+        public class SaleDocuments : Row { public string DocumentNumber { get; set; } public int trStatus { get; set; } }
+        public class ForeignOrders : Row { public string Number { get; set; } public int SettlementState { get; set; } }
 
-        private static string Top(int top, string view, string column) => $"SELECT TOP ({top}) \n    [Extent1].[Id] AS [Id], \n    [Extent1].[{column}] AS [{column}]\n    FROM [HM].[{view}] AS [Extent1]";
-
-        private static string Rewrite(IDbCommandInterceptor interceptor, string commandText)
+        [DbConfigurationType(typeof(BaseDbConfiguration))]
+        private class CardIndexes : DbContext
         {
-            var command = new SqlCommand(commandText);
-            interceptor.ReaderExecuting(command, new DbCommandInterceptionContext<DbDataReader>());
-            return command.CommandText;
+            static CardIndexes() => Database.SetInitializer<CardIndexes>(null);
+
+            public CardIndexes(DbCompiledModel model) : base(new SqlConnection("Data Source=(none)"), model, contextOwnsConnection: true) { }
+        }
+
+        /// <summary>EF6 on Mono ends the lines of its SQL with "\r\n" and "\n" mixed (on .NET Framework all "\r\n"); the
+        /// interceptors' texts have the line ends of their source files (LF here): EF6's text is given them before they compare.</summary>
+        private sealed class LineEnds : DbCommandInterceptor
+        {
+            public override void ReaderExecuting(DbCommand command, DbCommandInterceptionContext<DbDataReader> interceptionContext) =>
+                command.CommandText = command.CommandText.Replace("\r\n", "\n");
+        }
+
+        /// <summary>Answers EF6 instead of SQL Server: the connection opens without a server and each reader is an empty table
+        /// (one count of 0 for a COUNT); keeps the command text as the interceptor started after LineEnds left it.</summary>
+        private sealed class Server : DbCommandInterceptor, IDbConnectionInterceptor, IDisposable
+        {
+            private static DbCompiledModel model;
+            private readonly LineEnds lineEnds = new LineEnds();
+            private bool open;
+            private string text;
+
+            public Server(Action startInterceptor)
+            {
+                DbInterception.Add(lineEnds);
+                startInterceptor();
+                DbInterception.Add(this);
+            }
+
+            public void Dispose()
+            {
+                DbInterception.Remove(this);
+                DbInterception.Remove(lineEnds);
+            }
+
+            public string Sql<T>(Func<IQueryable<T>, object> query) where T : class
+            {
+                if (model == null)
+                {
+                    DbConfiguration.LoadConfiguration(typeof(CardIndexes));
+                    var builder = new DbModelBuilder();
+                    builder.Entity<Inventory>().ToTable("InventoryDocumentsCardIndexView", "HM");
+                    builder.Entity<InventoryWithoutGuk>().ToTable("InventoryDocumentsCardIndexViewWithoutGUK", "HM");
+                    builder.Entity<Deliveries>().ToTable("DeliveryDocumentsCardIndexView", "HM");
+                    builder.Entity<SaleDocuments>().ToTable("SaleDocumentsCardIndexView", "HM");
+                    builder.Entity<ForeignOrders>().ToTable("ForeignOrdersCardIndexView", "HM");
+                    model = builder.Build(new DbProviderInfo("System.Data.SqlClient", "2008")).Compile();
+                }
+                using (var context = new CardIndexes(model))
+                    query(context.Set<T>());
+                return text;
+            }
+
+            public override void ReaderExecuting(DbCommand command, DbCommandInterceptionContext<DbDataReader> interceptionContext)
+            {
+                text = command.CommandText;
+                var table = new DataTable();
+                if (text.Contains("COUNT(1)"))
+                {
+                    table.Columns.Add("C1", typeof(int));
+                    table.Rows.Add(0);
+                }
+                interceptionContext.Result = table.CreateDataReader();
+            }
+
+            public void Opening(DbConnection connection, DbConnectionInterceptionContext interceptionContext) => Change(connection, interceptionContext, ConnectionState.Open);
+            public void Closing(DbConnection connection, DbConnectionInterceptionContext interceptionContext) => Change(connection, interceptionContext, ConnectionState.Closed);
+
+            /// <summary>EF6 follows the store connection's state through its StateChange event, which SqlConnection raises only when it really opens.</summary>
+            private void Change(DbConnection connection, DbConnectionInterceptionContext interceptionContext, ConnectionState state)
+            {
+                interceptionContext.SuppressExecution();
+                open = state == ConnectionState.Open;
+                var raise = typeof(DbConnection).GetMethod("OnStateChange", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                raise.Invoke(connection, new object[] { new StateChangeEventArgs(open ? ConnectionState.Closed : ConnectionState.Open, state) });
+            }
+
+            public void StateGetting(DbConnection connection, DbConnectionInterceptionContext<ConnectionState> interceptionContext) { if (open) interceptionContext.Result = ConnectionState.Open; }
+            public void BeganTransaction(DbConnection connection, BeginTransactionInterceptionContext interceptionContext) { }
+            public void BeginningTransaction(DbConnection connection, BeginTransactionInterceptionContext interceptionContext) { }
+            public void Closed(DbConnection connection, DbConnectionInterceptionContext interceptionContext) { }
+            public void ConnectionStringGetting(DbConnection connection, DbConnectionInterceptionContext<string> interceptionContext) { }
+            public void ConnectionStringGot(DbConnection connection, DbConnectionInterceptionContext<string> interceptionContext) { }
+            public void ConnectionStringSetting(DbConnection connection, DbConnectionPropertyInterceptionContext<string> interceptionContext) { }
+            public void ConnectionStringSet(DbConnection connection, DbConnectionPropertyInterceptionContext<string> interceptionContext) { }
+            public void ConnectionTimeoutGetting(DbConnection connection, DbConnectionInterceptionContext<int> interceptionContext) { }
+            public void ConnectionTimeoutGot(DbConnection connection, DbConnectionInterceptionContext<int> interceptionContext) { }
+            public void DatabaseGetting(DbConnection connection, DbConnectionInterceptionContext<string> interceptionContext) { }
+            public void DatabaseGot(DbConnection connection, DbConnectionInterceptionContext<string> interceptionContext) { }
+            public void DataSourceGetting(DbConnection connection, DbConnectionInterceptionContext<string> interceptionContext) { }
+            public void DataSourceGot(DbConnection connection, DbConnectionInterceptionContext<string> interceptionContext) { }
+            public void Disposing(DbConnection connection, DbConnectionInterceptionContext interceptionContext) { }
+            public void Disposed(DbConnection connection, DbConnectionInterceptionContext interceptionContext) { }
+            public void EnlistingTransaction(DbConnection connection, EnlistTransactionInterceptionContext interceptionContext) { }
+            public void EnlistedTransaction(DbConnection connection, EnlistTransactionInterceptionContext interceptionContext) { }
+            public void Opened(DbConnection connection, DbConnectionInterceptionContext interceptionContext) { }
+            public void ServerVersionGetting(DbConnection connection, DbConnectionInterceptionContext<string> interceptionContext) { }
+            public void ServerVersionGot(DbConnection connection, DbConnectionInterceptionContext<string> interceptionContext) { }
+            public void StateGot(DbConnection connection, DbConnectionInterceptionContext<ConnectionState> interceptionContext) { }
+        }
+
+        private static string Count<T>(Server server) where T : Row
+        {
+            var userId = 7;
+            return server.Sql<T>(rows => rows.Where(r => r.UserId == userId).Count());
         }
 
         #endregion
@@ -45,33 +154,37 @@ namespace HM.Tests
         [Fact]
         public void InventoryCountIsCountedOnTheDocumentsTableWithTheUsersRights()
         {
-            var interceptor = new InventoryDocumentsCountQueryInterceptor();
-
-            var count = Rewrite(interceptor, Count("InventoryDocumentsCardIndexView"));
-            Assert.StartsWith("Select COUNT(1) as [C1] FROM HM.MG INNER JOIN HM.AppUserWarehouses", count);
-            Assert.Contains("SSCommon.STGukView", count);
-            Assert.Contains("typ=201", count);
-            Assert.DoesNotContain("STGukView", Rewrite(interceptor, Count("InventoryDocumentsCardIndexViewWithoutGUK")));
-            Assert.Equal(Count("DeliveryDocumentsCardIndexView"), Rewrite(interceptor, Count("DeliveryDocumentsCardIndexView")));
+            using (var server = new Server(InventoryDocumentsCountQueryInterceptor.Initialize))
+            {
+                var count = Count<Inventory>(server);
+                Assert.StartsWith("Select COUNT(1) as [C1] FROM HM.MG INNER JOIN HM.AppUserWarehouses", count);
+                Assert.Contains("SSCommon.STGukView", count);
+                Assert.Contains("typ=201", count);
+                var withoutGuk = Count<InventoryWithoutGuk>(server);
+                Assert.StartsWith("Select COUNT(1) as [C1] FROM HM.MG", withoutGuk);
+                Assert.DoesNotContain("STGukView", withoutGuk);
+                Assert.Contains("FROM [HM].[DeliveryDocumentsCardIndexView] AS [Extent1]", Count<Deliveries>(server));
+            }
         }
 
         [Fact]
         public void SaleCardIndexQueriesAreCountedOnTheirTablesHintedAndSwappedToTheViewsWithoutTransfers()
         {
-            var interceptor = new CardIndexQueryInterceptor();
+            using (var server = new Server(CardIndexQueryInterceptor.Initialize))
+            {
+                Assert.Contains("FROM HM.DK INNER JOIN HM.AppUserDepartments", Count<SaleDocuments>(server));
+                Assert.Contains("FROM HM.ZO INNER JOIN HM.AppUserDepartments", Count<ForeignOrders>(server));
 
-            Assert.Contains("FROM HM.DK INNER JOIN HM.AppUserDepartments", Rewrite(interceptor, Count("SaleDocumentsCardIndexView")));
-            Assert.Contains("FROM HM.ZO INNER JOIN HM.AppUserDepartments", Rewrite(interceptor, Count("ForeignOrdersCardIndexView")));
+                var page = server.Sql<SaleDocuments>(rows => rows.OrderBy(d => d.Id).Select(d => new { d.Id, d.DocumentNumber }).Take(50).ToList());
+                Assert.Contains("[HM].[SaleDocumentsCardIndexWithoutTrView]", page);
+                Assert.EndsWith("OPTION(USE HINT('DISABLE_OPTIMIZER_ROWGOAL'))", page);
 
-            var page = Rewrite(interceptor, Top(50, "SaleDocumentsCardIndexView", "DocumentNumber"));
-            Assert.Contains("[HM].[SaleDocumentsCardIndexWithoutTrView]", page);
-            Assert.EndsWith("OPTION(USE HINT('DISABLE_OPTIMIZER_ROWGOAL'))", page);
-
-            var withTransfers = Top(500, "SaleDocumentsCardIndexView", "trStatus");
-            Assert.Equal(withTransfers, Rewrite(interceptor, withTransfers));
-            Assert.Contains("[HM].[ForeignOrdersCardIndexWithoutTrView]", Rewrite(interceptor, Top(500, "ForeignOrdersCardIndexView", "Number")));
-            var settled = Top(500, "ForeignOrdersCardIndexView", "SettlementState");
-            Assert.Equal(settled, Rewrite(interceptor, settled));
+                var withTransfers = server.Sql<SaleDocuments>(rows => rows.OrderBy(d => d.Id).Take(500).ToList());
+                Assert.Contains("[HM].[SaleDocumentsCardIndexView]", withTransfers);
+                Assert.DoesNotContain("OPTION", withTransfers);
+                Assert.Contains("[HM].[ForeignOrdersCardIndexWithoutTrView]", server.Sql<ForeignOrders>(rows => rows.OrderBy(d => d.Id).Select(d => new { d.Id, d.Number }).Take(500).ToList()));
+                Assert.Contains("[HM].[ForeignOrdersCardIndexView]", server.Sql<ForeignOrders>(rows => rows.OrderBy(d => d.Id).Take(500).ToList()));
+            }
         }
 
         #region The platform of the query sources
