@@ -43,6 +43,13 @@ namespace Sage.PL.Common.Application
         {
         }
 
+        /// <summary>After the modules, the ones that registered themselves are post-initialized.</summary>
+        protected override void InitializeModules()
+        {
+            base.InitializeModules();
+            Container.Resolve<IModulesExtender>().PostInitializeModules();
+        }
+
         protected override void ConfigureContainer()
         {
             base.ConfigureContainer();

@@ -67,6 +67,7 @@ namespace HM.Tests
                 "DictionariesSQLModule", "SubjectsSQLModule", "ProductsModule", "ReservationsModule", "OrdersModule", "PurchaseModule",
                 "PaymentsModule", "LorvomexUpdateModule", "UsersExtendedSQLModule" }, initialized);
             Assert.NotNull(container.Resolve<INavigationRegistry>());
+            // Then, as the bootstrapper does after the modules, the ones that registered themselves are post-initialized.
             var wpfNavigation = Record.Exception(() => container.Resolve<IModulesExtender>().PostInitializeModules());
             Assert.Contains("IMainWindowHandleProvider", wpfNavigation.Message);
 
