@@ -70,7 +70,6 @@ namespace Contacts.BusinessLayer.Model
         public int? ContractorId { get; set; }
         public int OwnerId { get; set; }
         public bool IsActive { get; set; }
-        public string Notes { get; set; }
         public bool IsContactDirty { get; set; }
         public Address Address { get; set; }
         public ObservableCollection<Connection> Connections { get; set; }

@@ -69,7 +69,6 @@ namespace Lorvomex.Common.DAL
         }
 
         public SSLogic Logic { get; }
-        public IReadOnlyList<ICondition> Parts => parts;
 
         /// <summary>Checks a row; <paramref name="columnValue"/> gives the value of a column (<see cref="Column"/>) of the row.</summary>
         public virtual bool Matches(Func<object, object> columnValue)

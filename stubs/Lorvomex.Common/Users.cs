@@ -97,7 +97,6 @@ namespace Lorvomex.Common.Users
         private static readonly List<IUser> users = new List<IUser>();
         private static readonly List<IIdentifier> withAllRights = new List<IIdentifier>();
 
-        public static IResult AddUser(IUser user) => SaveUser(user);
 
         public static IResult SaveUser(IUser user)
         {
@@ -119,7 +118,6 @@ namespace Lorvomex.Common.Users
             return CResult.New(nameof(AddAllRights));
         }
 
-        public static bool HasAllRights(IIdentifier userId) => withAllRights.Contains(userId);
     }
 
     /// <summary>The log-on of the session's user: handlers run in order and may refuse.</summary>
@@ -157,7 +155,6 @@ namespace Lorvomex.Common.Users
             return Raise(UserLoggedOff, result);
         }
 
-        public static void RequireLogin() => LoginRequiredInt?.Invoke(null, EventArgs.Empty);
 
         private static CResult Raise(ResultEventHandler<EventArgs> handlers, CResult result)
         {

@@ -150,18 +150,12 @@ namespace Sage.PL.Common.Styles.Generic.Behaviors
 
 namespace Sage.PL.Common.Application
 {
-    /// <summary>What the running program is: its container, whether the host runs it over OLE, and its licence code.</summary>
+    /// <summary>What the running program is: its licence code (the container and the OLE flag are read by nothing here).</summary>
     public class RuntimeContext : IRuntimeContext
     {
         public RuntimeContext(IUnityContainer container, bool isOleVersion)
         {
-            Container = container;
-            IsOleVersion = isOleVersion;
         }
-
-        public IUnityContainer Container { get; }
-
-        public bool IsOleVersion { get; }
 
         public string ModuleLicenceCode { get; set; }
     }

@@ -23,33 +23,29 @@ namespace Sage.PL.Common.Metadata.API.Repositories
 {
     public class DocumentsKindsRepository : global::Sage.PL.Handel.Interfaces.Repositories.IDocumentsKindsRepository
     {
-        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.DocumentsKinds> GetDocumentKindForOrderDocument(int kindId) => default;
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.DocumentsKinds> GetDocumentKindForOrderDocument(int kindId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.DocumentsKinds> GetDocumentKindForSaleDocument(int kindId) => default;
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.DocumentsKinds> GetDocumentKindForSaleDocument(int kindId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class RegistryRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICashRegistryRepository
     {
-        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.CashRegistry> items = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.CashRegistry>();
+        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.CashRegistry> GetAll() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.CashRegistry> GetAll() => items;
-
-        public int GetDefaultRegistry(int userId) => default;
+        public int GetDefaultRegistry(int userId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class PaymentFormRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IPaymentFormRepository
     {
-        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.PaymentForm> items = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.PaymentForm>();
+        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.PaymentForm> GetAll() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.PaymentForm> GetAll() => items;
+        public PaymentForm GetById(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public PaymentForm GetById(int id) => default;
+        public PaymentForm GetByKlient(int klient) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public PaymentForm GetByKlient(int klient) => default;
+        public int? GetDefaultPaymentForm(int userId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public int? GetDefaultPaymentForm(int userId) => default;
-
-        public int? GetFormRegisterType(int klient) => default;
+        public int? GetFormRegisterType(int klient) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class RelatedDocumentsRepository : global::Sage.PL.Handel.Interfaces.Repositories.IRelatedDocumentsRepository
@@ -57,7 +53,7 @@ namespace Sage.PL.Common.Metadata.API.Repositories
         public global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.RelatedDocuments> GetRelatedDocumentsForDocument(int documentId, global::Sage.PL.Handel.Interfaces.Enums.Tables table) =>
             new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.RelatedDocuments>();
 
-        public List<Sage.PL.App.Interfaces.Services.IAppLock> LockDocumentWithRelatedDocuments(int documentId, Sage.PL.Handel.Interfaces.Enums.Tables table, Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => default;
+        public List<Sage.PL.App.Interfaces.Services.IAppLock> LockDocumentWithRelatedDocuments(int documentId, Sage.PL.Handel.Interfaces.Enums.Tables table, Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
         public void ReleaseDocumentsLocks(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext, List<Sage.PL.App.Interfaces.Services.IAppLock> locks)
         {
@@ -74,9 +70,7 @@ namespace Sage.PL.Common.Metadata.API.Repositories
 
     public class CountryRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICountryRepository
     {
-        private readonly global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.Country> items = new global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.Country>();
-
-        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.Country> GetAll() => items;
+        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.Country> GetAll() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class NotesRepository : global::Sage.PL.Common.Business.Interfaces.Tags.Repositories.INotesRepository

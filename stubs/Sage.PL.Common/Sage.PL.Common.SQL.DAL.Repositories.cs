@@ -71,14 +71,12 @@ namespace Sage.PL.Common.SQL.DAL.Repositories
 
     public class ProvinceRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IProvinceRepository
     {
-        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Province> items = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Province>();
-
-        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Province> GetAll() => items;
+        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Province> GetAll() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class CityRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICityRepository
     {
-        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.City> GetAll() => default;
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.City> GetAll() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class UserLoginWithNamesRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IUserLoginWithNamesRepository

@@ -159,7 +159,6 @@ namespace Sage.PL.Handel.BusinessLayer.Entities
     {
         public int Id { get; set; }
         public double? NumericValue { get; set; }
-        public string TextValue { get; set; }
     }
 }
 namespace Sage.PL.Handel.BusinessLayer.Entities.Pricing

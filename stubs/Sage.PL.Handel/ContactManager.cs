@@ -82,7 +82,6 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
         public ObservableCollection<TPosition> SelectedPositions { get; } = new ObservableCollection<TPosition>();
         public event Action<ICollection<AdditionalField>> PositionsAdditionalFieldsAdded;
 
-        public void AddAdditionalFields(ICollection<AdditionalField> fields) => PositionsAdditionalFieldsAdded?.Invoke(fields);
     }
 
     /// <summary>The contractor and receiver of a document, incidental ones included.</summary>

@@ -81,7 +81,7 @@ namespace Sage.PL.Handel.ApplicationLayer.Services
 
     public class DocumentRelatedDataInfoService : global::Sage.PL.Handel.Interfaces.Services.Documents.IDocumentRelatedDataInfoService
     {
-        public Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO GetDocumentProductInfoDTO(int productId) => default;
+        public Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO GetDocumentProductInfoDTO(int productId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class ContractorStatusCheckerService : global::Sage.PL.Handel.Interfaces.Services.IContractorStatusCheckerService

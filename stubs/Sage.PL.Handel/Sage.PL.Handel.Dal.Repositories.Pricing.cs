@@ -27,9 +27,9 @@ namespace Sage.PL.Handel.Dal.Repositories.Pricing
 
     public class SellingPriceTypesRepository : global::Sage.PL.Handel.Interfaces.Repositories.Pricing.ISellingPriceTypesRepository
     {
-        public IQueryable<Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => default;
-        public Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType GetById(int id) => default;
-        public bool IsIndividualSelingPriceForContractorActive(int contractorId, int productId) => default;
+        public IQueryable<Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType GetById(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public bool IsIndividualSelingPriceForContractorActive(int contractorId, int productId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class PricingDbContextFactory : global::Sage.PL.Handel.Interfaces.Repositories.Pricing.IPricingDbContextFactory

@@ -33,16 +33,12 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class ContractorTypeRepository : ICardIndexKindRepository<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.ContractorKind>, global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorKindRepository
     {
-        private readonly global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.ContractorKind> items = new global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.ContractorKind>();
-
-        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.ContractorKind> GetAll() => items;
+        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.ContractorKind> GetAll() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class ContractorCatalogsRepository : ICardIndexCatalogRepository<global::Sage.PL.Subjects.Interfaces.Contractors.DTO.ContractorsCardIndexDTO>, global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorCatalogsRepository
     {
-        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorCatalog> items = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorCatalog>();
-
-        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorCatalog> GetAll() => items;
+        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorCatalog> GetAll() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class ForeignCodeRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IForeignCodeRepository
@@ -93,7 +89,7 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class CurrenciesRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICurrenciesRepository
     {
-        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.Currency> GetAll() => default;
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.Currency> GetAll() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class FieldLookupRepository : global::Sage.PL.Handel.Interfaces.Repositories.IFieldLookupRepository
@@ -106,21 +102,21 @@ namespace Sage.PL.Handel.Dal.Repositories
         public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.IAccountingScheme> GetAccountingSchemeLookup(global::Sage.PL.Handel.Interfaces.Repositories.AccountingSchemeOwner.AccountingSchemeOwnerName owner, string accountingPattern, int? documentTypeId) =>
             new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.IAccountingScheme>();
 
-        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetOrderKindLookup(int documentCharacterId) => default;
+        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetOrderKindLookup(int documentCharacterId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetSalesDocKindLookup(int documentCharacterId) => default;
+        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetSalesDocKindLookup(int documentCharacterId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetTagLookupByTagOwner(TagOwner.OwnerName owner, string tag) => default;
+        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetTagLookupByTagOwner(TagOwner.OwnerName owner, string tag) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class CatalogLookupRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICatalogLookupRepository
     {
-        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.CatalogLookup> GetCatalogLookupById(int rootId) => default;
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.CatalogLookup> GetCatalogLookupById(int rootId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class DocumentsTypesDescriptionsRepository : global::Sage.PL.Handel.Interfaces.Repositories.IDocumentsTypesDescriptionsRepository
     {
-        public IQueryable<Sage.PL.HandelBusinessLayer.Entities.DocumentsTypesDescriptions> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => default;
+        public IQueryable<Sage.PL.HandelBusinessLayer.Entities.DocumentsTypesDescriptions> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
         public void SaveDocumentsTypesDescriptions(string description, char documentType)
         {
@@ -129,7 +125,7 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class ContractorPostOfficeAddressesRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorPostOfficeAddressesRepository
     {
-        public IQueryable<Sage.PL.HandelBusinessLayer.Entities.ContractorPostOfficeAddresses> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => default;
+        public IQueryable<Sage.PL.HandelBusinessLayer.Entities.ContractorPostOfficeAddresses> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class OrderRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IOrderRepository
@@ -138,7 +134,7 @@ namespace Sage.PL.Handel.Dal.Repositories
 
         public global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderById(int id) => items.TryGetValue(id, out var item) ? item : null;
 
-        public short GetOrderStateById(int id) => default;
+        public short GetOrderStateById(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
         public global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderWithoutPosById(int id) => GetOrderById(id);
     }
 
@@ -156,7 +152,7 @@ namespace Sage.PL.Handel.Dal.Repositories
     public class SaleDocumentRepository : IRepositoryWithCatalogs<global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentListDto>, global::Sage.PL.Handel.Interfaces.Repositories.Sales.ISaleDocumentRepository
     {
         /// <summary>The issue date of the newest sale document; none is stored here.</summary>
-        public global::System.DateTime? GetLatestDocumentIssueDate() => null;
+        public global::System.DateTime? GetLatestDocumentIssueDate() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
         public global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.Repositories.Sales.SaleDocumentRow> Rows { get; } = new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.Repositories.Sales.SaleDocumentRow>();
 
@@ -171,13 +167,13 @@ namespace Sage.PL.Handel.Dal.Repositories
         public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO> GetCartPositionReservations(global::System.Guid positionGuid) =>
             new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO>();
 
-        public global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentNew GetSaleDocumentNewById(int id) => null;
+        public global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentNew GetSaleDocumentNewById(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public decimal GetDocumentAmountToPay(int id) => default;
+        public decimal GetDocumentAmountToPay(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public decimal? GetDocumentPaymentsSum(int id) => default;
+        public decimal? GetDocumentPaymentsSum(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO GetSaleDocumentCurrentData(int id) => default;
+        public Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO GetSaleDocumentCurrentData(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class SalePositionRepository : global::Sage.PL.Handel.Interfaces.Repositories.Sales.ISalePositionRepository
@@ -194,7 +190,7 @@ namespace Sage.PL.Handel.Dal.Repositories
 
         public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.Inventory> GetAll() => inventories;
 
-        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.Inventory> GetAllUserInventories(int userId) => default;
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.Inventory> GetAllUserInventories(int userId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class InventorySettlementsRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Inventories.IInventorySettlementsRepository
@@ -207,7 +203,7 @@ namespace Sage.PL.Handel.Dal.Repositories
 
         public global::Sage.PL.Handel.BusinessLayer.Entities.Department GetById(int id) => items.TryGetValue(id, out var item) ? item : null;
 
-        public IEnumerable<Sage.PL.Handel.BusinessLayer.Entities.Department> GetAllUserDepartments(int userId) => default;
+        public IEnumerable<Sage.PL.Handel.BusinessLayer.Entities.Department> GetAllUserDepartments(int userId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class InventoryDocumentsRepository : global::Sage.PL.Handel.Interfaces.Repositories.Inventories.IInventoryDocumentsRepository, IRepositoryWithCatalogs<global::Sage.PL.Handel.Interfaces.DTO.InventoryDocumentCardIndexDTO>
@@ -251,7 +247,7 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class BankAccountsRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IBankAccountsRepository
     {
-        public Sage.PL.HandelBusinessLayer.Entities.BankAccount GetById(int id) => default;
+        public Sage.PL.HandelBusinessLayer.Entities.BankAccount GetById(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class KindSaleRepository : global::Sage.PL.Handel.Interfaces.Repositories.Sales.IKindSaleRepository
@@ -307,8 +303,6 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class SellingPriceTypesRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.ISellingPriceTypesRepository, global::Sage.PL.HandelBusinessLayer.Interfaces.Navigators.ISellingPriceTypesNavigator
     {
-        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Prices.SellingPriceType> items = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Prices.SellingPriceType>();
-
-        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.Prices.SellingPriceType> GetActiveSellingPriceTypes() => items;
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.Prices.SellingPriceType> GetActiveSellingPriceTypes() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 }

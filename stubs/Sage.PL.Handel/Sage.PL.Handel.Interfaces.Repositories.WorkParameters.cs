@@ -1,25 +1,23 @@
-// Stand-in for the suite's Sage.PL.Handel.Interfaces.Repositories.WorkParameters: declarations that the first commit uses.
+// Stand-in for the suite's Sage.PL.Handel.Interfaces.Repositories.WorkParameters: the work parameters are the company database's, which no server here holds.
 
 namespace Sage.PL.Handel.Interfaces.Repositories.WorkParameters
 {
     public class WorkParametersRepository : global::Sage.PL.Common.Business.Interfaces.Tags.Repositories.IParametersRepository, IWorkParametersRepository
     {
-        private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.BusinessLayer.Entities.WorkParameter> parameters = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.BusinessLayer.Entities.WorkParameter>();
+        public global::Sage.PL.Handel.BusinessLayer.Entities.WorkParameter GetParameterById(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public global::Sage.PL.Handel.BusinessLayer.Entities.WorkParameter GetParameterById(int id) => parameters.TryGetValue(id, out var parameter) ? parameter : null;
+        public bool IssueDatePrices() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public bool IssueDatePrices() => false;
+        public bool ContractorPrices() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public bool ContractorPrices() => false;
+        public decimal CashLimitValue() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public decimal CashLimitValue() => 0m;
+        public bool CanGetDefaultAddress() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public bool CanGetDefaultAddress() => default;
+        public bool DefaultCalculateVatMethod() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public bool IsInventoryDocumentInMetadataView() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public bool DefaultCalculateVatMethod() => default;
-        public bool IsInventoryDocumentInMetadataView() => false;
-
-        public global::Sage.PL.Handel.BusinessLayer.Enums.ContractorDataVerificationSource GetContractorDataVerificationSource() => global::Sage.PL.Handel.BusinessLayer.Enums.ContractorDataVerificationSource.None;
+        public global::Sage.PL.Handel.BusinessLayer.Enums.ContractorDataVerificationSource GetContractorDataVerificationSource() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
     }
 
     public class AdvanceInvoiceProcess

@@ -23,9 +23,9 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 {
     public class DocumentTypeRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IDocumentTypeRepository
     {
-        public Sage.PL.HandelBusinessLayer.Entities.DocumentType GetByDocumentCode(string code) => default;
+        public Sage.PL.HandelBusinessLayer.Entities.DocumentType GetByDocumentCode(string code) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
 
-        public IQueryable<Sage.PL.HandelBusinessLayer.Entities.DocumentType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => default;
+        public IQueryable<Sage.PL.HandelBusinessLayer.Entities.DocumentType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
         public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.DocumentType> Types { get; } = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.DocumentType>();
 
         public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.DocumentType> GetAll() => Types;

@@ -378,7 +378,7 @@ namespace HM.Tests
         public void ProvidersCompleteTheRelatedObjectsOfTheDocumentsTheyRead()
         {
             var sentBy = new CIdentifier(Guid.NewGuid());
-            Lorvomex.Common.Users.FUsers.AddUser(new Lorvomex.Common.Users.CUser(sentBy, "jkowalski"));
+            Lorvomex.Common.Users.FUsers.SaveUser(new Lorvomex.Common.Users.CUser(sentBy, "jkowalski"));
             var stored = new Document { Id = new CIdentifier(Guid.NewGuid()), TypeId = new CIdentifier(H.Types.Own.SaleDocuments.Guid) };
             stored.SetClassifiableDocumentAttributeValue(H.Dimensions.InvoiceKind.Guid, H.Classifications.SaleDocuments.Guid, new CIdentifier(VatKind.GuidId));
             stored.SetClassifiableDocumentAttributeValue(H.Dimensions.SentBy.Guid, H.Classifications.SaleDocuments.Guid, sentBy.GuidId);

@@ -127,7 +127,6 @@ namespace DevExpress.Xpf.Grid
         public bool IsValid { get; set; } = true;
     }
 
-    public delegate void GridRowValidationEventHandler(object sender, GridRowValidationEventArgs e);
 
     public class FocusedRowChangedEventArgs : RoutedEventArgs
     {
@@ -184,7 +183,6 @@ namespace DevExpress.Xpf.Grid
         public event CellValueChangedEventHandler CellValueChanged;
         public event InitNewRowEventHandler InitNewRow;
         public event InvalidRowExceptionEventHandler InvalidRowException;
-        public event GridRowValidationEventHandler ValidateRow;
         public event FocusedRowChangedEventHandler FocusedRowChanged;
         public event FilterPopupEventHandler ShowFilterPopup;
     }
