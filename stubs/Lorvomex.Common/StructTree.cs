@@ -39,7 +39,6 @@ namespace Lorvomex.Common.StructTree.Struct
 
     public static class FElements
     {
-        private static readonly Dictionary<int, Guid> elementGuids = new Dictionary<int, Guid>();
         private static readonly List<IElement> elements = new List<IElement>();
 
         public static IResult AddElement(IElement element)
@@ -49,25 +48,28 @@ namespace Lorvomex.Common.StructTree.Struct
             return new CResult("FElements.AddElement");
         }
 
+        /// <summary>The first element kept that matches; null when there is none.</summary>
+        internal static IElement FindElement(Predicate<IElement> match)
+        {
+            lock (elements)
+                return elements.Find(match);
+        }
+
         /// <summary>Finds a dictionary element by its guid (or int) id; null when there is none.</summary>
         public static IResult GetElement(IIdentifier id, out IElement element)
         {
-            lock (elements)
-                element = elements.Find(e => id.GuidId != Guid.Empty ? e.Id.GuidId == id.GuidId : e.Id.IntId == id.IntId);
+            element = FindElement(e => id.GuidId != Guid.Empty ? e.Id.GuidId == id.GuidId : e.Id.IntId == id.IntId);
             return new CResult("FElements.GetElement");
         }
 
+        /// <summary>The guid of the element kept with this int id.</summary>
         public static IResult GetElementGuidFromId(int id, out Guid guid)
         {
-            lock (elementGuids)
-            {
-                if (!elementGuids.TryGetValue(id, out guid))
-                {
-                    guid = Guid.NewGuid();
-                    elementGuids[id] = guid;
-                }
-            }
-            return new CResult("FElements.GetElementGuidFromId");
+            var element = FindElement(e => e.Id.IntId == id);
+            guid = element?.Id.GuidId ?? Guid.Empty;
+            return element == null
+                ? CResult.Failed("FElements.GetElementGuidFromId", $"Nie znaleziono elementu {id}.")
+                : new CResult("FElements.GetElementGuidFromId");
         }
     }
 }

@@ -407,7 +407,10 @@ namespace Lorvomex.Common.Subjects.Contractors
             GetContractor(contractorId, out var contractor);
             if (contractor == null)
                 return CResult.Failed("FContractors.SetZnacznikKh", $"Nie znaleziono kontrahenta {contractorId.IntId}.");
-            contractor.ZnacznikKh = new CElement(new CIdentifier()) { Shortcut = markerShortcut };
+            var marker = FElements.FindElement(e => e.Shortcut == markerShortcut);
+            if (marker == null)
+                return CResult.Failed("FContractors.SetZnacznikKh", $"Nie znaleziono znacznika {markerShortcut}.");
+            contractor.ZnacznikKh = marker;
             return new CResult("FContractors.SetZnacznikKh");
         }
 

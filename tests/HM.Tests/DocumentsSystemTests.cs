@@ -85,6 +85,18 @@ namespace HM.Tests
         }
 
         [Fact]
+        public void UpdateGivesASentDocumentWithoutAStoredStateItsPaperState()
+        {
+            var stored = new Document { TypeId = new CIdentifier(H.Types.Own.SaleDocuments.Guid) };
+            stored.SetClassifiableDocumentAttributeValue(H.Dimensions.IsSent.Guid, H.Classifications.SaleDocuments.Guid, true);
+            var sale = new SaleDocument(stored);
+
+            Assert.True(new SaleDocumentProvider().UpdateDocument(sale, Reader(Invoice(Guid.NewGuid(), "FS 2/2024"))).Success);
+            Assert.False(sale.IsSent);
+            Assert.Equal(H.Dictionaries.Statuses.Elements.Paper.Guid, sale.ExternalStateId.GuidId);
+        }
+
+        [Fact]
         public void PurchaseDocumentIsImportedWithItsIssuerReceiptDateAndOwnNumber()
         {
             PurchaseDocumentCreatedByRecipientManager.SetPurchaseDocumentCreatedByRecipient(true);
@@ -372,6 +384,17 @@ namespace HM.Tests
 
             Assert.Equal("Błąd podpisu", declaration.RejectReason);
             Assert.Equal(new DateTime(2024, 4, 25), declaration.ConfirmationDate);
+        }
+
+        [Fact]
+        public void KindGivenByItsIntIdIsReadBackByTheProvider()
+        {
+            FElements.AddElement(new CElement(new CIdentifier(4015, Guid.NewGuid())) { Title = "Faktura marża" });
+            var sale = new SaleDocument { Id = new CIdentifier(Guid.NewGuid()), KindId = new CIdentifier(4015) };
+            FDocuments.SaveDocument(sale);
+
+            Assert.True(new SaleDocumentProvider().GetDocument(sale.Id, out var read).Success);
+            Assert.Equal("Faktura marża", ((SaleDocument)read).Kind.Title);
         }
 
         [Fact]

@@ -16,6 +16,7 @@ namespace HM.Tests
         [Fact]
         public void GridLayoutIsSavedToXmlAndReadBackWithoutTheIgnoredMembers()
         {
+            // the repository writes beside the running exe: here the SDK's test host, not the program whose build makes Resources
             Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Environment.GetCommandLineArgs()[0]), "Resources"));
             var repository = new ColumnDescriptionRepository();
             var description = new GridDescriptionDTO();

@@ -4,7 +4,7 @@ using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using System.Linq;
 using Lorvomex.Common.Defs;
-using FContractors = Lorvomex.Common.Subjects.Contractors.FContractors;
+using Lorvomex.Common.StructTree.Struct;
 using Sage.PL.App.Interfaces;
 using Sage.PL.App.Interfaces.DynamicDataAccess;
 using Sage.PL.Common.Business.Interfaces.Tags.DTO;
@@ -22,6 +22,13 @@ namespace HM.Tests
     /// <summary>004_Application: the contractors repository, tags, the white-list check logs and the card-index sources.</summary>
     public class SubjectsDalTests
     {
+        static SubjectsDalTests()
+        {
+            // the platform's dictionaries: the catalog and the kind that NewContractor gives
+            FElements.AddElement(new CElement(new CIdentifier(7, Guid.NewGuid())) { Title = "Hurtownie" });
+            FElements.AddElement(new CElement(new CIdentifier(3, Guid.NewGuid())) { Title = "Odbiorca" });
+        }
+
         private class ApplicationInfo : IApplicationInfo
         {
             public string ModuleCode => "HM";
@@ -78,6 +85,20 @@ namespace HM.Tests
             repository.SaveContractor(read);
             Assert.Equal(SubjectChangeType.Updated, changes.Last().ChangeType);
             Assert.Equal(contractor.Id, changes.Last().ContractorIds.Single());
+        }
+
+        [Fact]
+        public void BankAccountNamesSurviveAReadAndSave()
+        {
+            var repository = new ContractorsRepository(new ApplicationInfo());
+            var contractor = NewContractor("Epsilon", "");
+            contractor.BankAccounts.Add(new BankAccount { AccountName = "VAT", AccountNo = "PL 27 1140 2004 0000 3002 0135 5387", IsVatAccount = true });
+            contractor.BankAccounts[0].AccountName = "PLN";
+            repository.SaveContractor(contractor);
+
+            repository.SaveContractor(repository.GetContractor(contractor.Id));
+
+            Assert.Equal(new[] { "PLN", "VAT" }, repository.GetContractor(contractor.Id).BankAccounts.Select(a => a.AccountName));
         }
 
         [Fact]
@@ -142,12 +163,12 @@ namespace HM.Tests
             Assert.Equal(new[] { "VIP", "OLD" }, repository.GetAllTags().Select(t => t.Name));
             Assert.Equal("Ważny klient", repository.GetAvailableTags().Single().Description);
 
+            FElements.AddElement(new CElement(new CIdentifier(21, Guid.NewGuid())) { Shortcut = " VIP " });
             var contractors = new ContractorsRepository(new ApplicationInfo());
             var contractor = NewContractor("Delta", "");
             contractors.SaveContractor(contractor);
             repository.SetTags(new[] { contractor.Id, -1 }, "VIP");
-            FContractors.GetContractor(new CIdentifier(contractor.Id), out var stored);
-            Assert.Equal(" VIP ", stored.ZnacznikKh.Shortcut);
+            Assert.Equal(21, contractors.GetContractor(contractor.Id).MarkerId);
 
             tags.RequestCleanup("Product");
             tags.RequestCleanup("Contractor");

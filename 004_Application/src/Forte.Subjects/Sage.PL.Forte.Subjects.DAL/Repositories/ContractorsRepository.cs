@@ -475,6 +475,7 @@ namespace Sage.PL.Forte.Subjects.DAL.Repositories
                     comBankAccount.Id = bankAccount.Id.IntId;
                     comBankAccount.Guid = bankAccount.Id.GuidId;
                     comBankAccount.AccountNo = bankAccount.AccountNo;
+                    comBankAccount.AccountName = bankAccount.AccountName;
                     comBankAccount.IsDefault = bankAccount.Id.Equals(cmnContractor.BankingInfo.MainAccount?.Id);
                     comBankAccount.IsElectronic = bankAccount.Electronic;
                     comBankAccount.IsActive = bankAccount.Active;

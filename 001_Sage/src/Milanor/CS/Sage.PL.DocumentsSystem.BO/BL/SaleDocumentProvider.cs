@@ -144,11 +144,11 @@ namespace Sage.PL.DocumentsSystem
 				{
 					if (doc.IsElectronic)
 					{
-						doc.ExternalStateId.GuidId = DocumentsHierarchy.Dictionaries.Statuses.Elements.Electronic.Guid;
+						doc.ExternalStateId = new CIdentifier(DocumentsHierarchy.Dictionaries.Statuses.Elements.Electronic.Guid);
 					}
 					else
 					{
-						doc.ExternalStateId.GuidId = DocumentsHierarchy.Dictionaries.Statuses.Elements.Paper.Guid;
+						doc.ExternalStateId = new CIdentifier(DocumentsHierarchy.Dictionaries.Statuses.Elements.Paper.Guid);
 					}
 				}
 
