@@ -44,7 +44,11 @@ namespace Sage.PL.Handel.ApplicationLayer.Interfaces
 
         string ProgressStatus { set; }
     }
-    public interface IPositionRecalculationContext<T> { }
+    /// <summary>An editor as its positions' recalculation sees it.</summary>
+    public interface IPositionRecalculationContext<T>
+    {
+        System.Collections.ObjectModel.ObservableCollection<T> Positions { get; }
+    }
     public enum RecalculateContext
     {
         None, Other, Currency, CurrencyChange, CurrencyRateChange, IssueDateChanged, IssueDateChangedNotP, IssueDateChangedWithForeignCurrencyRecalculate,
@@ -235,7 +239,6 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
             IsLoadingData = true;
             try
             {
-                InitializeForNewDocument();
                 OnNewDocument(parameters);
             }
             finally
@@ -312,15 +315,25 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
             return canEdit;
         }
 
-        protected virtual void InitializeForNewDocument() { }
-        protected virtual void OnNewDocument(Sage.PL.Handel.Interfaces.DTO.NewDocumentParameters parameters) { }
+        /// <summary>A new document takes the kind, catalog and document type that it is made with.</summary>
+        protected virtual void OnNewDocument(Sage.PL.Handel.Interfaces.DTO.NewDocumentParameters parameters)
+        {
+            if (parameters.KindId.HasValue)
+                KindId = parameters.KindId;
+            if (parameters.CatalogId.HasValue)
+                CatalogId = parameters.CatalogId;
+            if (parameters.DocumentTypeId.HasValue)
+                DocumentType = DocumentTypeRepository.GetAll().FirstOrDefault(t => t.Id == parameters.DocumentTypeId);
+        }
+
         protected virtual void OnInitialize(Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentBaseViewModel<T> masterViewModel) { }
         protected abstract T CreateDTO();
         protected virtual T Load() => null;
         protected virtual void OnLoadData(T dto) { }
         protected virtual void OnCollectData(T dto) { }
         protected virtual bool Save(T dto) => false;
-        protected virtual bool Issue(T dto) => false;
+        /// <summary>Issuing saves the document first; the editor then has it confirmed.</summary>
+        protected virtual bool Issue(T dto) => Save(dto);
         protected virtual bool SaveXMLToSQL(string xml, int? id, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentBaseTypeEnum, T dto, Sage.PL.HandelBusinessLayer.Enums.DocumentTypeEnum documentType) => false;
         protected virtual object[] SaveJsonForRI(string xml, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentBaseTypeEnum) => null;
         protected virtual string CreateJsonFromDTO(object obj) => null;

@@ -45,7 +45,8 @@ namespace Sage.PL.HandelBusinessLayer.Enums
         Article,
         ProductSetWithoutPrice,
         ProductsSetWithPrice,
-        MarginService
+        MarginService,
+        ServiceSet
     }
     public enum ProductSaleMethod { FIFO, LIFO }
 }

@@ -44,9 +44,11 @@ namespace Sage.PL.Handel.ApplicationLayer.Services
         }
     }
 
+    /// <summary>After a change of the document its article positions are recalculated when it has any.</summary>
     public class PositionRecalculationChooser<T> : global::Sage.PL.Handel.Interfaces.ViewModels.Documents.IPositionRecalculationChooser<T>
     {
-        public bool ShouldRecalculateArticlePositions(Sage.PL.Handel.ApplicationLayer.Interfaces.RecalculateContext context, Sage.PL.Handel.ApplicationLayer.Interfaces.IPositionRecalculationContext<T> recalculationContext) => default;
+        public bool ShouldRecalculateArticlePositions(Sage.PL.Handel.ApplicationLayer.Interfaces.RecalculateContext context, Sage.PL.Handel.ApplicationLayer.Interfaces.IPositionRecalculationContext<T> recalculationContext) =>
+            recalculationContext.Positions.Count > 0;
     }
 
     public class DocumentAttachmentsService : global::Sage.PL.Handel.Core.Interfaces.Services.Documents.IDocumentAttachmentsService
@@ -59,7 +61,8 @@ namespace Sage.PL.Handel.ApplicationLayer.Services
             attachments.AddRange(documentAttachments);
         }
 
-        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Core.Interfaces.Services.Documents.DocumentAttachment> GetAttachmentsForDocument(int documentId, int tableId) => attachments;
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Core.Interfaces.Services.Documents.DocumentAttachment> GetAttachmentsForDocument(int documentId, int tableId) =>
+            attachments.FindAll(a => a.DocumentId == documentId && a.TableId == tableId);
     }
 
     public class DocumentAttachmentFileService : global::Sage.PL.Handel.Interfaces.Services.IDocumentAttachmentFileService

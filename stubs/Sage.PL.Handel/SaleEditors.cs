@@ -142,15 +142,46 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
     public delegate void ContractorChanged(ContractorChangedEventArgs eventArgs);
     public delegate void ReceiverChanged(ReceiverChangedEventArgs eventArgs);
 
-    /// <summary>The contractor and delivery part of a document editor.</summary>
+    /// <summary>The contractor and delivery part of a document editor: it loads the contractor and receiver from the document, collects them back and announces a newly chosen one.</summary>
     public class DocumentContractorAndDeliveryDataViewModel<T> : IDocumentContractorAndDeliveryDataViewModel<T>
     {
+        private Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO currentContractorInfo;
+        private Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO currentReceiverInfo;
+
         public event ContractorChanged ContractorChanged;
         public event ContractorChanged ContractorDataChanged;
         public event ReceiverChanged ReceiverChanged;
 
         public Action<Sage.PL.Handel.Interfaces.DTO.IDocumentContractorInfoDTO> AssignAdditionalDataFromContractor { get; set; }
-        public Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO CurrentContractorInfo { get; set; }
+
+        /// <summary>The contractor; choosing one takes its data, hands it to the editor and announces it (the receiver follows it when it is taken from the contractor).</summary>
+        public Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO CurrentContractorInfo
+        {
+            get => currentContractorInfo;
+            set
+            {
+                currentContractorInfo = value;
+                ContractorId = value?.Id;
+                ContractorShortcut = value?.Shortcut;
+                ContractorName = value?.Name;
+                ContractorNip = value?.NIP;
+                if (value != null)
+                    AssignAdditionalDataFromContractor?.Invoke(value);
+                var args = new ContractorChangedEventArgs { NewContractorInfo = value };
+                ContractorChanged?.Invoke(args);
+                ContractorDataChanged?.Invoke(args);
+                if (IsReceiverFromContractor)
+                    SetReceiver(value, true);
+            }
+        }
+
+        /// <summary>The receiver; choosing one takes its data and announces it.</summary>
+        public Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO CurrentReceiverInfo
+        {
+            get => currentReceiverInfo;
+            set => SetReceiver(value, false);
+        }
+
         public Sage.PL.Common.Wpf.Validation.ErrorInformation.ErrorSeverity MissingContractorSeverity { get; set; }
         public bool IsIncidentalContractor { get; set; }
         public bool IsIncidentalReceiver { get; set; }
@@ -178,7 +209,65 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 
         public void BlockReceiverEditionPosibility() { }
         public void Initialize(IDocumentBaseViewModel<T> masterViewModel) { }
-        public void LoadData(T dto) { }
-        public void CollectData(T dto) { }
+
+        private void SetReceiver(Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO value, bool copiedFromContractor)
+        {
+            currentReceiverInfo = value;
+            ReceiverId = value?.Id;
+            ReceiverShortcut = value?.Shortcut;
+            ReceiverName = value?.Name;
+            ReceiverNip = value?.NIP;
+            ReceiverChanged?.Invoke(new ReceiverChangedEventArgs { NewReceiverInfo = value, IsReceiverCopiedFromContractor = copiedFromContractor });
+        }
+
+        /// <summary>Takes the contractor and the receiver of the document.</summary>
+        public void LoadData(T dto)
+        {
+            var document = (Sage.PL.Handel.Interfaces.DTO.Sale.ICommonSaleDocumentDTO)dto;
+            var contractor = document.ContractorAddressData;
+            var receiver = document.ReceiverAddressData;
+            currentContractorInfo = document.CurrentContractorInfo as Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO;
+            ContractorId = document.ContractorId;
+            ContractorShortcut = document.ContractorCode;
+            ContractorName = contractor.Name;
+            ContractorStreet = contractor.Street;
+            ContractorStreetNumber = contractor.HouseNumber;
+            ContractorFlatNumber = contractor.FlatNumber;
+            ContractorNip = contractor.NIP;
+            ContractorPostalCode = contractor.PostalCode;
+            ContractorCity = contractor.City;
+            ContractorCountry = contractor.CountrySymbol;
+            ReceiverId = document.ReceiverId;
+            ReceiverShortcut = document.ReceiverCode;
+            ReceiverAddressName = receiver.AddressName;
+            ReceiverName = receiver.Name;
+            ReceiverStreet = receiver.Street;
+            ReceiverStreetNumber = receiver.HouseNumber;
+            ReceiverFlatNumber = receiver.FlatNumber;
+            ReceiverNip = receiver.NIP;
+            ReceiverPostalCode = receiver.PostalCode;
+            ReceiverCity = receiver.City;
+        }
+
+        /// <summary>Puts the contractor and the receiver into the document.</summary>
+        public void CollectData(T dto)
+        {
+            var document = (Sage.PL.Handel.Interfaces.DTO.Sale.ICommonSaleDocumentDTO)dto;
+            document.CurrentContractorInfo = currentContractorInfo;
+            document.ContractorId = ContractorId;
+            document.ContractorCode = ContractorShortcut;
+            document.ContractorAddressData = new Sage.PL.Handel.Interfaces.DTO.Contractors.ContractorAddressDataDTO
+            {
+                Name = ContractorName, Street = ContractorStreet, HouseNumber = ContractorStreetNumber, FlatNumber = ContractorFlatNumber,
+                NIP = ContractorNip, PostalCode = ContractorPostalCode, City = ContractorCity, CountrySymbol = ContractorCountry
+            };
+            document.ReceiverId = ReceiverId;
+            document.ReceiverCode = ReceiverShortcut;
+            document.ReceiverAddressData = new Sage.PL.Handel.Interfaces.DTO.Contractors.ContractorAddressDataDTO
+            {
+                AddressName = ReceiverAddressName, Name = ReceiverName, Street = ReceiverStreet, HouseNumber = ReceiverStreetNumber,
+                FlatNumber = ReceiverFlatNumber, NIP = ReceiverNip, PostalCode = ReceiverPostalCode, City = ReceiverCity
+            };
+        }
     }
 }

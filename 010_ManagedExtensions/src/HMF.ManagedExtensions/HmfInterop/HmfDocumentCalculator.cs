@@ -35,11 +35,11 @@ namespace Lorvomex.HMF.ManagedExtensions.HmfInterop
             {
                 dynamic productInfo = GetXProductById(request.ProductId.Value);
                 result.ProductInfo = GetProductInfo(productInfo);
-                if (result.ProductInfo.ProductType == Sage.PL.HandelBusinessLayer.Enums.ProductType.ProductSetWithoutPrice)
+                if (result.ProductInfo.ProductType == Sage.PL.HandelBusinessLayer.Enums.ProductType.Service)
                 {
                     RecalculateSetWithoutPricePositions(productInfo, request, ref result);
                 }
-                else if (result.ProductInfo.ProductType == Sage.PL.HandelBusinessLayer.Enums.ProductType.ProductsSetWithPrice)
+                else if (result.ProductInfo.ProductType == Sage.PL.HandelBusinessLayer.Enums.ProductType.ServiceSet)
                 {
                     RecalculateSetWithPricePositions(productInfo, request, ref result);
                 }

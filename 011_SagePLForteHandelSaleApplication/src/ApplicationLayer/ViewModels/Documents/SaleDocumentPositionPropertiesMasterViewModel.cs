@@ -406,7 +406,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels.Documents
                     if (inventoryDocumentIsEmpty 
                         && salePositionSettlementDTO.WarehouseDelivery.InventoryId != InventoryId)
                     {
-                        ReservationsInOtherInventoriesQuantity = salePositionSettlementDTO.Quantity;
+                        ReservationsInOtherInventoriesQuantity += salePositionSettlementDTO.Quantity;
                         continue;
                     }
                     SaleDocumentPositionPropertiesPositionViewModel newRow = new SaleDocumentPositionPropertiesPositionViewModel

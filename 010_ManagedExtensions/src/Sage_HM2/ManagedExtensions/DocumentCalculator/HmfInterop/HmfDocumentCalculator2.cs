@@ -67,9 +67,9 @@ using ISellingPriceTypesRepository = Sage.PL.Handel.Core.Interfaces.Repositories
 
       {
         VatRate vatRate;
-        if (request.VatRateId.HasValue && (vatRateRepository.GetNP() != null) && request.IsReverseCharge && (request.VatRateId.Value != vatRateRepository.GetNP().Id) && ((request.IssueDate < DateTime.Parse("11/01/2019")) || (request.SaleDate < DateTime.Parse("11/01/2019")))) { request.VatRateId = vatRateRepository.GetNP().Id; }
+        if (request.VatRateId.HasValue && (vatRateRepository.GetNP() != null) && request.IsReverseCharge && (request.VatRateId.Value != vatRateRepository.GetNP().Id) && ((request.IssueDate < new DateTime(2019, 11, 1)) || (request.SaleDate < new DateTime(2019, 11, 1)))) { request.VatRateId = vatRateRepository.GetNP().Id; }
 
-        if (request.VatRateId.HasValue && (request.IsReverseCharge || ((vatRateRepository.GetNP() != null) && (request.VatRateId.Value != vatRateRepository.GetNP().Id))) && ((request.IssueDate < DateTime.Parse("11/01/2019")) || (request.SaleDate < DateTime.Parse("11/01/2019"))))
+        if (request.VatRateId.HasValue && (request.IsReverseCharge || ((vatRateRepository.GetNP() != null) && (request.VatRateId.Value != vatRateRepository.GetNP().Id))) && ((request.IssueDate < new DateTime(2019, 11, 1)) || (request.SaleDate < new DateTime(2019, 11, 1))))
         {
           result.VatRateId = request.VatRateId.Value;
           vatRate = vatRateRepository.GetById(request.VatRateId.Value);
@@ -119,7 +119,7 @@ using ISellingPriceTypesRepository = Sage.PL.Handel.Core.Interfaces.Repositories
           VatRate vatRate;
           if (!request.VatRateId.HasValue)
           {
-            if (!isReverseChargeSetVatToZero && (contractor != null) && contractor.VATPayerActive && (productVatEntity != null) && productVatEntity.ReverseCharge == 1 && ((request.IssueDate < DateTime.Parse("11/01/2019")) || (request.SaleDate < DateTime.Parse("11/01/2019"))))
+            if (!isReverseChargeSetVatToZero && (contractor != null) && contractor.VATPayerActive && (productVatEntity != null) && productVatEntity.ReverseCharge == 1 && ((request.IssueDate < new DateTime(2019, 11, 1)) || (request.SaleDate < new DateTime(2019, 11, 1))))
             {
               vatRate = vatRateRepository.GetNP();
               result.IsReverseCharge = true;

@@ -46,7 +46,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.Common
         /// <summary>
         /// Data graniczna dla nowych dokumentów MPP
         /// </summary>
-        internal static readonly DateTime _MppIssueDate = DateTime.Parse("11/01/2019");
+        internal static readonly DateTime _MppIssueDate = new DateTime(2019, 11, 1);
 
         #region Permission flags
 

@@ -356,7 +356,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details
                 var indexes = new List<int>();
                 foreach (var selectedPosition in SelectedPositions)
                 {
-                    var pos = Positions.First(p => p.ProductId == selectedPosition.ProductId);
+                    var pos = selectedPosition;
                     var index = Positions.IndexOf(pos);
                     indexes.Add(index);
                 }
