@@ -184,7 +184,9 @@ namespace HM.Tests
                 JPK_V7 = "GTU_01",
                 SalePositionSettlements = new List<ISalePositionSettlementDTO>
                 {
-                    new SalePositionSettlementDTO { Id = 1, Quantity = 3m, Value = 30m, InventoryDocumentNumber = "", WarehouseDelivery = delivery }
+                    new SalePositionSettlementDTO { Id = 1, Quantity = 3m, Value = 30m, InventoryDocumentNumber = "", WarehouseDelivery = delivery },
+                    new SalePositionSettlementDTO { Id = 2, Quantity = 2m, InventoryDocumentNumber = "", WarehouseDelivery = new WarehouseDeliveryDTO { InventoryId = 2 } },
+                    new SalePositionSettlementDTO { Id = 3, Quantity = 1m, InventoryDocumentNumber = "", WarehouseDelivery = new WarehouseDeliveryDTO { InventoryId = 3 } }
                 }
             };
 
@@ -193,6 +195,7 @@ namespace HM.Tests
             dialog.SaveViewModelDataToDTO(ref saved);
 
             Assert.Equal(7m, dialog.AvaliableQuantityInAllInventories);
+            Assert.Equal(3m, dialog.ReservationsInOtherInventoriesQuantity);
             Assert.Equal(4, saved.VatRegister);
             Assert.Equal("GTU_01", saved.JPK_V7);
             Assert.Equal(ReservationType.NoReservation, saved.ReservationType);
@@ -496,8 +499,12 @@ namespace HM.Tests
         }
 
         /// <summary>The editor around the header and the positions: its messages, the reservations of its rows, the department's inventory and the work parameters.</summary>
-        private class Editor : IDocumentBaseViewModel<ISaleDocumentDTO>, IDocumentReservationManager, IHmfPositionManager, Sage.PL.Handel.Interfaces.Repositories.WorkParameters.IWorkParametersRepository
+        private class Editor : IDocumentBaseViewModel<ISaleDocumentDTO>, IDocumentReservationManager, IHmfPositionManager, Sage.PL.Handel.Interfaces.Repositories.WorkParameters.IWorkParametersRepository,
+            Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IDocumentTypeRepository
         {
+            public IEnumerable<DocumentType> GetAll() => new[] { new DocumentType { Id = 20, Code = "ZW" }, new DocumentType { Id = 21, Code = "ZO", Type = DocumentTypeEnum.ForeignOrder } };
+            public DocumentType GetByDocumentCode(string code) => GetAll().FirstOrDefault(t => t.Code == code);
+            public IQueryable<DocumentType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => GetAll().AsQueryable();
             public readonly List<Guid> Released = new List<Guid>();
             public bool IsIssued => false;
             public bool IsGoingIssue => false;
@@ -539,6 +546,62 @@ namespace HM.Tests
             public override bool AreDocumentPositionsNotEditable => false;
             public override DateTime? SaleDate { get; set; }
             protected override IForeignOrderDTO CreateDTO() => new ForeignOrderDTO();
+
+            /// <summary>The foreign-order editor's contractor part, save and issue: the part is loaded and collected with the document, the service saves, and confirms when the base's issue succeeds.</summary>
+            public override IDocumentContractorAndDeliveryDataViewModel<IForeignOrderDTO> ContractorData { get => base.ContractorData; set => AddChildViewModel(base.ContractorData = value); }
+            public IForeignOrdersService Service;
+            protected override bool Save(IForeignOrderDTO dto) => Service.Save(dto);
+            protected override bool Issue(IForeignOrderDTO dto) => base.Issue(dto) && Service.Issue(dto);
+        }
+
+        [Fact]
+        public void NewDocumentTakesItsKindCatalogAndDocumentTypeFromItsParameters()
+        {
+            var editor = new Editor();
+            var header = new Header(editor, new Host()) { DocumentTypeRepository = editor };
+
+            header.NewDocument(new Sage.PL.Handel.Interfaces.DTO.NewDocumentParameters { KindId = 3701, CatalogId = 2701, DocumentTypeId = 21 });
+            var dto = header.CollectData();
+
+            Assert.Equal(new object[] { 3701, 2701, 21, "ZO", (short)DocumentTypeEnum.ForeignOrder },
+                new object[] { dto.KindId, dto.CatalogId, dto.DocumentTypeId, dto.DocumentTypeCode, dto.BaseType });
+        }
+
+        [Fact]
+        public void IssuingSavesTheDocumentAndThenHasItConfirmed()
+        {
+            var host = new Host();
+            var header = new Header(new Editor(), host) { Service = ContainerAs012Registers(host, new NoFields()).Resolve<IForeignOrdersService>() };
+            header.PositionsViewModel.Positions.Add(new ForeignOrderPositionViewModel(new ForeignOrderDTO(), new SalePositionDTO { OrdinalNumber = 1, ProductCode = "T1", Quantity = 1m }));
+            ((DocumentContractorAndDeliveryDataViewModel<IForeignOrderDTO>)header.ContractorData).CurrentContractorInfo = new Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO { Id = 3, Shortcut = "KH1" };
+
+            Assert.True(header.IssueDocument());
+
+            Assert.True(host.Generator.Created);
+            Assert.Equal("KH1", host.Generator.Document.All("DaneKh").Single()["khkod"]);
+            Assert.Equal("Confirm 40 _45_40_", host.Calls.Last());
+        }
+
+        [Fact]
+        public void SplitPaymentStartsOnTheFirstOfNovember2019UnderThePolishCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("pl-PL");
+            try
+            {
+                typeof(Header).BaseType.TypeInitializer.Invoke(null, null);
+                var header = new Header(new Editor(), new Host()) { GrossValue = 20000m };
+                header.PositionsViewModel.Positions.Add(new ForeignOrderPositionViewModel(new ForeignOrderDTO(), new SalePositionDTO { Product = new Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO { Mpp = true } }));
+                header.IssueDate = new DateTime(2019, 6, 28);
+                var june = header.SplitPayment;
+                header.IssueDate = new DateTime(2019, 11, 4);
+
+                Assert.Equal(new[] { false, true }, new[] { june, header.SplitPayment });
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -574,21 +637,22 @@ namespace HM.Tests
         }
 
         [Fact]
-        public void RemovingSelectedSalePositionsRemovesThemReleasesTheirReservationsAndRenumbers()
+        public void RemovingSelectedSalePositionsRemovesThoseRowsReleasesTheirReservationsAndRenumbers()
         {
             var editor = new Editor();
             var grid = new Grid { ReservationManager = editor };
             grid.Initialize(editor);
             var dto = new SaleDocumentDTO();
-            foreach (var product in new[] { 1, 2, 3 })
-                grid.Positions.Add(new Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details.SaleDocumentPositionViewModel(dto, new SalePositionDTO { ProductId = product, OrdinalNumber = product, Guid = Guid.NewGuid() }));
-            grid.SelectedPositions.Add(grid.Positions[0]);
+            foreach (var (product, row) in new[] { (1, 1), (1, 2), (2, 3) })
+                grid.Positions.Add(new Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details.SaleDocumentPositionViewModel(dto, new SalePositionDTO { ProductId = product, OrdinalNumber = row, Guid = Guid.NewGuid() }));
+            var kept = grid.Positions[0].Guid;
+            grid.SelectedPositions.Add(grid.Positions[1]);
             grid.SelectedPositions.Add(grid.Positions[2]);
-            var removed = new[] { grid.Positions[0].Guid, grid.Positions[2].Guid };
+            var removed = new[] { grid.Positions[1].Guid, grid.Positions[2].Guid };
 
             Assert.True(grid.AskAndRemovePositions());
 
-            Assert.Equal(new[] { (2, 1) }, grid.Positions.Select(p => (p.ProductId.Value, p.OrdinalNumber)));
+            Assert.Equal(new[] { (kept, 1) }, grid.Positions.Select(p => (p.Guid, p.OrdinalNumber)));
             Assert.Equal(removed.OrderBy(g => g), editor.Released.OrderBy(g => g));
             Assert.Equal(1, grid.VatHeaderRecalculations);
         }

@@ -1,4 +1,7 @@
 using Sage.PL.Common.Controls.Views;
+using Sage.PL.Common.Interfaces.CardIndex;
+using Sage.PL.Handel.Interfaces.DTO;
+using Sage.PL.Handel.Interfaces.DTO.InventoryDocuments;
 
 namespace Sage.PL.InventoryDocuments.ViewLayer.Views
 {
@@ -7,6 +10,10 @@ namespace Sage.PL.InventoryDocuments.ViewLayer.Views
     /// </summary>
     public class InventoryDocumentsCardIndexView : CardIndexView
     {
+        public InventoryDocumentsCardIndexView(ICardIndexQueryableSource<InventoryDocumentCardIndexDTO> source)
+        {
+            SetSource(source);
+        }
     }
 }
 
@@ -17,6 +24,10 @@ namespace Sage.PL.InventoryDocuments.ViewLayer.Views.CardIndex
     /// </summary>
     public class DeliveryDocumentsCardIndexView : CardIndexView
     {
+        public DeliveryDocumentsCardIndexView(ICardIndexQueryableSource<DeliveryDocumentsCardIndexDTO> source)
+        {
+            SetSource(source);
+        }
     }
 
     /// <summary>
@@ -24,6 +35,10 @@ namespace Sage.PL.InventoryDocuments.ViewLayer.Views.CardIndex
     /// </summary>
     public class IntrastatCardIndexView : CardIndexView
     {
+        public IntrastatCardIndexView(ICardIndexQueryableSource<IntrastatCardIndexDTO> source)
+        {
+            SetSource(source);
+        }
     }
 
     /// <summary>
@@ -31,6 +46,10 @@ namespace Sage.PL.InventoryDocuments.ViewLayer.Views.CardIndex
     /// </summary>
     public class InventoryDocumentsPositionsCardIndexView : CardIndexView
     {
+        public InventoryDocumentsPositionsCardIndexView(ICardIndexQueryableSource<InventoryDocumentPositionsCardIndexDTO> source)
+        {
+            SetSource(source);
+        }
     }
 }
 

@@ -104,9 +104,22 @@ namespace Sage.PL.Common.Controls.Views
 
         protected void Initialize(CardIndexControl control, IShowMessage showMessageService) { }
 
+        private Action<IDictionary<string, object>> setSourceParams;
+
         public IDictionary<string, object> Params { get; private set; }
 
-        public virtual void SetParams(IDictionary<string, object> dictParams) => Params = dictParams;
+        /// <summary>Joins the card index to its query source: the source is its data and takes its parameters.</summary>
+        protected void SetSource<T>(Sage.PL.Common.Interfaces.CardIndex.ICardIndexQueryableSource<T> source)
+        {
+            DataContext = source;
+            setSourceParams = source.SetParams;
+        }
+
+        public virtual void SetParams(IDictionary<string, object> dictParams)
+        {
+            Params = dictParams;
+            setSourceParams?.Invoke(dictParams);
+        }
     }
 }
 

@@ -1,5 +1,6 @@
 #region Usings
 
+using System.Windows;
 using System.Windows.Controls;
 
 using Sage.PL.SaleDocuments.ApplicationLayer.ViewModels.Documents;
@@ -33,6 +34,16 @@ namespace Sage.PL.SaleDocuments.ViewLayer.Views.Documents
         {
             viewModel.SaveViewModelDataToDTO(ref positionProperties);
             return positionProperties;
+        }
+
+        private void OkButton_Click(object sender, RoutedEventArgs e)
+        {
+            Window.GetWindow(this).DialogResult = true;
+        }
+
+        private void CancelButton_Click(object sender, RoutedEventArgs e)
+        {
+            Window.GetWindow(this).Close();
         }
     }
 }

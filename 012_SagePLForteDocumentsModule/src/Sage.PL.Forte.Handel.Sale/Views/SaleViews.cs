@@ -1,6 +1,9 @@
 using System.Windows;
 using Sage.PL.Common.Controls.Views;
 using Sage.PL.Common.Controls.Views.CardIndex;
+using Sage.PL.Common.Interfaces.CardIndex;
+using Sage.PL.Handel.BusinessLayer.DTO;
+using Sage.PL.Handel.Interfaces.DTO.Sale;
 using Sage.PL.Forte.Handel.Sale.ViewModels.ForeignOrders;
 using Sage.PL.SaleDocuments.ApplicationLayer.ViewModels;
 
@@ -39,8 +42,9 @@ namespace Sage.PL.Forte.Handel.Sale.Views.SaleDocuments.CardIndex
     /// </summary>
     public class SaleDocumentsCardIndexView : CardIndexView
     {
-        public SaleDocumentsCardIndexView()
+        public SaleDocumentsCardIndexView(ICardIndexQueryableSource<SaleDocumentListDto> source)
         {
+            SetSource(source);
             var cardIndexControl = new CardIndexControl();
             NameScope.SetNameScope(this, new NameScope());
             RegisterName("CardIndexControl", cardIndexControl);
@@ -53,6 +57,10 @@ namespace Sage.PL.Forte.Handel.Sale.Views.SaleDocuments.CardIndex
     /// </summary>
     public class PeriodicSaleReportsCardIndexView : CardIndexView
     {
+        public PeriodicSaleReportsCardIndexView(ICardIndexQueryableSource<PeriodicSaleReportsCardIndexDTO> source)
+        {
+            SetSource(source);
+        }
     }
 
     /// <summary>
@@ -60,6 +68,10 @@ namespace Sage.PL.Forte.Handel.Sale.Views.SaleDocuments.CardIndex
     /// </summary>
     public class IncorrectlyMigratedDocumentsCardIndexView : CardIndexView
     {
+        public IncorrectlyMigratedDocumentsCardIndexView(ICardIndexQueryableSource<IncorrectlyMigratedDocumentsCardIndexDTO> source)
+        {
+            SetSource(source);
+        }
     }
 }
 
