@@ -142,11 +142,10 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
     public delegate void ContractorChanged(ContractorChangedEventArgs eventArgs);
     public delegate void ReceiverChanged(ReceiverChangedEventArgs eventArgs);
 
-    /// <summary>The contractor and delivery part of a document editor: it loads the contractor and receiver from the document, collects them back and announces a newly chosen one.</summary>
+    /// <summary>The contractor and delivery part of a document editor: it loads the contractor and receiver from the document, collects them back and announces a newly chosen contractor (and the receiver copied from it).</summary>
     public class DocumentContractorAndDeliveryDataViewModel<T> : IDocumentContractorAndDeliveryDataViewModel<T>
     {
         private Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO currentContractorInfo;
-        private Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO currentReceiverInfo;
 
         public event ContractorChanged ContractorChanged;
         public event ContractorChanged ContractorDataChanged;
@@ -171,15 +170,8 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
                 ContractorChanged?.Invoke(args);
                 ContractorDataChanged?.Invoke(args);
                 if (IsReceiverFromContractor)
-                    SetReceiver(value, true);
+                    SetReceiver(value);
             }
-        }
-
-        /// <summary>The receiver; choosing one takes its data and announces it.</summary>
-        public Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO CurrentReceiverInfo
-        {
-            get => currentReceiverInfo;
-            set => SetReceiver(value, false);
         }
 
         public Sage.PL.Common.Wpf.Validation.ErrorInformation.ErrorSeverity MissingContractorSeverity { get; set; }
@@ -210,14 +202,13 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
         public void BlockReceiverEditionPosibility() { }
         public void Initialize(IDocumentBaseViewModel<T> masterViewModel) { }
 
-        private void SetReceiver(Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO value, bool copiedFromContractor)
+        private void SetReceiver(Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO value)
         {
-            currentReceiverInfo = value;
             ReceiverId = value?.Id;
             ReceiverShortcut = value?.Shortcut;
             ReceiverName = value?.Name;
             ReceiverNip = value?.NIP;
-            ReceiverChanged?.Invoke(new ReceiverChangedEventArgs { NewReceiverInfo = value, IsReceiverCopiedFromContractor = copiedFromContractor });
+            ReceiverChanged?.Invoke(new ReceiverChangedEventArgs { NewReceiverInfo = value, IsReceiverCopiedFromContractor = true });
         }
 
         /// <summary>Takes the contractor and the receiver of the document.</summary>
