@@ -75,6 +75,7 @@ namespace Contacts.BusinessLayer.Model
         public ObservableCollection<Connection> Connections { get; set; }
         public ObservableCollection<ContactAttachment> Attachments { get; set; }
         public ObservableCollection<SchedulerActivity> SchedulerActivities { get; set; }
+        public string Notes { get; set; }
     }
 
     public class SchedulerUser
@@ -132,6 +133,7 @@ namespace Contacts.BusinessLayer.Model
         public string ArticleCode { get; set; }
         public string UnitOfMeasurement { get; set; }
         public int VatRateId { get; set; }
+        public decimal VatRatePercent { get; set; }
         public bool IsCustomDiscount { get; set; }
         public decimal DiscountAmount { get; set; }
         public decimal DiscountPercent { get; set; }
@@ -258,5 +260,6 @@ namespace Contacts.BusinessLayer.DTOs.NewOffer
     public interface IOfferDocumentDTO
     {
         int? Id { get; }
+        string Description { get; set; }
     }
 }

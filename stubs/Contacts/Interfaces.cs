@@ -51,7 +51,6 @@ namespace Contacts.Interfaces.ApplicationServices
         int SaveOffer(Offer offer);
         void SaveOfferNumberTemplate(string template);
         List<Offer> GetContactOffers(int contactId);
-        List<Offer> GetContractorOffers(int contractorId);
         List<ArticleDTO> GetArticles();
     }
 
@@ -67,8 +66,8 @@ namespace Contacts.Interfaces.ApplicationServices
         Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO CreateNew(Sage.PL.Handel.Interfaces.DTO.NewDocumentParameters parameters);
         Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO GetById(int id);
         int? GetContractorId(int id);
+        void Save(Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO document);
         List<ArticleDTO> SelectArticles();
-        object GetCardIndexSource();
         string GetOfferKindName(int offerKindId);
         int SaveOfferKind(int? offerKindId, string name);
     }
@@ -87,7 +86,7 @@ namespace Contacts.Interfaces.ApplicationServices
         void EditTemplate(int templateId);
         void NewTemplate();
         void NewTemplateFromFile(string fileName);
-        void Print(List<int> offerIds, int templateId, int copies);
+        void Print(List<int> offerIds, int templateId);
         void Preview(int offerId, int templateId);
     }
 

@@ -76,12 +76,6 @@ namespace HM.Tests
             public List<User> GetUsers() => new List<User> { new User { Id = 5 }, new User { Id = 6 } };
         }
 
-        private class Tab : global::Contacts.Interfaces.ViewModelsInterfaces.IContactPartialViewModel
-        {
-            public Contact Contact;
-            public void SetContact(Contact contact) => Contact = contact;
-        }
-
         private class Messages : IShowMessage
         {
             public readonly List<string> Shown = new List<string>();
@@ -154,15 +148,15 @@ namespace HM.Tests
         }
     
 
-        /// <summary>The container as the contact manager's module would fill it for the contact editor.</summary>
-        private static IUnityContainer EditorContainer(Contacts contacts, ContactsStore store, Messages messages, Tab tab)
+        /// <summary>The container as the contact manager's module would fill it for the contact editor (its tabs are WPF views: none here).</summary>
+        private static IUnityContainer EditorContainer(Contacts contacts, ContactsStore store, Messages messages)
         {
             var container = ContainerWith(contacts, messages);
             container.RegisterInstance<global::Contacts.Interfaces.Repositories.IContactsRepository>(store);
             container.RegisterInstance<global::Contacts.ApplicationLayer.Managers.IContactStateManager>(new StateManager());
             container.RegisterInstance<ILoginService>(new Login());
             container.RegisterInstance<IUsersService>(new Users());
-            container.RegisterInstance<IEnumerable<global::Contacts.Interfaces.ViewModelsInterfaces.IContactPartialViewModel>>(new[] { tab });
+            container.RegisterInstance<IEnumerable<global::Contacts.Interfaces.Plugins.IContactViewPlugin>>(new global::Contacts.Interfaces.Plugins.IContactViewPlugin[0]);
             return container;
         }
 
@@ -172,15 +166,13 @@ namespace HM.Tests
             var contacts = new Contacts();
             var store = new ContactsStore();
             var messages = new Messages();
-            var tab = new Tab();
-            var container = EditorContainer(contacts, store, messages, tab);
+            var container = EditorContainer(contacts, store, messages);
             var added = 0;
             container.Resolve<IEventAggregator>().GetEvent<CompositePresentationEvent<global::Contacts.Interfaces.Events.NewContactEvent>>().Subscribe(_ => added++);
             var vm = container.Resolve<global::Contacts.ApplicationLayer.ViewModels.Contacts.ContactDetailsMasterViewModel>();
 
             Assert.False(vm.SetContactById(1));
             vm.SetNewContact();
-            Assert.Same(vm.Contact, tab.Contact);
             Assert.Equal(5, vm.Contact.OwnerId);
             vm.ContractorId = 7;
             Assert.True(vm.Contact.IsContactDirty);
@@ -188,7 +180,7 @@ namespace HM.Tests
             Assert.Empty(store.Saved);
             Assert.Equal(2, messages.Shown.Count);
 
-            vm.Contact.LastName = "Nowak";
+            vm.LastName = "Nowak";
             Assert.True(vm.Save());
             Assert.Equal(new[] { 100 }, store.Saved.Select(c => c.Id));
             Assert.Equal(7, store.Saved[0].ContractorId);
@@ -202,7 +194,7 @@ namespace HM.Tests
             var contacts = new Contacts();
             contacts.Stored.AddRange(new[] { new Contact { Id = 1, OwnerId = 5 }, new Contact { Id = 2, OwnerId = 5 } });
             var store = new ContactsStore();
-            var container = EditorContainer(contacts, store, new Messages(), new Tab());
+            var container = EditorContainer(contacts, store, new Messages());
             List<int> modified = null;
             container.Resolve<IEventAggregator>().GetEvent<CompositePresentationEvent<global::Contacts.Interfaces.Events.ContactModifiedEvent>>().Subscribe(e => modified = e.Ids);
             var vm = container.Resolve<global::Contacts.ApplicationLayer.ViewModels.Contacts.ChangeOwnerForContactsViewModel>();
@@ -219,6 +211,106 @@ namespace HM.Tests
             Assert.Equal(new[] { 6, 6 }, store.Saved.Select(c => c.OwnerId));
             Assert.Equal(new[] { 1, 2 }, modified);
             Assert.True(succeeded);
+        }
+
+        private class Offers : IOfferApplicationService
+        {
+            public Offer Offer;
+            public Offer GetOfferById(int id) => Offer?.Id == id ? Offer : null;
+            public List<ArticleDTO> GetArticles() => new List<ArticleDTO>();
+            public string GetOfferNumberTemplate() => throw new NotSupportedException();
+            public int SaveOffer(Offer offer) => throw new NotSupportedException();
+            public void SaveOfferNumberTemplate(string template) => throw new NotSupportedException();
+            public List<Offer> GetContactOffers(int contactId) => throw new NotSupportedException();
+        }
+
+        [Fact]
+        public void DiscountOnALoadedOfferKeepsThePositionsVatRate()
+        {
+            var offers = new Offers { Offer = new Offer { Id = 3 } };
+            offers.Offer.Articles.Add(new OfferArticle { Id = 1, ArticleId = 9, Quantity = 2, StartPrice = 100, Price = 100, VatRateId = 1, VatRatePercent = 23, ValueNet = 200, ValueVAT = 46, ValueGross = 246 });
+            var container = ContainerWith(new Contacts(), new Messages());
+            container.RegisterInstance<IOfferApplicationService>(offers);
+            container.RegisterInstance<ILoginService>(new Login());
+            container.RegisterInstance<Sage.PL.App.Interfaces.BasUpdate.IBasUpdateSubscription>(null);
+            var vm = container.Resolve<global::Contacts.ApplicationLayer.ViewModels.Offers.OfferDetailsMasterViewModel>();
+
+            Assert.True(vm.SetOfferById(3, null, false));
+            vm.SelectedArticles.Add(vm.Articles[0]);
+            vm.SetDiscountPercentForAllArticles(10);
+
+            Assert.Equal(new[] { 180m, 41.40m, 221.40m }, new[] { vm.ValueNet, vm.ValueVat, vm.ValueGross });
+        }
+
+        private class OfferDocument : global::Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO
+        {
+            public int? Id { get; set; }
+            public string Description { get; set; }
+        }
+
+        private class OfferDocuments : IOfferDocumentApplicationService
+        {
+            public readonly Dictionary<int, string> Stored = new Dictionary<int, string> { [4] = "Oferta na wiosnę" };
+            public global::Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO GetById(int id) => new OfferDocument { Id = id, Description = Stored[id] };
+            public int? GetContractorId(int id) => 7;
+            public void Save(global::Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO document) => Stored[document.Id.Value] = document.Description;
+            public global::Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO CreateNew(Sage.PL.Handel.Interfaces.DTO.NewDocumentParameters parameters) => throw new NotSupportedException();
+            public List<ArticleDTO> SelectArticles() => throw new NotSupportedException();
+            public string GetOfferKindName(int offerKindId) => throw new NotSupportedException();
+            public int SaveOfferKind(int? offerKindId, string name) => throw new NotSupportedException();
+        }
+
+        [Fact]
+        public void OfferDocumentsDescriptionIsOpenedEditedAndSaved()
+        {
+            var documents = new OfferDocuments();
+            var container = new UnityContainer();
+            container.RegisterInstance<IOfferDocumentApplicationService>(documents);
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            var vm = container.Resolve<global::Contacts.ApplicationLayer.ViewModels.NewOffers.OfferDocumentDetailsMasterViewModel>();
+            var changed = new List<string>();
+            vm.PropertyChanged += (_, e) => changed.Add(e.PropertyName);
+
+            vm.Open(4);
+            Assert.Equal("Oferta na wiosnę", vm.Description);
+            Assert.Contains("Description", changed);
+            vm.EditCommand.Execute(null);
+            vm.Description = "Oferta na lato";
+            vm.Save();
+
+            Assert.Equal("Oferta na lato", documents.Stored[4]);
+        }
+
+        private class Orders : IOrderService
+        {
+            public readonly List<string> Calls = new List<string>();
+            public List<OrderType> GetOrderTypes() => new List<OrderType> { new OrderType { Id = 2, Series = { new OrderSeries { Id = 5 } } } };
+            public int CreateOrderFromOffer(Offer offer, List<OfferArticle> articles, int orderTypeId, int seriesId) { Calls.Add($"create {offer.Id} {articles.Count} {orderTypeId} {seriesId}"); return 77; }
+            public void ShowOrderFromList(int orderId) => Calls.Add("show " + orderId);
+            public List<ShowOrderDTO> GetOrdersForOffer(int offerId) => throw new NotSupportedException();
+            public event Action OrdersChanged { add { } remove { } }
+        }
+
+        [Fact]
+        public void OrderIsCreatedOnceTypeAndSeriesAreChosen()
+        {
+            var orders = new Orders();
+            var vm = new global::Contacts.ApplicationLayer.ViewModels.Offers.Orders.CreateOrderViewModel(orders, new Messages());
+            vm.Articles = new List<OfferArticle> { new OfferArticle() };
+            vm.SetOrder(new Offer { Id = 3 });
+            var requeried = 0;
+            vm.CreateCommand.CanExecuteChanged += (_, __) => requeried++;
+
+            Assert.False(vm.CreateCommand.CanExecute());
+            vm.OrderType = vm.OrderTypes[0];
+            Assert.False(vm.CreateCommand.CanExecute());
+            vm.Series = vm.OrderType.Series[0];
+            Assert.True(vm.CreateCommand.CanExecute());
+            Assert.Equal(2, requeried);
+            vm.CreateCommand.Execute();
+
+            Assert.Equal(new[] { "create 3 1 2 5", "show 77" }, orders.Calls);
+            Assert.True(vm.DialogResult);
         }
 
         private class StatusRegistry : Sage.PL.Navigation.Interfaces.IStatusItemsRegistry

@@ -225,6 +225,7 @@ namespace DevExpress.Xpf.Editors
         public object SelectedItem { get; set; }
         public int SelectedIndex { get; set; }
         public string DisplayMember { get; set; }
+        public string ValueMember { get; set; }
         public bool AutoPopulateColumns { get; set; }
         public event RoutedEventHandler SelectedIndexChanged;
     }
@@ -424,5 +425,14 @@ namespace DevExpress.Xpf.RichEdit
         public RichEditControlOptions Options { get; } = new RichEditControlOptions();
         public RichEditDocument Document { get; } = new RichEditDocument();
         public event EventHandler ContentChanged;
+    }
+
+    public static class RtfAttachedPropertyBehavior
+    {
+        public static readonly DependencyProperty RtfProperty =
+            DependencyProperty.RegisterAttached("Rtf", typeof(string), typeof(RtfAttachedPropertyBehavior));
+
+        public static string GetRtf(DependencyObject d) => (string)d.GetValue(RtfProperty);
+        public static void SetRtf(DependencyObject d, string value) => d.SetValue(RtfProperty, value);
     }
 }

@@ -127,6 +127,7 @@ namespace DevExpress.Xpf.Grid
         public bool IsValid { get; set; } = true;
     }
 
+    public delegate void GridRowValidationEventHandler(object sender, GridRowValidationEventArgs e);
 
     public class FocusedRowChangedEventArgs : RoutedEventArgs
     {
@@ -183,6 +184,7 @@ namespace DevExpress.Xpf.Grid
         public event CellValueChangedEventHandler CellValueChanged;
         public event InitNewRowEventHandler InitNewRow;
         public event InvalidRowExceptionEventHandler InvalidRowException;
+        public event GridRowValidationEventHandler ValidateRow;
         public event FocusedRowChangedEventHandler FocusedRowChanged;
         public event FilterPopupEventHandler ShowFilterPopup;
     }
@@ -210,8 +212,16 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty ItemsSourceProperty =
             DependencyProperty.Register("ItemsSource", typeof(object), typeof(DataControlBase));
 
+        public static readonly DependencyProperty SelectedItemsProperty =
+            DependencyProperty.Register("SelectedItems", typeof(IList), typeof(DataControlBase));
+        public static readonly DependencyProperty SelectedItemProperty =
+            DependencyProperty.Register("SelectedItem", typeof(object), typeof(DataControlBase));
+
+        protected DataControlBase() => SelectedItems = new List<object>();
+
         public object ItemsSource { get => GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
-        public IList SelectedItems { get; } = new List<object>();
+        public IList SelectedItems { get => (IList)GetValue(SelectedItemsProperty); set => SetValue(SelectedItemsProperty, value); }
+        public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
         public object CurrentItem { get; set; }
         public string FilterString { get; set; }
         public CriteriaOperator FilterCriteria { get; set; }

@@ -231,15 +231,19 @@ namespace DevExpress.Xpf.Scheduler.UI
 {
     public class RemindersFormViewModel
     {
-        private readonly List<object> alerts = new List<object>();
-
         public static RemindersFormViewModel Create(SchedulerControl control) => new RemindersFormViewModel();
 
         public object Title => "Przypomnienia";
 
-        public void InsertRemindersItems(IEnumerable<object> alertNotifications) => alerts.AddRange(alertNotifications);
+        public ObservableCollection<object> ReminderAlerts { get; } = new ObservableCollection<object>();
 
-        public void AddReminderAlert(IEnumerable<object> alertNotifications) => alerts.AddRange(alertNotifications);
+        public void InsertRemindersItems(IEnumerable<object> alertNotifications) => AddReminderAlert(alertNotifications);
+
+        public void AddReminderAlert(IEnumerable<object> alertNotifications)
+        {
+            foreach (var alert in alertNotifications)
+                ReminderAlerts.Add(alert);
+        }
 
         public void Close(object sender, CancelEventArgs e)
         {

@@ -10,12 +10,6 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
     /// </summary>
     public class OffersCardIndexViewModel : ViewModelBase
     {
-        public OffersCardIndexViewModel(IOfferDocumentApplicationService offerDocumentService)
-        {
-            Source = offerDocumentService.GetCardIndexSource();
-        }
-
-        public object Source { get; private set; }
     }
 
     /// <summary>

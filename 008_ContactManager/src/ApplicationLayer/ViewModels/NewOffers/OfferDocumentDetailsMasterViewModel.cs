@@ -55,6 +55,17 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
         public WorkingContext WorkingContext { get; private set; }
         public int? ContactId { get; private set; }
         public bool IsReadOnly { get; private set; }
+
+        public string Description
+        {
+            get { return _document?.Description; }
+            set
+            {
+                _document.Description = value;
+                OnPropertyChanged(nameof(Description));
+            }
+        }
+
         public bool DocumentAllowEditPositions => _document != null;
         public ICommand EditCommand { get; private set; }
         public Action ShowAdditionalDataTabWithAddress { get; set; }
@@ -69,6 +80,7 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
             _document = _offerDocumentService.CreateNew(parameters);
             IsReadOnly = false;
             Positions.Positions.Clear();
+            OnPropertyChanged(nameof(Description));
         }
 
         public void Open(int id)
@@ -76,6 +88,7 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
             _document = _offerDocumentService.GetById(id);
             IsReadOnly = true;
             ContractorData.ContractorId = _offerDocumentService.GetContractorId(id);
+            OnPropertyChanged(nameof(Description));
         }
 
         public void Edit(int id)
@@ -100,17 +113,11 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
         }
 
         /// <summary>
-        /// Rabat procentowy lub kwotowy dla zaznaczonych pozycji
+        /// Zapisuje dokument oferty (z opisem)
         /// </summary>
-        public void SetDiscount(decimal discount, bool isPercent)
+        public void Save()
         {
-            foreach (var position in Positions.SelectedPositions)
-            {
-                if (isPercent)
-                    position.DiscountPercent = discount;
-                else
-                    position.Price = Math.Max(0m, position.Price - discount);
-            }
+            _offerDocumentService.Save(_document);
         }
 
         public void UnsubscribeEvents()

@@ -13,15 +13,32 @@ namespace Contacts.ApplicationLayer.ViewModels.Contacts
 
         public bool IsLoaded { get; set; }
 
+        /// <summary>
+        /// Notatki kontaktu (RTF edytora notatek); zmiana oznacza kontakt jako zmieniony
+        /// </summary>
+        public string Notes
+        {
+            get { return Contact?.Notes; }
+            set
+            {
+                if (Contact == null || Contact.Notes == value)
+                    return;
+                Contact.Notes = value;
+                Contact.IsContactDirty = true;
+                OnPropertyChanged(nameof(Notes));
+            }
+        }
+
         public void SetContact(Contact contact)
         {
             Contact = contact;
             OnPropertyChanged(nameof(Contact));
+            OnPropertyChanged(nameof(Notes));
         }
 
         public void RefreshConnections()
         {
-            OnPropertyChanged(nameof(Contact.Connections));
+            OnPropertyChanged(nameof(Contact));
         }
 
         public void SetContactDiritiness(bool isDirty)

@@ -3,8 +3,8 @@ using Contacts.BusinessLayer.DTOs;
 using Contacts.BusinessLayer.Model;
 using Contacts.Interfaces.ApplicationServices;
 using Contacts.Interfaces.Events;
+using Contacts.Interfaces.Plugins;
 using Contacts.Interfaces.Repositories;
-using Contacts.Interfaces.ViewModelsInterfaces;
 using Microsoft.Practices.Prism.Events;
 using Sage.PL.Common.Interfaces;
 using Sage.PL.Common.Wpf.ViewModel;
@@ -28,12 +28,12 @@ namespace Contacts.ApplicationLayer.ViewModels.Contacts
         private readonly IEventAggregator _eventAggregator;
         private readonly IShowMessage _showMessage;
         private readonly ILoginService _loginService;
-        private readonly IEnumerable<IContactPartialViewModel> _partialViewModels;
+        private readonly IEnumerable<IContactViewPlugin> _plugins;
         private Contact _contact;
         private bool? _dialogResult;
 
         public ContactDetailsMasterViewModel(IContactsApplicationService contactsApplicationService, IContactsRepository contactsRepository, IContactStateManager contactStateManager,
-            IEventAggregator eventAggregator, IShowMessage showMessage, ILoginService loginService, IEnumerable<IContactPartialViewModel> partialViewModels)
+            IEventAggregator eventAggregator, IShowMessage showMessage, ILoginService loginService, IEnumerable<IContactViewPlugin> plugins)
         {
             _contactsApplicationService = contactsApplicationService;
             _contactsRepository = contactsRepository;
@@ -41,7 +41,7 @@ namespace Contacts.ApplicationLayer.ViewModels.Contacts
             _eventAggregator = eventAggregator;
             _showMessage = showMessage;
             _loginService = loginService;
-            _partialViewModels = partialViewModels;
+            _plugins = plugins;
             ContractorSource = _contactsApplicationService.GetContractors();
         }
         #endregion
@@ -53,13 +53,42 @@ namespace Contacts.ApplicationLayer.ViewModels.Contacts
             private set
             {
                 _contact = value;
-                foreach (var partialViewModel in _partialViewModels)
-                    partialViewModel.SetContact(_contact);
+                foreach (var plugin in _plugins)
+                    plugin.ViewModel.SetContact(_contact);
                 OnPropertyChanged(nameof(Contact));
+                OnPropertyChanged(nameof(FirstName));
+                OnPropertyChanged(nameof(LastName));
             }
         }
 
+        /// <summary>
+        /// Zakładki edytora (nagłówek i widok każdej wtyczki)
+        /// </summary>
+        public IEnumerable<IContactViewPlugin> Plugins => _plugins;
+
         public IEnumerable<ContractorDTO> ContractorSource { get; private set; }
+
+        public string FirstName
+        {
+            get { return Contact?.FirstName; }
+            set
+            {
+                Contact.FirstName = value;
+                Contact.IsContactDirty = true;
+                OnPropertyChanged(nameof(FirstName));
+            }
+        }
+
+        public string LastName
+        {
+            get { return Contact?.LastName; }
+            set
+            {
+                Contact.LastName = value;
+                Contact.IsContactDirty = true;
+                OnPropertyChanged(nameof(LastName));
+            }
+        }
 
         public int? ContractorId
         {

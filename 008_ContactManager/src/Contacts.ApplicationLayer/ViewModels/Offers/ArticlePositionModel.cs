@@ -3,7 +3,6 @@ using Contacts.BusinessLayer.Model;
 using Sage.PL.Common.Wpf.ViewModel;
 using System;
 using System.Collections.Generic;
-using System.Windows.Media;
 
 namespace Contacts.ApplicationLayer.ViewModels.Offers
 {
@@ -13,11 +12,12 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers
     public class ArticlePositionModel : ViewModelBase
     {
         #region Icons
-        public static Dictionary<int, DrawingImage> AvailableArticleTypeIcons { get; } = new Dictionary<int, DrawingImage>();
-        public static Dictionary<string, DrawingImage> AvailablePriceTypeIcons { get; } = new Dictionary<string, DrawingImage>();
-        public static DrawingImage WarningIconSource { get; set; }
-        public static DrawingImage ArticlePreviewIconSorce { get; set; }
-        public static DrawingImage ArticlePreviewDisableIconSorce { get; set; }
+        // Ikony (DrawingImage) ustawia widok edytora; model trzyma je jako object, bez typów WPF
+        public static Dictionary<int, object> AvailableArticleTypeIcons { get; } = new Dictionary<int, object>();
+        public static Dictionary<string, object> AvailablePriceTypeIcons { get; } = new Dictionary<string, object>();
+        public static object WarningIconSource { get; set; }
+        public static object ArticlePreviewIconSorce { get; set; }
+        public static object ArticlePreviewDisableIconSorce { get; set; }
         #endregion
 
         #region Properties
@@ -85,6 +85,7 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers
             NonCatalogArticleName = NonCatalogArticleName,
             UnitOfMeasurement = UnitOfMeasurement,
             VatRateId = DefaultVatRate ?? 0,
+            VatRatePercent = VatRatePercent,
             IsCustomDiscount = IsCustomDiscount,
             DiscountAmount = DiscountAmount,
             DiscountPercent = DiscountPercent,
@@ -112,6 +113,7 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers
             NonCatalogArticleName = article.NonCatalogArticleName,
             UnitOfMeasurement = article.UnitOfMeasurement,
             DefaultVatRate = article.VatRateId,
+            VatRatePercent = article.VatRatePercent,
             IsCustomDiscount = article.IsCustomDiscount,
             DiscountAmount = article.DiscountAmount,
             DiscountPercent = article.DiscountPercent,

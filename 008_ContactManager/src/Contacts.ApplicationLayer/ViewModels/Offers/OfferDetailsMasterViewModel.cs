@@ -82,8 +82,6 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers
 
         public int? Id => _offer?.Id == 0 ? null : _offer?.Id;
         public string OfferNumber => _offer?.Number;
-        public string Subject { get; set; }
-        public string Description { get; set; }
         public int? SelectedCurrencyId { get; set; }
         public int? StatusId { get; set; }
 

@@ -44,28 +44,13 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers
     /// </summary>
     public class SearchContactorOffersViewModel : ViewModelBase
     {
-        private readonly IOfferApplicationService _offerApplicationService;
-
-        public SearchContactorOffersViewModel(IOfferApplicationService offerApplicationService)
-        {
-            _offerApplicationService = offerApplicationService;
-            Result = new List<Offer>();
-        }
-
         public int ContractorId { get; set; }
-        public string Number { get; set; }
-        public DateTime? DateFrom { get; set; }
-        public DateTime? DateTo { get; set; }
-        public List<Offer> Result { get; private set; }
 
+        /// <summary>
+        /// Nikt nie czyta wyniku wyszukiwania: okno (SearchContractorOffersView) ma tylko przyciski
+        /// </summary>
         public void Search()
         {
-            Result = _offerApplicationService.GetContractorOffers(ContractorId)
-                .Where(x => string.IsNullOrEmpty(Number) || (x.Number ?? string.Empty).Contains(Number))
-                .Where(x => !DateFrom.HasValue || x.Date >= DateFrom.Value)
-                .Where(x => !DateTo.HasValue || x.Date <= DateTo.Value)
-                .ToList();
-            OnPropertyChanged(nameof(Result));
         }
     }
 
@@ -74,42 +59,13 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers
     /// </summary>
     public class ContractorOffersViewModel : ViewModelBase
     {
-        private readonly IOfferApplicationService _offerApplicationService;
-        private readonly IEventAggregator _eventAggregator;
         private int _contractorId;
-
-        public ContractorOffersViewModel(IOfferApplicationService offerApplicationService, IEventAggregator eventAggregator)
-        {
-            _offerApplicationService = offerApplicationService;
-            _eventAggregator = eventAggregator;
-            Offers = new ObservableCollection<Offer>();
-            _eventAggregator.GetEvent<CompositePresentationEvent<NewOfferEvent>>().Subscribe(OnNewOffer);
-            _eventAggregator.GetEvent<CompositePresentationEvent<OfferModifiedEvent>>().Subscribe(OnOfferModified);
-        }
-
-        public ObservableCollection<Offer> Offers { get; private set; }
 
         public int GetContractorId() => _contractorId;
 
         public void SetContractor(int contractorId)
         {
             _contractorId = contractorId;
-            Reload();
-        }
-
-        private void OnNewOffer(NewOfferEvent e) => Reload();
-        private void OnOfferModified(OfferModifiedEvent e) => Reload();
-
-        private void Reload()
-        {
-            Offers.Clear();
-            Offers.AddRange(_offerApplicationService.GetContractorOffers(_contractorId));
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            _eventAggregator.GetEvent<CompositePresentationEvent<NewOfferEvent>>().Unsubscribe(OnNewOffer);
-            _eventAggregator.GetEvent<CompositePresentationEvent<OfferModifiedEvent>>().Unsubscribe(OnOfferModified);
         }
     }
 
@@ -168,19 +124,30 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers
     /// </summary>
     public class StatusOfCopiedOfferViewModel : ViewModelBase
     {
+        private int? _statusId;
+
         public StatusOfCopiedOfferViewModel(IOfferStatusService offerStatusService)
         {
             Statuses = offerStatusService.GetStatuses();
-            StatusId = Statuses.FirstOrDefault(x => x.IsInitial)?.Id;
             ChangeStatusCommand = new DelegateCommand(() => OnChangeStatus?.Invoke(), () => StatusId.HasValue);
+            StatusId = Statuses.FirstOrDefault(x => x.IsInitial)?.Id;
         }
 
         public event Action OnChangeStatus;
 
         public int OfferId { get; set; }
         public List<OfferStatus> Statuses { get; private set; }
-        public int? StatusId { get; set; }
-        public ICommand ChangeStatusCommand { get; private set; }
+        public DelegateCommand ChangeStatusCommand { get; private set; }
+
+        public int? StatusId
+        {
+            get { return _statusId; }
+            set
+            {
+                _statusId = value;
+                ChangeStatusCommand.RaiseCanExecuteChanged();
+            }
+        }
     }
 }
 

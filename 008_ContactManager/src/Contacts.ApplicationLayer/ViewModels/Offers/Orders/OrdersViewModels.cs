@@ -10,7 +10,6 @@ using Sage.PL.Common.Wpf.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Windows.Input;
 
 namespace Contacts.ApplicationLayer.ViewModels.Offers.Orders
 {
@@ -23,6 +22,8 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers.Orders
         private readonly IShowMessage _showMessage;
         private bool? _dialogResult;
         private Offer _offer;
+        private OrderType _orderType;
+        private OrderSeries _series;
 
         public CreateOrderViewModel(IOrderService orderService, IShowMessage showMessage)
         {
@@ -34,9 +35,27 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers.Orders
 
         public List<OfferArticle> Articles { get; set; }
         public List<OrderType> OrderTypes { get; private set; }
-        public OrderType OrderType { get; set; }
-        public OrderSeries Series { get; set; }
-        public ICommand CreateCommand { get; private set; }
+        public DelegateCommand CreateCommand { get; private set; }
+
+        public OrderType OrderType
+        {
+            get { return _orderType; }
+            set
+            {
+                _orderType = value;
+                CreateCommand.RaiseCanExecuteChanged();
+            }
+        }
+
+        public OrderSeries Series
+        {
+            get { return _series; }
+            set
+            {
+                _series = value;
+                CreateCommand.RaiseCanExecuteChanged();
+            }
+        }
 
         public bool? DialogResult
         {
@@ -75,13 +94,11 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers.Orders
         {
             _offerId = offerId;
             _subscription = subscription;
-            IsCurrencyOffer = isCurrencyOffer;
             _orderService = ServiceLocator.Current.GetInstance<IOrderService>();
             Orders = new ObservableCollection<ShowOrderDTO>(_orderService.GetOrdersForOffer(offerId));
         }
 
         public string HeaderInfo { get; set; }
-        public bool IsCurrencyOffer { get; private set; }
         public ObservableCollection<ShowOrderDTO> Orders { get; private set; }
 
         public void SubscribeEvents()

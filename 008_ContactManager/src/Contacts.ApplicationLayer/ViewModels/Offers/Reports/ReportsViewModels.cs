@@ -59,7 +59,6 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers.Reports
 
         public List<OfferReportTemplate> ReportTemplates { get; private set; }
         public OfferReportTemplate SelectedReportTemplate { get; set; }
-        public int Copies { get; set; } = 1;
         public ICommand PrintCommand { get; private set; }
 
         public void SetOfferByIds(IEnumerable<int> offersIds)
@@ -69,7 +68,7 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers.Reports
 
         private void Print()
         {
-            _offerReportService.Print(_offerIds, SelectedReportTemplate.Id, Copies);
+            _offerReportService.Print(_offerIds, SelectedReportTemplate.Id);
             CloseWindow?.Invoke();
         }
     }
