@@ -161,7 +161,6 @@ namespace Contacts.BusinessLayer.Model
         public int? ContractorId { get; set; }
         public int? ContactId { get; set; }
         public int? StatusId { get; set; }
-        public DateTime Date { get; set; }
         public List<OfferArticle> Articles { get; set; } = new List<OfferArticle>();
     }
 

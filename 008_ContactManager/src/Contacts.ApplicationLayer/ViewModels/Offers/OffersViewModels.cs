@@ -1,9 +1,6 @@
 using Contacts.BusinessLayer.Model;
 using Contacts.Interfaces.ApplicationServices;
-using Contacts.Interfaces.Events;
-using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Events;
 using Sage.PL.Common.Interfaces;
 using Sage.PL.Common.Wpf.ViewModel;
 using System;
