@@ -118,6 +118,8 @@ namespace Lorvomex.Common.Users
             return CResult.New(nameof(AddAllRights));
         }
 
+        public static bool HasAllRights(IIdentifier userId) => withAllRights.Contains(userId);
+
     }
 
     /// <summary>The log-on of the session's user: handlers run in order and may refuse.</summary>

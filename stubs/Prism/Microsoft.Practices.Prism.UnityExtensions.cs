@@ -89,6 +89,7 @@ namespace Microsoft.Practices.Prism.UnityExtensions
             Container.RegisterInstance(ModuleCatalog);
             Container.RegisterType<IServiceLocator, UnityServiceLocatorAdapter>(new ContainerControlledLifetimeManager());
             Container.RegisterType<IModuleInitializer, ModuleInitializer>(new ContainerControlledLifetimeManager());
+            Container.RegisterType<global::Prism.Events.IEventAggregator, global::Prism.Events.EventAggregator>(new ContainerControlledLifetimeManager());
         }
 
         protected virtual void ConfigureServiceLocator()

@@ -23,6 +23,18 @@ namespace Sage.PL.Common.Interfaces.CardIndex
         CardIndexViewOpenResult OpenForm(OpenEditFormArgs args);
     }
 
+    /// <summary>Keeps the modules' form handlers and asks them, highest priority first, until one answers.</summary>
+    public class CardIndexFormsNavigator : ICardIndexFormsNavigator
+    {
+        private readonly List<KeyValuePair<int, Func<OpenEditFormArgs, CardIndexViewOpenResult>>> handlers = new List<KeyValuePair<int, Func<OpenEditFormArgs, CardIndexViewOpenResult>>>();
+
+        public void RegisterHandler(Func<OpenEditFormArgs, CardIndexViewOpenResult> handler, int priority) =>
+            handlers.Add(new KeyValuePair<int, Func<OpenEditFormArgs, CardIndexViewOpenResult>>(priority, handler));
+
+        public CardIndexViewOpenResult OpenForm(OpenEditFormArgs args) =>
+            handlers.OrderByDescending(h => h.Key).Select(h => h.Value(args)).FirstOrDefault(r => r.Opened || r.Message != null) ?? false;
+    }
+
     public enum PreferredViewVisibility
     {
         Default,
@@ -48,6 +60,19 @@ namespace Sage.PL.Common.Interfaces.CardIndex
         event EventHandler<MenuOperationsNeededEventArgs> MenuOperationsNeeded;
 
         IEnumerable<CardIndexMenuOperation> GetMenuOperations(string cardIndexName);
+    }
+
+    /// <summary>Asks the modules that subscribed for the menu operations of a card index.</summary>
+    public class CardIndexMenuOperationsRegister : ICardIndexMenuOperationsRegister
+    {
+        public event EventHandler<MenuOperationsNeededEventArgs> MenuOperationsNeeded;
+
+        public IEnumerable<CardIndexMenuOperation> GetMenuOperations(string cardIndexName)
+        {
+            var args = new MenuOperationsNeededEventArgs(cardIndexName);
+            MenuOperationsNeeded?.Invoke(this, args);
+            return args.MenuOperations;
+        }
     }
 
     public interface ICardIndexQueryableSource<T>

@@ -31,4 +31,13 @@ namespace Sage.PL.Common.Metadata.API.Interfaces
     {
         void RegisterDataName(string dataName, PreallocateKind preallocateKind, global::System.Func<global::System.Collections.Generic.Dictionary<string, object>> parametersFactory, ushort minimum, ushort maximum, ushort preallocated);
     }
+
+    /// <summary>Keeps the data names whose forms are pooled, with how they are preallocated.</summary>
+    public class MetadataViewPool : IMetadataViewPool
+    {
+        private readonly global::System.Collections.Generic.Dictionary<string, PreallocateKind> dataNames = new global::System.Collections.Generic.Dictionary<string, PreallocateKind>();
+
+        public void RegisterDataName(string dataName, PreallocateKind preallocateKind, global::System.Func<global::System.Collections.Generic.Dictionary<string, object>> parametersFactory, ushort minimum, ushort maximum, ushort preallocated) =>
+            dataNames[dataName] = preallocateKind;
+    }
 }

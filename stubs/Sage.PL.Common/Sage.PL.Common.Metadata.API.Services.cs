@@ -15,6 +15,18 @@ namespace Sage.PL.Common.Metadata.API.Services
         void RegisterDataOperationsService<T>(global::System.Collections.Generic.IEnumerable<string> dataXPaths);
     }
 
+    /// <summary>Keeps the data-operations service of each data XPath.</summary>
+    public class MainDataOperationsService : IMainDataOperationsService
+    {
+        private readonly global::System.Collections.Generic.Dictionary<string, global::System.Type> services = new global::System.Collections.Generic.Dictionary<string, global::System.Type>();
+
+        public void RegisterDataOperationsService<T>(global::System.Collections.Generic.IEnumerable<string> dataXPaths)
+        {
+            foreach (var xPath in dataXPaths)
+                services[xPath] = typeof(T);
+        }
+    }
+
     public class ProductUIMetadataService
     {
         /// <summary>The XPaths of the data that the service handles.</summary>

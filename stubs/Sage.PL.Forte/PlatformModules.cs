@@ -1,13 +1,24 @@
-// Stand-in for the suite's other modules that the bootstrappers put in their catalog by type (administration, dictionaries, products, orders, …): plain Prism modules that let the start run; their own work is not in this repository.
+// Stand-in for the suite's other modules that the bootstrappers put in their catalog by type (administration, dictionaries, products, orders, …): Prism modules that let the start run; the navigation and administration modules register the platform's stand-in services that the first commit's modules resolve, the rest of their work is not in this repository.
 using Microsoft.Practices.Prism.Modularity;
 
 namespace Sage.PL.Administration.SQL.Module
 {
+    using Sage.PL.OnlineLicencing.Interfaces;
+    using Unity;
+    using Unity.Lifetime;
+
+    /// <summary>The suite's administration: it provides the online licensing, whose stand-in refuses.</summary>
     public class AdministrationSQLModule : IModule
     {
-        public void Initialize()
+        private readonly IUnityContainer container;
+
+        public AdministrationSQLModule(IUnityContainer container)
         {
+            this.container = container;
         }
+
+        public void Initialize() =>
+            container.RegisterType<ILicencingManager, LicencingManager>(new ContainerControlledLifetimeManager());
     }
 }
 
@@ -118,7 +129,7 @@ namespace Sage.PL.Navigation.WPF.Module
     using Unity;
     using Unity.Lifetime;
 
-    /// <summary>The suite's navigation: it provides the registry of the navigation panel's items.</summary>
+    /// <summary>The suite's WPF navigation and UI platform: the navigation panel's and status bar's items, the card indexes' menu operations and forms, the data-operations and UI-metadata services, the metadata form pool and the app settings.</summary>
     public class NavigationModule : IModule
     {
         private readonly IUnityContainer container;
@@ -128,8 +139,17 @@ namespace Sage.PL.Navigation.WPF.Module
             this.container = container;
         }
 
-        public void Initialize() =>
+        public void Initialize()
+        {
             container.RegisterType<INavigationRegistry, NavigationRegistry>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IStatusItemsRegistry, StatusItemsRegistry>(new ContainerControlledLifetimeManager());
+            container.RegisterType<Sage.PL.Common.Interfaces.CardIndex.ICardIndexMenuOperationsRegister, Sage.PL.Common.Interfaces.CardIndex.CardIndexMenuOperationsRegister>(new ContainerControlledLifetimeManager());
+            container.RegisterType<Sage.PL.Common.Interfaces.CardIndex.ICardIndexFormsNavigator, Sage.PL.Common.Interfaces.CardIndex.CardIndexFormsNavigator>(new ContainerControlledLifetimeManager());
+            container.RegisterType<Sage.PL.Common.Metadata.API.Services.IMainDataOperationsService, Sage.PL.Common.Metadata.API.Services.MainDataOperationsService>(new ContainerControlledLifetimeManager());
+            container.RegisterType<Sage.PL.Handel.Interfaces.Services.IMainUIMetadataService, Sage.PL.Handel.Interfaces.Services.MainUIMetadataService>(new ContainerControlledLifetimeManager());
+            container.RegisterType<Sage.PL.Common.Metadata.API.Interfaces.IMetadataViewPool, Sage.PL.Common.Metadata.API.Interfaces.MetadataViewPool>(new ContainerControlledLifetimeManager());
+            container.RegisterType<Sage.PL.Handel.ApplicationLayer.Interfaces.IAppSettingsProvider, Sage.PL.Handel.ApplicationLayer.Interfaces.AppSettingsProvider>(new ContainerControlledLifetimeManager());
+        }
     }
 }
 

@@ -7,6 +7,18 @@ namespace Sage.PL.Handel.ApplicationLayer.Interfaces
         T Get<T>(string key);
         bool UseMetadataFormCache { get; }
     }
+
+    /// <summary>The program's settings from its configuration file.</summary>
+    public class AppSettingsProvider : IAppSettingsProvider
+    {
+        public T Get<T>(string key)
+        {
+            var value = global::System.Configuration.ConfigurationManager.AppSettings[key];
+            return value == null ? default(T) : (T)global::System.Convert.ChangeType(value, typeof(T), global::System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public bool UseMetadataFormCache => Get<bool>("UseMetadataFormCache");
+    }
 }
 
 namespace Sage.PL.Handel.ApplicationLayer.Interfaces

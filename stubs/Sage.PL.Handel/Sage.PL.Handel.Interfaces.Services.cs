@@ -304,6 +304,18 @@ namespace Sage.PL.Handel.Interfaces.Services
         void RegisterUIMetadataService<T>(global::System.Collections.Generic.IEnumerable<string> dataXPaths);
     }
 
+    /// <summary>Keeps the UI-metadata service of each data XPath.</summary>
+    public class MainUIMetadataService : IMainUIMetadataService
+    {
+        private readonly global::System.Collections.Generic.Dictionary<string, global::System.Type> services = new global::System.Collections.Generic.Dictionary<string, global::System.Type>();
+
+        public void RegisterUIMetadataService<T>(global::System.Collections.Generic.IEnumerable<string> dataXPaths)
+        {
+            foreach (var xPath in dataXPaths)
+                services[xPath] = typeof(T);
+        }
+    }
+
     public interface ICopyPositionsFromClipboardService
     {
     }

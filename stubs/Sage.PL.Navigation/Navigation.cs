@@ -55,6 +55,22 @@ namespace Sage.PL.Navigation.Services
 
         public void RefreshNavigation() => Refreshes++;
     }
+
+    /// <summary>The status bar's items, in the order they were added.</summary>
+    public class StatusItemsRegistry : Interfaces.IStatusItemsRegistry
+    {
+        private readonly List<object> items = new List<object>();
+
+        public IEnumerable<object> StatusItems => items;
+
+        public void AddStatusItem(object item) => items.Add(item);
+
+        public void AddStatusItemDirect(object item, Interfaces.StatusBarItemAlignment alignment) => items.Add(item);
+
+        public void RefreshStatusItem(object item)
+        {
+        }
+    }
 }
 
 namespace Sage.PL.Navigation.Services.StatusItems

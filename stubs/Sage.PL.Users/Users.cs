@@ -106,10 +106,14 @@ namespace Sage.PL.Users.ApplicationLayer.Services
         public System.Collections.Generic.List<Interfaces.DTO.User> GetUsers() => new System.Collections.Generic.List<Interfaces.DTO.User>();
     }
 
-    /// <summary>Checks the user's rights; without the rights store no access is granted.</summary>
+    /// <summary>Checks the logged-on user's rights in the Lorvomex users store, which keeps only who has all rights.</summary>
     public class PermissionsManager : Interfaces.Services.IPermissionsManager
     {
-        public bool SafeVerifyAccess(string[] permissions) => false;
+        public bool SafeVerifyAccess(string[] permissions)
+        {
+            Lorvomex.Common.Users.FLoginService.GetCurrentUserIdWithoutLogon(out var userId);
+            return userId != null && Lorvomex.Common.Users.FUsers.HasAllRights(userId);
+        }
     }
 }
 

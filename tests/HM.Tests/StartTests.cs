@@ -1,17 +1,25 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Lorvomex.Common.Defs;
+using Lorvomex.Common.Users;
 using Lorvomex.HMF.ManagedExtensions.Application;
 using Lorvomex.HMF.ManagedExtensions.Modularity;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.UnityExtensions;
+using Sage.PL.Administration.BusinessLayer.Models;
+using Sage.PL.Administration.Interfaces;
 using Sage.PL.App.Interfaces;
 using Sage.PL.CMNLibs.Interfaces;
 using Sage.PL.Common.Interfaces;
+using Sage.PL.Forte.Handel.Core.Module.Pools;
+using Sage.PL.Handel.ApplicationLayer.Interfaces;
+using Sage.PL.Handel.Core.Module;
 using Sage.PL.MFCApplication.ShellNavigator;
 using Sage.PL.Navigation.Interfaces;
 using Sage.PL.OnlineLicencing.Interfaces;
+using Sage.PL.Users.Interfaces.Services;
 using Unity;
 using Unity.Lifetime;
 using Xunit;
@@ -54,19 +62,30 @@ namespace HM.Tests
             Assert.IsType<CustomModuleInitializer>(container.Resolve<IModuleInitializer>());
         }
     
+        /// <summary>Initializes the catalog's modules through the start's own initializer, one by one: on Mono its error box cannot be shown.</summary>
+        private static List<string> InitializeTheModules(IUnityContainer container)
+        {
+            var initializer = container.Resolve<IModuleInitializer>();
+            return container.Resolve<IModuleCatalog>().Modules.Where(m => Record.Exception(() => initializer.Initialize(m)) == null).Select(m => m.ModuleName).ToList();
+        }
+
         [Fact]
         public void ModulesInitializeThroughTheStartsInitializerAsFarAsMonoLoadsThem()
         {
             var container = RunTheStart().Container;
-            var initializer = container.Resolve<IModuleInitializer>();
-            var initialized = container.Resolve<IModuleCatalog>().Modules.Where(m => Record.Exception(() => initializer.Initialize(m)) == null).Select(m => m.ModuleName).ToList();
+            var initialized = InitializeTheModules(container);
 
-            // The rest stop in WPF code, on a platform service that their missing platform module registers, or are not in this repository;
-            // the error handler then shows a WPF message box, which Mono cannot load.
-            Assert.Equal(new[] { "NavigationModule", "WPFNavigationUIModule", "WPFViewRegistrarModule", "AdministrationSQLModule", "AnonymizationSQLModule",
-                "DictionariesSQLModule", "SubjectsSQLModule", "ProductsModule", "ReservationsModule", "OrdersModule", "PurchaseModule",
+            // The rest stop in WPF code (HmCoreUIModule first at the host's IHmfNavigator, which nothing here registers) or are not in this
+            // repository; the error handler then shows a WPF message box, which Mono cannot load.
+            Assert.Equal(new[] { "NavigationModule", "WPFNavigationUIModule", "WPFViewRegistrarModule", "AdministrationSQLModule", "HandelMetadataModule",
+                "AnonymizationSQLModule", "DictionariesSQLModule", "SubjectsSQLModule", "ProductsModule", "ReservationsModule", "OrdersModule", "PurchaseModule",
                 "PaymentsModule", "LorvomexUpdateModule", "UsersExtendedSQLModule" }, initialized);
             Assert.NotNull(container.Resolve<INavigationRegistry>());
+            // The view pools that HandelCoreModule maps (their views are WPF, so an object stands for one here), and the features switch on the refusing licence.
+            Assert.IsType<StandardViewPool<object>>(container.Resolve<IObjectPool<object>>());
+            var features = container.Resolve<HMFCardIndexFeaturesSwitch>();
+            Assert.False(features.VisibilityCardIndexDeliveryAndReservationCardIndex);
+            Assert.Equal("WAH", features.LicenceNumber);
             // Then, as the bootstrapper does after the modules, the ones that registered themselves are post-initialized.
             var wpfNavigation = Record.Exception(() => container.Resolve<IModulesExtender>().PostInitializeModules());
             Assert.Contains("IMainWindowHandleProvider", wpfNavigation.Message);
@@ -74,6 +93,29 @@ namespace HM.Tests
             // The host's session opens after the start, and closing the program disposes the container: the login service that
             // CMDependenciesModule registered leaves the host's log-on events of its session.
             FCommonServer.OpenSession(new CSession { SessionId = "HM-START" });
+            container.Dispose();
+        }
+
+        [Fact]
+        public void CompanyCreationGivesItsUserEveryPermissionAndNoOtherUserAny()
+        {
+            var container = RunTheStart().Container;
+            InitializeTheModules(container);
+            var data = new AddCompanyData();
+            data.DServerDataModel.ServerName = "SRV-RIGHTS";
+            data.DServerDataModel.DatabaseName = "HM_RIGHTS";
+            data.DCompanyDataModel.ShortCompanyName = "PRAWA";
+            data.DCompanyDataModel.AdminName = "ADMIN";
+            data.DCompanyDataModel.AdminPassword = "x";
+            SCTUtility.Verify(FLoginService.LogOn(new CIdentifier(41)));
+            Assert.True(container.Resolve<ICreateCompany>().CompanyCreate(data));
+
+            var permissions = container.Resolve<IPermissionsManager>();
+            var moduleRight = new[] { Constants.PermissionToModuleGuid.ToString() };
+            Assert.True(permissions.SafeVerifyAccess(moduleRight));
+            SCTUtility.Verify(FLoginService.LogOn(new CIdentifier(42)));
+            Assert.False(permissions.SafeVerifyAccess(moduleRight));
+            SCTUtility.Verify(FLoginService.LogOff());
             container.Dispose();
         }
 
@@ -98,6 +140,7 @@ namespace HM.Tests
             Assert.IsType<ShellNavigatorHM>(bootstrapper.Container.Resolve<IShellNavigator>());
             Assert.Equal("HMF", bootstrapper.Container.Resolve<ICMNLibsRunParams>().ClientId);
             Assert.True(bootstrapper.Container.Resolve<ISessionWithGUI>().WithGUI);
+            Assert.Empty(bootstrapper.Container.Resolve<IEnumerable<IExceptionHandlerPlugin>>());
 
             bootstrapper.Container.RegisterType<ILicencingManager, LicencingManager>(new ContainerControlledLifetimeManager());
             bootstrapper.Container.RegisterType<IFunctionalitiesUseManager, LicencingManager>(new ContainerControlledLifetimeManager());

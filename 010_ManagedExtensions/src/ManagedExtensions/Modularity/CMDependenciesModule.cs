@@ -129,7 +129,6 @@ namespace Lorvomex.HMF.ManagedExtensions.Modularity
 
             // IExceptionHandler
             _container.RegisterType<IExceptionHandler, Sage.PL.Common.Tools.ExceptionHandler>();
-            _container.RegisterType<IEnumerable<IExceptionHandlerPlugin>, IExceptionHandlerPlugin[]>();
             _container.RegisterType<IExceptionsLog, Sage.PL.Common.Application.ExceptionsLog>();
                         
 
@@ -165,7 +164,6 @@ namespace Lorvomex.HMF.ManagedExtensions.Modularity
                                                         new InjectionConstructor(MessageStoreViewCommands.ClearMessageStore),
                                                         new InjectionProperty("HeaderInfo", "Wyczyść"),
                                                         new InjectionProperty("ImageSourceName", "TrashIcon"));
-            _container.RegisterType<IEnumerable<ICommandPlugin<MessageInstance>>, ICommandPlugin<MessageInstance>[]>();
 
             // ICompanyBankInfoRepository
             _container.RegisterType<ICompanyBankInfoRepository, SERPCompanyBankInfoRepository>();

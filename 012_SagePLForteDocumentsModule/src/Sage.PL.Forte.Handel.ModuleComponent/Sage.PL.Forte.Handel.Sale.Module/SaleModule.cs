@@ -77,8 +77,6 @@ namespace Sage.PL.Forte.Handel.Sale
             container.RegisterType<IDocumentToXMLToSQLRepository, DocumentToXMLToSQLRepository>();
             container.RegisterType<IDynamicColumnService, DynamicColumnService>();
 
-            container.RegisterType<IEnumerable<ICommandPlugin<OrderDocument>>, ICommandPlugin<OrderDocument>[]>();
-            container.RegisterType<IEnumerable<ICommandPlugin<SaleDocument>>, ICommandPlugin<SaleDocument>[]>();
 
             #endregion Sekcja indeksów dokumentów sprzedaży
 
@@ -122,14 +120,8 @@ namespace Sage.PL.Forte.Handel.Sale
 
             #endregion Sekcja zamówień
 
-            container.RegisterType<IEnumerable<ISaleDocumentViewModelPlugin>, ISaleDocumentViewModelPlugin[]>();
-            container.RegisterType<IEnumerable<IForeignOrderViewModelPlugin>, IForeignOrderViewModelPlugin[]>();
 
-            container.RegisterType<IEnumerable<ISaleDocumentDetailsMasterViewPlugin>, ISaleDocumentDetailsMasterViewPlugin[]>();
-            container.RegisterType<IEnumerable<IForeignOrderDetailsMasterViewPlugin>, IForeignOrderDetailsMasterViewPlugin[]>();
 
-            container.RegisterType<IEnumerable<ISaleDocumentServicePlugin>, ISaleDocumentServicePlugin[]>();
-            container.RegisterType<IEnumerable<IForeignOrderServicePlugin>, IForeignOrderServicePlugin[]>();
         }
 
         private void RegisterMenuOperations()

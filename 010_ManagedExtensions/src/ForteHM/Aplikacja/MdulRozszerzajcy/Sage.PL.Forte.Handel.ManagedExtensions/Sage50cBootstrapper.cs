@@ -70,7 +70,6 @@ namespace Lorvomex.HMF.ManagedExtensions.Application
 
          Container.RegisterType<IShellNavigator, ShellNavigatorHM>( new ContainerControlledLifetimeManager() );
          Container.RegisterType<IShowMessage, DXShowMessage>();
-         Container.RegisterType<IEnumerable<IExceptionHandlerPlugin>, IExceptionHandlerPlugin[]>();
          Container.RegisterType<ICMNLibsRunParams, CMNLibsRunParams>( new ContainerControlledLifetimeManager() );
 
          Container.RegisterType<IModulesExtender, ModulesExtender>( new ContainerControlledLifetimeManager() );
