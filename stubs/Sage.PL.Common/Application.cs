@@ -269,15 +269,17 @@ namespace Sage.PL.Common.SQL.DAL.Exceptions
 
 namespace Sage.PL.Common.SQL.DAL.DynamicDataAccess
 {
+    /// <summary>A view's or table function's rows: the rows of the company database's table of the element type.</summary>
     public class DynamicDataRepository : IDynamicDataRepository
     {
-        public IQueryable<T> GetQuery<T>(string viewName) where T : class =>
-            throw new NotSupportedException("Widoki dynamiczne czyta serwer SQL");
+        private global::System.Type elementType;
+
+        public IQueryable<T> GetQuery<T>(string viewName) where T : class => global::Sage.PL.Common.CompanyDatabase.Table<T>().AsQueryable();
 
         public void Initialize(string dataSourceName, string dataSourceSchema, global::System.Data.Entity.Core.Objects.ObjectParameter[] parameters, global::Sage.PL.App.Interfaces.DynamicDataAccess.ColumnDescriptionDTO[] columns, global::System.Type elementType) =>
-            throw new NotSupportedException("Funkcje tabelaryczne czyta serwer SQL");
+            this.elementType = elementType;
 
-        public IQueryable GetDataQueryable() => throw new NotSupportedException("Funkcje tabelaryczne czyta serwer SQL");
+        public IQueryable GetDataQueryable() => global::Sage.PL.Common.CompanyDatabase.Table(elementType).AsQueryable();
     }
 
     public class DynamicQueryGenerator : Sage.PL.Users.Interfaces.Services.IDynamicQueryGenerator { }

@@ -18,6 +18,7 @@ using Sage.PL.HandelBusinessLayer.Entities.Prices;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Sage.PL.Common.CompanyDatabase;
 
 namespace Sage.PL.Common.SQL.DAL.Repositories
 {
@@ -71,12 +72,12 @@ namespace Sage.PL.Common.SQL.DAL.Repositories
 
     public class ProvinceRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IProvinceRepository
     {
-        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Province> GetAll() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Province> GetAll() => Table<global::Sage.PL.HandelBusinessLayer.Entities.Province>();
     }
 
     public class CityRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICityRepository
     {
-        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.City> GetAll() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.City> GetAll() => Table<Sage.PL.HandelBusinessLayer.Entities.City>();
     }
 
     public class UserLoginWithNamesRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IUserLoginWithNamesRepository

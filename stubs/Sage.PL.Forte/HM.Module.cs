@@ -99,15 +99,15 @@ namespace Sage.PL.Handel.Dal.Repositories
     public class CardIndexViewSelectorRepository : ICardIndexViewSelector
     {
         public CardIndexViewVisibility GetViewVisibility(string cardIndexName) =>
-            throw new System.NotSupportedException("Wybór widoku kartoteki czyta serwer SQL");
+            System.Linq.Enumerable.FirstOrDefault(Sage.PL.Common.CompanyDatabase.Table<(string CardIndexName, CardIndexViewVisibility Visibility)>(), r => r.CardIndexName == cardIndexName).Visibility;
     }
 
     public class OrderPositionProductsRepository : IOrderPositionProductsRepository
     {
         public Sage.PL.HandelBusinessLayer.Entities.OrderPositionProduct GetOrderPositionById(int orderPositionId) =>
-            throw new System.NotSupportedException("Pozycje zamówień czyta serwer SQL");
+            System.Linq.Enumerable.FirstOrDefault(GetOrderPositionsById(new[] { orderPositionId }));
 
         public System.Collections.Generic.IEnumerable<Sage.PL.HandelBusinessLayer.Entities.OrderPositionProduct> GetOrderPositionsById(System.Collections.Generic.IEnumerable<int> orderPositionIds) =>
-            throw new System.NotSupportedException("Pozycje zamówień czyta serwer SQL");
+            System.Linq.Enumerable.Where(Sage.PL.Common.CompanyDatabase.Table<Sage.PL.HandelBusinessLayer.Entities.OrderPositionProduct>(), p => System.Linq.Enumerable.Contains(orderPositionIds, p.OrderPositionId));
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the suite's trade contracts that the inventory and sale modules use (Sage.PL.Handel.*, Sage.PL.InventoryDocuments.ApplicationLayer.*): card-index rows, new-document helper, inventory document view model and services.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Sage.PL.Handel.Interfaces.DTO
 {
@@ -233,13 +234,19 @@ namespace Sage.PL.Handel.Dal.Repositories
 
 namespace Sage.PL.Handel.Dal.Repositories
 {
-    /// <summary>Saves a document from its XML through the server's procedures.</summary>
+    /// <summary>Saves a document from its XML (or JSON) as a row of the saved documents: a new one takes the next id, a saved one is replaced.</summary>
     public class DocumentToXMLToSQLRepository : Sage.PL.Handel.Interfaces.Repositories.IDocumentToXMLToSQLRepository
     {
-        public int SaveDocumentFromXML(string xml, int? id, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentBaseType, bool calculateRequestOutValueMethod) =>
-            throw new NotSupportedException("Dokument z XML zapisuje serwer SQL");
+        public int SaveDocumentFromXML(string xml, int? id, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentBaseType, bool calculateRequestOutValueMethod)
+        {
+            var documents = Sage.PL.Common.CompanyDatabase.Table<(int Id, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum BaseType, string Data)>();
+            int documentId = id ?? documents.Select(d => d.Id).DefaultIfEmpty().Max() + 1;
+            documents.RemoveAll(d => d.Id == documentId);
+            documents.Add((documentId, documentBaseType, xml));
+            return documentId;
+        }
 
         public object[] SaveJsonForRI(string json, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentBaseType) =>
-            throw new NotSupportedException("Dokument z XML zapisuje serwer SQL");
+            new object[] { SaveDocumentFromXML(json, null, documentBaseType, false) };
     }
 }

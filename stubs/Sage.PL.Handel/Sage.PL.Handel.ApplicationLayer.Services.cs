@@ -37,7 +37,7 @@ namespace Sage.PL.Handel.ApplicationLayer.Services
         public static string ViewsCacheFilePath { get; set; }
 
         public global::System.Linq.IQueryable<global::Sage.PL.Handel.BusinessLayer.Entities.DocumentTypePermission> DocumentTypePermissions =>
-            throw new global::System.NotSupportedException("Uprawnienia do typów dokumentów czyta serwer SQL");
+            global::System.Linq.Queryable.AsQueryable(global::Sage.PL.Common.CompanyDatabase.Table<global::Sage.PL.Handel.BusinessLayer.Entities.DocumentTypePermission>());
 
         public void Dispose()
         {
@@ -84,7 +84,8 @@ namespace Sage.PL.Handel.ApplicationLayer.Services
 
     public class DocumentRelatedDataInfoService : global::Sage.PL.Handel.Interfaces.Services.Documents.IDocumentRelatedDataInfoService
     {
-        public Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO GetDocumentProductInfoDTO(int productId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO GetDocumentProductInfoDTO(int productId) =>
+            global::System.Linq.Enumerable.FirstOrDefault(global::Sage.PL.Common.CompanyDatabase.Table<Sage.PL.Handel.Interfaces.DTO.Products.DocumentProductInfoDTO>(), p => p.Id == productId);
     }
 
     public class ContractorStatusCheckerService : global::Sage.PL.Handel.Interfaces.Services.IContractorStatusCheckerService

@@ -18,6 +18,7 @@ using Sage.PL.HandelBusinessLayer.Entities.Prices;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Sage.PL.Common.CompanyDatabase;
 
 namespace Sage.PL.Handel.Dal.Repositories.Pricing
 {
@@ -27,9 +28,10 @@ namespace Sage.PL.Handel.Dal.Repositories.Pricing
 
     public class SellingPriceTypesRepository : global::Sage.PL.Handel.Interfaces.Repositories.Pricing.ISellingPriceTypesRepository
     {
-        public IQueryable<Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
-        public Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType GetById(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
-        public bool IsIndividualSelingPriceForContractorActive(int contractorId, int productId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public IQueryable<Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => Table<Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType>().AsQueryable();
+        public Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType GetById(int id) => Table<Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType>().FirstOrDefault(t => t.Id == id);
+        public bool IsIndividualSelingPriceForContractorActive(int contractorId, int productId) =>
+            Table<(int ContractorId, int ProductId, bool Active)>().Any(r => r.ContractorId == contractorId && r.ProductId == productId && r.Active);
     }
 
     public class PricingDbContextFactory : global::Sage.PL.Handel.Interfaces.Repositories.Pricing.IPricingDbContextFactory

@@ -18,27 +18,26 @@ using Sage.PL.HandelBusinessLayer.Entities.Prices;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Sage.PL.Common.CompanyDatabase;
 
 namespace Sage.PL.Handel.Dal.Repositories
 {
     public class ProductRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IProductRepository, global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IProductsNavigator
     {
-        private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.Products.Product> products = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.Products.Product>();
-
-        public global::Sage.PL.HandelBusinessLayer.Entities.Products.Product GetProduct(int productId) => products.TryGetValue(productId, out var product) ? product : null;
+        public global::Sage.PL.HandelBusinessLayer.Entities.Products.Product GetProduct(int productId) => Table<global::Sage.PL.HandelBusinessLayer.Entities.Products.Product>().FirstOrDefault(p => p.Id == productId);
 
         public global::System.Linq.IQueryable<global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.ProductShort> GetProductsShortIQueryable() =>
-            global::System.Linq.Queryable.AsQueryable(global::System.Linq.Enumerable.Select(products.Values, p => new global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.ProductShort { Id = p.Id, Name = p.Name }));
+            Table<global::Sage.PL.HandelBusinessLayer.Entities.Products.Product>().Select(p => new global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.ProductShort { Id = p.Id, Name = p.Name }).AsQueryable();
     }
 
     public class ContractorTypeRepository : ICardIndexKindRepository<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.ContractorKind>, global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorKindRepository
     {
-        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.ContractorKind> GetAll() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.ContractorKind> GetAll() => Table<global::Sage.PL.Handel.Core.Interfaces.DTO.Contractors.ContractorKind>();
     }
 
     public class ContractorCatalogsRepository : ICardIndexCatalogRepository<global::Sage.PL.Subjects.Interfaces.Contractors.DTO.ContractorsCardIndexDTO>, global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorCatalogsRepository
     {
-        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorCatalog> GetAll() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.ContractorCatalog> GetAll() => Table<global::Sage.PL.HandelBusinessLayer.Entities.ContractorCatalog>();
     }
 
     public class ForeignCodeRepository : global::Sage.PL.Handel.Interfaces.Metadata.Repositories.IForeignCodeRepository
@@ -75,105 +74,96 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class UnitOfMeasurementRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IUoMRepository
     {
-        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.UnitOfMeasure> units = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.UnitOfMeasure>();
-
-        public global::System.Linq.IQueryable<global::Sage.PL.HandelBusinessLayer.Entities.UnitOfMeasure> GetAll() => global::System.Linq.Queryable.AsQueryable(units);
+        public global::System.Linq.IQueryable<global::Sage.PL.HandelBusinessLayer.Entities.UnitOfMeasure> GetAll() => Table<global::Sage.PL.HandelBusinessLayer.Entities.UnitOfMeasure>().AsQueryable();
     }
 
     public class ProductKindsRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IProductKindsNavigator, global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.IProductKindsRepository
     {
-        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Products.ProductKind> kinds = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Products.ProductKind>();
-
-        public global::System.Linq.IQueryable<global::Sage.PL.HandelBusinessLayer.Entities.Products.ProductKind> GetIQueryable(global::Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => global::System.Linq.Queryable.AsQueryable(kinds);
+        public global::System.Linq.IQueryable<global::Sage.PL.HandelBusinessLayer.Entities.Products.ProductKind> GetIQueryable(global::Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => Table<global::Sage.PL.HandelBusinessLayer.Entities.Products.ProductKind>().AsQueryable();
     }
 
     public class CurrenciesRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICurrenciesRepository
     {
-        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.Currency> GetAll() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.Currency> GetAll() => Table<Sage.PL.HandelBusinessLayer.Entities.Currency>();
     }
 
     public class FieldLookupRepository : global::Sage.PL.Handel.Interfaces.Repositories.IFieldLookupRepository
     {
-        private readonly global::System.Collections.Generic.Dictionary<global::System.Guid, global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.FieldLookup>> dictionaries = new global::System.Collections.Generic.Dictionary<global::System.Guid, global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.FieldLookup>>();
-
         public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetLookupDataFromDictionaryByGuid(global::System.Guid dictionaryId) =>
-            dictionaries.TryGetValue(dictionaryId, out var elements) ? elements : new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.FieldLookup>();
+            Table<(global::System.Guid DictionaryId, Sage.PL.Handel.Interfaces.DTO.FieldLookup Element)>().Where(r => r.DictionaryId == dictionaryId).Select(r => r.Element);
 
         public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.IAccountingScheme> GetAccountingSchemeLookup(global::Sage.PL.Handel.Interfaces.Repositories.AccountingSchemeOwner.AccountingSchemeOwnerName owner, string accountingPattern, int? documentTypeId) =>
             new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.IAccountingScheme>();
 
-        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetOrderKindLookup(int documentCharacterId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetOrderKindLookup(int documentCharacterId) =>
+            Table<(Sage.PL.Handel.Interfaces.Enums.Tables Table, int DocumentCharacterId, Sage.PL.Handel.Interfaces.DTO.FieldLookup Kind)>().Where(r => r.Table == Sage.PL.Handel.Interfaces.Enums.Tables.ZO && r.DocumentCharacterId == documentCharacterId).Select(r => r.Kind);
 
-        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetSalesDocKindLookup(int documentCharacterId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetSalesDocKindLookup(int documentCharacterId) =>
+            Table<(Sage.PL.Handel.Interfaces.Enums.Tables Table, int DocumentCharacterId, Sage.PL.Handel.Interfaces.DTO.FieldLookup Kind)>().Where(r => r.Table == Sage.PL.Handel.Interfaces.Enums.Tables.Sales && r.DocumentCharacterId == documentCharacterId).Select(r => r.Kind);
 
-        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetTagLookupByTagOwner(TagOwner.OwnerName owner, string tag) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetTagLookupByTagOwner(TagOwner.OwnerName owner, string tag) =>
+            Table<(TagOwner.OwnerName Owner, string Tag, Sage.PL.Handel.Interfaces.DTO.FieldLookup Element)>().Where(r => r.Owner == owner && r.Tag == tag).Select(r => r.Element);
     }
 
     public class CatalogLookupRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.ICatalogLookupRepository
     {
-        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.CatalogLookup> GetCatalogLookupById(int rootId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.CatalogLookup> GetCatalogLookupById(int rootId) =>
+            Table<(int RootId, Sage.PL.HandelBusinessLayer.Entities.CatalogLookup Catalog)>().Where(r => r.RootId == rootId).Select(r => r.Catalog);
     }
 
     public class DocumentsTypesDescriptionsRepository : global::Sage.PL.Handel.Interfaces.Repositories.IDocumentsTypesDescriptionsRepository
     {
-        public IQueryable<Sage.PL.HandelBusinessLayer.Entities.DocumentsTypesDescriptions> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public IQueryable<Sage.PL.HandelBusinessLayer.Entities.DocumentsTypesDescriptions> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => Table<Sage.PL.HandelBusinessLayer.Entities.DocumentsTypesDescriptions>().AsQueryable();
 
         public void SaveDocumentsTypesDescriptions(string description, char documentType)
         {
+            Table<Sage.PL.HandelBusinessLayer.Entities.DocumentsTypesDescriptions>().RemoveAll(d => d.IdDocumentType == documentType);
+            Table<Sage.PL.HandelBusinessLayer.Entities.DocumentsTypesDescriptions>().Add(new Sage.PL.HandelBusinessLayer.Entities.DocumentsTypesDescriptions { IdDocumentType = documentType, Description = description });
         }
     }
 
     public class ContractorPostOfficeAddressesRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorPostOfficeAddressesRepository
     {
-        public IQueryable<Sage.PL.HandelBusinessLayer.Entities.ContractorPostOfficeAddresses> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public IQueryable<Sage.PL.HandelBusinessLayer.Entities.ContractorPostOfficeAddresses> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => Table<Sage.PL.HandelBusinessLayer.Entities.ContractorPostOfficeAddresses>().AsQueryable();
     }
 
     public class OrderRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IOrderRepository
     {
-        private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument> items = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument>();
+        public global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderById(int id) => Table<global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument>().FirstOrDefault(o => o.Id == id);
 
-        public global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderById(int id) => items.TryGetValue(id, out var item) ? item : null;
-
-        public short GetOrderStateById(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public short GetOrderStateById(int id) => Table<(int Id, global::Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO Order)>().First(r => r.Id == id).Order.DocumentStatus;
         public global::Sage.PL.HandelBusinessLayer.Entities.OrderDocument GetOrderWithoutPosById(int id) => GetOrderById(id);
     }
 
     public class ForeignOrderRepository : global::Sage.PL.Handel.Interfaces.Repositories.Orders.IForeignOrderRepository
     {
-        private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO> items = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO>();
+        public global::Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO Get(int id) => Table<(int Id, global::Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO Order)>().FirstOrDefault(r => r.Id == id).Order;
 
-        public global::Sage.PL.Handel.Interfaces.DBO.Documents.ForeignOrderDBO Get(int id) => items.TryGetValue(id, out var item) ? item : null;
-
-        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.Repositories.Orders.ForeignOrderRow> Rows { get; } = new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.Repositories.Orders.ForeignOrderRow>();
-
-        public global::System.Linq.IQueryable<global::Sage.PL.Handel.Interfaces.Repositories.Orders.ForeignOrderRow> GetQueryable(global::Sage.PL.Users.Interfaces.Services.WorkingContext context) => global::System.Linq.Queryable.AsQueryable(Rows);
+        public global::System.Linq.IQueryable<global::Sage.PL.Handel.Interfaces.Repositories.Orders.ForeignOrderRow> GetQueryable(global::Sage.PL.Users.Interfaces.Services.WorkingContext context) => Table<global::Sage.PL.Handel.Interfaces.Repositories.Orders.ForeignOrderRow>().AsQueryable();
     }
 
     public class SaleDocumentRepository : IRepositoryWithCatalogs<global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentListDto>, global::Sage.PL.Handel.Interfaces.Repositories.Sales.ISaleDocumentRepository
     {
-        /// <summary>The issue date of the newest sale document; none is stored here.</summary>
-        public global::System.DateTime? GetLatestDocumentIssueDate() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        /// <summary>The issue date of the newest sale document.</summary>
+        public global::System.DateTime? GetLatestDocumentIssueDate() => Table<(int Id, global::Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO Document)>().Max(r => r.Document.IssueDate);
 
-        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.Repositories.Sales.SaleDocumentRow> Rows { get; } = new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.Repositories.Sales.SaleDocumentRow>();
+        public global::System.Linq.IQueryable<global::Sage.PL.Handel.Interfaces.Repositories.Sales.SaleDocumentRow> GetQueryable(global::Sage.PL.Users.Interfaces.Services.WorkingContext context) => Table<global::Sage.PL.Handel.Interfaces.Repositories.Sales.SaleDocumentRow>().AsQueryable();
 
-        public global::System.Linq.IQueryable<global::Sage.PL.Handel.Interfaces.Repositories.Sales.SaleDocumentRow> GetQueryable(global::Sage.PL.Users.Interfaces.Services.WorkingContext context) => global::System.Linq.Queryable.AsQueryable(Rows);
-
-        private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO> documents = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO>();
-
-        public global::Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO Get(int id) => documents.TryGetValue(id, out var document) ? document : null;
+        public global::Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO Get(int id) => Table<(int Id, global::Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO Document)>().FirstOrDefault(r => r.Id == id).Document;
 
         public int GetConnectedDueDocumentId(int saleDocumentId) => 0;
 
         public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO> GetCartPositionReservations(global::System.Guid positionGuid) =>
             new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO>();
 
-        public global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentNew GetSaleDocumentNewById(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentNew GetSaleDocumentNewById(int id) => Table<(int Id, global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentNew Document)>().FirstOrDefault(r => r.Id == id).Document;
 
-        public decimal GetDocumentAmountToPay(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public decimal GetDocumentAmountToPay(int id) => Get(id).AmountToPay ?? 0;
 
-        public decimal? GetDocumentPaymentsSum(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        /// <summary>What is paid of the document: its gross value less what is left to pay.</summary>
+        public decimal? GetDocumentPaymentsSum(int id) => Get(id).ValueNet + Get(id).ValueVat - Get(id).AmountToPay;
 
-        public Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO GetSaleDocumentCurrentData(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO GetSaleDocumentCurrentData(int id) => Get(id);
     }
 
     public class SalePositionRepository : global::Sage.PL.Handel.Interfaces.Repositories.Sales.ISalePositionRepository
@@ -186,11 +176,11 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class InventoryRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Inventories.IInventoryRepository
     {
-        private readonly global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Inventory> inventories = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.Inventory>();
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.Inventory> GetAll() => Table<global::Sage.PL.HandelBusinessLayer.Entities.Inventory>();
 
-        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.Inventory> GetAll() => inventories;
-
-        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.Inventory> GetAllUserInventories(int userId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        /// <summary>The inventories that the user is given (rows of user and inventory).</summary>
+        public IEnumerable<Sage.PL.HandelBusinessLayer.Entities.Inventory> GetAllUserInventories(int userId) =>
+            Table<(int UserId, Sage.PL.HandelBusinessLayer.Entities.Inventory Inventory)>().Where(r => r.UserId == userId).Select(r => r.Inventory);
     }
 
     public class InventorySettlementsRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Inventories.IInventorySettlementsRepository
@@ -199,18 +189,16 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class DepartmentRepository : global::Sage.PL.Handel.Interfaces.Repositories.Departments.IDepartmentRepository
     {
-        private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.BusinessLayer.Entities.Department> items = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.Handel.BusinessLayer.Entities.Department>();
+        public global::Sage.PL.Handel.BusinessLayer.Entities.Department GetById(int id) => Table<global::Sage.PL.Handel.BusinessLayer.Entities.Department>().FirstOrDefault(d => d.Id == id);
 
-        public global::Sage.PL.Handel.BusinessLayer.Entities.Department GetById(int id) => items.TryGetValue(id, out var item) ? item : null;
-
-        public IEnumerable<Sage.PL.Handel.BusinessLayer.Entities.Department> GetAllUserDepartments(int userId) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        /// <summary>The departments that the user is given (rows of user and department).</summary>
+        public IEnumerable<Sage.PL.Handel.BusinessLayer.Entities.Department> GetAllUserDepartments(int userId) =>
+            Table<(int UserId, Sage.PL.Handel.BusinessLayer.Entities.Department Department)>().Where(r => r.UserId == userId).Select(r => r.Department);
     }
 
     public class InventoryDocumentsRepository : global::Sage.PL.Handel.Interfaces.Repositories.Inventories.IInventoryDocumentsRepository, IRepositoryWithCatalogs<global::Sage.PL.Handel.Interfaces.DTO.InventoryDocumentCardIndexDTO>
     {
-        public global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow> Rows { get; } = new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow>();
-
-        public global::System.Linq.IQueryable<global::Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow> GetQueryable(global::Sage.PL.Users.Interfaces.Services.WorkingContext context) => global::System.Linq.Queryable.AsQueryable(Rows);
+        public global::System.Linq.IQueryable<global::Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow> GetQueryable(global::Sage.PL.Users.Interfaces.Services.WorkingContext context) => Table<global::Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow>().AsQueryable();
     }
 
     public class ContractorRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorRepository, IRepositoryWithCatalogs<global::Sage.PL.Subjects.Interfaces.Contractors.DTO.ContractorsCardIndexDTO>, global::Sage.PL.HandelBusinessLayer.Interfaces.Navigators.IContractorsNavigator
@@ -247,7 +235,7 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class BankAccountsRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IBankAccountsRepository
     {
-        public Sage.PL.HandelBusinessLayer.Entities.BankAccount GetById(int id) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public Sage.PL.HandelBusinessLayer.Entities.BankAccount GetById(int id) => Table<(int Id, Sage.PL.HandelBusinessLayer.Entities.BankAccount Account)>().FirstOrDefault(r => r.Id == id).Account;
     }
 
     public class KindSaleRepository : global::Sage.PL.Handel.Interfaces.Repositories.Sales.IKindSaleRepository
@@ -303,6 +291,7 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class SellingPriceTypesRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Products.ISellingPriceTypesRepository, global::Sage.PL.HandelBusinessLayer.Interfaces.Navigators.ISellingPriceTypesNavigator
     {
-        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.Prices.SellingPriceType> GetActiveSellingPriceTypes() => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.Prices.SellingPriceType> GetActiveSellingPriceTypes() =>
+            Table<global::Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType>().Where(t => t.IsActive == true);
     }
 }

@@ -18,17 +18,17 @@ using Sage.PL.HandelBusinessLayer.Entities.Prices;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Sage.PL.Common.CompanyDatabase;
 
 namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 {
     public class DocumentTypeRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IDocumentTypeRepository
     {
-        public Sage.PL.HandelBusinessLayer.Entities.DocumentType GetByDocumentCode(string code) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
+        public Sage.PL.HandelBusinessLayer.Entities.DocumentType GetByDocumentCode(string code) => Table<Sage.PL.HandelBusinessLayer.Entities.DocumentType>().FirstOrDefault(t => t.Code == code);
 
-        public IQueryable<Sage.PL.HandelBusinessLayer.Entities.DocumentType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => throw new global::System.NotSupportedException("Dane czyta serwer SQL");
-        public global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.DocumentType> Types { get; } = new global::System.Collections.Generic.List<global::Sage.PL.HandelBusinessLayer.Entities.DocumentType>();
+        public IQueryable<Sage.PL.HandelBusinessLayer.Entities.DocumentType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => Table<Sage.PL.HandelBusinessLayer.Entities.DocumentType>().AsQueryable();
 
-        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.DocumentType> GetAll() => Types;
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.HandelBusinessLayer.Entities.DocumentType> GetAll() => Table<Sage.PL.HandelBusinessLayer.Entities.DocumentType>();
     }
 
 }
