@@ -57,10 +57,6 @@ namespace Sage.PL.App.Interfaces
         {
         }
 
-        public static void AddNavigationItem(this IShellNavigator shell, string groupName, string groupHeader, string header, ICommand command, Func<bool> isVisible, int order)
-        {
-        }
-
         public static void Show(this IShellNavigator shell, object view, ShowWindowParams parameters)
         {
         }

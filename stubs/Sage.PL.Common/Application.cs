@@ -30,8 +30,6 @@ namespace Sage.PL.Common.Interfaces
     public interface IApplicationManager { }
     public interface IApplicationFolders { }
 
-    public interface IExceptionHandlerPlugin { }
-
     public interface ILayoutSettingsService { }
     public interface ILayoutSettingsRepository { }
     public interface ISettingsRepository
@@ -403,9 +401,6 @@ namespace Sage.PL.Common.Application
 
         public static IUnityContainer RegisterTypeWithOurPolicy<TFrom, TTo>(this IUnityContainer container, string name, ITypeLifetimeManager lifetimeManager = null) where TTo : TFrom =>
             container.RegisterType<TFrom, TTo>(name, lifetimeManager ?? new TransientLifetimeManager());
-
-        public static IUnityContainer RegisterTypeWithOurPolicy<TFrom, TTo>(this IUnityContainer container, params Unity.Injection.InjectionMember[] members) where TTo : TFrom =>
-            container.RegisterType<TFrom, TTo>(members);
     }
 }
 

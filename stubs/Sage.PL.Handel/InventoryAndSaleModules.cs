@@ -193,8 +193,6 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
 
 namespace Sage.PL.Handel.Interfaces.Views.Documents.Plugins
 {
-    public interface ISaleDocumentDetailsMasterViewPlugin { }
-    public interface IForeignOrderDetailsMasterViewPlugin { }
     public interface IInventoryDocumentsMasterViewPlugin { }
 }
 

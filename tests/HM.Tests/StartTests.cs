@@ -140,7 +140,6 @@ namespace HM.Tests
             Assert.IsType<ShellNavigatorHM>(bootstrapper.Container.Resolve<IShellNavigator>());
             Assert.Equal("HMF", bootstrapper.Container.Resolve<ICMNLibsRunParams>().ClientId);
             Assert.True(bootstrapper.Container.Resolve<ISessionWithGUI>().WithGUI);
-            Assert.Empty(bootstrapper.Container.Resolve<IEnumerable<IExceptionHandlerPlugin>>());
 
             bootstrapper.Container.RegisterType<ILicencingManager, LicencingManager>(new ContainerControlledLifetimeManager());
             bootstrapper.Container.RegisterType<IFunctionalitiesUseManager, LicencingManager>(new ContainerControlledLifetimeManager());
