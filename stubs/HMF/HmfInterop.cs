@@ -61,8 +61,6 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
             public List<Section> Sections { get; } = new List<Section>();
 
             public object this[string name] => Fields.FindLast(f => f.Key == name).Value;
-
-            public IEnumerable<Section> All(string name) => Sections.FindAll(s => s.Name == name);
         }
 
         private readonly Stack<Section> open = new Stack<Section>();
@@ -81,10 +79,6 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
 
         public Section Document { get; } = new Section();
 
-        public bool Created { get; private set; }
-
-        public bool Edited { get; private set; }
-
         public void SetField(string name, object value) => open.Peek().Fields.Add(new KeyValuePair<string, object>(name, value));
 
         public string GetField(string name) => Convert.ToString(open.Peek()[name], System.Globalization.CultureInfo.InvariantCulture);
@@ -98,17 +92,9 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
 
         public void EndSection() => open.Pop();
 
-        public int Create()
-        {
-            Created = true;
-            return newId;
-        }
+        public int Create() => newId;
 
-        public int Edit()
-        {
-            Edited = true;
-            return 0;
-        }
+        public int Edit() => 0;
 
         public void Dispose() { }
     }

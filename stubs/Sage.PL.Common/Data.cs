@@ -71,9 +71,9 @@ namespace Sage.PL.Common.SQL.DAL
         {
         }
 
-        public event EventHandler QueryChanged;
-
-        protected void FireQueryChanged() => QueryChanged?.Invoke(this, EventArgs.Empty);
+        protected void FireQueryChanged()
+        {
+        }
     }
 
     public static class QueryableConditionExtensions

@@ -33,9 +33,9 @@ namespace Sage.PL.Users.Interfaces.Services
     /// <summary>The working context of a query: the connection it holds until disposed.</summary>
     public class WorkingContext : IDisposable
     {
-        public bool Disposed { get; private set; }
-
-        public void Dispose() => Disposed = true;
+        public void Dispose()
+        {
+        }
     }
 }
 

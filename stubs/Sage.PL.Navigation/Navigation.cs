@@ -46,14 +46,14 @@ namespace Sage.PL.Navigation.Services
     {
         private readonly List<KeyValuePair<string, NavigationItem>> items = new List<KeyValuePair<string, NavigationItem>>();
 
-        public int Refreshes { get; private set; }
-
         public void AddNavigationItem(NavigationItem item, string group) => items.Add(new KeyValuePair<string, NavigationItem>(group, item));
 
         public IEnumerable<NavigationItem> GetItems(string group) =>
             items.Where(i => i.Key == group && i.Value != null).Select(i => i.Value).OrderBy(i => i.Order);
 
-        public void RefreshNavigation() => Refreshes++;
+        public void RefreshNavigation()
+        {
+        }
     }
 
     /// <summary>The status bar's items, in the order they were added.</summary>

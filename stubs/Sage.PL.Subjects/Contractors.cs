@@ -119,14 +119,10 @@ namespace Sage.PL.Subjects.Interfaces.Contractors.DTO
 
         public ContractorChangedEventArgs(List<int> contractorIds, SubjectChangeType changeType, bool generatedByCurrentApplication)
         {
-            ContractorIds = contractorIds;
             ChangeType = changeType;
-            GeneratedByCurrentApplication = generatedByCurrentApplication;
         }
 
-        public List<int> ContractorIds { get; }
         public SubjectChangeType ChangeType { get; }
-        public bool GeneratedByCurrentApplication { get; }
     }
 
     public class ContractorBankAccountWhiteListCheck

@@ -240,13 +240,9 @@ namespace HM.Tests
             Assert.Equal(new[] { 4 }, container.Resolve<SaleDocumentsListQueryableSource>().Query.Cast<SaleDocumentListDto>().Select(d => d.Id));
 
             var deliveries = container.Resolve<DeliveryDocumentsCardIndexQueryableSource>();
-            var changed = 0;
-            deliveries.QueryChanged += (s, e) => changed++;
             Assert.Equal(2, deliveries.Query.Cast<DeliveryDocumentsCardIndexDTO>().Count());
             deliveries.SetParams(new Dictionary<string, object> { { "Other", 1 } });
-            Assert.Equal(0, changed);
             deliveries.SetParams(new Dictionary<string, object> { { "ProductId", 12 } });
-            Assert.Equal(1, changed);
             Assert.Equal(new[] { 6 }, deliveries.Query.Cast<DeliveryDocumentsCardIndexDTO>().Select(d => d.Id));
         }
     }

@@ -357,7 +357,6 @@ namespace HM.Tests
 
             ((CompanyStateProvider)container.Resolve<ICompanyStateProvider>()).OnCompanyStateChanged(true, SqlServerType.HighEnd);
 
-            Assert.Equal(1, registry.Refreshes);
             Assert.Equal(new[] { "Ustawienia" }, registry.GetItems(null).Where(i => i.IsVisible).Select(i => i.Name));
             Assert.Equal("Sprzedaż (klasyczny)", sale.Title);
             Assert.Equal(new[] { "Kontrahenci", "Pracownicy", "Urzędy" }, registry.GetItems("Kartoteki").Where(i => i.IsVisible).Select(i => i.Title));

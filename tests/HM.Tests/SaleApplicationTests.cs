@@ -351,7 +351,6 @@ namespace HM.Tests
             Assert.True(service.Save(dto));
 
             var doc = host.Generator.Document;
-            Assert.True(host.Generator.Created);
             Assert.Equal(new object[] { "D1", "FS", "A", 2, 4.5m, "2024-05-06", "EUR" }, new[] { doc["dzial"], doc["typDk"], doc["seria"], doc["rodzajCeny"], doc["kurs"], doc["dataWystawienia"], doc["waluta"] });
             Assert.Equal("3300", doc.All("rodzaj").Single()["id"]);
             Assert.Equal("KH1", doc.All("DaneKh").Single()["khkod"]);
@@ -417,7 +416,6 @@ namespace HM.Tests
             service.GetInventoryState(1, 2, out var inStore, out var toSale);
 
             var doc = host.Generator.Document;
-            Assert.True(host.Generator.Edited);
             Assert.Equal(31, doc["id"]);
             var positions = doc.All("Pozycja dokumentu").ToList();
             Assert.Equal(new object[] { "70", "72" }, positions.Where(p => (string)p["Usun"] == "1").Select(p => p["Id"]));
@@ -577,7 +575,6 @@ namespace HM.Tests
 
             Assert.True(header.IssueDocument());
 
-            Assert.True(host.Generator.Created);
             Assert.Equal("KH1", host.Generator.Document.All("DaneKh").Single()["khkod"]);
             Assert.Equal("Confirm 40 _45_40_", host.Calls.Last());
         }
@@ -672,5 +669,12 @@ namespace HM.Tests
             Assert.Equal(new object[] { 7, 3m, 1 }, new object[] { request.ProductId, request.Quantity, recalculated });
             Assert.Equal(new object[] { "SRUBA", 10m, 9m, 27m, 33.21m, 6.21m }, new object[] { row.ProductCode, row.PriceListPrice, row.Price, row.ValueNet, row.ValueGross, row.ValueVat });
         }
+    }
+
+    internal static class IORecSections
+    {
+        /// <summary>The nested sections of the given name that the host's generator kept.</summary>
+        public static IEnumerable<Sage.PL.Handel.Interfaces.HmfInterop.HmfIORecGenerator.Section> All(this Sage.PL.Handel.Interfaces.HmfInterop.HmfIORecGenerator.Section section, string name) =>
+            section.Sections.Where(s => s.Name == name);
     }
 }

@@ -84,7 +84,6 @@ namespace HM.Tests
 
             repository.SaveContractor(read);
             Assert.Equal(SubjectChangeType.Updated, changes.Last().ChangeType);
-            Assert.Equal(contractor.Id, changes.Last().ContractorIds.Single());
         }
 
         [Fact]

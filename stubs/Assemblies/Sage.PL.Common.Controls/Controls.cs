@@ -127,20 +127,8 @@ namespace Sage.PL.Common.Controls.Views.CardIndex
 {
     public class SignalManager
     {
-        private readonly Dictionary<Type, List<Delegate>> handlers = new Dictionary<Type, List<Delegate>>();
-
         public void Subscribe<T>(Action<T> handler)
         {
-            if (!handlers.TryGetValue(typeof(T), out var list))
-                handlers[typeof(T)] = list = new List<Delegate>();
-            list.Add(handler);
-        }
-
-        public void Send<T>(T signal)
-        {
-            if (handlers.TryGetValue(typeof(T), out var list))
-                foreach (Action<T> handler in list.ToList())
-                    handler(signal);
         }
     }
 
