@@ -189,11 +189,27 @@ namespace Sage.PL.App.Interfaces.Services
         int ResourceType { get; }
         int ResourceId { get; }
     }
+    /// <summary>Publishes messages through the event aggregator to the subscribers whose filter takes them; disposing ends its subscriptions.</summary>
     public class EventPubSubService : System.IDisposable
     {
-        public EventPubSubService(Prism.Events.IEventAggregator eventAggregator) { }
-        public void Publish<T>(T message) { }
-        public void Subscribe<T>(Action<T> action, Func<T, bool> filter = null) { }
-        public void Dispose() { }
+        private readonly Prism.Events.IEventAggregator eventAggregator;
+        private readonly List<Action> unsubscribes = new List<Action>();
+
+        public EventPubSubService(Prism.Events.IEventAggregator eventAggregator) => this.eventAggregator = eventAggregator;
+
+        public void Publish<T>(T message) => eventAggregator.GetEvent<Prism.Events.PubSubEvent<T>>().Publish(message);
+
+        public void Subscribe<T>(Action<T> action, Func<T, bool> filter = null)
+        {
+            var pubSubEvent = eventAggregator.GetEvent<Prism.Events.PubSubEvent<T>>();
+            var token = pubSubEvent.Subscribe(m => { if (filter == null || filter(m)) action(m); });
+            unsubscribes.Add(() => pubSubEvent.Unsubscribe(token));
+        }
+
+        public void Dispose()
+        {
+            unsubscribes.ForEach(u => u());
+            unsubscribes.Clear();
+        }
     }
 }
