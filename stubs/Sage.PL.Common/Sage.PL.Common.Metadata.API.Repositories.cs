@@ -55,8 +55,10 @@ namespace Sage.PL.Common.Metadata.API.Repositories
 
     public class RelatedDocumentsRepository : global::Sage.PL.Handel.Interfaces.Repositories.IRelatedDocumentsRepository
     {
+        /// <summary>The documents related to a document: rows kept with the document's id and table.</summary>
         public global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.RelatedDocuments> GetRelatedDocumentsForDocument(int documentId, global::Sage.PL.Handel.Interfaces.Enums.Tables table) =>
-            new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.RelatedDocuments>();
+            Table<(int DocumentId, Sage.PL.Handel.Interfaces.Enums.Tables Table, Sage.PL.Handel.Interfaces.DTO.RelatedDocuments Related)>()
+                .Where(r => r.DocumentId == documentId && r.Table == table).Select(r => r.Related).ToList();
 
         public List<Sage.PL.App.Interfaces.Services.IAppLock> LockDocumentWithRelatedDocuments(int documentId, Sage.PL.Handel.Interfaces.Enums.Tables table, Sage.PL.Users.Interfaces.Services.WorkingContext workingContext)
         {

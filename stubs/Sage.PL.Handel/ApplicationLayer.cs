@@ -367,17 +367,21 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
 
         public bool RelatedDocumentOfTypeAndIdExists(int documentTypeId, int documentId) => RelatedDocuments.Any(d => d.DocumentTypeId == documentTypeId && d.DocumentId == documentId);
     }
+    /// <summary>The attachments part of a document editor: it keeps the document's attachments from load to collect.</summary>
     public class DocumentDetailsAttachmentsViewModel<T> : Sage.PL.Common.Wpf.ViewModel.DirtyCheckViewModel, Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentPartViewModel<T>
     {
+        public IList<Sage.PL.Handel.Interfaces.DTO.Attachments.IAttachmentDTO> Attachments { get; set; }
         public void Initialize(Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentBaseViewModel<T> masterViewModel) { }
-        public void LoadData(T dto) { }
-        public void CollectData(T dto) { }
+        public void LoadData(T dto) => Attachments = ((Sage.PL.Handel.Interfaces.DTO.Sale.ICommonSaleDocumentDTO)dto).Attachments;
+        public void CollectData(T dto) => ((Sage.PL.Handel.Interfaces.DTO.Sale.ICommonSaleDocumentDTO)dto).Attachments = Attachments ?? new List<Sage.PL.Handel.Interfaces.DTO.Attachments.IAttachmentDTO>();
     }
+    /// <summary>The note part of a document editor: it keeps the document's note from load to collect.</summary>
     public class DocumentDetailsNoticeViewModel<T> : Sage.PL.Common.Wpf.ViewModel.DirtyCheckViewModel, Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentPartViewModel<T>
     {
+        public string NoticeText { get; set; }
         public void Initialize(Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentBaseViewModel<T> masterViewModel) { }
-        public void LoadData(T dto) { }
-        public void CollectData(T dto) { }
+        public void LoadData(T dto) => NoticeText = ((Sage.PL.Handel.Interfaces.DTO.Sale.ICommonSaleDocumentDTO)dto).NoticeText;
+        public void CollectData(T dto) => ((Sage.PL.Handel.Interfaces.DTO.Sale.ICommonSaleDocumentDTO)dto).NoticeText = NoticeText;
     }
     /// <summary>Editing a print template: the empty data source of the designer.</summary>
     public abstract class EditReportTemplateViewModel : Sage.PL.Common.Wpf.ViewModel.ViewModelBase

@@ -186,9 +186,15 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
         public Guid ClasificationGuid { get; set; }
         public Guid ClasificationDefGuid { get; set; }
         public Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentBaseViewModel<T> MasterViewModel { get; private set; }
+        public IDictionary<string, object> Values { get; set; }
         public void Initialize(Sage.PL.Handel.Interfaces.ViewModels.Documents.IDocumentBaseViewModel<T> masterViewModel) => MasterViewModel = masterViewModel;
-        public void LoadData(T dto) { }
-        public void CollectData(T dto) { }
+        /// <summary>Keeps the values of a sale document's or foreign order's additional fields from load to collect (an inventory document carries none here).</summary>
+        public void LoadData(T dto) => Values = (dto as Sage.PL.Handel.Interfaces.DTO.Sale.ICommonSaleDocumentDTO)?.AdditionalFieldsValues;
+        public void CollectData(T dto)
+        {
+            if (dto is Sage.PL.Handel.Interfaces.DTO.Sale.ICommonSaleDocumentDTO document)
+                document.AdditionalFieldsValues = Values ?? new Dictionary<string, object>();
+        }
     }
 }
 
