@@ -32,14 +32,6 @@ namespace Lorvomex.Common.Application
 
         /// <summary>Raised when the application enters a company's instance.</summary>
         public static event ResultEventHandler<EventArgs> EnteredInstance;
-
-        public static IResult EnterInstance()
-        {
-            IResult result = new CResult(nameof(EnterInstance));
-            foreach (ResultEventHandler<EventArgs> handler in EnteredInstance?.GetInvocationList() ?? new Delegate[0])
-                result = handler(null, EventArgs.Empty);
-            return result;
-        }
     }
 
     /// <summary>The environment of the installation: its folders.</summary>

@@ -103,8 +103,6 @@ namespace Lorvomex.PL.Vindication.ApplicationLayer.Services
 
     public class ShowWebContent
     {
-        public string Url { get; private set; }
-
-        public void SetUrl(string url) => Url = url;
+        public void SetUrl(string url) { }
     }
 }

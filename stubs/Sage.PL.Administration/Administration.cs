@@ -219,13 +219,12 @@ namespace Sage.PL.OnlineLicencing.Interfaces
         }
     }
 
-    /// <summary>The online licence service is not reachable: it keeps what is required and refuses the rest.</summary>
+    /// <summary>The online licence service is not reachable: it refuses.</summary>
     public class LicencingManager : ILicencingManager, IFunctionalitiesUseManager
     {
-        public IDictionary<string, IList<string>> RequiredCodes { get; private set; } = new Dictionary<string, IList<string>>();
-
-        public void SetRequiredModuleLicencesAndFunctionalitiesCodes(IDictionary<string, IList<string>> moduleFunctionalitiesCodes) =>
-            RequiredCodes = moduleFunctionalitiesCodes;
+        public void SetRequiredModuleLicencesAndFunctionalitiesCodes(IDictionary<string, IList<string>> moduleFunctionalitiesCodes)
+        {
+        }
 
         public void SendRegistration(RegistrationData registrationData) =>
             throw new LicenceException("Usługa licencji jest niedostępna: rejestracja odrzucona");

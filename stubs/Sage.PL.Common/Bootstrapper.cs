@@ -142,9 +142,7 @@ namespace Sage.PL.Common.Styles.Generic.Behaviors
     /// <summary>The suite's WPF theme.</summary>
     public static class Styles
     {
-        public static string ApplicationTheme { get; private set; }
-
-        public static void SetApplicationSageTheme() => ApplicationTheme = "Sage";
+        public static void SetApplicationSageTheme() { }
     }
 }
 

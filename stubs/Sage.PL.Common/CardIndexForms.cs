@@ -118,8 +118,6 @@ namespace Sage.PL.Common.Interfaces.CardIndex
             MenuPath = menuPath;
             Command = command;
             Position = position;
-            GroupPath = groupPath;
-            GroupPosition = groupPosition;
         }
 
         public CardIndexMenuOperation(string menuPath, KeyGesture gesture, ICommand command, int position, object parameter, int groupPosition)
@@ -131,8 +129,6 @@ namespace Sage.PL.Common.Interfaces.CardIndex
         public string MenuPath { get; }
         public ICommand Command { get; set; }
         public int Position { get; }
-        public string GroupPath { get; }
-        public int GroupPosition { get; }
         public CardIndexOperationCommandParam CommandParameter { get; } = new CardIndexOperationCommandParam();
         public string HeaderInfo { get; set; }
         public int SecondLevel { get; set; }
@@ -147,8 +143,6 @@ namespace Sage.PL.Common.SQL.DAL
     /// <summary>Rebuilds a card index's SQL view when the additional fields of its classification change (the view lives on the server).</summary>
     public class CardIndexSQLViewRefresher
     {
-        public string ViewName { get; private set; }
-        public Guid ClassificationDefinitionGuid { get; private set; }
         public int Kind { get; private set; }
 
         public void Init(string viewName, Guid classificationDefinitionGuid)
@@ -158,8 +152,6 @@ namespace Sage.PL.Common.SQL.DAL
 
         public void Init(string viewName, Guid classificationDefinitionGuid, int kind)
         {
-            ViewName = viewName;
-            ClassificationDefinitionGuid = classificationDefinitionGuid;
             Kind = kind;
         }
     }
@@ -230,11 +222,9 @@ namespace Sage.PL.Common.Interfaces.Attributes
     {
         public ColumnVisibilityValidator(Func<bool> canShow, string name)
         {
-            CanShow = canShow;
             Name = name;
         }
 
-        public Func<bool> CanShow { get; }
         public string Name { get; }
     }
 }

@@ -37,12 +37,9 @@ namespace Sage.PL.Common.SQL.DAL
             this.columnDescriptionNavigator = columnDescriptionNavigator;
             this.cardIndexFeaturesSwitch = cardIndexFeaturesSwitch;
             ViewName = viewName;
-            ClassificationGuids = classificationGuids;
         }
 
         public string ViewName { get; }
-
-        public IReadOnlyList<Guid> ClassificationGuids { get; }
 
         public virtual IQueryable Query => dynamicDataRepository.GetQuery<T>(ViewName);
 

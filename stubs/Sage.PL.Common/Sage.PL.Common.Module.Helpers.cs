@@ -25,37 +25,33 @@ namespace Sage.PL.Common.Module.Helpers
     {
         public string Kind { get; set; }
         public string Code { get; set; }
-        public Type ItemType { get; set; }
         public Func<bool> CanSave { get; set; }
-        public Func<bool> CanSet { get; set; }
     }
 
     /// <summary>The quick tag chooser of a card index: its column template and the permission that it asks for.</summary>
     public class QuickTagChooser
     {
         public string Name { get; set; }
-        public string ColumnTemplateName { get; set; }
         public string Permission { get; set; }
-        public Type ItemType { get; set; }
     }
 
     /// <summary>The modules' registrations of card-index side bars, tag choosers and command plugins: each is kept in the container under its name.</summary>
     public static class CardIndexRegistrationExtensions
     {
         public static IUnityContainer RegisterKindsSideBar<TItem, TKind>(this IUnityContainer container, Func<bool> canSave, Action openNew, Action<int> openEdit, Func<bool> canSet, string code) =>
-            container.RegisterInstance("Kinds" + code, new CardIndexSideBar { Kind = "Kinds", Code = code, ItemType = typeof(TItem), CanSave = canSave, CanSet = canSet });
+            container.RegisterInstance("Kinds" + code, new CardIndexSideBar { Kind = "Kinds", Code = code, CanSave = canSave });
 
         public static IUnityContainer RegisterCatalogsSideBar<TItem>(this IUnityContainer container, Func<bool> canSave, Func<bool> canSet, Action<string> showWithFilter, string code) =>
-            container.RegisterInstance("Catalogs" + code, new CardIndexSideBar { Kind = "Catalogs", Code = code, ItemType = typeof(TItem), CanSave = canSave, CanSet = canSet });
+            container.RegisterInstance("Catalogs" + code, new CardIndexSideBar { Kind = "Catalogs", Code = code, CanSave = canSave });
 
         public static IUnityContainer RegisterQuickTagChooser<TItem>(this IUnityContainer container, string name, string columnTemplateName, string permission) =>
-            container.RegisterInstance(name, new QuickTagChooser { Name = name, ColumnTemplateName = columnTemplateName, Permission = permission, ItemType = typeof(TItem) });
+            container.RegisterInstance(name, new QuickTagChooser { Name = name, Permission = permission });
 
         public static IUnityContainer RegisterCommandPlugin<TItem>(this IUnityContainer container, string header, string imageSourceName, ICommand command, Func<bool> isDefault = null, Func<bool> isVisibleInToolbar = null, params InputGesture[] gestures) =>
             container.RegisterInstance<ICommandPlugin<TItem>>(header, new DgcCommandWrapperPlugin<TItem>(command) { HeaderInfo = header, ImageSourceName = imageSourceName });
 
         public static IUnityContainer RegisterFiltersSideBar<TItem>(this IUnityContainer container) =>
-            container.RegisterInstance("Filters" + typeof(TItem).Name, new CardIndexSideBar { Kind = "Filters", ItemType = typeof(TItem) });
+            container.RegisterInstance("Filters" + typeof(TItem).Name, new CardIndexSideBar { Kind = "Filters" });
 
         public static IUnityContainer RegisterCommandPluginWithMenu<TItem>(this IUnityContainer container, string header, string imageSourceName, string cardIndexName, string menuName) =>
             container.RegisterInstance<ICommandPlugin<TItem>>(header, new DgcCommandWrapperPlugin<TItem>(null) { HeaderInfo = header, ImageSourceName = imageSourceName });

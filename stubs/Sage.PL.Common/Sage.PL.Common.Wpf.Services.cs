@@ -14,9 +14,6 @@ namespace Sage.PL.Common.Wpf.Services
     {
         public StringsProvider(string resourceSetName)
         {
-            ResourceSetName = resourceSetName;
         }
-
-        public string ResourceSetName { get; }
     }
 }

@@ -123,7 +123,6 @@ namespace Sage.PL.Documents
         {
             SupportedDocumentTypeUniqueId = supportedDocumentTypeUniqueId;
             WithChildren = withChildren;
-            IsAbstract = isAbstract;
         }
 
         /// <summary>The document type that the provider is registered for.</summary>
@@ -131,8 +130,6 @@ namespace Sage.PL.Documents
 
         /// <summary>Whether the provider also serves the types below its type.</summary>
         public bool WithChildren { get; set; }
-
-        public bool IsAbstract { get; }
 
         public abstract IDocument CreateDocument();
 

@@ -50,15 +50,14 @@ namespace Sage.PL.Forte.HM.Module
 
 namespace Sage.PL.MFCApplication.ShellNavigator
 {
-    /// <summary>The host's shell navigator: its messages go to the host's frame, here to the error output; its items to the host's navigation tree, here kept in order.</summary>
+    /// <summary>The host's shell navigator: its messages go to the host's frame, here to the error output; its items to the host's navigation tree, which is not here.</summary>
     public class ShellNavigatorHM : Sage.PL.App.Interfaces.IShellNavigator
     {
-        public System.Collections.Generic.List<string> NavigationItems { get; } = new System.Collections.Generic.List<string>();
-
         public void ShowError(string message) => System.Console.Error.WriteLine(message);
 
-        public void AddNavigationItem(string id, string group, string name, System.Windows.Input.ICommand command, System.Func<bool> canExecute, int position) =>
-            NavigationItems.Add(id);
+        public void AddNavigationItem(string id, string group, string name, System.Windows.Input.ICommand command, System.Func<bool> canExecute, int position)
+        {
+        }
     }
 
     /// <summary>The WPF navigation panel inside the host's frame.</summary>

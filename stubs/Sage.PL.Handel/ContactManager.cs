@@ -90,19 +90,9 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
         public int? ContractorId { get; set; }
         public bool IsIncidentalContractor { get; set; }
         public bool IsIncidentalReceiver { get; set; }
-        public object IncidentalContractor { get; private set; }
-        public object IncidentalReceiver { get; private set; }
 
-        public void SetIncidentalContractor(object data)
-        {
-            IncidentalContractor = data;
-            IsIncidentalContractor = true;
-        }
+        public void SetIncidentalContractor(object data) => IsIncidentalContractor = true;
 
-        public void SetIncidentalReceiver(object data)
-        {
-            IncidentalReceiver = data;
-            IsIncidentalReceiver = true;
-        }
+        public void SetIncidentalReceiver(object data) => IsIncidentalReceiver = true;
     }
 }

@@ -80,9 +80,7 @@ namespace Sage.PL.Common.Controls.Views
             DataContext = viewModel;
         }
 
-        public string ActiveFilter { get; private set; }
-
-        public void SetActiveFilter(string filter) => ActiveFilter = filter;
+        public void SetActiveFilter(string filter) { }
 
         public void SelectAll() { }
 
