@@ -126,14 +126,6 @@ namespace Sage.PL.Documents
         string NIP { get; set; }
     }
 
-    public class DocumentSubject : IDocumentSubject
-    {
-        public IIdentifier SubjectId { get; set; } = CIdentifier.Empty;
-        public Guid RoleId { get; set; }
-        public string Name { get; set; }
-        public string NIP { get; set; }
-    }
-
     public interface IDocument : IIdentifiable
     {
         new IIdentifier Id { get; set; }

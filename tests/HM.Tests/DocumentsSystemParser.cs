@@ -191,4 +191,13 @@ namespace HM.Tests
             return new CResult("OwnNumber");
         }
     }
+
+    /// <summary>A document's subject as the platform's parser makes it.</summary>
+    internal sealed class DocumentSubject : IDocumentSubject
+    {
+        public IIdentifier SubjectId { get; set; } = CIdentifier.Empty;
+        public Guid RoleId { get; set; }
+        public string Name { get; set; }
+        public string NIP { get; set; }
+    }
 }

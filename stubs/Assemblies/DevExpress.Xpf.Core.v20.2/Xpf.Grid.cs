@@ -40,11 +40,9 @@ namespace DevExpress.Xpf.Grid
         public GridSortInfo(string fieldName, ListSortDirection sortOrder)
         {
             FieldName = fieldName;
-            SortOrder = sortOrder;
         }
 
         public string FieldName { get; }
-        public ListSortDirection SortOrder { get; }
     }
 
     public class GridSortInfoCollection : ObservableCollection<GridSortInfo>
