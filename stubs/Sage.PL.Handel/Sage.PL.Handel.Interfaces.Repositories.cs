@@ -12,7 +12,8 @@ namespace Sage.PL.Handel.Interfaces.Repositories
     public class AdditionalFieldsRepository : IAdditionalFieldsRepository
     {
         public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.AdditionalFields.AdditionalField> GetFields(global::System.Guid clasificationGuid, bool onlyActive) =>
-            new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.AdditionalFields.AdditionalField>();
+            global::System.Linq.Enumerable.ToList(global::System.Linq.Enumerable.Select(global::System.Linq.Enumerable.Where(global::Sage.PL.Common.CompanyDatabase.Table<(global::System.Guid ClasificationGuid, bool Active, global::Sage.PL.Handel.Interfaces.DTO.AdditionalFields.AdditionalField Field)>(),
+                r => r.ClasificationGuid == clasificationGuid && (r.Active || !onlyActive)), r => r.Field));
 
         public global::System.Collections.Generic.Dictionary<string, object> GetDocumentFieldsValues(global::System.Guid clasificationGuid, int documentId) =>
             documentValues.TryGetValue((clasificationGuid, documentId), out var values) ? new global::System.Collections.Generic.Dictionary<string, object>(values) : new global::System.Collections.Generic.Dictionary<string, object>();
@@ -22,7 +23,9 @@ namespace Sage.PL.Handel.Interfaces.Repositories
         public void SaveDoucmentFieldsValues(global::System.Guid clasificationGuid, int documentId, global::System.Collections.Generic.IDictionary<string, object> values) =>
             documentValues[(clasificationGuid, documentId)] = new global::System.Collections.Generic.Dictionary<string, object>(values);
 
-        public global::System.Collections.Generic.Dictionary<int, dynamic> GetPositionsFieldsValues(global::System.Guid clasificationGuid, int documentId) => new global::System.Collections.Generic.Dictionary<int, dynamic>();
+        public global::System.Collections.Generic.Dictionary<int, dynamic> GetPositionsFieldsValues(global::System.Guid clasificationGuid, int documentId) =>
+            global::System.Linq.Enumerable.ToDictionary(global::System.Linq.Enumerable.Where(global::Sage.PL.Common.CompanyDatabase.Table<(global::System.Guid ClasificationGuid, int DocumentId, int PositionId, object Values)>(),
+                r => r.ClasificationGuid == clasificationGuid && r.DocumentId == documentId), r => r.PositionId, r => (dynamic)r.Values);
     }
 }
 
