@@ -86,12 +86,10 @@ namespace Sage.PL.Forte.HM.Module.Security.UoW { }
 namespace Sage.PL.Forte.HM.Module.UoW { }
 namespace Sage.PL.Forte.HM.Module.Uow.Args.Downloaded { }
 namespace Sage.PL.Handel.Interfaces.DTO.HMF { }
-namespace Sage.PL.Common.Module { }
 namespace Sage.PL.Forte.Handel.DAL.Entities { }
 namespace Sage.PL.Handel.Interfaces.DTO.Calculations { }
 namespace Sage.PL.Forte.Handel.Core.Module.Interop { }
 namespace Sage.PL.Handel.BusinessLayer.Entities.SellingProcess { }
-namespace Sage.PL.Handel.Interfaces.DTO.Contractors { }
 namespace Sage.PL.Common.Tools.Maths { }
 namespace Sage.PL.Handel.Interfaces.GoodsWayBill.DocumentPositionKind { }
 namespace Sage.PL.Common.Interfaces.DTO.Warehouses { }
@@ -101,8 +99,6 @@ namespace Sage.PL.Handel.Interfaces.DTO.GoodsWayBill.Stocks.Selection { }
 namespace Sage.PL.Handel.BusinessLayer.InteropObject { }
 namespace Sage.PL.Handel.Interfaces.Sales.DocumentPositionKind { }
 namespace Sage.PL.Handel.Interfaces.DTO.Taxes { }
-namespace Sage.PL.Handel.ApplicationLayer.Services { }
-namespace Sage.PL.HandelBusinessLayer.Interfaces.Navigators { }
 namespace Sage.PL.HandelBusinessLayer.Common { }
 namespace Sage.PL.Handel.BusinessLayer.Entities.Products { }
 namespace Handel.Reservations.ApplicationLayer.Services { }
@@ -136,10 +132,8 @@ namespace DevExpress.Xpf.Scheduler.Native { }
 namespace DevExpress.XtraScheduler.Internal.Implementations { }
 
 // 009: namespaces of the suite that the trade core modules import without using a type of them.
-namespace Lorvomex.Common.PrismLayer { }
 namespace Lorvomex.PL.Common.eArchive.API.Verifications { }
 namespace Lorvomex.PL.Vindication.ApplicationLayer.Validation { }
-namespace Sage.PL.App.Interfaces.DTO { }
 namespace Sage.PL.Common.Interfaces.StaticDependenciesWrappers.Windows { }
 namespace Sage.PL.Common.Metadata.ApplicationLayer.Services { }
 namespace Sage.PL.Common.Tools.StaticDependenciesWrappers.Windows { }
@@ -165,7 +159,6 @@ namespace Sage.PL.Handel.Interfaces.Metadata.Services { }
 namespace Sage.PL.Handel.Interfaces.Properties { }
 namespace Sage.PL.Handel.Interfaces.Repositories.Contractors { }
 namespace Sage.PL.Handel.Interfaces.Services.ExternalPlatform { }
-namespace Sage.PL.Handel.Interfaces.Services.InventoryDocuments { }
 namespace Sage.PL.Handel.Interfaces.Services.Products { }
 namespace Sage.PL.Handel.Interfaces.Services.RepX { }
 namespace Sage.PL.Handel.Interfaces.Services.SodCloud { }
@@ -226,36 +219,19 @@ namespace Sage.PL.Forte.Handel.Sale.ViewLayer.Views.Triggers { }
 namespace Sage.PL.Forte.Handel.Sale.ViewLayer { }
 namespace Sage.PL.Forte.Handel.Sale.Views.ForeignOrders.Calendar { }
 namespace Sage.PL.Forte.Handel.Sale.Views.ForeignOrders.Controls { }
-namespace Sage.PL.Forte.Handel.Sale.Views.ForeignOrders.Reports { }
-namespace Sage.PL.Forte.Handel.Sale.Views.SaleDocuments.CardIndex { }
 namespace Sage.PL.Forte.Handel.Sale.Views.SaleDocuments.Controls { }
-namespace Sage.PL.Forte.Handel.Sale.Views.SaleDocuments.Reports { }
-namespace Sage.PL.Handel.BusinessLayer.Entities.Documents { }
-namespace Sage.PL.Handel.Core.Interfaces.Commands.Orders { }
-namespace Sage.PL.Handel.Core.Interfaces.Commands.Sales { }
 namespace Sage.PL.Handel.Core.Interfaces.Repositories.SearchResults { }
-namespace Sage.PL.Handel.Interfaces.Commands.Documents { }
-namespace Sage.PL.Handel.Interfaces.Commands.InventoryDocuments { }
 namespace Sage.PL.Handel.Interfaces.DAL { }
 namespace Sage.PL.Handel.Interfaces.DBO.Documents.CardIndex { }
 namespace Sage.PL.Handel.Interfaces.DTO.CardIndex { }
 namespace Sage.PL.Handel.Interfaces.Navigation.ICardIndex { }
 namespace Sage.PL.Handel.Interfaces.Navigation.IEditableView { }
-namespace Sage.PL.Handel.Interfaces.Views.Documents.Plugins { }
-namespace Sage.PL.Handel.VAT { }
 namespace Sage.PL.InventoryDocuments.ApplicationLayer.Services.Document { }
-namespace Sage.PL.InventoryDocuments.ApplicationLayer.Services.Reports { }
-namespace Sage.PL.InventoryDocuments.ApplicationLayer.Services { }
-namespace Sage.PL.InventoryDocuments.ApplicationLayer.ViewModels.Documents { }
 namespace Sage.PL.InventoryDocuments.Module.Helpers { }
 namespace Sage.PL.InventoryDocuments.ViewLayer.Helpers { }
-namespace Sage.PL.InventoryDocuments.ViewLayer.Views.CardIndex { }
-namespace Sage.PL.InventoryDocuments.ViewLayer.Views.Documents { }
-namespace Sage.PL.InventoryDocuments.ViewLayer.Views { }
 namespace Sage.PL.Navigation.Interfaces.Attributes { }
 namespace Sage.PL.Orders.ViewLayer.CardIndex.Views { }
 namespace Sage.PL.Orders.ViewLayer.Views.List { }
 namespace Sage.PL.Orders.ViewLayer.Views.Orders { }
-namespace Sage.PL.Orders.ViewLayer.Views { }
 namespace Sage.PL.Users.Interfaces.Helpers { }
 namespace Sage.Security.CommonServicesInterfaces { }
