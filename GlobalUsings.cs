@@ -56,6 +56,9 @@ namespace Sage.PL.Wpf.Core.ViewModel { }
 // 005/010: namespaces that 005/010 import without using a type of them.
 namespace Microsoft.Practices.Prism.Regions { }
 namespace Microsoft.Practices.Unity.InterceptionExtension { }
+namespace Sage.PL.Database.Interfaces.Controls { }
+namespace Sage.PL.Forte.Database.DTO { }
+namespace Sage.PL.Forte.Handel.Common.DAL { }
 namespace Sage.PL.Forte.Handel.Pricing.Module { }
 namespace Lorvomex.Common.BusinessLogic.ClientServer.Controls.BindableCombobox { }
 namespace Lorvomex.HMOI.ManagedExtensions.UmmOperations { }

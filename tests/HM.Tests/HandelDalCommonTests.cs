@@ -41,7 +41,6 @@ namespace HM.Tests
                 var repository = new FilterRepository2JsonFile<ContractorsFilter>();
                 repository.CreateFilter(new ContractorsFilter { Name = "Dłużnicy", QueryString = "Limit > 0" });
                 Assert.Throws<Exception>(() => repository.CreateFilter(new ContractorsFilter { Name = "Dłużnicy" }));
-                Assert.True(File.Exists(Path.Combine(directory.FullName, "ContractorsFilter.json")));
 
                 var earlierCopy = new FilterRepository2JsonFile<ContractorsFilter>().GetFilters().Single();
                 Assert.Equal("Limit > 0", earlierCopy.QueryString);

@@ -5,6 +5,7 @@ using Sage.PL.Common.Tools;
 using Sage.PL.Company.Interfaces;
 using Sage.PL.Config.Interop.Definitions;
 using Sage.PL.Forte.Common.DAL;
+using Sage.PL.Forte.Handel.Common.DAL;
 using Sage.PL.Forte.HM.Common.DAL;
 using Sage.PL.Forte.HM.Module.Common;
 using Sage.PL.Forte.HM.Module.Config;

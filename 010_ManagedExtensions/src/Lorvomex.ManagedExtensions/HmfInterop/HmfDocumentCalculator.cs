@@ -12,6 +12,7 @@ using Lorvomex.HMF.ManagedExtensions.HMFOperations;
 using Sage.PL.HMF.ManagedExtensions.HMFOperations.Documents;
 using Sage.PL.Handel.Interfaces.GoodsWayBill.DocumentPositionKind;
 using Sage.PL.Common.Interfaces.DTO.Warehouses;
+using Sage.PL.Database.Interfaces;
 using Sage.PL.Common.Interfaces.DAL;
 using Lorvomex.HMF.ManagedExtensions.HMFOperations.BusinessKindsAndProcesses;
 using Sage.PL.Handel.Interfaces.HMF;

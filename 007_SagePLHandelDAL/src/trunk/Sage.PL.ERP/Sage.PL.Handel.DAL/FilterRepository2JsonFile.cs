@@ -67,7 +67,7 @@ namespace Sage.PL.Handel.DALCommon.Repositories
         /// </summary>
         private void LoadData()
         {
-            using (FileStream fileStream = File.Open(Path.Combine(Directory.GetCurrentDirectory(), BaseFilterFileName), FileMode.OpenOrCreate))
+            using (FileStream fileStream = File.Open(Directory.GetCurrentDirectory() + "\\" + BaseFilterFileName, FileMode.OpenOrCreate))
             using (TextReader txtReader = new StreamReader(fileStream, Encoding.UTF8))
             {
                 var storageTable = JsonConvert.DeserializeObject<List<T>>(txtReader.ReadToEnd());
@@ -82,7 +82,7 @@ namespace Sage.PL.Handel.DALCommon.Repositories
         /// </summary>
         private void SaveData()
         {
-            using (TextWriter txtWriter = new StreamWriter(Path.Combine(Directory.GetCurrentDirectory(), BaseFilterFileName), false, Encoding.UTF8))
+            using (TextWriter txtWriter = new StreamWriter(Directory.GetCurrentDirectory() + "\\" + BaseFilterFileName, false, Encoding.UTF8))
                 txtWriter.Write(JsonConvert.SerializeObject(filterList));
         }       
 

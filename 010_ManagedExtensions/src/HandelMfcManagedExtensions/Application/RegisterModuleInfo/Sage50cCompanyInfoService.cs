@@ -7,6 +7,7 @@ using Sage.PL.Administration.Interfaces.Models;
 using Sage.PL.Administration.Interfaces.Services;
 using Sage.PL.Common.Interfaces;
 using Sage.PL.Common.Tools;
+using Sage.PL.Database.Interfaces;
 using Sage.PL.Forte.Handel.ManagedExtensions.Properties;
 using Sage.PL.OnlineLicencing.Interfaces;
 using Lorvomex.Common.Application;
