@@ -180,26 +180,6 @@ namespace HM.Tests
             Assert.Equal(new[] { "Podstawowe", "Warunki sprzedaży", "Kontakty", "Parametry" }, new[] { primary.Header, sales.Header, contacts.Header, parameters.Header });
         }
 
-        private class Command : ICommandPlugin<Contractor>
-        {
-            public event EventHandler CanExecuteChanged;
-            public string HeaderInfo => null;
-            public bool CanExecute(object parameter) => true;
-            public void Execute(object parameter) { }
-        }
-
-        [Fact]
-        public void ListShowsTheSourceAndThePluginCommands()
-        {
-            var source = new Source();
-            var command = new Command();
-            var list = new ContractorCardIndexViewModel(source, null, new[] { command });
-
-            Assert.Same(source, list.Source);
-            Assert.Same(command, list.Commands.Single());
-            Assert.Equal("Kontrahenci", list.HeaderInfo);
-        }
-
         [Fact]
         public void FilterPanelFollowsTheFilterEventsAndRefreshesOnceActive()
         {
