@@ -163,6 +163,7 @@ namespace HM.Application
             //HM
             Container.RegisterType(typeof(Sage.PL.Common.Interfaces.IModulesContainer), typeof(ModulesContainer), new ContainerControlledLifetimeManager());
             Container.RegisterType(typeof(Lorvomex.HMF.ManagedExtensions.Interfaces.ICompanyStateProvider), typeof(CompanyStateProvider), new ContainerControlledLifetimeManager());
+            Container.RegisterType(typeof(Sage.PL.Forte.Handel.ManagedExtensions.Interfaces.ISageConnectStateProvider), typeof(SageConnectStateProvider), new ContainerControlledLifetimeManager());
 
             Container.RegisterType(typeof(IModuleInitializer), typeof(CustomModuleInitializer), new ContainerControlledLifetimeManager());
             Container.RegisterType(typeof(Sage.PL.OnlineLicencing.Interfaces.ILicencesAdminApp), typeof(LicencesAdminApp), new ContainerControlledLifetimeManager());
