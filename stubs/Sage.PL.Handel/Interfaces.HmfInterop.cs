@@ -43,6 +43,8 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
         void OpenProduct(int productId, bool edit);
         int OpenRelatedDocuments(int contractorId, int table, int departmentId, bool edit, int documentId);
         void OpenDocumentAttribution(int documentId, int tableCode);
+        /// <summary>The older name (012 Sale.Module) of the sale document's attribution window.</summary>
+        void PokazOknoDekretacji(int documentId);
         void OpenDocumentVATRegistry(int documentId, int registerType);
         void OpenNewPaymentDocument(int documentId);
         void CreateCorrectionSaleDocument(int documentId);

@@ -195,6 +195,7 @@ namespace HM.Tests
             public void OpenOldSalesDocument(int documentId) => throw new NotSupportedException();
             public int OpenRelatedDocuments(int contractorId, int table, int departmentId, bool edit, int documentId) => throw new NotSupportedException();
             public void OpenDocumentAttribution(int documentId, int tableCode) => throw new NotSupportedException();
+            public void PokazOknoDekretacji(int documentId) => throw new NotSupportedException();
             public void OpenDocumentVATRegistry(int documentId, int registerType) => throw new NotSupportedException();
             public void OpenNewPaymentDocument(int documentId) => throw new NotSupportedException();
             public void CreateCorrectionSaleDocument(int documentId) => throw new NotSupportedException();

@@ -152,7 +152,7 @@ namespace Sage.PL.Forte.Handel.Sale
                 return;
 
             var id = (e.Parameter as CardIndexCommandParam)?.CurrentItemId ?? 0;
-            hmfNavigator.OpenDocumentAttribution(id, 16);
+            hmfNavigator.PokazOknoDekretacji(id);
         }
         /// <summary>
         /// Can the rejestr vat.
