@@ -22,9 +22,6 @@ namespace Contacts.BusinessLayer.Common
     }
 }
 
-namespace Contacts.BusinessLayer.Enums { }
-namespace Contacts.BusinessLayer.DTOs.Activities { }
-
 namespace Contacts.BusinessLayer.Model
 {
     public enum ConnectionType

@@ -9,7 +9,6 @@ using Contacts.BusinessLayer.Entities;
 using Contacts.BusinessLayer.Model;
 using Sage.PL.Common.Application;
 
-namespace Contacts.Interfaces.DTO { }
 namespace Contacts.Interfaces.EntityDescriptors
 {
     /// <summary>What the calendar's command plugins act on (ICommandPlugin&lt;SchedulerView&gt;).</summary>

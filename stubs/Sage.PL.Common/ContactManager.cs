@@ -88,8 +88,6 @@ namespace Sage.PL.Common.Interfaces
     }
 }
 
-namespace Sage.PL.Common.Interfaces.Commands { }
-namespace Sage.PL.Common.Interfaces.Tasks.AsyncTask { }
 namespace Sage.PL.Common.Interfaces.UserSettings
 {
     public interface IUserSettingsService
@@ -97,15 +95,10 @@ namespace Sage.PL.Common.Interfaces.UserSettings
         T GetValue<T>(string key);
     }
 }
-namespace Sage.PL.Common.Application { }
 namespace Sage.PL.Common.Application.ViewModels
 {
     public class LayoutManagerViewModel { }
 }
-namespace Sage.PL.Common.Application.ViewModels.CardIndex { }
-namespace Sage.PL.Common.Logging { }
-namespace Sage.PL.Common.Wpf { }
-namespace Sage.PL.Common.Wpf.Extensions { }
 namespace Sage.PL.Common.Wpf.Helpers
 {
     public static class ViewHelper

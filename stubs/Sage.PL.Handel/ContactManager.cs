@@ -24,7 +24,6 @@ namespace Sage.PL.Handel.Interfaces.Providers
 {
 }
 
-namespace Sage.PL.Handel.Core.Interfaces.Providers { }
 
 namespace Sage.PL.Handel.Interfaces.DTO
 {

@@ -40,4 +40,3 @@ namespace Sage.PL.Handel.ViewLayer.Services
     }
 }
 
-namespace Sage.PL.Handel.ViewLayer { }
