@@ -48,6 +48,9 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 {
     public interface ISetDocumentDiscountViewModel
     {
+        bool GetPositionsDiscountParam(out decimal maxDiscount, out string discountCurrency, out decimal discount);
+        bool VerifyDiscountValue(decimal discount, bool isPercentageDiscount, out string messageError);
+        void SetPositionsDiscount(decimal discount, bool discountPercent);
     }
 }
 

@@ -120,6 +120,41 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
             _offerDocumentService.Save(_document);
         }
 
+        /// <summary>
+        /// Maksymalny rabat kwotowy (wartość pozycji przed rabatem) i bieżący rabat kwotowy pozycji
+        /// </summary>
+        public bool GetPositionsDiscountParam(out decimal maxDiscount, out string discountCurrency, out decimal discount)
+        {
+            maxDiscount = Positions.Positions.Sum(p => Math.Round(p.Quantity * p.Price, 2));
+            discountCurrency = string.Empty;
+            discount = maxDiscount - Positions.Positions.Sum(p => p.Value);
+            return true;
+        }
+
+        /// <summary>
+        /// Sprawdza, czy rabat mieści się w przedziale
+        /// </summary>
+        public bool VerifyDiscountValue(decimal discount, bool isPercentageDiscount, out string messageError)
+        {
+            GetPositionsDiscountParam(out decimal maxDiscount, out _, out _);
+            messageError = discount < 0 ? "Rabat nie może być ujemny."
+                : isPercentageDiscount && discount > 100m ? "Rabat procentowy nie może przekraczać 100%."
+                : !isPercentageDiscount && discount > maxDiscount ? "Rabat kwotowy nie może przekraczać wartości pozycji (" + maxDiscount + ")."
+                : null;
+            return messageError == null;
+        }
+
+        /// <summary>
+        /// Ustawia rabat pozycji: procentowy wprost, kwotowy jako udział w wartości pozycji
+        /// </summary>
+        public void SetPositionsDiscount(decimal discount, bool discountPercent)
+        {
+            GetPositionsDiscountParam(out decimal maxDiscount, out _, out _);
+            decimal percent = discountPercent ? discount : maxDiscount == 0 ? 0 : discount * 100m / maxDiscount;
+            foreach (var position in Positions.Positions)
+                position.DiscountPercent = percent;
+        }
+
         public void UnsubscribeEvents()
         {
             _eventAggregator.GetEvent<CompositePresentationEvent<OfferModifiedEvent>>().Unsubscribe(OnOfferModified);
