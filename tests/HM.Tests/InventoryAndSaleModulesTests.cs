@@ -242,6 +242,7 @@ namespace HM.Tests
             var deliveries = container.Resolve<DeliveryDocumentsCardIndexQueryableSource>();
             Assert.Equal(2, deliveries.Query.Cast<DeliveryDocumentsCardIndexDTO>().Count());
             deliveries.SetParams(new Dictionary<string, object> { { "Other", 1 } });
+            Assert.Equal(2, deliveries.Query.Cast<DeliveryDocumentsCardIndexDTO>().Count());
             deliveries.SetParams(new Dictionary<string, object> { { "ProductId", 12 } });
             Assert.Equal(new[] { 6 }, deliveries.Query.Cast<DeliveryDocumentsCardIndexDTO>().Select(d => d.Id));
         }

@@ -20,11 +20,13 @@ using Sage.PL.Administration.BusinessLayer.Models;
 using Sage.PL.App.Interfaces;
 using Sage.PL.App.Interfaces.Navigation;
 using Sage.PL.CMNLibs.Interfaces;
+using Sage.PL.Contractors.ApplicationLayer.ViewModels;
 using Sage.PL.Common.Application.LifetimeManagement;
 using Sage.PL.Common.Interfaces.Attributes;
 using Sage.PL.Common.Interfaces.CardIndex;
 using Sage.PL.Forte.Handel.ManagedExtensions.Application;
 using Sage.PL.Handel.BusinessLayer.Enums;
+using Sage.PL.Handel.Core.Interfaces.Plugins.Contractors;
 using Sage.PL.Handel.Core.Interfaces.Repositories.Contractors;
 using Sage.PL.Handel.Core.Interfaces.Repositories.Products;
 using Sage.PL.Handel.Dal.Repositories;
@@ -41,6 +43,7 @@ using Sage.PL.HandelBusinessLayer.Entities.Products;
 using Sage.PL.Navigation.Interfaces;
 using Sage.PL.Navigation.Services;
 using Sage.PL.OnlineLicencing.Interfaces;
+using Sage.PL.Users.ApplicationLayer.Services;
 using Sage.PL.Users.Interfaces.Services;
 using Unity;
 using Unity.Lifetime;
@@ -271,8 +274,14 @@ namespace HM.Tests
             data.LicenceRegistrationModel.RegistrationData.CompanyData.Name = "Nowa Sp. z o.o.";
             data.LicenceRegistrationModel.RegistrationData.CompanyData.NIP = "5260250995";
 
+            SCTUtility.Verify(FLoginService.LogOn(new CIdentifier(41)));
             Assert.True(creator.CompanyCreate(data));
             Assert.Contains("rejestracja odrzucona", data.DCompanyDataModel.LicenceRegistrationError);
+            // The rights that the creation gives its user: 002's contractor editor is editable for them and read-only for another user.
+            Assert.False(new ContractorDetailsMasterViewModel(new TradeData(), new IContractorViewPlugin[0], new PermissionsManager(), null).IsReadOnly);
+            SCTUtility.Verify(FLoginService.LogOn(new CIdentifier(42)));
+            Assert.True(new ContractorDetailsMasterViewModel(new TradeData(), new IContractorViewPlugin[0], new PermissionsManager(), null).IsReadOnly);
+            SCTUtility.Verify(FLoginService.LogOff());
             var company = FCompany.FindCompany("SRV-NEW", "HM_NEW");
             Assert.Equal("5260250995", company.NIP);
             Assert.Equal("Nowa Sp. z o.o.", company.Name);

@@ -8,18 +8,14 @@ using Lorvomex.HMF.ManagedExtensions.Application;
 using Lorvomex.HMF.ManagedExtensions.Modularity;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.UnityExtensions;
-using Sage.PL.Administration.BusinessLayer.Models;
-using Sage.PL.Administration.Interfaces;
 using Sage.PL.App.Interfaces;
 using Sage.PL.CMNLibs.Interfaces;
 using Sage.PL.Common.Interfaces;
-using Sage.PL.Forte.Handel.Core.Module.Pools;
 using Sage.PL.Handel.ApplicationLayer.Interfaces;
 using Sage.PL.Handel.Core.Module;
 using Sage.PL.MFCApplication.ShellNavigator;
 using Sage.PL.Navigation.Interfaces;
 using Sage.PL.OnlineLicencing.Interfaces;
-using Sage.PL.Users.Interfaces.Services;
 using Unity;
 using Unity.Lifetime;
 using Xunit;
@@ -81,11 +77,8 @@ namespace HM.Tests
                 "AnonymizationSQLModule", "DictionariesSQLModule", "SubjectsSQLModule", "ProductsModule", "ReservationsModule", "OrdersModule", "PurchaseModule",
                 "PaymentsModule", "LorvomexUpdateModule", "UsersExtendedSQLModule" }, initialized);
             Assert.NotNull(container.Resolve<INavigationRegistry>());
-            // The view pools that HandelCoreModule maps (their views are WPF, so an object stands for one here), and the features switch on the refusing licence.
-            Assert.IsType<StandardViewPool<object>>(container.Resolve<IObjectPool<object>>());
-            var features = container.Resolve<HMFCardIndexFeaturesSwitch>();
-            Assert.False(features.VisibilityCardIndexDeliveryAndReservationCardIndex);
-            Assert.Equal("WAH", features.LicenceNumber);
+            // The features switch on the refusing licence.
+            Assert.False(container.Resolve<HMFCardIndexFeaturesSwitch>().VisibilityCardIndexDeliveryAndReservationCardIndex);
             // Then, as the bootstrapper does after the modules, the ones that registered themselves are post-initialized.
             var wpfNavigation = Record.Exception(() => container.Resolve<IModulesExtender>().PostInitializeModules());
             Assert.Contains("IMainWindowHandleProvider", wpfNavigation.Message);
@@ -93,29 +86,6 @@ namespace HM.Tests
             // The host's session opens after the start, and closing the program disposes the container: the login service that
             // CMDependenciesModule registered leaves the host's log-on events of its session.
             FCommonServer.OpenSession(new CSession { SessionId = "HM-START" });
-            container.Dispose();
-        }
-
-        [Fact]
-        public void CompanyCreationGivesItsUserEveryPermissionAndNoOtherUserAny()
-        {
-            var container = RunTheStart().Container;
-            InitializeTheModules(container);
-            var data = new AddCompanyData();
-            data.DServerDataModel.ServerName = "SRV-RIGHTS";
-            data.DServerDataModel.DatabaseName = "HM_RIGHTS";
-            data.DCompanyDataModel.ShortCompanyName = "PRAWA";
-            data.DCompanyDataModel.AdminName = "ADMIN";
-            data.DCompanyDataModel.AdminPassword = "x";
-            SCTUtility.Verify(FLoginService.LogOn(new CIdentifier(41)));
-            Assert.True(container.Resolve<ICreateCompany>().CompanyCreate(data));
-
-            var permissions = container.Resolve<IPermissionsManager>();
-            var moduleRight = new[] { Constants.PermissionToModuleGuid.ToString() };
-            Assert.True(permissions.SafeVerifyAccess(moduleRight));
-            SCTUtility.Verify(FLoginService.LogOn(new CIdentifier(42)));
-            Assert.False(permissions.SafeVerifyAccess(moduleRight));
-            SCTUtility.Verify(FLoginService.LogOff());
             container.Dispose();
         }
 

@@ -4,6 +4,7 @@ using Lorvomex.HMF.ManagedExtensions.Application;
 using Sage.PL.App.Interfaces;
 using Sage.PL.App.Interfaces.BasUpdate;
 using Sage.PL.Common.Application.Services;
+using Sage.PL.Database.Interfaces;
 using Sage.PL.Handel.DALCommon.Repositories;
 using Sage.PL.Forte.HM.Module;
 using Sage.PL.Common.Cryptography;

@@ -77,7 +77,6 @@ namespace Sage.PL.Forte.Handel.Sale
             container.RegisterType<IDocumentToXMLToSQLRepository, DocumentToXMLToSQLRepository>();
             container.RegisterType<IDynamicColumnService, DynamicColumnService>();
 
-
             #endregion Sekcja indeksów dokumentów sprzedaży
 
             #region Sekcja zamówień
@@ -119,9 +118,6 @@ namespace Sage.PL.Forte.Handel.Sale
                 >(container, new ContainerControlledLifetimeManager());
 
             #endregion Sekcja zamówień
-
-
-
         }
 
         private void RegisterMenuOperations()

@@ -6,7 +6,7 @@ namespace Lorvomex.HMF.ManagedExtensions.HmfInterop
   using Sage.PL.Handel.Interfaces.DTO.Pricings;
   using Sage.PL.Handel.Interfaces.DTO.VAT;
   using Sage.PL.Handel.Interfaces.Repositories.Pricing;
-using ISellingPriceTypesRepository = Sage.PL.Handel.Core.Interfaces.Repositories.Products.ISellingPriceTypesRepository;
+  using ISellingPriceTypesRepository = Sage.PL.Handel.Core.Interfaces.Repositories.Products.ISellingPriceTypesRepository;
   using Sage.PL.Handel.Interfaces.HmfInterop;
   using Sage.PL.Handel.Core.Interfaces.Repositories.Products;
   using Sage.PL.Handel.Interfaces.Repositories.WorkParameters;
