@@ -257,5 +257,18 @@ namespace Contacts.BusinessLayer.DTOs.NewOffer
     {
         int? Id { get; }
         string Description { get; set; }
+        List<OfferDocumentPositionDTO> Positions { get; set; }
+        /// <summary>The incidental contractor's and receiver's data (name and address) from the dialog.</summary>
+        object IncidentalContractor { get; set; }
+        object IncidentalReceiver { get; set; }
+    }
+
+    public class OfferDocumentPositionDTO
+    {
+        public int? ArticleId { get; set; }
+        public string ArticleName { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal Price { get; set; }
+        public decimal DiscountPercent { get; set; }
     }
 }

@@ -50,6 +50,7 @@ namespace Contacts.Interfaces.ApplicationServices
         int SaveOffer(Offer offer);
         void SaveOfferNumberTemplate(string template);
         List<Offer> GetContactOffers(int contactId);
+        List<Offer> GetContractorOffers(int contractorId);
         List<ArticleDTO> GetArticles();
     }
 
@@ -67,6 +68,7 @@ namespace Contacts.Interfaces.ApplicationServices
         int? GetContractorId(int id);
         void Save(Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO document);
         List<ArticleDTO> SelectArticles();
+        IQueryable<Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO> GetCardIndexSource();
         string GetOfferKindName(int offerKindId);
         int SaveOfferKind(int? offerKindId, string name);
     }

@@ -111,6 +111,12 @@ namespace Lorvomex.Common.Users
             return CResult.New(nameof(GetUser));
         }
 
+        public static IResult GetUsers(out List<IUser> list)
+        {
+            list = users.ToList();
+            return CResult.New(nameof(GetUsers));
+        }
+
         public static IResult AddAllRights(IIdentifier userId)
         {
             if (!withAllRights.Contains(userId))

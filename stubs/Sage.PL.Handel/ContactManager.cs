@@ -90,11 +90,14 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
     public class DocumentContractorData
     {
         public int? ContractorId { get; set; }
-        public bool IsIncidentalContractor { get; set; }
-        public bool IsIncidentalReceiver { get; set; }
+        /// <summary>The incidental contractor's and receiver's data (name and address) that the dialog gives.</summary>
+        public object IncidentalContractor { get; set; }
+        public object IncidentalReceiver { get; set; }
+        public bool IsIncidentalContractor { get => IncidentalContractor != null; set { if (!value) IncidentalContractor = null; } }
+        public bool IsIncidentalReceiver { get => IncidentalReceiver != null; set { if (!value) IncidentalReceiver = null; } }
 
-        public void SetIncidentalContractor(object data) => IsIncidentalContractor = true;
+        public void SetIncidentalContractor(object data) => IncidentalContractor = data;
 
-        public void SetIncidentalReceiver(object data) => IsIncidentalReceiver = true;
+        public void SetIncidentalReceiver(object data) => IncidentalReceiver = data;
     }
 }

@@ -103,7 +103,11 @@ namespace Sage.PL.Users.ApplicationLayer.Services
             return user?.LoginName;
         }
 
-        public System.Collections.Generic.List<Interfaces.DTO.User> GetUsers() => new System.Collections.Generic.List<Interfaces.DTO.User>();
+        public System.Collections.Generic.List<Interfaces.DTO.User> GetUsers()
+        {
+            Lorvomex.Common.Users.FUsers.GetUsers(out var users);
+            return users.ConvertAll(u => new Interfaces.DTO.User { Id = u.Id.IntId, Login = u.LoginName });
+        }
     }
 
     /// <summary>Checks the logged-on user's rights in the Lorvomex users store, which keeps only who has all rights.</summary>

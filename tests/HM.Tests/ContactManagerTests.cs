@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using Contacts.ApplicationLayer.ViewModels.Calendar;
 using Contacts.ApplicationLayer.ViewModels.Contacts;
+using Contacts.ApplicationLayer.ViewModels.NewOffers;
 using Contacts.BusinessLayer.DTOs;
 using Contacts.BusinessLayer.Model;
 using Contacts.Interfaces.ApplicationServices;
@@ -213,9 +214,20 @@ namespace HM.Tests
             Assert.True(succeeded);
         }
 
+        [Fact]
+        public void ChangeOwnerOffersTheUsersOfTheUsersStore()
+        {
+            Lorvomex.Common.Users.FUsers.SaveUser(new Lorvomex.Common.Users.CUser(new Lorvomex.Common.Defs.CIdentifier(2101), "OPIEKUN"));
+            var vm = new ChangeOwnerForContactsViewModel(new Contacts(), new ContactsStore(), new Sage.PL.Users.ApplicationLayer.Services.UsersService(), new EventAggregator());
+
+            Assert.Contains(vm.Users, u => u.Id == 2101 && u.Login == "OPIEKUN");
+        }
+
         private class Offers : IOfferApplicationService
         {
             public Offer Offer;
+            public readonly List<Offer> All = new List<Offer> { new Offer { Id = 1, ContractorId = 7 }, new Offer { Id = 2, ContractorId = 8 }, new Offer { Id = 3, ContractorId = 7 } };
+            public List<Offer> GetContractorOffers(int contractorId) => All.Where(o => o.ContractorId == contractorId).ToList();
             public Offer GetOfferById(int id) => Offer?.Id == id ? Offer : null;
             public List<ArticleDTO> GetArticles() => new List<ArticleDTO>();
             public string GetOfferNumberTemplate() => throw new NotSupportedException();
@@ -242,32 +254,71 @@ namespace HM.Tests
             Assert.Equal(new[] { 180m, 41.40m, 221.40m }, new[] { vm.ValueNet, vm.ValueVat, vm.ValueGross });
         }
 
+        [Fact]
+        public void ContractorsOffersTabShowsTheContractorsOffers()
+        {
+            var vm = new global::Contacts.ApplicationLayer.ViewModels.Offers.ContractorOffersViewModel(new Offers());
+
+            vm.SetContractor(7);
+
+            Assert.Equal(new[] { 1, 3 }, vm.Offers.Select(o => o.Id));
+        }
+
+        [Fact]
+        public void SearchOfContractorsOffersKeepsTheFoundOffers()
+        {
+            var vm = new global::Contacts.ApplicationLayer.ViewModels.Offers.SearchContactorOffersViewModel(new Offers()) { ContractorId = 8 };
+
+            vm.Search();
+
+            Assert.Equal(new[] { 2 }, vm.Result.Select(o => o.Id));
+        }
+
         private class OfferDocument : global::Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO
         {
             public int? Id { get; set; }
             public string Description { get; set; }
+            public List<global::Contacts.BusinessLayer.DTOs.NewOffer.OfferDocumentPositionDTO> Positions { get; set; } = new List<global::Contacts.BusinessLayer.DTOs.NewOffer.OfferDocumentPositionDTO>();
+            public object IncidentalContractor { get; set; }
+            public object IncidentalReceiver { get; set; }
+            public OfferDocument Copy() => (OfferDocument)MemberwiseClone();
         }
 
+        /// <summary>The offer documents' store: a document read is a copy, so only what Save carries is kept.</summary>
         private class OfferDocuments : IOfferDocumentApplicationService
         {
-            public readonly Dictionary<int, string> Stored = new Dictionary<int, string> { [4] = "Oferta na wiosnę" };
-            public global::Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO GetById(int id) => new OfferDocument { Id = id, Description = Stored[id] };
+            public readonly Dictionary<int, OfferDocument> Stored = new Dictionary<int, OfferDocument>
+            {
+                [4] = new OfferDocument { Id = 4, Description = "Oferta na wiosnę", IncidentalContractor = "Jan Kowalski, Długa 1, Kraków",
+                    Positions = { new global::Contacts.BusinessLayer.DTOs.NewOffer.OfferDocumentPositionDTO { ArticleId = 1, Quantity = 2, Price = 50 } } },
+                [5] = new OfferDocument { Id = 5 }
+            };
+            public global::Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO GetById(int id) => Stored[id].Copy();
             public int? GetContractorId(int id) => 7;
-            public void Save(global::Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO document) => Stored[document.Id.Value] = document.Description;
-            public global::Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO CreateNew(Sage.PL.Handel.Interfaces.DTO.NewDocumentParameters parameters) => throw new NotSupportedException();
-            public List<ArticleDTO> SelectArticles() => throw new NotSupportedException();
+            public void Save(global::Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO document) => Stored[document.Id.Value] = (OfferDocument)document;
+            public global::Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO CreateNew(Sage.PL.Handel.Interfaces.DTO.NewDocumentParameters parameters) => new OfferDocument { Id = 6 };
+            public List<ArticleDTO> SelectArticles() => new List<ArticleDTO> { new ArticleDTO { Id = 9, Name = "Krzesło", Price = 100 }, new ArticleDTO { Id = 10, Name = "Stół", Price = 300 } };
+            public IQueryable<global::Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO> GetCardIndexSource() => Stored.Values.AsQueryable();
             public string GetOfferKindName(int offerKindId) => throw new NotSupportedException();
             public int SaveOfferKind(int? offerKindId, string name) => throw new NotSupportedException();
         }
+
+        private static global::Contacts.ApplicationLayer.ViewModels.NewOffers.OfferDocumentDetailsMasterViewModel OfferEditor(OfferDocuments documents)
+        {
+            var container = new UnityContainer();
+            container.RegisterInstance<IOfferDocumentApplicationService>(documents);
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            return container.Resolve<global::Contacts.ApplicationLayer.ViewModels.NewOffers.OfferDocumentDetailsMasterViewModel>();
+        }
+
+        private static IEnumerable<OfferDocumentPositionViewModel> PositionsOf(global::Contacts.ApplicationLayer.ViewModels.NewOffers.OfferDocumentDetailsMasterViewModel vm) =>
+            ((Sage.PL.Handel.ApplicationLayer.ViewModels.DocumentPositionsViewModel<global::Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO, OfferDocumentPositionViewModel>)vm.PositionsViewModel).Positions;
 
         [Fact]
         public void OfferDocumentsDescriptionIsOpenedEditedAndSaved()
         {
             var documents = new OfferDocuments();
-            var container = new UnityContainer();
-            container.RegisterInstance<IOfferDocumentApplicationService>(documents);
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            var vm = container.Resolve<global::Contacts.ApplicationLayer.ViewModels.NewOffers.OfferDocumentDetailsMasterViewModel>();
+            var vm = OfferEditor(documents);
             var changed = new List<string>();
             vm.PropertyChanged += (_, e) => changed.Add(e.PropertyName);
 
@@ -278,7 +329,65 @@ namespace HM.Tests
             vm.Description = "Oferta na lato";
             vm.Save();
 
-            Assert.Equal("Oferta na lato", documents.Stored[4]);
+            Assert.Equal("Oferta na lato", documents.Stored[4].Description);
+        }
+
+        [Fact]
+        public void OfferDocumentsCardIndexListsTheOfferDocuments()
+        {
+            var vm = new global::Contacts.ApplicationLayer.ViewModels.NewOffers.OffersCardIndexViewModel(new OfferDocuments());
+
+            Assert.Equal(new int?[] { 4, 5 }, vm.Query.Cast<global::Contacts.BusinessLayer.DTOs.NewOffer.IOfferDocumentDTO>().Select(d => d.Id));
+        }
+
+        [Fact]
+        public void OfferDocumentsPositionsAreLoadedPerDocumentAndSaved()
+        {
+            var documents = new OfferDocuments();
+            var vm = OfferEditor(documents);
+
+            vm.Open(4);
+            Assert.Equal(new int?[] { 1 }, PositionsOf(vm).Select(p => p.ArticleId));
+            vm.Edit(5);
+            Assert.Empty(PositionsOf(vm));
+            vm.AddManyItemsCommandExecuted();
+            vm.Save();
+            Assert.Equal(new int?[] { 9, 10 }, documents.Stored[5].Positions.Select(p => p.ArticleId));
+
+            vm.NewDocument(new Sage.PL.Handel.Interfaces.DTO.NewDocumentParameters());
+            Assert.Empty(PositionsOf(vm));
+        }
+
+        [Fact]
+        public void OfferDocumentsDiscountIsCheckedAndSetOnItsPositions()
+        {
+            var vm = OfferEditor(new OfferDocuments());
+            vm.NewDocument(new Sage.PL.Handel.Interfaces.DTO.NewDocumentParameters());
+            vm.AddManyItemsCommandExecuted();
+            Sage.PL.Handel.Interfaces.ViewModels.Documents.ISetDocumentDiscountViewModel discount = vm;
+
+            Assert.False(discount.VerifyDiscountValue(500, false, out var error));
+            Assert.Contains("400", error);
+            discount.SetPositionsDiscount(40, false);
+            Assert.Equal(new[] { 90m, 270m }, PositionsOf(vm).Select(p => p.Value));
+            discount.GetPositionsDiscountParam(out var max, out _, out var current);
+            Assert.Equal(new[] { 400m, 40m }, new[] { max, current });
+        }
+
+        [Fact]
+        public void OfferDocumentCarriesItsIncidentalContractor()
+        {
+            var documents = new OfferDocuments();
+            var vm = OfferEditor(documents);
+
+            vm.Edit(4);
+            Assert.True(vm.ContractorData.IsIncidentalContractor);
+            vm.Edit(5);
+            Assert.False(vm.ContractorData.IsIncidentalContractor);
+            vm.ContractorData.SetIncidentalReceiver("Anna Nowak, Krótka 2, Gdańsk");
+            vm.Save();
+
+            Assert.Equal("Anna Nowak, Krótka 2, Gdańsk", documents.Stored[5].IncidentalReceiver);
         }
 
         private class Orders : IOrderService

@@ -279,6 +279,21 @@ namespace DevExpress.Xpf.Editors
     }
 }
 
+namespace DevExpress.Xpf.Editors.Settings
+{
+    public class BaseEditSettings : FrameworkContentElement
+    {
+    }
+
+    public class ComboBoxEditSettings : BaseEditSettings
+    {
+        public static readonly DependencyProperty ItemsSourceProperty =
+            DependencyProperty.Register("ItemsSource", typeof(object), typeof(ComboBoxEditSettings));
+
+        public object ItemsSource { get => GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
+    }
+}
+
 namespace DevExpress.Xpf.Bars
 {
     public interface IBarManagerControllerAction

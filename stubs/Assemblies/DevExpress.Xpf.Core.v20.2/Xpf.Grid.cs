@@ -28,6 +28,7 @@ namespace DevExpress.Xpf.Grid
         public DataTemplate CellToolTipTemplate { get; set; }
         public BindingBase CellToolTipBinding { get; set; }
         public bool IsLast { get; set; }
+        public DevExpress.Xpf.Editors.Settings.BaseEditSettings EditSettings { get; set; }
     }
 
     public class GridColumnCollection : ObservableCollection<GridColumn>

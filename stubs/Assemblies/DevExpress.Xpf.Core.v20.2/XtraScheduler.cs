@@ -6,6 +6,7 @@ using System.Xml.Linq;
 
 [assembly: System.Windows.Markup.XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/core", "DevExpress.Xpf.Core")]
 [assembly: System.Windows.Markup.XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/editors", "DevExpress.Xpf.Editors")]
+[assembly: System.Windows.Markup.XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/editors", "DevExpress.Xpf.Editors.Settings")]
 [assembly: System.Windows.Markup.XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/grid", "DevExpress.Xpf.Grid")]
 [assembly: System.Windows.Markup.XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/grid", "DevExpress.Xpf.Grid.LookUp")]
 [assembly: System.Windows.Markup.XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/bars", "DevExpress.Xpf.Bars")]
@@ -61,9 +62,40 @@ namespace DevExpress.XtraScheduler
         public static readonly object Id = "ResourceEmpty";
     }
 
+    public enum RecurrenceType
+    {
+        Daily,
+        Weekly,
+        Monthly,
+        Yearly,
+        Minutely,
+        Hourly
+    }
+
+    public enum RecurrenceRange
+    {
+        NoEndDate,
+        OccurrenceCount,
+        EndByDate
+    }
+
+    /// <summary>The recurrence pattern that the appointment form sets.</summary>
     public class RecurrenceInfo
     {
-        public object Id { get; set; }
+        public object Id { get; set; } = Guid.NewGuid();
+        public RecurrenceType Type { get; set; }
+        public DateTime Start { get; set; }
+        public DateTime End { get; set; }
+        public RecurrenceRange Range { get; set; }
+        public int Periodicity { get; set; } = 1;
+        public int OccurrenceCount { get; set; }
+        public DayOfWeek[] WeekDays { get; set; } = new DayOfWeek[0];
+    }
+
+    /// <summary>A reminder that the appointment form sets: it alerts this long before the start.</summary>
+    public class Reminder
+    {
+        public TimeSpan TimeBeforeStart { get; set; }
     }
 
     public class Appointment
@@ -91,6 +123,7 @@ namespace DevExpress.XtraScheduler
         public object ResourceId => ResourceIds.FirstOrDefault();
         public Appointment RecurrencePattern { get; set; }
         public RecurrenceInfo RecurrenceInfo { get; set; }
+        public List<Reminder> Reminders { get; } = new List<Reminder>();
         public int RecurrenceIndex { get; set; }
         public bool IsOccurrence => Type == AppointmentType.Occurrence || Type == AppointmentType.ChangedOccurrence;
         public bool IsException => Type == AppointmentType.ChangedOccurrence || Type == AppointmentType.DeletedOccurrence;
@@ -237,13 +270,24 @@ namespace DevExpress.XtraScheduler.Xml
         }
     }
 
+    /// <summary>The appointment's reminders: &lt;Reminders&gt;&lt;Reminder TimeBeforeStart="..." /&gt;&lt;/Reminders&gt;, empty when it has none.</summary>
     public class ReminderCollectionXmlPersistenceHelper
     {
-        public static ReminderCollectionXmlPersistenceHelper CreateSaveInstance(Appointment appointment) => new ReminderCollectionXmlPersistenceHelper();
+        private readonly Appointment appointment;
 
-        public string ToXml() => string.Empty;
+        private ReminderCollectionXmlPersistenceHelper(Appointment appointment)
+        {
+            this.appointment = appointment;
+        }
+
+        public static ReminderCollectionXmlPersistenceHelper CreateSaveInstance(Appointment appointment) => new ReminderCollectionXmlPersistenceHelper(appointment);
+
+        public string ToXml() => appointment.Reminders.Count == 0 ? string.Empty :
+            new XElement("Reminders", appointment.Reminders.Select(r => new XElement("Reminder",
+                new XAttribute("TimeBeforeStart", r.TimeBeforeStart)))).ToString(SaveOptions.DisableFormatting);
     }
 
+    /// <summary>The appointment's recurrence pattern: &lt;RecurrenceInfo Id="..." Type="..." Start="..." ... /&gt;.</summary>
     public class RecurrenceInfoXmlPersistenceHelper
     {
         private readonly Appointment appointment;
@@ -253,6 +297,13 @@ namespace DevExpress.XtraScheduler.Xml
             this.appointment = appointment;
         }
 
-        public string ToXml() => $"<RecurrenceInfo Id=\"{appointment.RecurrenceInfo?.Id}\" />";
+        public string ToXml()
+        {
+            var info = appointment.RecurrenceInfo;
+            return new XElement("RecurrenceInfo", new XAttribute("Id", info.Id), new XAttribute("Type", info.Type),
+                new XAttribute("Start", info.Start), new XAttribute("End", info.End), new XAttribute("Range", info.Range),
+                new XAttribute("Periodicity", info.Periodicity), new XAttribute("OccurrenceCount", info.OccurrenceCount),
+                new XAttribute("WeekDays", string.Join(",", info.WeekDays))).ToString(SaveOptions.DisableFormatting);
+        }
     }
 }

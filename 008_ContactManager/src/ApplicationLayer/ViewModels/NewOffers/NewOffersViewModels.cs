@@ -1,6 +1,7 @@
 using Contacts.Interfaces.ApplicationServices;
 using Microsoft.Practices.Prism.Commands;
 using Sage.PL.Common.Wpf.ViewModel;
+using System.Linq;
 using System.Windows.Input;
 
 namespace Contacts.ApplicationLayer.ViewModels.NewOffers
@@ -10,6 +11,17 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
     /// </summary>
     public class OffersCardIndexViewModel : ViewModelBase
     {
+        private readonly IOfferDocumentApplicationService _offerDocumentService;
+
+        public OffersCardIndexViewModel(IOfferDocumentApplicationService offerDocumentService)
+        {
+            _offerDocumentService = offerDocumentService;
+        }
+
+        /// <summary>
+        /// Wiersze kartoteki: dokumenty ofert
+        /// </summary>
+        public IQueryable Query => _offerDocumentService.GetCardIndexSource();
     }
 
     /// <summary>

@@ -80,6 +80,7 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
             _document = _offerDocumentService.CreateNew(parameters);
             IsReadOnly = false;
             Positions.Positions.Clear();
+            LoadIncidentalData();
             OnPropertyChanged(nameof(Description));
         }
 
@@ -88,6 +89,10 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
             _document = _offerDocumentService.GetById(id);
             IsReadOnly = true;
             ContractorData.ContractorId = _offerDocumentService.GetContractorId(id);
+            LoadIncidentalData();
+            Positions.Positions.Clear();
+            foreach (var p in _document.Positions)
+                Positions.Positions.Add(new OfferDocumentPositionViewModel { ArticleId = p.ArticleId, ArticleName = p.ArticleName, Quantity = p.Quantity, Price = p.Price, DiscountPercent = p.DiscountPercent });
             OnPropertyChanged(nameof(Description));
         }
 
@@ -113,10 +118,13 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
         }
 
         /// <summary>
-        /// Zapisuje dokument oferty (z opisem)
+        /// Zapisuje dokument oferty (z opisem, pozycjami i danymi kontrahenta i odbiorcy incydentalnego)
         /// </summary>
         public void Save()
         {
+            _document.Positions = Positions.Positions.Select(p => new OfferDocumentPositionDTO { ArticleId = p.ArticleId, ArticleName = p.ArticleName, Quantity = p.Quantity, Price = p.Price, DiscountPercent = p.DiscountPercent }).ToList();
+            _document.IncidentalContractor = ContractorData.IncidentalContractor;
+            _document.IncidentalReceiver = ContractorData.IncidentalReceiver;
             _offerDocumentService.Save(_document);
         }
 
@@ -160,6 +168,12 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
             _eventAggregator.GetEvent<CompositePresentationEvent<OfferModifiedEvent>>().Unsubscribe(OnOfferModified);
         }
         #endregion
+
+        private void LoadIncidentalData()
+        {
+            ContractorData.IncidentalContractor = _document.IncidentalContractor;
+            ContractorData.IncidentalReceiver = _document.IncidentalReceiver;
+        }
 
         private void OnOfferModified(OfferModifiedEvent e)
         {

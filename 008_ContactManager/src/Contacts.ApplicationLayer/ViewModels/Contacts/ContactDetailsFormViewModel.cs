@@ -14,6 +14,11 @@ namespace Contacts.ApplicationLayer.ViewModels.Contacts
         public bool IsLoaded { get; set; }
 
         /// <summary>
+        /// Typy połączeń do wyboru w kolumnie typu
+        /// </summary>
+        public System.Array ConnectionTypes => System.Enum.GetValues(typeof(ConnectionType));
+
+        /// <summary>
         /// Notatki kontaktu (RTF edytora notatek); zmiana oznacza kontakt jako zmieniony
         /// </summary>
         public string Notes

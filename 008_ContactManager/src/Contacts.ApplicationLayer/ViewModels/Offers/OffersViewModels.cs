@@ -41,13 +41,22 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers
     /// </summary>
     public class SearchContactorOffersViewModel : ViewModelBase
     {
+        private readonly IOfferApplicationService _offerApplicationService;
+
+        public SearchContactorOffersViewModel(IOfferApplicationService offerApplicationService)
+        {
+            _offerApplicationService = offerApplicationService;
+        }
+
         public int ContractorId { get; set; }
+        public List<Offer> Result { get; private set; }
 
         /// <summary>
-        /// Nikt nie czyta wyniku wyszukiwania: okno (SearchContractorOffersView) ma tylko przyciski
+        /// Wyszukuje oferty kontrahenta; wynik czyta otwierający okno (SearchContractorOffersView.ViewModel)
         /// </summary>
         public void Search()
         {
+            Result = _offerApplicationService.GetContractorOffers(ContractorId);
         }
     }
 
@@ -56,13 +65,23 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers
     /// </summary>
     public class ContractorOffersViewModel : ViewModelBase
     {
+        private readonly IOfferApplicationService _offerApplicationService;
         private int _contractorId;
+
+        public ContractorOffersViewModel(IOfferApplicationService offerApplicationService)
+        {
+            _offerApplicationService = offerApplicationService;
+        }
+
+        public List<Offer> Offers { get; private set; }
 
         public int GetContractorId() => _contractorId;
 
         public void SetContractor(int contractorId)
         {
             _contractorId = contractorId;
+            Offers = _offerApplicationService.GetContractorOffers(contractorId);
+            OnPropertyChanged(nameof(Offers));
         }
     }
 
