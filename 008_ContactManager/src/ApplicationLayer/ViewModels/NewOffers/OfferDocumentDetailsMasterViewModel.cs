@@ -169,6 +169,9 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
         }
         #endregion
 
+        /// <summary>
+        /// Dane kontrahenta i odbiorcy incydentalnego z dokumentu (poprzedniego dokumentu znikają)
+        /// </summary>
         private void LoadIncidentalData()
         {
             ContractorData.IncidentalContractor = _document.IncidentalContractor;
