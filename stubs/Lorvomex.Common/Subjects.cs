@@ -245,17 +245,24 @@ namespace Lorvomex.Common.Subjects.BankingInfos
             return new CResult("FBankingInfos.SaveBankingInfo");
         }
 
-        /// <summary>The stand-in holds no bank directory: every bank is unknown.</summary>
+        /// <summary>The bank directory: a bank by its sort code (rows in the company database).</summary>
+        private static (string SortCode, string BankName, string SwiftBic) FindBank(string accountNo)
+        {
+            var digits = new string((accountNo ?? string.Empty).Where(char.IsDigit).ToArray());
+            return global::Sage.PL.Common.CompanyDatabase.Table<(string SortCode, string BankName, string SwiftBic)>().FirstOrDefault(b => digits.Length >= 10 && b.SortCode == digits.Substring(2, 8));
+        }
+
+        /// <summary>The name of the bank that the account number's sort code (digits 3-10 of the NRB) names; empty for a bank that the directory lacks.</summary>
         public static IResult GetBankNameFromAccountNo(string accountNo, out string bankName)
         {
-            bankName = string.Empty;
+            bankName = FindBank(accountNo).BankName ?? string.Empty;
             return new CResult("FBankingInfos.GetBankNameFromAccountNo");
         }
 
-        /// <summary>The stand-in holds no bank directory: every SWIFT/BIC is unknown.</summary>
+        /// <summary>The SWIFT/BIC of the bank that the account number's sort code names; empty for a bank that the directory lacks.</summary>
         public static IResult GetSwiftBicFromAccountNo(string accountNo, out string swiftBic)
         {
-            swiftBic = string.Empty;
+            swiftBic = FindBank(accountNo).SwiftBic ?? string.Empty;
             return new CResult("FBankingInfos.GetSwiftBicFromAccountNo");
         }
 

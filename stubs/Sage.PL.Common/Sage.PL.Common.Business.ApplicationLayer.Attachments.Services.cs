@@ -208,8 +208,9 @@ namespace Sage.PL.Common.Business.ApplicationLayer.Attachments.Services
 
     public class ContractorServiceWithUI : global::Sage.PL.Common.Interfaces.IContractorService
     {
-        /// <summary>The discount granted to the contractor; no contractor has one here.</summary>
-        public decimal GetContractorDiscount(int contractorId) => 0m;
+        /// <summary>The discount that the contractors' data keep for the contractor.</summary>
+        public decimal GetContractorDiscount(int contractorId) =>
+            (decimal)global::System.Linq.Enumerable.First(global::Sage.PL.Common.CompanyDatabase.Table<global::Sage.PL.HandelBusinessLayer.Entities.Contractor>(), c => c.Id == contractorId).Discount;
     }
 
     public class ExternalValidationService : global::Sage.PL.Handel.Interfaces.Services.IExternalValidationService

@@ -93,7 +93,7 @@ namespace Sage.PL.Handel.Dal.Repositories
             Table<(global::System.Guid DictionaryId, Sage.PL.Handel.Interfaces.DTO.FieldLookup Element)>().Where(r => r.DictionaryId == dictionaryId).Select(r => r.Element);
 
         public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.IAccountingScheme> GetAccountingSchemeLookup(global::Sage.PL.Handel.Interfaces.Repositories.AccountingSchemeOwner.AccountingSchemeOwnerName owner, string accountingPattern, int? documentTypeId) =>
-            new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.IAccountingScheme>();
+            Table<(global::Sage.PL.Handel.Interfaces.Repositories.AccountingSchemeOwner.AccountingSchemeOwnerName Owner, global::Sage.PL.Handel.Interfaces.DTO.IAccountingScheme Scheme)>().Where(r => r.Owner == owner).Select(r => r.Scheme);
 
         public IEnumerable<Sage.PL.Handel.Interfaces.DTO.FieldLookup> GetOrderKindLookup(int documentCharacterId) =>
             Table<(Sage.PL.Handel.Interfaces.Enums.Tables Table, int DocumentCharacterId, Sage.PL.Handel.Interfaces.DTO.FieldLookup Kind)>().Where(r => r.Table == Sage.PL.Handel.Interfaces.Enums.Tables.ZO && r.DocumentCharacterId == documentCharacterId).Select(r => r.Kind);
@@ -151,10 +151,11 @@ namespace Sage.PL.Handel.Dal.Repositories
 
         public global::Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO Get(int id) => Table<(int Id, global::Sage.PL.Handel.Core.Interfaces.Services.Sale.SaleDocumentDBO Document)>().FirstOrDefault(r => r.Id == id).Document;
 
-        public int GetConnectedDueDocumentId(int saleDocumentId) => 0;
+        /// <summary>The due document (rows of sale document and due document) that the sale document settles; 0 without one.</summary>
+        public int GetConnectedDueDocumentId(int saleDocumentId) => Table<(int SaleDocumentId, int DueDocumentId)>().FirstOrDefault(r => r.SaleDocumentId == saleDocumentId).DueDocumentId;
 
         public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO> GetCartPositionReservations(global::System.Guid positionGuid) =>
-            new global::System.Collections.Generic.List<global::Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO>();
+            Table<(global::System.Guid PositionGuid, global::Sage.PL.Handel.Interfaces.DTO.Sale.ISalePositionSettlementDTO Reservation)>().Where(r => r.PositionGuid == positionGuid).Select(r => r.Reservation);
 
         public global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentNew GetSaleDocumentNewById(int id) => Table<(int Id, global::Sage.PL.Handel.BusinessLayer.DTO.SaleDocumentNew Document)>().FirstOrDefault(r => r.Id == id).Document;
 
@@ -203,21 +204,21 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class ContractorRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorRepository, IRepositoryWithCatalogs<global::Sage.PL.Subjects.Interfaces.Contractors.DTO.ContractorsCardIndexDTO>, global::Sage.PL.HandelBusinessLayer.Interfaces.Navigators.IContractorsNavigator
     {
-        private readonly global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.Contractor> contractors = new global::System.Collections.Generic.Dictionary<int, global::Sage.PL.HandelBusinessLayer.Entities.Contractor>();
-
         public global::Sage.PL.HandelBusinessLayer.Entities.Contractor NewContractor() => new global::Sage.PL.HandelBusinessLayer.Entities.Contractor();
 
         public global::Sage.PL.HandelBusinessLayer.Entities.Contractor GetContractor(int contractorId) =>
-            contractors.TryGetValue(contractorId, out var contractor) ? contractor : null;
+            Table<global::Sage.PL.HandelBusinessLayer.Entities.Contractor>().FirstOrDefault(c => c.Id == contractorId);
 
         /// <summary>The length of the symbol column.</summary>
         public int MaxLengthShortcut() => 40;
 
         public void Save(global::Sage.PL.HandelBusinessLayer.Entities.Contractor contractor)
         {
+            var contractors = Table<global::Sage.PL.HandelBusinessLayer.Entities.Contractor>();
             if (contractor.Id <= 0)
-                contractor.Id = contractors.Count + 1;
-            contractors[contractor.Id] = contractor;
+                contractor.Id = contractors.Select(c => c.Id).DefaultIfEmpty().Max() + 1;
+            contractors.RemoveAll(c => c.Id == contractor.Id);
+            contractors.Add(contractor);
         }
     }
 
@@ -268,9 +269,12 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class UserSettingsRepository : global::Sage.PL.Common.Interfaces.ILayoutSettingsRepository, global::Sage.PL.Common.Interfaces.ISettingsRepository
     {
-        private readonly global::System.Collections.Generic.Dictionary<string, string> settings = new global::System.Collections.Generic.Dictionary<string, string>();
-
-        public void ReadSettings(string key, out string value) => settings.TryGetValue(key, out value);
+        /// <summary>The logged-on user's setting (rows of user, key and value); null when the user has not set it.</summary>
+        public void ReadSettings(string key, out string value)
+        {
+            global::Lorvomex.Common.Users.FLoginService.GetCurrentUserIdWithoutLogon(out var userId);
+            value = Table<(global::Lorvomex.Common.Defs.IIdentifier UserId, string Key, string Value)>().FirstOrDefault(r => Equals(r.UserId, userId) && r.Key == key).Value;
+        }
     }
 
     public class DocumentTypePermissionRepository : global::Sage.PL.Handel.Core.Interfaces.Services.Documents.IDocumentTypePermissionRepository
@@ -279,7 +283,13 @@ namespace Sage.PL.Handel.Dal.Repositories
 
     public class ContractorGroupPermissionRepository : global::Sage.PL.Handel.Interfaces.Repositories.IContractorGroupPermissionRepository
     {
-        public bool HasPermission(int? contractorId) => throw new global::System.NotSupportedException("Uprawnienia do grup kontrahentów czyta serwer SQL");
+        /// <summary>Whether the logged-on user may see the group (catalog) that the contractor is in (rows of user and group); a document without a contractor, or a contractor outside any group, passes.</summary>
+        public bool HasPermission(int? contractorId)
+        {
+            var groupId = Table<global::Sage.PL.HandelBusinessLayer.Entities.Contractor>().FirstOrDefault(c => c.Id == contractorId)?.CatalogId;
+            global::Lorvomex.Common.Users.FLoginService.GetCurrentUserIdWithoutLogon(out var userId);
+            return groupId == null || Table<(global::Lorvomex.Common.Defs.IIdentifier UserId, int ContractorGroupId)>().Any(r => Equals(r.UserId, userId) && r.ContractorGroupId == groupId);
+        }
     }
 }
 

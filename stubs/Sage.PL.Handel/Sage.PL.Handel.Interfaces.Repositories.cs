@@ -16,12 +16,16 @@ namespace Sage.PL.Handel.Interfaces.Repositories
                 r => r.ClasificationGuid == clasificationGuid && (r.Active || !onlyActive)), r => r.Field));
 
         public global::System.Collections.Generic.Dictionary<string, object> GetDocumentFieldsValues(global::System.Guid clasificationGuid, int documentId) =>
-            documentValues.TryGetValue((clasificationGuid, documentId), out var values) ? new global::System.Collections.Generic.Dictionary<string, object>(values) : new global::System.Collections.Generic.Dictionary<string, object>();
+            new global::System.Collections.Generic.Dictionary<string, object>(global::System.Linq.Enumerable.FirstOrDefault(DocumentValues, r => r.ClasificationGuid == clasificationGuid && r.DocumentId == documentId).Values ?? new global::System.Collections.Generic.Dictionary<string, object>());
 
-        private readonly global::System.Collections.Generic.Dictionary<(global::System.Guid, int), global::System.Collections.Generic.Dictionary<string, object>> documentValues = new global::System.Collections.Generic.Dictionary<(global::System.Guid, int), global::System.Collections.Generic.Dictionary<string, object>>();
+        private static global::System.Collections.Generic.List<(global::System.Guid ClasificationGuid, int DocumentId, global::System.Collections.Generic.Dictionary<string, object> Values)> DocumentValues =>
+            global::Sage.PL.Common.CompanyDatabase.Table<(global::System.Guid ClasificationGuid, int DocumentId, global::System.Collections.Generic.Dictionary<string, object> Values)>();
 
-        public void SaveDoucmentFieldsValues(global::System.Guid clasificationGuid, int documentId, global::System.Collections.Generic.IDictionary<string, object> values) =>
-            documentValues[(clasificationGuid, documentId)] = new global::System.Collections.Generic.Dictionary<string, object>(values);
+        public void SaveDoucmentFieldsValues(global::System.Guid clasificationGuid, int documentId, global::System.Collections.Generic.IDictionary<string, object> values)
+        {
+            DocumentValues.RemoveAll(r => r.ClasificationGuid == clasificationGuid && r.DocumentId == documentId);
+            DocumentValues.Add((clasificationGuid, documentId, new global::System.Collections.Generic.Dictionary<string, object>(values)));
+        }
 
         public global::System.Collections.Generic.Dictionary<int, dynamic> GetPositionsFieldsValues(global::System.Guid clasificationGuid, int documentId) =>
             global::System.Linq.Enumerable.ToDictionary(global::System.Linq.Enumerable.Where(global::Sage.PL.Common.CompanyDatabase.Table<(global::System.Guid ClasificationGuid, int DocumentId, int PositionId, object Values)>(),
