@@ -669,6 +669,36 @@ namespace HM.Tests
             Assert.Equal(new object[] { 7, 3m, 1 }, new object[] { request.ProductId, request.Quantity, recalculated });
             Assert.Equal(new object[] { "SRUBA", 10m, 9m, 27m, 33.21m, 6.21m }, new object[] { row.ProductCode, row.PriceListPrice, row.Price, row.ValueNet, row.ValueGross, row.ValueVat });
         }
+
+        [Fact]
+        public void GridRowPricesForTheContractorOnlyWhileTheCompanySetsContractorPrices()
+        {
+            var calculator = new RecordingCalculator();
+            var row = new Sage.PL.Forte.Handel.Sale.ViewModels.PositionsGrid.SalePositionViewModel(1, 7, 1m)
+                { workParametersRepository = new Sage.PL.Handel.Interfaces.Repositories.WorkParameters.WorkParametersRepository(), ContractorId = 4, ReceiverId = 5 };
+            row.EndInitialization(calculator, null);
+            var parameters = Sage.PL.Common.CompanyDatabase.Table<(string WorkParameter, decimal Value)>();
+
+            row.Quantity = 2m;
+            parameters.Add(("ContractorPrices", 1m));
+            row.Quantity = 3m;
+            parameters.Remove(("ContractorPrices", 1m));
+
+            Assert.Equal(new int?[] { 5, 4 }, calculator.Rows.Select(r => r.ContractorId));
+        }
+
+        [Fact]
+        public void CartPositionReservationsAreLoadedFromTheCompanyDatabase()
+        {
+            var container = ContainerAs012Registers(new Host(), new NoFields());
+            container.RegisterType<ISaleDocumentRepository, Sage.PL.Handel.Dal.Repositories.SaleDocumentRepository>();
+            var position = Guid.NewGuid();
+            Sage.PL.Common.CompanyDatabase.Table<(Guid PositionGuid, ISalePositionSettlementDTO Reservation)>().Add((position, new SalePositionSettlementDTO { Id = 6, Quantity = 2m }));
+
+            var loaded = Assert.Single(container.Resolve<ISaleDocumentsService>().LoadCartPositionReservations(position));
+
+            Assert.Equal(new object[] { 6, 2m }, new object[] { loaded.Id, loaded.Quantity });
+        }
     }
 
     internal static class IORecSections

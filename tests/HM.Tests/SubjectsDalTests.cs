@@ -101,6 +101,20 @@ namespace HM.Tests
         }
 
         [Fact]
+        public void SavedAccountTakesTheBankNameAndBicFromTheBankDirectoryAndKeepsTheTypedOnesOfAnUnknownBank()
+        {
+            var repository = new ContractorsRepository(new ApplicationInfo());
+            var contractor = NewContractor("Zeta", "");
+            contractor.BankAccounts[0].SWIFT_BIC = "WPISANY";
+            contractor.BankAccounts.Add(new BankAccount { AccountName = "VAT", AccountNo = "PL 27 1140 2004 0000 3002 0135 5387", BankName = "Wpisany", IsVatAccount = true });
+            Sage.PL.Common.CompanyDatabase.Table<(string SortCode, string BankName, string SwiftBic)>().Add(("11402004", "mBank S.A.", "BREXPLPW"));
+
+            repository.SaveContractor(contractor);
+
+            Assert.Equal(new[] { ("Bank", "WPISANY"), ("mBank S.A.", "BREXPLPW") }, repository.GetContractor(contractor.Id).BankAccounts.Select(a => (a.BankName, a.SWIFT_BIC)).OrderBy(a => a.BankName));
+        }
+
+        [Fact]
         public void WhiteListCheckUpdatesTheExistingAccountOnly()
         {
             var repository = new ContractorsRepository(new ApplicationInfo());
