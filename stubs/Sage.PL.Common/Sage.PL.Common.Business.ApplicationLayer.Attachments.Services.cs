@@ -210,7 +210,7 @@ namespace Sage.PL.Common.Business.ApplicationLayer.Attachments.Services
     {
         /// <summary>The discount that the contractors' data keep for the contractor.</summary>
         public decimal GetContractorDiscount(int contractorId) =>
-            (decimal)global::System.Linq.Enumerable.First(global::Sage.PL.Common.CompanyDatabase.Table<global::Sage.PL.HandelBusinessLayer.Entities.Contractor>(), c => c.Id == contractorId).Discount;
+            (decimal)(global::System.Linq.Enumerable.FirstOrDefault(global::Sage.PL.Common.CompanyDatabase.Table<global::Sage.PL.HandelBusinessLayer.Entities.Contractor>(), c => c.Id == contractorId)?.Discount ?? 0);
     }
 
     public class ExternalValidationService : global::Sage.PL.Handel.Interfaces.Services.IExternalValidationService
