@@ -174,7 +174,9 @@ namespace Microsoft.Practices.Prism.Modularity
         {
             try
             {
-                var module = serviceLocator.GetInstance(Type.GetType(moduleInfo.ModuleType, true));
+                // A suite module named by assembly that is absent here is the stand-in of the same full name, if there is one.
+                var moduleType = Type.GetType(moduleInfo.ModuleType, false) ?? typeof(ModuleInitializer).Assembly.GetType(moduleInfo.ModuleType.Split(',')[0]) ?? Type.GetType(moduleInfo.ModuleType, true);
+                var module = serviceLocator.GetInstance(moduleType);
                 if (module is IModule prismModule)
                 {
                     prismModule.Initialize();

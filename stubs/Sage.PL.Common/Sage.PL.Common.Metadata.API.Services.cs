@@ -80,6 +80,22 @@ namespace Sage.PL.Common.Metadata.API.Services
         void RegisterDataNotificationsPlugin<T>(global::System.Collections.Generic.IEnumerable<string> dataNames);
     }
 
+    /// <summary>The data notifications: the plugin type that is notified of each data name.</summary>
+    public class DataNotificationsService : IDataNotificationsService
+    {
+        private readonly global::System.Collections.Generic.Dictionary<string, global::System.Collections.Generic.List<global::System.Type>> plugins = new global::System.Collections.Generic.Dictionary<string, global::System.Collections.Generic.List<global::System.Type>>();
+
+        public void RegisterDataNotificationsPlugin<T>(global::System.Collections.Generic.IEnumerable<string> dataNames)
+        {
+            foreach (var dataName in dataNames)
+            {
+                if (!plugins.TryGetValue(dataName, out var types))
+                    plugins[dataName] = types = new global::System.Collections.Generic.List<global::System.Type>();
+                types.Add(typeof(T));
+            }
+        }
+    }
+
     public interface ICanExecuteChecker
     {
         void CheckIfServiceHaveCanExecutes(IDataOperationsService service);

@@ -17,6 +17,21 @@ namespace Sage.PL.Common.Interfaces.CardIndex
     {
         System.Threading.Tasks.Task SaveLastViewedItemsAsync(string cardIndexName, int itemId);
     }
+
+    /// <summary>The last viewed items of each card index, kept in the company database as (CardIndexName, ItemId), the latest last.</summary>
+    public class CardIndexLastViewedItemsRepository : ICardIndexLastViewedItemsRepository
+    {
+        public System.Threading.Tasks.Task SaveLastViewedItemsAsync(string cardIndexName, int itemId)
+        {
+            var rows = Sage.PL.Common.CompanyDatabase.Table<(string CardIndexName, int ItemId)>();
+            lock (rows)
+            {
+                rows.Remove((cardIndexName, itemId));
+                rows.Add((cardIndexName, itemId));
+            }
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+    }
     public interface ICommonLayoutSettingsService { }
 }
 

@@ -155,20 +155,90 @@ namespace Sage.PL.Navigation.WPF.Module
 
 namespace Sage.PL.Common.Module
 {
+    using Sage.PL.Common.Interfaces.CardIndex;
+    using Unity;
+    using Unity.Lifetime;
+
+    /// <summary>The suite's common module: the card indexes' last viewed items, kept in the company database.</summary>
     public class CommonModule : IModule
     {
-        public void Initialize()
+        private readonly IUnityContainer container;
+
+        public CommonModule(IUnityContainer container)
         {
+            this.container = container;
         }
+
+        public void Initialize() =>
+            container.RegisterType<ICardIndexLastViewedItemsRepository, CardIndexLastViewedItemsRepository>(new ContainerControlledLifetimeManager());
+    }
+}
+
+namespace Sage.PL.Common.Metadata.Module
+{
+    using Sage.PL.Common.Metadata.API.Services;
+    using Unity;
+    using Unity.Lifetime;
+
+    /// <summary>The suite's metadata module: the data notifications service.</summary>
+    public class MetadataModule : IModule
+    {
+        private readonly IUnityContainer container;
+
+        public MetadataModule(IUnityContainer container)
+        {
+            this.container = container;
+        }
+
+        public void Initialize() =>
+            container.RegisterType<IDataNotificationsService, DataNotificationsService>(new ContainerControlledLifetimeManager());
+    }
+}
+
+namespace Sage.PL.Common.Business.Module
+{
+    using Sage.PL.Common.Business.Interfaces.Tags.Repositories;
+    using Unity;
+    using Unity.Lifetime;
+
+    /// <summary>The suite's business module: the tags, kept in the company database.</summary>
+    public class BusinessSQLModule : IModule
+    {
+        private readonly IUnityContainer container;
+
+        public BusinessSQLModule(IUnityContainer container)
+        {
+            this.container = container;
+        }
+
+        public void Initialize() =>
+            container.RegisterType<ICachedTagsRepository, CachedTagsRepository>(new ContainerControlledLifetimeManager());
     }
 }
 
 namespace Sage.PL.Forte.HM.Module
 {
+    using Sage.PL.Handel.Interfaces.HmfInterop;
+    using Unity;
+    using Unity.Lifetime;
+
+    /// <summary>The host product's module: the native host's side registers its interop services (stubs/HMF/HostServices.cs).</summary>
     public class Sage50cModule : IModule
     {
+        private readonly IUnityContainer container;
+
+        public Sage50cModule(IUnityContainer container)
+        {
+            this.container = container;
+        }
+
         public void Initialize()
         {
+            container.RegisterType<IHmfNavigator, HmfNavigator>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IHmfViewRegistry, HmfViewRegistry>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IHmfLicenceManager, HmfLicenceManager>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IHmfPositionManager, HmfPositionManager>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IXFactoryResolver, XFactoryResolver>(new ContainerControlledLifetimeManager());
         }
     }
 }

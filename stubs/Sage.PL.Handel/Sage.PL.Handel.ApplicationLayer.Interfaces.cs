@@ -14,7 +14,7 @@ namespace Sage.PL.Handel.ApplicationLayer.Interfaces
         public T Get<T>(string key)
         {
             var value = global::System.Configuration.ConfigurationManager.AppSettings[key];
-            return value == null ? default(T) : (T)global::System.Convert.ChangeType(value, typeof(T), global::System.Globalization.CultureInfo.InvariantCulture);
+            return value == null ? default(T) : (T)global::System.Convert.ChangeType(value, global::System.Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), global::System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public bool UseMetadataFormCache => Get<bool>("UseMetadataFormCache");

@@ -77,8 +77,8 @@ namespace HM.Tests
 
             // The rest stop in WPF code (HmCoreUIModule first at the host's IHmfNavigator, which nothing here registers) or are not in this
             // repository; the error handler then shows a WPF message box, which Mono cannot load.
-            Assert.Equal(new[] { "NavigationModule", "WPFNavigationUIModule", "WPFViewRegistrarModule", "AdministrationSQLModule", "HandelMetadataModule",
-                "AnonymizationSQLModule", "DictionariesSQLModule", "SubjectsSQLModule", "ProductsModule", "ReservationsModule", "OrdersModule", "PurchaseModule",
+            Assert.Equal(new[] { "NavigationModule", "WPFNavigationUIModule", "WPFViewRegistrarModule", "CommonModule", "MetadataModule", "BusinessSQLModule",
+                "AdministrationSQLModule", "HandelMetadataModule", "HMModule", "AnonymizationSQLModule", "DictionariesSQLModule", "SubjectsSQLModule", "ProductsModule", "ReservationsModule", "OrdersModule", "PurchaseModule",
                 "PaymentsModule", "LorvomexUpdateModule", "UsersExtendedSQLModule" }, initialized);
             Assert.NotNull(container.Resolve<INavigationRegistry>());
             // The view pools that HandelCoreModule maps (their views are WPF, so an object stands for one here), and the features switch on the refusing licence.
