@@ -48,6 +48,7 @@ namespace HM.Tests
             public event EventHandler<EventArgs> UserLoggedOff { add { } remove { } }
             public event EventHandler<EventArgs> LoginRequired { add { } remove { } }
             public void LogOff() => UserLoggingOff?.Invoke(this, new CancelEventArgs());
+            public void LogOn() => UserLoggedOn?.Invoke(this, EventArgs.Empty);
             public bool HasLogOnSubscribers => UserLoggedOn != null;
         }
 
@@ -134,6 +135,27 @@ namespace HM.Tests
 
             login.LogOff();
             Assert.NotSame(options, container.Resolve<IPriceRecalculationOptionsRepository>());
+        }
+
+        private class Telemetry : IHMFTelemetryService
+        {
+            public readonly System.Threading.ManualResetEventSlim Sent = new System.Threading.ManualResetEventSlim();
+            public void CollectAndSendTelemetry() => Sent.Set();
+        }
+
+        [Fact]
+        public void CoreModuleSavesTelemetryOnLogOnWhenTheConfigFileSetsSaveTelemetryData()
+        {
+            var (container, login, platform) = Bootstrapped();
+            container.RegisterType<IAppSettingsProvider, AppSettingsProvider>();
+            container.RegisterType<IHmfViewRegistry, HmfViewRegistry>();
+            var module = container.Resolve<HandelCoreModule>();
+            Record.Exception(() => module.OnInitialized(null));
+            var telemetry = new Telemetry();
+            container.RegisterInstance<IHMFTelemetryService>(telemetry);
+
+            login.LogOn();
+            Assert.True(telemetry.Sent.Wait(5000));
         }
 
         [Fact]

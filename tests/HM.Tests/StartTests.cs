@@ -12,7 +12,9 @@ using Sage.PL.Administration.BusinessLayer.Models;
 using Sage.PL.Administration.Interfaces;
 using Sage.PL.App.Interfaces;
 using Sage.PL.CMNLibs.Interfaces;
+using Sage.PL.Common.Application;
 using Sage.PL.Common.Interfaces;
+using Sage.PL.Common.Module.Helpers;
 using Sage.PL.Forte.Handel.Core.Module.Pools;
 using Sage.PL.Handel.ApplicationLayer.Interfaces;
 using Sage.PL.Handel.Core.Module;
@@ -89,6 +91,9 @@ namespace HM.Tests
             // Then, as the bootstrapper does after the modules, the ones that registered themselves are post-initialized.
             var wpfNavigation = Record.Exception(() => container.Resolve<IModulesExtender>().PostInitializeModules());
             Assert.Contains("IMainWindowHandleProvider", wpfNavigation.Message);
+            // HandelMetadataModule's own PostInitialize runs on the tags and data notifications that the stand-ins of the modules listed by name registered.
+            ((ModulesContainer)container.Resolve<IModulesContainer>()).Modules.OfType<HandelMetadataModule>().Single().PostInitialize();
+            Assert.Equal(9, container.ResolveAll<QuickTagChooser>().Count());
 
             // The host's session opens after the start, and closing the program disposes the container: the login service that
             // CMDependenciesModule registered leaves the host's log-on events of its session.
