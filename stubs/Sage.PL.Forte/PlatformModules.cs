@@ -1,4 +1,4 @@
-// Stand-in for the suite's other modules that the bootstrappers put in their catalog by type (administration, dictionaries, products, orders, …): Prism modules that let the start run; the navigation and administration modules register the platform's stand-in services that the first commit's modules resolve, the rest of their work is not in this repository.
+// Stand-in for the suite's other modules that the bootstrappers put in their catalog by type (administration, dictionaries, products, orders, …) or by assembly-qualified name (common, metadata, business, the HM module): Prism modules that let the start run; the navigation, administration, common, metadata, business and HM modules register the platform's and the native host's stand-in services that the first commit's modules resolve, the rest of their work is not in this repository.
 using Microsoft.Practices.Prism.Modularity;
 
 namespace Sage.PL.Administration.SQL.Module
@@ -129,7 +129,7 @@ namespace Sage.PL.Navigation.WPF.Module
     using Unity;
     using Unity.Lifetime;
 
-    /// <summary>The suite's WPF navigation and UI platform: the navigation panel's and status bar's items, the card indexes' menu operations and forms, the data-operations and UI-metadata services, the metadata form pool and the app settings.</summary>
+    /// <summary>The suite's WPF navigation and UI platform: the navigation panel's and status bar's items, the card indexes' menu operations and forms, the data-operations and UI-metadata services, the metadata form pool, the app settings and the enum values of the lookups.</summary>
     public class NavigationModule : IModule
     {
         private readonly IUnityContainer container;
@@ -149,6 +149,7 @@ namespace Sage.PL.Navigation.WPF.Module
             container.RegisterType<Sage.PL.Handel.Interfaces.Services.IMainUIMetadataService, Sage.PL.Handel.Interfaces.Services.MainUIMetadataService>(new ContainerControlledLifetimeManager());
             container.RegisterType<Sage.PL.Common.Metadata.API.Interfaces.IMetadataViewPool, Sage.PL.Common.Metadata.API.Interfaces.MetadataViewPool>(new ContainerControlledLifetimeManager());
             container.RegisterType<Sage.PL.Handel.ApplicationLayer.Interfaces.IAppSettingsProvider, Sage.PL.Handel.ApplicationLayer.Interfaces.AppSettingsProvider>(new ContainerControlledLifetimeManager());
+            container.RegisterType<Sage.PL.Handel.Interfaces.Enums.IEnumValueProvider, Sage.PL.Handel.Interfaces.Enums.EnumValueProvider>(new ContainerControlledLifetimeManager());
         }
     }
 }

@@ -12,6 +12,16 @@ namespace Sage.PL.Handel.Interfaces.Enums
         void Register(global::System.Type enumType);
     }
 
+    /// <summary>The enum types that the UI's lookups offer, kept by name (the type's own name when none is given).</summary>
+    public class EnumValueProvider : IEnumValueProvider
+    {
+        private readonly global::System.Collections.Generic.Dictionary<string, global::System.Type> enumTypes = new global::System.Collections.Generic.Dictionary<string, global::System.Type>();
+
+        public void Register(string name, global::System.Type enumType) => enumTypes[name] = enumType;
+
+        public void Register(global::System.Type enumType) => Register(enumType.Name, enumType);
+    }
+
     public enum DocumentStatuses
     {
     }
