@@ -1,4 +1,4 @@
-// Stand-in for the suite's other modules that the bootstrappers put in their catalog by type (administration, dictionaries, products, orders, …): Prism modules that let the start run; the navigation and administration modules register the platform's stand-in services that the first commit's modules resolve, the rest of their work is not in this repository.
+// Stand-in for the suite's other modules that the bootstrappers put in their catalog by type (administration, dictionaries, products, orders, …) or by assembly-qualified name (common, metadata, business, the HM module): Prism modules that let the start run; the navigation, administration, common, metadata, business and HM modules register the platform's and the native host's stand-in services that the first commit's modules resolve, the rest of their work is not in this repository.
 using Microsoft.Practices.Prism.Modularity;
 
 namespace Sage.PL.Administration.SQL.Module
@@ -129,7 +129,7 @@ namespace Sage.PL.Navigation.WPF.Module
     using Unity;
     using Unity.Lifetime;
 
-    /// <summary>The suite's WPF navigation and UI platform: the navigation panel's and status bar's items, the card indexes' menu operations and forms, the data-operations and UI-metadata services, the metadata form pool and the app settings.</summary>
+    /// <summary>The suite's WPF navigation and UI platform: the navigation panel's and status bar's items, the card indexes' menu operations and forms, the data-operations and UI-metadata services, the metadata form pool, the app settings and the enum values of the lookups.</summary>
     public class NavigationModule : IModule
     {
         private readonly IUnityContainer container;
@@ -149,26 +149,97 @@ namespace Sage.PL.Navigation.WPF.Module
             container.RegisterType<Sage.PL.Handel.Interfaces.Services.IMainUIMetadataService, Sage.PL.Handel.Interfaces.Services.MainUIMetadataService>(new ContainerControlledLifetimeManager());
             container.RegisterType<Sage.PL.Common.Metadata.API.Interfaces.IMetadataViewPool, Sage.PL.Common.Metadata.API.Interfaces.MetadataViewPool>(new ContainerControlledLifetimeManager());
             container.RegisterType<Sage.PL.Handel.ApplicationLayer.Interfaces.IAppSettingsProvider, Sage.PL.Handel.ApplicationLayer.Interfaces.AppSettingsProvider>(new ContainerControlledLifetimeManager());
+            container.RegisterType<Sage.PL.Handel.Interfaces.Enums.IEnumValueProvider, Sage.PL.Handel.Interfaces.Enums.EnumValueProvider>(new ContainerControlledLifetimeManager());
         }
     }
 }
 
 namespace Sage.PL.Common.Module
 {
+    using Sage.PL.Common.Interfaces.CardIndex;
+    using Unity;
+    using Unity.Lifetime;
+
+    /// <summary>The suite's common module: the card indexes' last viewed items, kept in the company database.</summary>
     public class CommonModule : IModule
     {
-        public void Initialize()
+        private readonly IUnityContainer container;
+
+        public CommonModule(IUnityContainer container)
         {
+            this.container = container;
         }
+
+        public void Initialize() =>
+            container.RegisterType<ICardIndexLastViewedItemsRepository, CardIndexLastViewedItemsRepository>(new ContainerControlledLifetimeManager());
+    }
+}
+
+namespace Sage.PL.Common.Metadata.Module
+{
+    using Sage.PL.Common.Metadata.API.Services;
+    using Unity;
+    using Unity.Lifetime;
+
+    /// <summary>The suite's metadata module: the data notifications service.</summary>
+    public class MetadataModule : IModule
+    {
+        private readonly IUnityContainer container;
+
+        public MetadataModule(IUnityContainer container)
+        {
+            this.container = container;
+        }
+
+        public void Initialize() =>
+            container.RegisterType<IDataNotificationsService, DataNotificationsService>(new ContainerControlledLifetimeManager());
+    }
+}
+
+namespace Sage.PL.Common.Business.Module
+{
+    using Sage.PL.Common.Business.Interfaces.Tags.Repositories;
+    using Unity;
+    using Unity.Lifetime;
+
+    /// <summary>The suite's business module: the tags, kept in the company database.</summary>
+    public class BusinessSQLModule : IModule
+    {
+        private readonly IUnityContainer container;
+
+        public BusinessSQLModule(IUnityContainer container)
+        {
+            this.container = container;
+        }
+
+        public void Initialize() =>
+            container.RegisterType<ICachedTagsRepository, CachedTagsRepository>(new ContainerControlledLifetimeManager());
     }
 }
 
 namespace Sage.PL.Forte.HM.Module
 {
+    using Sage.PL.Handel.Interfaces.HmfInterop;
+    using Unity;
+    using Unity.Lifetime;
+
+    /// <summary>The host product's module: the native host's side registers its interop services (stubs/HMF/HostServices.cs).</summary>
     public class Sage50cModule : IModule
     {
+        private readonly IUnityContainer container;
+
+        public Sage50cModule(IUnityContainer container)
+        {
+            this.container = container;
+        }
+
         public void Initialize()
         {
+            container.RegisterType<IHmfNavigator, HmfNavigator>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IHmfViewRegistry, HmfViewRegistry>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IHmfLicenceManager, HmfLicenceManager>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IHmfPositionManager, HmfPositionManager>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IXFactoryResolver, XFactoryResolver>(new ContainerControlledLifetimeManager());
         }
     }
 }

@@ -10,7 +10,9 @@ using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.UnityExtensions;
 using Sage.PL.App.Interfaces;
 using Sage.PL.CMNLibs.Interfaces;
+using Sage.PL.Common.Application;
 using Sage.PL.Common.Interfaces;
+using Sage.PL.Common.Module.Helpers;
 using Sage.PL.Handel.ApplicationLayer.Interfaces;
 using Sage.PL.Handel.Core.Module;
 using Sage.PL.MFCApplication.ShellNavigator;
@@ -71,10 +73,10 @@ namespace HM.Tests
             var container = RunTheStart().Container;
             var initialized = InitializeTheModules(container);
 
-            // The rest stop in WPF code (HmCoreUIModule first at the host's IHmfNavigator, which nothing here registers) or are not in this
+            // The rest stop in WPF code (HmCoreUIModule first at the host's IHmfNavigator, which the HM module registers later in the catalog) or are not in this
             // repository; the error handler then shows a WPF message box, which Mono cannot load.
-            Assert.Equal(new[] { "NavigationModule", "WPFNavigationUIModule", "WPFViewRegistrarModule", "AdministrationSQLModule", "HandelMetadataModule",
-                "AnonymizationSQLModule", "DictionariesSQLModule", "SubjectsSQLModule", "ProductsModule", "ReservationsModule", "OrdersModule", "PurchaseModule",
+            Assert.Equal(new[] { "NavigationModule", "WPFNavigationUIModule", "WPFViewRegistrarModule", "CommonModule", "MetadataModule", "BusinessSQLModule",
+                "AdministrationSQLModule", "HandelMetadataModule", "HMModule", "AnonymizationSQLModule", "DictionariesSQLModule", "SubjectsSQLModule", "ProductsModule", "ReservationsModule", "OrdersModule", "PurchaseModule",
                 "PaymentsModule", "LorvomexUpdateModule", "UsersExtendedSQLModule" }, initialized);
             Assert.NotNull(container.Resolve<INavigationRegistry>());
             // The features switch on the refusing licence.
@@ -82,6 +84,9 @@ namespace HM.Tests
             // Then, as the bootstrapper does after the modules, the ones that registered themselves are post-initialized.
             var wpfNavigation = Record.Exception(() => container.Resolve<IModulesExtender>().PostInitializeModules());
             Assert.Contains("IMainWindowHandleProvider", wpfNavigation.Message);
+            // HandelMetadataModule's own PostInitialize runs on the tags and data notifications that the stand-ins of the modules listed by name registered.
+            ((ModulesContainer)container.Resolve<IModulesContainer>()).Modules.OfType<HandelMetadataModule>().Single().PostInitialize();
+            Assert.Equal(9, container.ResolveAll<QuickTagChooser>().Count());
 
             // The host's session opens after the start, and closing the program disposes the container: the login service that
             // CMDependenciesModule registered leaves the host's log-on events of its session.
