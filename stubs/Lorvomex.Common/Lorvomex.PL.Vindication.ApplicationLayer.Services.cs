@@ -97,8 +97,11 @@ namespace Lorvomex.PL.Vindication.ApplicationLayer.Services
     {
     }
 
+    /// <summary>The print templates kept in the company database.</summary>
     public class ReportTemplateService : global::Sage.PL.Handel.Interfaces.Services.Reports.IReportTemplateService
     {
+        public global::System.Collections.Generic.IEnumerable<global::Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates.DocumentReportTemplate> GetTemplates(global::Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates.ReportTemplateDocumentType documentType) =>
+            global::System.Linq.Enumerable.Where(global::Sage.PL.Common.CompanyDatabase.Table<global::Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates.DocumentReportTemplate>(), t => t.DocumentType == documentType);
     }
 
     public class ShowWebContent

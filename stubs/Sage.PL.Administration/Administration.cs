@@ -148,7 +148,22 @@ namespace Sage.PL.Company.Interfaces.Services
     }
 
     public interface ICompanyBankInfoService { }
-    public interface ICompanyDataService { }
+
+    /// <summary>The company's own data.</summary>
+    public interface ICompanyDataService
+    {
+        CompanyAddress GetCompanyAddress();
+    }
+
+    /// <summary>The company's address (a row of the company data).</summary>
+    public class CompanyAddress
+    {
+        public string City { get; set; }
+        public string Street { get; set; }
+        public string HouseNo { get; set; }
+        public string ApartmentNo { get; set; }
+        public string PostalCode { get; set; }
+    }
 }
 
 namespace Sage.PL.Company.Interfaces.Repositories
@@ -167,7 +182,11 @@ namespace Sage.PL.Company.SQL.DAL
 namespace Sage.PL.Company.ApplicationLayer.Services
 {
     public class CompanyBankInfoService : Interfaces.Services.ICompanyBankInfoService { }
-    public class CompanyDataService : Interfaces.Services.ICompanyDataService { }
+    /// <summary>The company's data read from the company database.</summary>
+    public class CompanyDataService : Interfaces.Services.ICompanyDataService
+    {
+        public Interfaces.Services.CompanyAddress GetCompanyAddress() => System.Linq.Enumerable.FirstOrDefault(Sage.PL.Common.CompanyDatabase.Table<Interfaces.Services.CompanyAddress>());
+    }
 }
 
 namespace Sage.PL.OnlineLicencing.Interfaces.Entities

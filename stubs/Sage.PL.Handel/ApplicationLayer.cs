@@ -383,7 +383,7 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
         public void LoadData(T dto) => NoticeText = ((Sage.PL.Handel.Interfaces.DTO.Sale.ICommonSaleDocumentDTO)dto).NoticeText;
         public void CollectData(T dto) => ((Sage.PL.Handel.Interfaces.DTO.Sale.ICommonSaleDocumentDTO)dto).NoticeText = NoticeText;
     }
-    /// <summary>Editing a print template: the empty data source of the designer.</summary>
+    /// <summary>Editing a print template: the templates of the document type, the toolbar's commands and the empty data source of the designer.</summary>
     public abstract class EditReportTemplateViewModel : Sage.PL.Common.Wpf.ViewModel.ViewModelBase
     {
         protected EditReportTemplateViewModel(Sage.PL.Handel.Interfaces.Services.Reports.IReportTemplateService reportTemplateService,
@@ -391,7 +391,19 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
             Sage.PL.Common.Interfaces.IShowMessage showMessageService,
             Sage.PL.Handel.Interfaces.Providers.IHMFCardIndexFeaturesSwitch cardIndexFeaturesSwitch)
         {
+            ReportTemplateService = reportTemplateService;
+            ToolbarCommands = toolbarCommands;
+            ShowMessageService = showMessageService;
         }
+
+        protected Sage.PL.Handel.Interfaces.Services.Reports.IReportTemplateService ReportTemplateService { get; }
+
+        public IEnumerable<Sage.PL.App.Interfaces.Commands.ICommandPlugin<Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates.DocumentReportTemplate>> ToolbarCommands { get; }
+
+        protected Sage.PL.Common.Interfaces.IShowMessage ShowMessageService { get; }
+
+        /// <summary>The templates of the document type.</summary>
+        public IEnumerable<Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates.DocumentReportTemplate> Templates => ReportTemplateService.GetTemplates(ReportTemplateDocumentType);
 
         public abstract object GetReportDataSource();
 
@@ -493,17 +505,31 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
 
         protected void RunEventOnTaskErrors(System.Threading.Tasks.Task task) { }
 
-        public decimal GetMaximumAmountDiscount() => 100m;
+        /// <summary>The greatest amount discount: the value of the positions before their discounts.</summary>
+        public decimal GetMaximumAmountDiscount() => Positions.Sum(p => Math.Round(p.ValueBeforDiscount, 2));
 
-        public decimal GetCurrentPositionsAmountDiscount() => 0m;
+        /// <summary>The amount discount that the positions have now.</summary>
+        public decimal GetCurrentPositionsAmountDiscount() => Positions.Sum(p => p.DiscountAmount);
 
+        /// <summary>A discount is not negative, a percentage not over 100 and an amount not over the positions' value.</summary>
         public bool VerifyDiscountValue(decimal discount, bool isPercentageDiscount, out string messageError)
         {
-            messageError = null;
-            return true;
+            decimal maxDiscount = GetMaximumAmountDiscount();
+            messageError = discount < 0 ? "Rabat nie może być ujemny."
+                : isPercentageDiscount && discount > 100m ? "Rabat procentowy nie może przekraczać 100%."
+                : !isPercentageDiscount && discount > maxDiscount ? "Rabat kwotowy nie może przekraczać wartości pozycji (" + maxDiscount + ")."
+                : null;
+            return messageError == null;
         }
 
-        public void SetPositionsDiscount(decimal discount, bool discountPercent) { }
+        /// <summary>Gives each position the discount: a percentage as it is, an amount as its share of the positions' value.</summary>
+        public void SetPositionsDiscount(decimal discount, bool discountPercent)
+        {
+            decimal maxDiscount = GetMaximumAmountDiscount();
+            decimal percent = discountPercent ? discount : maxDiscount == 0 ? 0 : discount * 100m / maxDiscount;
+            foreach (var position in Positions)
+                position.SetDiscount(percent);
+        }
     }
 }
 namespace Sage.PL.Handel.ApplicationLayer.ViewModels.Reports
@@ -574,6 +600,7 @@ namespace Sage.PL.Handel.ApplicationLayer.Services.Reports
     public abstract class DocumentDataSourceService
     {
         private readonly Sage.PL.Handel.Interfaces.Services.Documents.IDynamicColumnService dynamicColumnService;
+        private readonly Sage.PL.Company.Interfaces.Services.ICompanyDataService companyDataService;
 
         protected DocumentDataSourceService(Sage.PL.Handel.Interfaces.Services.Documents.IDynamicColumnService dynamicColumnService,
             Sage.PL.Company.Interfaces.Services.ICompanyDataService companyDataService,
@@ -582,6 +609,7 @@ namespace Sage.PL.Handel.ApplicationLayer.Services.Reports
             Sage.PL.Handel.Interfaces.Repositories.WorkParameters.IWorkParametersRepository workParametersRepository)
         {
             this.dynamicColumnService = dynamicColumnService;
+            this.companyDataService = companyDataService;
         }
 
         protected abstract string DocPositionsClasificationDefinitionGuid { get; }
@@ -594,7 +622,15 @@ namespace Sage.PL.Handel.ApplicationLayer.Services.Reports
 
         protected string GetProductVersion() => typeof(DocumentDataSourceService).Assembly.GetName().Version.ToString();
 
-        protected void AssignCompanyData(dynamic documentExtendedInstance) => documentExtendedInstance.CompanyDtoForReport = new Sage.PL.Handel.BusinessLayer.DTO.Report.CompanyDtoForReport();
+        /// <summary>The company's address for the print.</summary>
+        protected void AssignCompanyData(dynamic documentExtendedInstance)
+        {
+            var company = companyDataService.GetCompanyAddress();
+            documentExtendedInstance.CompanyDtoForReport = new Sage.PL.Handel.BusinessLayer.DTO.Report.CompanyDtoForReport
+            {
+                City = company?.City, Street = company?.Street, HouseNo = company?.HouseNo, ApartmentNo = company?.ApartmentNo, PostalCode = company?.PostalCode
+            };
+        }
 
         protected void AssignProductLine(dynamic documentExtendedInstance) { }
 
@@ -782,6 +818,17 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.Common.Details
         }
 
         public void RecalculateRowAfterChangeCurrency(bool calledFromDiscountPercent) => RecalculateRow(calledFromDiscountPercent);
+
+        /// <summary>Takes the discount percentage: the price, the discount amount and the value after the discount follow from the price-list price.</summary>
+        public void SetDiscount(decimal percent)
+        {
+            discountPercent = percent;
+            discountAmount = Math.Round(valueBeforDiscount * percent / 100m, 2);
+            valueAfterDiscount = valueBeforDiscount - discountAmount;
+            price = Math.Round(priceListPrice * (100m - percent) / 100m, 2);
+            OnPropertyChanged(nameof(DiscountPercent));
+            OnPropertyChanged(nameof(Price));
+        }
 
         public void ClearCustomDiscount()
         {

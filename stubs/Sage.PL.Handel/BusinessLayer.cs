@@ -168,7 +168,12 @@ namespace Sage.PL.Handel.BusinessLayer.Entities.Pricing
 }
 namespace Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates
 {
-    public class DocumentReportTemplate { }
+    /// <summary>A print template of a document type.</summary>
+    public class DocumentReportTemplate
+    {
+        public string Name { get; set; }
+        public ReportTemplateDocumentType DocumentType { get; set; }
+    }
     public enum ReportTemplateDocumentType { SaleDocument, OrderDocument, ForeignOrder, OfferReport }
 }
 namespace Sage.PL.Handel.BusinessLayer.DTO

@@ -398,7 +398,11 @@ namespace Sage.PL.Handel.Interfaces.Services.Orders
 }
 namespace Sage.PL.Handel.Interfaces.Services.Reports
 {
-    public interface IReportTemplateService { }
+    /// <summary>The print templates.</summary>
+    public interface IReportTemplateService
+    {
+        IEnumerable<Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates.DocumentReportTemplate> GetTemplates(Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates.ReportTemplateDocumentType documentType);
+    }
 }
 namespace Sage.PL.Handel.Interfaces.Providers
 {

@@ -79,40 +79,125 @@ namespace Sage.PL.Handel.ApplicationLayer.Services
     /// <summary>Opens the form of a new document of the type that a menu operation carries, or the menu of the types (WPF routed commands).</summary>
     public class NewDocumentHelper
     {
+        /// <summary>The base type of the documents of each card-index kind.</summary>
+        private static readonly Dictionary<Type, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum> baseTypesOfKinds = new Dictionary<Type, Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum>
+        {
+            { typeof(Sage.PL.Handel.BusinessLayer.Entities.Documents.InventoryDocumentKind), Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum.Inventory },
+            { typeof(Sage.PL.Handel.BusinessLayer.Entities.Documents.SaleDocumentKind), Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum.Sale },
+            { typeof(Sage.PL.Handel.BusinessLayer.Entities.Documents.ForeignOrderKind), Sage.PL.HandelBusinessLayer.Enums.DocumentBaseTypeEnum.ForeignOrder },
+        };
+
+        private readonly Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IDocumentTypeRepository documentTypeRepository;
+        private readonly Sage.PL.Common.Interfaces.CardIndex.ICardIndexFormsNavigator cardIndexFormsNavigator;
+
         public NewDocumentHelper(Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IDocumentTypeRepository documentTypeRepository,
             Sage.PL.Common.Interfaces.CardIndex.ICardIndexFormsNavigator cardIndexFormsNavigator)
         {
+            this.documentTypeRepository = documentTypeRepository;
+            this.cardIndexFormsNavigator = cardIndexFormsNavigator;
         }
 
+        /// <summary>Opens the context's form of a new document of the type that the menu operation carries.</summary>
         public void ShowNewDocumentForm(Sage.PL.Common.Interfaces.CardIndex.CardIndexOperationCommandParam commandParam, NewDocumentContext context)
         {
+            if (context.VerifyAccess())
+                OpenNewDocumentForm(context, commandParam?.Parameter as Sage.PL.HandelBusinessLayer.Entities.DocumentType);
         }
 
+        /// <summary>Opens the form of the type that the command names, else offers the active types of the kind in a menu under the command's button.</summary>
         public void ShowNewDocumentFormElseMenu<TDto, TKind>(object sender, System.Windows.Input.ExecutedRoutedEventArgs e, NewDocumentContext context)
         {
+            if ((e.Parameter as Sage.PL.App.Interfaces.DTO.CommandParameterWithParent)?.Parameter is Sage.PL.HandelBusinessLayer.Entities.DocumentType)
+            {
+                ShowNewDocumentForm(e.Parameter as Sage.PL.Common.Interfaces.CardIndex.CardIndexOperationCommandParam, context);
+                return;
+            }
+            if (!context.VerifyAccess())
+                return;
+            var menu = new System.Windows.Controls.ContextMenu { PlacementTarget = e.OriginalSource as System.Windows.UIElement };
+            foreach (var documentType in documentTypeRepository.GetAll().Where(t => t.Active && t.BaseType == baseTypesOfKinds[typeof(TKind)]))
+            {
+                var item = new System.Windows.Controls.MenuItem { Header = $"{documentType.Name} ({documentType.Code})" };
+                item.Click += (s, a) => OpenNewDocumentForm(context, documentType);
+                menu.Items.Add(item);
+            }
+            menu.IsOpen = true;
+        }
+
+        private void OpenNewDocumentForm(NewDocumentContext context, Sage.PL.HandelBusinessLayer.Entities.DocumentType documentType)
+        {
+            var args = new Sage.PL.Common.Interfaces.CardIndex.OpenEditFormArgs(context.FormName);
+            if (documentType != null)
+            {
+                args["DocumentTypeId"] = documentType.Id;
+                args["DocumentBaseType"] = documentType.Type;
+            }
+            cardIndexFormsNavigator.OpenForm(args);
         }
     }
 }
 
 namespace Sage.PL.InventoryDocuments.ApplicationLayer.ViewModels.Documents
 {
+    /// <summary>The positions of the inventory document: the rows, the selected ones and their removal.</summary>
     public class InventoryDocumentPositionsViewModel
     {
-        public System.Windows.Input.ICommand RemoveSelectedPositionsCommand { get; set; }
+        public InventoryDocumentPositionsViewModel()
+        {
+            RemoveSelectedPositionsCommand = new Prism.Commands.DelegateCommand(
+                () => { foreach (var position in SelectedPositions.ToList()) Positions.Remove(position); SelectedPositions.Clear(); },
+                () => SelectedPositions.Any());
+        }
+
+        public System.Collections.ObjectModel.ObservableCollection<Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentPositionRow> Positions { get; set; } = new System.Collections.ObjectModel.ObservableCollection<Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentPositionRow>();
+
+        public System.Collections.ObjectModel.ObservableCollection<Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentPositionRow> SelectedPositions { get; } = new System.Collections.ObjectModel.ObservableCollection<Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentPositionRow>();
+
+        public System.Windows.Input.ICommand RemoveSelectedPositionsCommand { get; }
     }
 
-    /// <summary>The inventory document form's view model (the suite's inventory application layer).</summary>
+    /// <summary>The inventory document form's view model (the suite's inventory application layer): the document is read from the inventory documents' table.</summary>
     public class InventoryDocumentMasterViewModel : Sage.PL.Handel.ApplicationLayer.ViewModels.DocumentBaseViewModel<Sage.PL.Handel.Interfaces.DTO.InventoryDocuments.IInventoryDocumentDTO>
     {
         public InventoryDocumentMasterViewModel() : base(null)
         {
         }
 
-        protected override Sage.PL.Handel.Interfaces.DTO.InventoryDocuments.IInventoryDocumentDTO CreateDTO() => null;
+        protected override Sage.PL.Handel.Interfaces.DTO.InventoryDocuments.IInventoryDocumentDTO CreateDTO() => new Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow { Id = Id ?? 0 };
+
+        protected override Sage.PL.Handel.Interfaces.DTO.InventoryDocuments.IInventoryDocumentDTO Load() =>
+            Sage.PL.Common.CompanyDatabase.Table<Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow>().FirstOrDefault(d => d.Id == Id);
+
+        /// <summary>Takes the document's number and positions.</summary>
+        protected override void OnLoadData(Sage.PL.Handel.Interfaces.DTO.InventoryDocuments.IInventoryDocumentDTO dto)
+        {
+            var document = (Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow)dto;
+            DocumentNumber = document.DocumentNumber;
+            PositionsViewModel.Positions = new System.Collections.ObjectModel.ObservableCollection<Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentPositionRow>(document.Positions);
+        }
+
+        /// <summary>Puts the number and the positions into the document.</summary>
+        protected override void OnCollectData(Sage.PL.Handel.Interfaces.DTO.InventoryDocuments.IInventoryDocumentDTO dto)
+        {
+            var document = (Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow)dto;
+            document.DocumentNumber = DocumentNumber;
+            document.Positions = PositionsViewModel.Positions.ToList();
+        }
 
         public InventoryDocumentPositionsViewModel PositionsViewModel { get; } = new InventoryDocumentPositionsViewModel();
 
-        public Sage.PL.Handel.BusinessLayer.DTO.Report.AdditionalDataForDocumentReport GetDataForReport() => new Sage.PL.Handel.BusinessLayer.DTO.Report.AdditionalDataForDocumentReport();
+        /// <summary>The values of the document and of its positions for the print.</summary>
+        public Sage.PL.Handel.BusinessLayer.DTO.Report.AdditionalDataForDocumentReport GetDataForReport()
+        {
+            var positions = PositionsViewModel.Positions;
+            return new Sage.PL.Handel.BusinessLayer.DTO.Report.AdditionalDataForDocumentReport
+            {
+                NetValue = positions.Sum(p => p.ValueNet),
+                VatValue = positions.Sum(p => p.ValueVat),
+                GrossValue = positions.Sum(p => p.ValueGross),
+                PositionsDtoForReport = positions.Select(p => new Sage.PL.Handel.BusinessLayer.DTO.Report.PositionDtoForReport { VatRateName = p.VatRateName, ValueNet = p.ValueNet, ValueVat = p.ValueVat, ValueGross = p.ValueGross }).ToList()
+            };
+        }
     }
 }
 

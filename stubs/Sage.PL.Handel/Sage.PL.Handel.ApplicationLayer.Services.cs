@@ -51,13 +51,14 @@ namespace Sage.PL.Handel.ApplicationLayer.Services
             recalculationContext.Positions.Count > 0;
     }
 
+    /// <summary>The documents' attachments, kept in the company database: a save replaces the attachments of the document (by its id and table).</summary>
     public class DocumentAttachmentsService : global::Sage.PL.Handel.Core.Interfaces.Services.Documents.IDocumentAttachmentsService
     {
-        private readonly global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.Services.Documents.DocumentAttachment> attachments = new global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.Services.Documents.DocumentAttachment>();
+        private readonly global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.Services.Documents.DocumentAttachment> attachments = global::Sage.PL.Common.CompanyDatabase.Table<global::Sage.PL.Handel.Core.Interfaces.Services.Documents.DocumentAttachment>();
 
         public void UpdateDocumentAttachments(global::System.Collections.Generic.List<global::Sage.PL.Handel.Core.Interfaces.Services.Documents.DocumentAttachment> documentAttachments)
         {
-            attachments.RemoveAll(documentAttachments.Contains);
+            attachments.RemoveAll(a => documentAttachments.Exists(d => d.DocumentId == a.DocumentId && d.TableId == a.TableId));
             attachments.AddRange(documentAttachments);
         }
 

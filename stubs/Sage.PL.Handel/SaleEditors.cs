@@ -153,7 +153,10 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
 
         public Action<Sage.PL.Handel.Interfaces.DTO.IDocumentContractorInfoDTO> AssignAdditionalDataFromContractor { get; set; }
 
-        /// <summary>The contractor; choosing one takes its data, hands it to the editor and announces it (the receiver follows it when it is taken from the contractor).</summary>
+        [Unity.Dependency]
+        public Sage.PL.Handel.Core.Interfaces.Repositories.Contractors.IContractorRepository ContractorRepository { get; set; }
+
+        /// <summary>The contractor; choosing one takes its data and its address (read from the contractors), hands it to the editor and announces it (the receiver follows it when it is taken from the contractor).</summary>
         public Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO CurrentContractorInfo
         {
             get => currentContractorInfo;
@@ -164,6 +167,13 @@ namespace Sage.PL.Handel.Interfaces.ViewModels.Documents
                 ContractorShortcut = value?.Shortcut;
                 ContractorName = value?.Name;
                 ContractorNip = value?.NIP;
+                var contractor = value == null ? null : ContractorRepository.GetContractor(value.Id);
+                ContractorStreet = contractor?.Street;
+                ContractorStreetNumber = contractor?.HouseNumber;
+                ContractorFlatNumber = contractor?.FlatNumber;
+                ContractorPostalCode = contractor?.PostalCode;
+                ContractorCity = contractor?.City;
+                ContractorCountry = contractor?.Country;
                 if (value != null)
                     AssignAdditionalDataFromContractor?.Invoke(value);
                 var args = new ContractorChangedEventArgs { NewContractorInfo = value };

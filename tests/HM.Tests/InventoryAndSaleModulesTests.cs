@@ -245,5 +245,25 @@ namespace HM.Tests
             deliveries.SetParams(new Dictionary<string, object> { { "ProductId", 12 } });
             Assert.Equal(new[] { 6 }, deliveries.Query.Cast<DeliveryDocumentsCardIndexDTO>().Select(d => d.Id));
         }
-    }
+    
+        [Fact]
+        public void InventoryDocumentFormLoadsTheStoredDocumentPrintsItsValuesAndRemovesTheSelectedPositions()
+        {
+            var stored = new Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow { Id = 9101, DocumentNumber = "MM 1/2024" };
+            stored.Positions.Add(new Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentPositionRow { VatRateName = "23", ValueNet = 10m, ValueVat = 2.3m, ValueGross = 12.3m });
+            stored.Positions.Add(new Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentPositionRow { VatRateName = "8", ValueNet = 5m, ValueVat = 0.4m, ValueGross = 5.4m });
+            Sage.PL.Common.CompanyDatabase.Table<Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow>().Add(stored);
+            var form = new Sage.PL.InventoryDocuments.ApplicationLayer.ViewModels.Documents.InventoryDocumentMasterViewModel();
+
+            form.Open(9101);
+            var report = form.GetDataForReport();
+            var positions = form.PositionsViewModel;
+            Assert.False(positions.RemoveSelectedPositionsCommand.CanExecute(null));
+            positions.SelectedPositions.Add(positions.Positions[0]);
+            positions.RemoveSelectedPositionsCommand.Execute(null);
+
+            Assert.Equal(new object[] { "MM 1/2024", 15m, 2.7m, 17.7m, "8" }, new object[] { form.DocumentNumber, report.NetValue, report.VatValue, report.GrossValue, report.PositionsDtoForReport[1].VatRateName });
+            Assert.Equal(new[] { 5m }, form.CollectData() is Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow collected ? collected.Positions.Select(p => p.ValueNet) : null);
+        }
+}
 }

@@ -239,6 +239,7 @@ namespace HM.Tests
             public OrderDocument OrderForPrint;
             public List<RelatedDocuments> Related = new List<RelatedDocuments>();
             public Department Department;
+            public Sage.PL.Company.Interfaces.Services.CompanyAddress Company;
 
             IHmfSaleDocGenerator IHmfSaleDocFactory.CreateNew() => Generator;
             IHmfOrderGenerator IHmfOrderFactory.CreateNew() => Generator;
@@ -254,6 +255,7 @@ namespace HM.Tests
             public OrderDocument GetOrderById(int id) => OrderForPrint;
             public List<RelatedDocuments> GetRelatedDocumentsForDocument(int documentId, Tables table) => Related;
             public Department GetById(int id) => Department;
+            public Sage.PL.Company.Interfaces.Services.CompanyAddress GetCompanyAddress() => Company;
             public IEnumerable<FieldLookup> GetLookupDataFromDictionaryByGuid(Guid dictionaryId) => new FieldLookup[0];
             public IEnumerable<IAccountingScheme> GetAccountingSchemeLookup(AccountingSchemeOwner.AccountingSchemeOwnerName owner, string accountingPattern, int? documentTypeId) => new IAccountingScheme[0];
             public string AmountToWordsConverter(double amount, string currencyName) => $"{amount} {currencyName}";
@@ -484,7 +486,7 @@ namespace HM.Tests
         public void ForeignOrderPrintSourceTakesTheOrderAndItsNote()
         {
             MappingsAs009Initializes();
-            var host = new Host { OrderForPrint = new OrderDocument { DocumentNumber = "ZO 2/2024", Elements = new List<OrderPosition> { new OrderPosition(), new OrderPosition() } } };
+            var host = new Host { OrderForPrint = new OrderDocument { DocumentNumber = "ZO 2/2024", Elements = new List<OrderPosition> { new OrderPosition(), new OrderPosition() } }, Company = new Sage.PL.Company.Interfaces.Services.CompanyAddress { City = "Poznań", Street = "Długa" } };
             var service = ContainerAs012Registers(host, new NoFields()).Resolve<IForeignOrderReportDataSourceService>();
 
             dynamic source = service.GetOrderDocumentReportDataSource(5, new AdditionalDataForDocumentReport { NetValue = 10m });
@@ -494,6 +496,8 @@ namespace HM.Tests
             Assert.Equal(10m, header.NetValue);
             Assert.Equal("notatka 45", header.NoticeForReport);
             Assert.Equal(2, ((List<object>)source.Positions).Count);
+            var company = (CompanyDtoForReport)source.CompanyDtoForReport;
+            Assert.Equal(new[] { "Poznań", "Długa" }, new[] { company.City, company.Street });
         }
 
         /// <summary>The editor around the header and the positions: its messages, the reservations of its rows, the department's inventory and the work parameters.</summary>
@@ -538,7 +542,7 @@ namespace HM.Tests
                 VatRatesViewModel = ContainerAs009Registers(new RecordingCalculator()).Resolve<IVatRatesViewModel>();
                 RelatedDocumentsViewModel = new RelatedDocumentsViewModel();
                 PositionsViewModel = new ForeignOrderPositionsViewModel();
-                ContractorData = new DocumentContractorAndDeliveryDataViewModel<IForeignOrderDTO>();
+                ContractorData = new DocumentContractorAndDeliveryDataViewModel<IForeignOrderDTO> { ContractorRepository = new Sage.PL.Handel.Dal.Repositories.ContractorRepository() };
             }
 
             public override bool AreDocumentPositionsNotEditable => false;
@@ -623,6 +627,70 @@ namespace HM.Tests
             Assert.Equal(20, header.InventoryId);
             Assert.Equal(new object[] { 2, "HURT", 3700, 2700, "5", "ZO 1/2024", 100m, 23m, 123m },
                 new object[] { loaded.DepartmentId, dto.DepartmentCode, loaded.KindId, loaded.CatalogId, loaded.TagField, loaded.DocumentNumber, loaded.NetValue, loaded.VatValue, loaded.GrossValue });
+        }
+
+        [Fact]
+        public void PrintTemplatesAreListedForTheirDocumentType()
+        {
+            var templates = Sage.PL.Common.CompanyDatabase.Table<Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates.DocumentReportTemplate>();
+            templates.Add(new Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates.DocumentReportTemplate { Name = "Faktura", DocumentType = Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates.ReportTemplateDocumentType.SaleDocument });
+            templates.Add(new Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates.DocumentReportTemplate { Name = "Zamówienie", DocumentType = Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates.ReportTemplateDocumentType.OrderDocument });
+
+            var editor = new Sage.PL.Forte.Handel.Sale.ViewModels.Reports.SaleDocuments.DocumentSaleEditReportTemplateViewModel(new Lorvomex.PL.Vindication.ApplicationLayer.Services.ReportTemplateService(), null, new Host(), null, null);
+
+            Assert.Equal(new[] { "Faktura" }, editor.Templates.Select(t => t.Name));
+        }
+
+        [Fact]
+        public void HeaderDiscountIsRefusedOverItsLimitsAndSetOnBothPositions()
+        {
+            var header = new Header(new Editor(), new Host());
+            var positions = header.PositionsViewModel.Positions;
+            positions.Add(new ForeignOrderPositionViewModel(new ForeignOrderDTO(), new SalePositionDTO { Quantity = 2m, Price = 10m, ValueNet = 20m }));
+            positions.Add(new ForeignOrderPositionViewModel(new ForeignOrderDTO(), new SalePositionDTO { Quantity = 1m, Price = 30m, ValueNet = 30m }));
+
+            Assert.False(header.VerifyDiscountValue(101m, true, out var percentError));
+            Assert.False(header.VerifyDiscountValue(51m, false, out var amountError));
+            Assert.True(header.VerifyDiscountValue(5m, false, out _));
+            header.SetPositionsDiscount(5m, false);
+            header.GetPositionsDiscountParam(out var maxDiscount, out _, out var discount);
+
+            Assert.Equal(new[] { "Rabat procentowy nie może przekraczać 100%.", "Rabat kwotowy nie może przekraczać wartości pozycji (50)." }, new[] { percentError, amountError });
+            Assert.Equal(new[] { 50m, 5m, 10m, 9m, 27m }, new[] { maxDiscount, discount, positions[0].DiscountPercent, positions[0].Price, positions[1].Price });
+        }
+
+        [Fact]
+        public void ContractorChosenOnALoadedOrderBringsItsOwnAddress()
+        {
+            var header = new Header(new Editor(), new Host());
+            var contractorData = (DocumentContractorAndDeliveryDataViewModel<IForeignOrderDTO>)header.ContractorData;
+            var chosen = new Contractor { Shortcut = "KH2", Name = "Drugi", Street = "Długa", HouseNumber = "5", PostalCode = "60-001", City = "Poznań" };
+            contractorData.ContractorRepository.Save(chosen);
+            header.LoadData(new ForeignOrderDTO { ContractorId = 3, ContractorCode = "KH1", Positions = new List<ISalePositionDTO>(), ReceiverAddressData = new ContractorAddressDataDTO(),
+                ContractorAddressData = new ContractorAddressDataDTO { Name = "Pierwszy", Street = "Krótka", HouseNumber = "1", PostalCode = "30-001", City = "Kraków" } });
+
+            contractorData.CurrentContractorInfo = new DocumentContractorInfoDTO(chosen);
+
+            var address = header.CollectData().ContractorAddressData;
+            Assert.Equal(new[] { "Drugi", "Długa", "5", "60-001", "Poznań" }, new[] { address.Name, address.Street, address.HouseNumber, address.PostalCode, address.City });
+        }
+
+        [Fact]
+        public void ForeignOrderSavedTwiceKeepsEachAttachmentOnceAndDropsTheRemovedOne()
+        {
+            var host = new Host { Order = new ForeignOrderDBO { Positions = new List<ForeignOrderPositionDBO> { new ForeignOrderPositionDBO { Id = 71, OrdinalNumber = 1 }, new ForeignOrderPositionDBO { Id = 72, OrdinalNumber = 2 } } } };
+            var container = ContainerAs012Registers(host, new NoFields());
+            container.RegisterType<IDocumentAttachmentsService, Sage.PL.Handel.ApplicationLayer.Services.DocumentAttachmentsService>();
+            var service = container.Resolve<IForeignOrdersService>();
+            var dto = TwoPositionDocument(new ForeignOrderDTO());
+            dto.Attachments = new List<Sage.PL.Handel.Interfaces.DTO.Attachments.IAttachmentDTO> { new Sage.PL.Handel.Interfaces.DTO.Attachments.AttachmentDTO { FileName = "umowa.pdf" }, new Sage.PL.Handel.Interfaces.DTO.Attachments.AttachmentDTO { FileName = "cennik.pdf" } };
+
+            Assert.True(service.Save(dto));
+            dto.Attachments.RemoveAt(1);
+            Assert.True(service.Save(dto));
+
+            var kept = container.Resolve<IDocumentAttachmentsService>().GetAttachmentsForDocument(40, (int)Sage.PL.Handel.Interfaces.Enums.Documents.EntityWithAttachments.ForeignOrder);
+            Assert.Equal(new[] { "umowa.pdf" }, kept.Select(a => a.FileName));
         }
 
         /// <summary>The sale positions grid; its master is the sale editor (a WPF type), so here the editor stands in for it and the VAT header is counted.</summary>

@@ -26,9 +26,44 @@ namespace Sage.PL.Handel.ViewLayer.Views.Reports
 
 namespace Sage.PL.Handel.ViewLayer.Views
 {
+    /// <summary>"Ustaw rabat": the discount of the positions, as a percentage or an amount; confirmed, it is checked and set by the editor.</summary>
     public class SetDiscountDialog : UserControl
     {
-        public void Init(ISetDocumentDiscountViewModel viewModel) => DataContext = viewModel;
+        private readonly TextBox discount = new TextBox();
+        private readonly CheckBox isPercentage = new CheckBox { Content = "Rabat procentowy", IsChecked = true };
+        private readonly TextBlock info = new TextBlock();
+        private ISetDocumentDiscountViewModel viewModel;
+
+        public SetDiscountDialog()
+        {
+            var confirm = new Button { Content = "OK", IsDefault = true };
+            confirm.Click += (sender, e) => Confirm();
+            Content = new StackPanel { Children = { info, discount, isPercentage, confirm } };
+        }
+
+        public void Init(ISetDocumentDiscountViewModel viewModel)
+        {
+            DataContext = this.viewModel = viewModel;
+            viewModel.GetPositionsDiscountParam(out decimal maxDiscount, out string discountCurrency, out decimal currentDiscount);
+            info.Text = $"Maksymalny rabat kwotowy: {maxDiscount} {discountCurrency}";
+            discount.Text = currentDiscount.ToString();
+        }
+
+        private void Confirm()
+        {
+            if (!decimal.TryParse(discount.Text, out decimal value))
+            {
+                info.Text = "Podaj wartość rabatu.";
+                return;
+            }
+            if (!viewModel.VerifyDiscountValue(value, isPercentage.IsChecked == true, out string messageError))
+            {
+                info.Text = messageError;
+                return;
+            }
+            viewModel.SetPositionsDiscount(value, isPercentage.IsChecked == true);
+            System.Windows.Window.GetWindow(this)?.Close();
+        }
     }
 }
 
