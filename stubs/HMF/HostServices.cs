@@ -1,4 +1,4 @@
-// Stand-in for the native HMF host's interop services that its side registers (navigator, settings-view registry, licence check, position manager, XFactory resolver): the host's windows, tree and COM objects are not here.
+// Stand-in for the native HMF host's interop services that its side registers (navigator, settings-view registry, licence check, position manager, XFactory resolver, currency rates, amount in words): the host's windows, tree and COM objects are not here.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,6 +67,24 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
             Sage.PL.Common.CompanyDatabase.Table<(int DepartmentId, int InventoryId)>().FirstOrDefault(r => r.DepartmentId == departmentId).InventoryId;
 
         public void AskForProductCurrencyRate(DateTime operationDate, int sellingPriceTypeId, int[] productIds, int count) { }
+    }
+
+    /// <summary>The host's currency rates: the latest rate of the currency on or before the date, from the company database as (Currency, Date, Rate); the host's rate dialog is not here, so nothing is entered in it.</summary>
+    public class HmfCurrencyManager : IHmfCurrencyManager
+    {
+        public double GetCurrencyRateWithoutFactorForDate(string pstrKod, bool bNowy = true, DateTime? dtDate = null, bool bSave = true, bool bShowMsg = true) =>
+            Sage.PL.Common.CompanyDatabase.Table<(string Currency, DateTime Date, double Rate)>()
+                .Where(r => r.Currency == pstrKod && r.Date <= (dtDate ?? DateTime.Today)).OrderBy(r => r.Date).LastOrDefault().Rate;
+
+        public double GetCurrencyRateWithoutFactorForDateForceDialog(string pstrKod, bool bNowy = true, DateTime? dtDate = null, bool bSave = true, bool bShowMsg = true) =>
+            GetCurrencyRateWithoutFactorForDate(pstrKod, bNowy, dtDate, bSave, bShowMsg);
+    }
+
+    /// <summary>The host's amount in words is native code: here the amount is written in figures with its currency.</summary>
+    public class HmfAmountToWordsConverter : IHmfAmountToWordsConverter
+    {
+        public string AmountToWordsConverter(double amount, string currencyName) =>
+            amount.ToString("N2", System.Globalization.CultureInfo.GetCultureInfo("pl-PL")) + " " + currencyName;
     }
 
     /// <summary>The host's XFactory is a COM object of the native host, which is not here.</summary>

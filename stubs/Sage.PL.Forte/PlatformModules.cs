@@ -240,6 +240,8 @@ namespace Sage.PL.Forte.HM.Module
             container.RegisterType<IHmfLicenceManager, HmfLicenceManager>(new ContainerControlledLifetimeManager());
             container.RegisterType<IHmfPositionManager, HmfPositionManager>(new ContainerControlledLifetimeManager());
             container.RegisterType<IXFactoryResolver, XFactoryResolver>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IHmfCurrencyManager, HmfCurrencyManager>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IHmfAmountToWordsConverter, HmfAmountToWordsConverter>(new ContainerControlledLifetimeManager());
         }
     }
 }
