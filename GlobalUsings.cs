@@ -59,7 +59,6 @@ namespace Microsoft.Practices.Unity.InterceptionExtension { }
 namespace Sage.PL.Database.Interfaces.Controls { }
 namespace Sage.PL.Forte.Database.DTO { }
 namespace Sage.PL.Forte.Handel.Common.DAL { }
-namespace Sage.PL.Forte.Handel.Pricing.Module { }
 namespace Lorvomex.Common.BusinessLogic.ClientServer.Controls.BindableCombobox { }
 namespace Lorvomex.HMOI.ManagedExtensions.UmmOperations { }
 namespace Lorvomex.Handel.BusinessLogic.ExpressionRepositories { }

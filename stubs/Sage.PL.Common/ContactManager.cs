@@ -94,6 +94,16 @@ namespace Sage.PL.Common.Interfaces.UserSettings
     {
         T GetValue<T>(string key);
     }
+
+    /// <summary>The logged-on user's settings, kept as the trade core's user settings; one that the user has not set is the type's default.</summary>
+    public class UserSettingsService : IUserSettingsService
+    {
+        public T GetValue<T>(string key)
+        {
+            new global::Sage.PL.Handel.Dal.Repositories.UserSettingsRepository().ReadSettings(key, out string value);
+            return value == null ? default(T) : (T)global::System.Convert.ChangeType(value, global::System.Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), global::System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
 }
 namespace Sage.PL.Common.Application.ViewModels
 {

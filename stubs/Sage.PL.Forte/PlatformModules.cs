@@ -1,4 +1,4 @@
-// Stand-in for the suite's other modules that the bootstrappers put in their catalog by type (administration, dictionaries, products, orders, …) or by assembly-qualified name (common, metadata, business, the HM module): Prism modules that let the start run; the navigation, administration, common, metadata, business and HM modules register the platform's and the native host's stand-in services that the first commit's modules resolve, the rest of their work is not in this repository.
+// Stand-in for the suite's other modules that the bootstrappers put in their catalog by type (administration, dictionaries, products, orders, …) or by assembly-qualified name (common, pricing, metadata, business, the HM module): Prism modules that let the start run; the navigation, administration, common, pricing, metadata, business and HM modules register the platform's and the native host's stand-in services that the first commit's modules resolve, the rest of their work is not in this repository.
 using Microsoft.Practices.Prism.Modularity;
 
 namespace Sage.PL.Administration.SQL.Module
@@ -160,7 +160,7 @@ namespace Sage.PL.Common.Module
     using Unity;
     using Unity.Lifetime;
 
-    /// <summary>The suite's common module: the card indexes' last viewed items, kept in the company database.</summary>
+    /// <summary>The suite's common module: the card indexes' last viewed items, kept in the company database, and the user's settings.</summary>
     public class CommonModule : IModule
     {
         private readonly IUnityContainer container;
@@ -170,8 +170,32 @@ namespace Sage.PL.Common.Module
             this.container = container;
         }
 
-        public void Initialize() =>
+        public void Initialize()
+        {
             container.RegisterType<ICardIndexLastViewedItemsRepository, CardIndexLastViewedItemsRepository>(new ContainerControlledLifetimeManager());
+            container.RegisterType<Sage.PL.Common.Interfaces.UserSettings.IUserSettingsService, Sage.PL.Common.Interfaces.UserSettings.UserSettingsService>(new ContainerControlledLifetimeManager());
+        }
+    }
+}
+
+namespace Sage.PL.Forte.Handel.Pricing.Module
+{
+    using Sage.PL.Handel.Interfaces.Services.Pricing;
+    using Unity;
+    using Unity.Lifetime;
+
+    /// <summary>The suite's pricing module: the prices of the price lists.</summary>
+    public class PricingModule : IModule
+    {
+        private readonly IUnityContainer container;
+
+        public PricingModule(IUnityContainer container)
+        {
+            this.container = container;
+        }
+
+        public void Initialize() =>
+            container.RegisterType<IPriceService, PriceService>(new ContainerControlledLifetimeManager());
     }
 }
 

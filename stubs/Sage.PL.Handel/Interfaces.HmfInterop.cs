@@ -318,6 +318,14 @@ namespace Sage.PL.Handel.Interfaces.Services.Pricing
     {
         PriceCalculationResult GetPrice(PriceCalculationParameters parameters);
     }
+
+    /// <summary>The prices of the company's price lists: the product's price of the price type, from the company database as (ProductId, PriceTypeId, Price); a product without one is priced at 0 in the home currency.</summary>
+    public class PriceService : IPriceService
+    {
+        public PriceCalculationResult GetPrice(PriceCalculationParameters parameters) =>
+            global::System.Linq.Enumerable.FirstOrDefault(global::Sage.PL.Common.CompanyDatabase.Table<(int ProductId, short PriceTypeId, PriceCalculationResult Price)>(),
+                r => r.ProductId == parameters.ProductId && r.PriceTypeId == parameters.PriceTypeId).Price ?? new PriceCalculationResult { Currency = string.Empty };
+    }
 }
 
 namespace Sage.PL.Handel.Interfaces.Repositories.WorkParameters

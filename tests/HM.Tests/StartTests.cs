@@ -76,7 +76,7 @@ namespace HM.Tests
             // The rest stop in WPF code (HmCoreUIModule first at the host's IHmfNavigator, which the HM module registers later in the catalog) or are not in this
             // repository; the error handler then shows a WPF message box, which Mono cannot load.
             Assert.Equal(new[] { "NavigationModule", "WPFNavigationUIModule", "WPFViewRegistrarModule", "CommonModule", "MetadataModule", "BusinessSQLModule",
-                "AdministrationSQLModule", "HandelMetadataModule", "HMModule", "AnonymizationSQLModule", "DictionariesSQLModule", "SubjectsSQLModule", "ProductsModule", "ReservationsModule", "OrdersModule", "PurchaseModule",
+                "AdministrationSQLModule", "HandelMetadataModule", "PricingModule", "HMModule", "AnonymizationSQLModule", "DictionariesSQLModule", "SubjectsSQLModule", "ProductsModule", "ReservationsModule", "OrdersModule", "PurchaseModule",
                 "PaymentsModule", "LorvomexUpdateModule", "UsersExtendedSQLModule" }, initialized);
             Assert.NotNull(container.Resolve<INavigationRegistry>());
             // The features switch on the refusing licence.
