@@ -148,7 +148,7 @@ namespace HM.Tests
         {
             var (container, login, platform) = Bootstrapped();
             container.RegisterType<IAppSettingsProvider, AppSettingsProvider>();
-            container.RegisterType<IHmfViewRegistry, HmfViewRegistry>();
+            container.Resolve<Sage.PL.Forte.HM.Module.Sage50cModule>().Initialize();
             var module = container.Resolve<HandelCoreModule>();
             Record.Exception(() => module.OnInitialized(null));
             var telemetry = new Telemetry();

@@ -246,7 +246,7 @@ namespace HM.Tests
             deliveries.SetParams(new Dictionary<string, object> { { "ProductId", 12 } });
             Assert.Equal(new[] { 6 }, deliveries.Query.Cast<DeliveryDocumentsCardIndexDTO>().Select(d => d.Id));
         }
-    
+
         [Fact]
         public void InventoryDocumentFormLoadsTheStoredDocumentPrintsItsValuesAndRemovesTheSelectedPositions()
         {
@@ -266,5 +266,5 @@ namespace HM.Tests
             Assert.Equal(new object[] { "MM 1/2024", 15m, 2.7m, 17.7m, "8" }, new object[] { form.DocumentNumber, report.NetValue, report.VatValue, report.GrossValue, report.PositionsDtoForReport[1].VatRateName });
             Assert.Equal(new[] { 5m }, form.CollectData() is Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow collected ? collected.Positions.Select(p => p.ValueNet) : null);
         }
-}
+    }
 }
