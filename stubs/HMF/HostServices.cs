@@ -46,12 +46,10 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
         public void CheckNIPAccordingKASRegistration(int contractorId, string nip) { }
     }
 
-    /// <summary>The host's settings tree: it keeps the embedded views with their place.</summary>
+    /// <summary>The host's settings tree is a window of the native host, which is not here: the view is added to nothing.</summary>
     public class HmfViewRegistry : IHmfViewRegistry
     {
-        private readonly List<(Type ViewType, TreeNode Node, TreeNode ParentNode)> settingsViews = new List<(Type, TreeNode, TreeNode)>();
-
-        public void AddSettingsView(Type viewType, TreeNode node, TreeNode parentNode) => settingsViews.Add((viewType, node, parentNode));
+        public void AddSettingsView(Type viewType, TreeNode node, TreeNode parentNode) { }
     }
 
     /// <summary>The host's licence check: the licence is not here, so the function is not licensed.</summary>
