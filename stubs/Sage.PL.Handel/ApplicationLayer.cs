@@ -393,14 +393,11 @@ namespace Sage.PL.Handel.ApplicationLayer.ViewModels
         {
             ReportTemplateService = reportTemplateService;
             ToolbarCommands = toolbarCommands;
-            ShowMessageService = showMessageService;
         }
 
         protected Sage.PL.Handel.Interfaces.Services.Reports.IReportTemplateService ReportTemplateService { get; }
 
         public IEnumerable<Sage.PL.App.Interfaces.Commands.ICommandPlugin<Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates.DocumentReportTemplate>> ToolbarCommands { get; }
-
-        protected Sage.PL.Common.Interfaces.IShowMessage ShowMessageService { get; }
 
         /// <summary>The templates of the document type.</summary>
         public IEnumerable<Sage.PL.Handel.BusinessLayer.Entities.ReportTemplates.DocumentReportTemplate> Templates => ReportTemplateService.GetTemplates(ReportTemplateDocumentType);
