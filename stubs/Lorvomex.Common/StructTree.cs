@@ -19,7 +19,8 @@ namespace Lorvomex.Common.StructTree.Struct
         IExAttribute[] ExtendedAttributes { get; set; }
     }
 
-    public class CElement : IElement
+    /// <summary>An element of the tree; a dictionary is an element too, and its elements are the ones whose parent it is.</summary>
+    public class CElement : IElement, ITreeElement<IElement>
     {
         public CElement(IIdentifier id)
         {
@@ -30,6 +31,7 @@ namespace Lorvomex.Common.StructTree.Struct
         public string Title { get; set; }
         public string Shortcut { get; set; }
         public IExAttribute[] ExtendedAttributes { get; set; }
+        public IElement Parent { get; set; }
     }
 
     public interface ITreeElement<T>
@@ -53,6 +55,13 @@ namespace Lorvomex.Common.StructTree.Struct
         {
             lock (elements)
                 return elements.Find(match);
+        }
+
+        /// <summary>All the elements kept that match.</summary>
+        internal static List<IElement> FindElements(Predicate<IElement> match)
+        {
+            lock (elements)
+                return elements.FindAll(match);
         }
 
         /// <summary>Finds a dictionary element by its guid (or int) id; null when there is none.</summary>

@@ -1,13 +1,12 @@
-// Stand-in for the suite's other modules that the bootstrappers put in their catalog by type (administration, dictionaries, products, orders, …) or by assembly-qualified name (common, pricing, metadata, business, the HM module): Prism modules that let the start run; the navigation, administration, common, pricing, metadata, business and HM modules register the platform's and the native host's stand-in services that the first commit's modules resolve, the rest of their work is not in this repository.
+// Stand-in for the suite's other modules that the bootstrappers put in their catalog by type (administration, dictionaries, products, orders, …) or by assembly-qualified name (common, pricing, metadata, business, the HM module): Prism modules that let the start run; the navigation, administration, dictionaries, products, reservations, common, pricing, metadata, business and HM modules register the platform's and the native host's stand-in services that the first commit's modules resolve, the rest of their work is not in this repository.
 using Microsoft.Practices.Prism.Modularity;
 
 namespace Sage.PL.Administration.SQL.Module
 {
     using Sage.PL.OnlineLicencing.Interfaces;
     using Unity;
-    using Unity.Lifetime;
 
-    /// <summary>The suite's administration: it provides the online licensing, whose stand-in refuses.</summary>
+    /// <summary>The suite's administration: it provides the online licensing, whose stand-in refuses, as the licencing manager and as the functionalities' use manager.</summary>
     public class AdministrationSQLModule : IModule
     {
         private readonly IUnityContainer container;
@@ -17,8 +16,12 @@ namespace Sage.PL.Administration.SQL.Module
             this.container = container;
         }
 
-        public void Initialize() =>
-            container.RegisterType<ILicencingManager, LicencingManager>(new ContainerControlledLifetimeManager());
+        public void Initialize()
+        {
+            var licencingManager = new LicencingManager();
+            container.RegisterInstance<ILicencingManager>(licencingManager);
+            container.RegisterInstance<IFunctionalitiesUseManager>(licencingManager);
+        }
     }
 }
 
@@ -34,10 +37,26 @@ namespace Sage.PL.Anonymization.SQL.Module
 
 namespace Sage.PL.Forte.Dictionaries.SQL.Module
 {
+    using Sage.PL.Forte.Dictionaries.Interfaces.Services;
+    using Sage.PL.Forte.Dictionaries.Services;
+    using Unity;
+    using Unity.Lifetime;
+
+    /// <summary>The suite's dictionaries: the dictionaries and elements of the structure tree and the multi-select dialog of a dictionary's elements.</summary>
     public class DictionariesSQLModule : IModule
     {
+        private readonly IUnityContainer container;
+
+        public DictionariesSQLModule(IUnityContainer container)
+        {
+            this.container = container;
+        }
+
         public void Initialize()
         {
+            container.RegisterType<IDictionaryService, DictionaryService>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IElementService, ElementService>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IDictionaryUIService, DictionaryUIService>(new ContainerControlledLifetimeManager());
         }
     }
 }
@@ -54,20 +73,47 @@ namespace Sage.PL.Forte.Subjects.Module
 
 namespace Sage.PL.Forte.Products.Module
 {
+    using Sage.PL.Handel.Core.Interfaces.Services.Inventories;
+    using Sage.PL.Handel.ApplicationLayer.Services;
+    using Unity;
+    using Unity.Lifetime;
+
+    /// <summary>The suite's products: the inventory settlements (stock of the products' deliveries).</summary>
     public class ProductsModule : IModule
     {
-        public void Initialize()
+        private readonly IUnityContainer container;
+
+        public ProductsModule(IUnityContainer container)
         {
+            this.container = container;
         }
+
+        public void Initialize() =>
+            container.RegisterType<IInventorySettlementsService, InventorySettlementsService>(new ContainerControlledLifetimeManager());
     }
 }
 
 namespace Sage.PL.Forte.Handel.Reservations
 {
+    using Sage.PL.Forte.Handel.Reservations.Services;
+    using Sage.PL.Handel.Interfaces.Services.Reservations;
+    using Unity;
+    using Unity.Lifetime;
+
+    /// <summary>The suite's reservations: the product reservations and the reservations of a document's positions.</summary>
     public class ReservationsModule : IModule
     {
+        private readonly IUnityContainer container;
+
+        public ReservationsModule(IUnityContainer container)
+        {
+            this.container = container;
+        }
+
         public void Initialize()
         {
+            container.RegisterType<IProductReservationService, ProductReservationService>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IDocumentReservationManager, DocumentReservationManager>(new ContainerControlledLifetimeManager());
         }
     }
 }

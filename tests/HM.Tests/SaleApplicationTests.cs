@@ -36,6 +36,8 @@ using Sage.PL.Handel.Interfaces.Repositories.Orders;
 using Sage.PL.Handel.Interfaces.Repositories.Sales;
 using Sage.PL.Handel.Interfaces.Services.Orders;
 using Sage.PL.Handel.Interfaces.Services.Reservations;
+using Sage.PL.Forte.Dictionaries.Interfaces.Services;
+using Sage.PL.HandelBusinessLayer.Entities.Inventories;
 using Sage.PL.HandelBusinessLayer.Entities;
 using Sage.PL.HandelBusinessLayer.Enums;
 using Sage.PL.SaleDocuments.ApplicationLayer.ViewModels.Documents;
@@ -139,17 +141,6 @@ namespace HM.Tests
             Assert.False(panel.VatRecalculationUnlocked);
             Assert.Single(panel.VatRatesSource);
         }
-        private class Dictionaries : Sage.PL.Forte.Dictionaries.Interfaces.Services.IDictionaryService, Sage.PL.Forte.Dictionaries.Interfaces.Services.IElementService
-        {
-            public IResult GetDictionary(IIdentifier dictionaryId, out object dictionary)
-            {
-                dictionary = null;
-                return CResult.Failed("GetDictionary", "brak");
-            }
-
-            public IResult GetElements(ref Sage.PL.Forte.Dictionary.Struct.ElementsDataTable elements, IIdentifier dictionaryId) => new CResult("GetElements");
-        }
-
         private class NoFields : IAdditionalFieldsRepository
         {
             public IEnumerable<Sage.PL.Handel.Interfaces.DTO.AdditionalFields.AdditionalField> GetFields(Guid clasificationGuid, bool onlyActive) => Enumerable.Empty<Sage.PL.Handel.Interfaces.DTO.AdditionalFields.AdditionalField>();
@@ -159,21 +150,29 @@ namespace HM.Tests
             public Dictionary<int, dynamic> GetPositionsFieldsValues(Guid clasificationGuid, int documentId) => new Dictionary<int, dynamic>();
         }
 
-        private class Stock : IInventorySettlementsService
+        /// <summary>The suite's modules that the start's catalog lists before SaleModule, initialized on the container as the start does.</summary>
+        private static IUnityContainer WithSuiteModules(IUnityContainer container)
         {
-            public void GetInventoryState(int productId, int inventoryId, out decimal quantity, out decimal value) => quantity = value = 0;
-            public void GetTotalInventoryState(int productId, out decimal quantity, out decimal value) { quantity = 9m; value = 7m; }
-            public IList<WarehouseDeliveryDTO> LoadProductDeliveriesFromInventory(int productId, int inventoryId) => new List<WarehouseDeliveryDTO>();
+            container.Resolve<Sage.PL.Forte.Dictionaries.SQL.Module.DictionariesSQLModule>().Initialize();
+            container.Resolve<Sage.PL.Forte.Products.Module.ProductsModule>().Initialize();
+            container.Resolve<Sage.PL.Forte.Handel.Reservations.ReservationsModule>().Initialize();
+            return container;
         }
+
+        private static SaleDocumentPositionPropertiesMasterViewModel PositionProperties(IUnityContainer container) =>
+            new SaleDocumentPositionPropertiesMasterViewModel(null, container.Resolve<IDictionaryService>(), container.Resolve<IElementService>());
+
+        private static List<ProductReservation> Reservations => Sage.PL.Common.CompanyDatabase.Table<ProductReservation>();
 
         [Fact]
         public void PositionPropertiesLoadTheSettlementsAndSaveThemBack()
         {
-            var dialog = new SaleDocumentPositionPropertiesMasterViewModel(null, new Dictionaries(), new Dictionaries())
-            {
-                PositionsViewModel = new SaleDocumentPositionPropertiesPositionsViewModel { AdditionalFieldsRepository = new NoFields() },
-                InventorySettlementsService = new Stock()
-            };
+            var container = WithSuiteModules(new UnityContainer());
+            Sage.PL.Common.CompanyDatabase.Table<(int ProductId, WarehouseDeliveryDTO Delivery)>().Add((12, new WarehouseDeliveryDTO { InventoryId = 1, StockQuantity = 9m }));
+            Reservations.Add(new ProductReservation { ProductId = 12, InventoryId = 1, Quantity = 2m });
+            var dialog = PositionProperties(container);
+            dialog.PositionsViewModel = new SaleDocumentPositionPropertiesPositionsViewModel { AdditionalFieldsRepository = new NoFields() };
+            dialog.InventorySettlementsService = container.Resolve<IInventorySettlementsService>();
             var delivery = new WarehouseDeliveryDTO { Id = 5, Name = "PZ 1/2024", Date = new DateTime(2024, 3, 1), AvailableQuantity = 2m, DynamicFields = new Dictionary<string, object>() };
             var dto = new SaleDocumentPositionPropertiesDto
             {
@@ -206,6 +205,20 @@ namespace HM.Tests
         }
 
         [Fact]
+        public void PositionPropertiesOfferTheElementsOfTheProductGroupDictionary()
+        {
+            var groups = new CElement(new CIdentifier(new Guid("14196CC6-2477-40F2-9178-ED1B33232538"))) { Title = "Grupy towarowe" };
+            FElements.AddElement(groups);
+            FElements.AddElement(new CElement(new CIdentifier(Guid.NewGuid())) { Shortcut = "GTU_12", Title = "Usługi niematerialne", Parent = groups });
+            FElements.AddElement(new CElement(new CIdentifier(Guid.NewGuid())) { Shortcut = "GTU_01", Title = "Napoje alkoholowe", Parent = groups });
+            FElements.AddElement(new CElement(new CIdentifier(Guid.NewGuid())) { Shortcut = "INNY", Parent = new CElement(new CIdentifier(Guid.NewGuid())) });
+
+            var dialog = PositionProperties(WithSuiteModules(new UnityContainer()));
+
+            Assert.Equal(new[] { ("GTU_01", "Napoje alkoholowe"), ("GTU_12", "Usługi niematerialne") }, dialog.ProductGroupDictionaryElements.Select(e => (e.Shortcut, e.Title)));
+        }
+
+        [Fact]
         public void DynamicColumnsComeFromTheActiveDimensionsAndCutLongTexts()
         {
             var clasification = Guid.NewGuid();
@@ -226,9 +239,9 @@ namespace HM.Tests
         }
     
 
-        /// <summary>The host and the trade core around the IORec services: the generator, the stored documents, notes, reservations and messages.</summary>
+        /// <summary>The host and the trade core around the IORec services: the generator, the stored documents, notes and messages.</summary>
         private class Host : IHmfSaleDocFactory, IHmfOrderFactory, ISaleDocumentRepository, IForeignOrderRepository, IDocumentAttachmentsService, IDocumentNoticesService,
-            IDocumentToXMLToSQLRepository, IProductReservationService, Sage.PL.Common.Interfaces.IShowMessage, IOrderRepository, IRelatedDocumentsRepository, IDepartmentRepository,
+            IDocumentToXMLToSQLRepository, Sage.PL.Common.Interfaces.IShowMessage, IOrderRepository, IRelatedDocumentsRepository, IDepartmentRepository,
             Sage.PL.Company.Interfaces.Services.ICompanyDataService, Sage.PL.Handel.Dal.ITradeDbContextFactory, IFieldLookupRepository, IHmfAmountToWordsConverter
         {
             public HmfIORecGenerator Generator = new HmfIORecGenerator(40);
@@ -266,13 +279,6 @@ namespace HM.Tests
             public string GetNoteForDocument(int documentId, int tableId) => $"notatka {tableId}";
             public int SaveDocumentFromXML(string xml, int? id, DocumentBaseTypeEnum documentBaseType, bool calculateRequestOutValueMethod) => 12;
             public object[] SaveJsonForRI(string json, DocumentBaseTypeEnum documentBaseType) => null;
-            public void DeleteTemporaryProductReservationsForDocument(Guid documentGuid) => Calls.Add("DeleteTemporary");
-            public void DeleteTemporaryProductReservationsForDocumentAsync(Guid documentGuid) { }
-            public void UpdateContractorAndIssueDateForPermanentReservationsForDocument(int tableId, int documentId, int? contractorId, DateTime? issueDate) => Calls.Add($"Permanent {tableId} {documentId}");
-            public void UpdateContractorForProductReservationsForDocument(int tableId, int documentId, Guid documentGuid, int? contractorId) => Calls.Add($"Contractor {tableId} {documentId}");
-            public void MergeProductReservationsForDocument(int tableId, int documentId) => Calls.Add($"Merge {tableId} {documentId}");
-            public Sage.PL.HandelBusinessLayer.Entities.Inventories.InventoryState GetInventoryState(int productId, int inventoryId) => new Sage.PL.HandelBusinessLayer.Entities.Inventories.InventoryState { AmountInStore = 5m, AmountToSale = 3m };
-            public void GetTotalInventoryState(int productId, out decimal amountInStore, out decimal amountToSale) { amountInStore = 9m; amountToSale = 8m; }
             public void ShowMessage(string message, string caption = null) => Calls.Add("Message " + message);
             public void ShowWarning(string message, string caption = null) => Calls.Add("Warning " + message);
             public Sage.PL.Common.Interfaces.MessageResult ShowQuestion(string message, string caption = null) => Sage.PL.Common.Interfaces.MessageResult.Yes;
@@ -311,7 +317,7 @@ namespace HM.Tests
             container.RegisterType<IDynamicColumnService, DynamicColumnService>();
             container.RegisterType<IForeignOrderReportDataSourceService, ForeignOrderReportDataSourceService>();
             container.RegisterType<IPrintReportObjectsGenerator<OrderDocumentRootDtoForReport, PositionDtoForReport>, PrintReportObjectsGenerator<OrderDocumentRootDtoForReport, PositionDtoForReport>>();
-            return container;
+            return WithSuiteModules(container);
         }
 
         private static T TwoPositionDocument<T>(T dto) where T : CommonSaleDocumentDTO
@@ -375,16 +381,35 @@ namespace HM.Tests
         }
 
         [Fact]
-        public void SaleDocumentFromXmlMovesTheReservationsOfThePositionsTable()
+        public void SaleDocumentSavedFromXmlMakesItsTemporaryReservationsPermanentWithItsContractor()
         {
-            var host = new Host();
-            var service = ContainerAs012Registers(host, new NoFields()).Resolve<ISaleDocumentsService>();
+            var service = ContainerAs012Registers(new Host(), new NoFields()).Resolve<ISaleDocumentsService>();
             var dto = TwoPositionDocument(new SaleDocumentDTO());
+            var table = (int)DocumentTablesEnum.PosisSprze;
+            var position = Guid.NewGuid();
+            Reservations.Add(new ProductReservation { TableId = table, DocumentId = 12, DocumentGuid = dto.Guid, PositionGuid = position, InventoryId = 1, Quantity = 2m });
+            Reservations.Add(new ProductReservation { DocumentGuid = dto.Guid, PositionGuid = position, InventoryId = 1, Quantity = 3m, IsTemporary = true });
+            Reservations.Add(new ProductReservation { DocumentGuid = dto.Guid, PositionGuid = Guid.NewGuid(), InventoryId = 1, Quantity = 1m, IsTemporary = true });
 
             Assert.True(service.SaveXMLToSQL("<xml/>", 12, DocumentBaseTypeEnum.Sale, dto, default(DocumentTypeEnum)));
 
-            var table = (int)DocumentTablesEnum.PosisSprze;
-            Assert.Equal(new[] { $"Note {table} 12 ", $"Permanent {table} 12", $"Contractor {table} 12", $"Merge {table} 12" }, host.Calls);
+            var saved = Reservations.Where(r => r.DocumentGuid == dto.Guid).ToList();
+            Assert.Equal(new[] { (5m, false, (int?)3, table, 12), (1m, false, (int?)3, table, 12) }, saved.Select(r => (r.Quantity, r.IsTemporary, r.ContractorId, r.TableId, r.DocumentId)));
+            Assert.Equal(new DateTime(2024, 5, 6), saved[0].IssueDate);
+        }
+
+        [Fact]
+        public void CancelledSaleDocumentDropsOnlyItsTemporaryReservations()
+        {
+            var service = ContainerAs012Registers(new Host(), new NoFields()).Resolve<ISaleDocumentsService>();
+            var document = Guid.NewGuid();
+            var kept = new[] { new ProductReservation { DocumentGuid = document, Quantity = 1m }, new ProductReservation { DocumentGuid = Guid.NewGuid(), Quantity = 1m, IsTemporary = true } };
+            Reservations.AddRange(kept);
+            Reservations.Add(new ProductReservation { DocumentGuid = document, Quantity = 2m, IsTemporary = true });
+
+            service.DeleteTemporaryProductReservationsForDocumentAsync(document);
+
+            Assert.Equal(kept, Reservations.Where(r => kept.Contains(r) || r.DocumentGuid == document));
         }
 
         [Fact]
@@ -414,8 +439,13 @@ namespace HM.Tests
             var dto = TwoPositionDocument(new ForeignOrderDTO { Id = 31 });
             dto.Positions[0].Id = 71;
 
+            var stock = Sage.PL.Common.CompanyDatabase.Table<(int ProductId, WarehouseDeliveryDTO Delivery)>();
+            stock.Add((801, new WarehouseDeliveryDTO { InventoryId = 2, StockQuantity = 5m }));
+            stock.Add((801, new WarehouseDeliveryDTO { InventoryId = 3, StockQuantity = 4m }));
+            Reservations.Add(new ProductReservation { ProductId = 801, InventoryId = 2, Quantity = 2m });
+
             Assert.True(service.Save(dto));
-            service.GetInventoryState(1, 2, out var inStore, out var toSale);
+            service.GetInventoryState(801, 2, out var inStore, out var toSale);
 
             var doc = host.Generator.Document;
             Assert.Equal(31, doc["id"]);
@@ -500,24 +530,17 @@ namespace HM.Tests
             Assert.Equal(new[] { "Poznań", "Długa" }, new[] { company.City, company.Street });
         }
 
-        /// <summary>The editor around the header and the positions: its messages, the reservations of its rows, the department's inventory and the work parameters.</summary>
-        private class Editor : IDocumentBaseViewModel<ISaleDocumentDTO>, IDocumentReservationManager, IHmfPositionManager, Sage.PL.Handel.Interfaces.Repositories.WorkParameters.IWorkParametersRepository,
+        /// <summary>The editor around the header and the positions: its messages, the department's inventory and the work parameters.</summary>
+        private class Editor : IDocumentBaseViewModel<ISaleDocumentDTO>, IHmfPositionManager, Sage.PL.Handel.Interfaces.Repositories.WorkParameters.IWorkParametersRepository,
             Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IDocumentTypeRepository
         {
             public IEnumerable<DocumentType> GetAll() => new[] { new DocumentType { Id = 20, Code = "ZW" }, new DocumentType { Id = 21, Code = "ZO", Type = DocumentTypeEnum.ForeignOrder } };
             public DocumentType GetByDocumentCode(string code) => GetAll().FirstOrDefault(t => t.Code == code);
             public IQueryable<DocumentType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => GetAll().AsQueryable();
-            public readonly List<Guid> Released = new List<Guid>();
             public bool IsIssued => false;
             public bool IsGoingIssue => false;
             public Sage.PL.Common.Interfaces.IShowMessage ShowMessageService { get; } = new Host();
             public Sage.PL.Users.Interfaces.Services.WorkingContext WorkingContext => null;
-            public void RemoveReservations(IEnumerable<IProductReservationContext> positions) => Released.AddRange(positions.Select(p => p.Guid));
-            public void GetPositionReservationInventoryId(int documentId, Guid documentGuid, int positionId, Guid positionGuid, ref int inventoryId) { }
-            public void UpdateDocumentIssueDate(object document) { }
-            public void UpdateContractor(object document, int? contractorId) { }
-            public void CleanupReservationCart(object document) { }
-            public void CleanupLostReservationsAsync() { }
             public int GetInventoryIdFromDepartmentId(int departmentId) => departmentId * 10;
             public void AskForProductCurrencyRate(DateTime operationDate, int sellingPriceTypeId, int[] productIds, int count) { }
             public WorkParameter GetParameterById(int id) => null;
@@ -705,20 +728,20 @@ namespace HM.Tests
         public void RemovingSelectedSalePositionsRemovesThoseRowsReleasesTheirReservationsAndRenumbers()
         {
             var editor = new Editor();
-            var grid = new Grid { ReservationManager = editor };
+            var grid = new Grid { ReservationManager = WithSuiteModules(new UnityContainer()).Resolve<IDocumentReservationManager>() };
             grid.Initialize(editor);
             var dto = new SaleDocumentDTO();
             foreach (var (product, row) in new[] { (1, 1), (1, 2), (2, 3) })
                 grid.Positions.Add(new Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details.SaleDocumentPositionViewModel(dto, new SalePositionDTO { ProductId = product, OrdinalNumber = row, Guid = Guid.NewGuid() }));
-            var kept = grid.Positions[0].Guid;
+            var guids = grid.Positions.Select(p => p.Guid).ToList();
+            Reservations.AddRange(guids.Select(g => new ProductReservation { PositionGuid = g, Quantity = 1m, IsTemporary = true }));
             grid.SelectedPositions.Add(grid.Positions[1]);
             grid.SelectedPositions.Add(grid.Positions[2]);
-            var removed = new[] { grid.Positions[1].Guid, grid.Positions[2].Guid };
 
             Assert.True(grid.AskAndRemovePositions());
 
-            Assert.Equal(new[] { (kept, 1) }, grid.Positions.Select(p => (p.Guid, p.OrdinalNumber)));
-            Assert.Equal(removed.OrderBy(g => g), editor.Released.OrderBy(g => g));
+            Assert.Equal(new[] { (guids[0], 1) }, grid.Positions.Select(p => (p.Guid, p.OrdinalNumber)));
+            Assert.Equal(new[] { guids[0] }, Reservations.Where(r => guids.Contains(r.PositionGuid)).Select(r => r.PositionGuid));
             Assert.Equal(1, grid.VatHeaderRecalculations);
         }
 

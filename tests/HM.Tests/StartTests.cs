@@ -19,7 +19,6 @@ using Sage.PL.MFCApplication.ShellNavigator;
 using Sage.PL.Navigation.Interfaces;
 using Sage.PL.OnlineLicencing.Interfaces;
 using Unity;
-using Unity.Lifetime;
 using Xunit;
 
 namespace HM.Tests
@@ -116,8 +115,8 @@ namespace HM.Tests
             Assert.Equal("HMF", bootstrapper.Container.Resolve<ICMNLibsRunParams>().ClientId);
             Assert.True(bootstrapper.Container.Resolve<ISessionWithGUI>().WithGUI);
 
-            bootstrapper.Container.RegisterType<ILicencingManager, LicencingManager>(new ContainerControlledLifetimeManager());
-            bootstrapper.Container.RegisterType<IFunctionalitiesUseManager, LicencingManager>(new ContainerControlledLifetimeManager());
+            // The administration module comes next in its catalog.
+            bootstrapper.Container.Resolve<Sage.PL.Administration.SQL.Module.AdministrationSQLModule>().Initialize();
             Assert.Throws<LicenceException>(() => bootstrapper.Container.Resolve<LicenceUseRegistrar>().RegisterLicenceUse(new Sage50cApplicationInfo().ModuleLicenceCode));
         }
     }
