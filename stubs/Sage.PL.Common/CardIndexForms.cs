@@ -23,7 +23,8 @@ namespace Sage.PL.Common.Interfaces.CardIndex
         CardIndexViewOpenResult OpenForm(OpenEditFormArgs args);
     }
 
-    /// <summary>Keeps the modules' form handlers and asks them, highest priority first, until one answers.</summary>
+    /// <summary>Keeps the modules' form handlers and asks them, highest priority first, until one answers; a handler that answers null
+    /// (after its own warning) has handled the form with nothing opened.</summary>
     public class CardIndexFormsNavigator : ICardIndexFormsNavigator
     {
         private readonly List<KeyValuePair<int, Func<OpenEditFormArgs, CardIndexViewOpenResult>>> handlers = new List<KeyValuePair<int, Func<OpenEditFormArgs, CardIndexViewOpenResult>>>();
@@ -32,7 +33,7 @@ namespace Sage.PL.Common.Interfaces.CardIndex
             handlers.Add(new KeyValuePair<int, Func<OpenEditFormArgs, CardIndexViewOpenResult>>(priority, handler));
 
         public CardIndexViewOpenResult OpenForm(OpenEditFormArgs args) =>
-            handlers.OrderByDescending(h => h.Key).Select(h => h.Value(args)).FirstOrDefault(r => r.Opened || r.Message != null) ?? false;
+            handlers.OrderByDescending(h => h.Key).Select(h => h.Value(args)).FirstOrDefault(r => r == null || r.Opened || r.Message != null) ?? false;
     }
 
     public enum PreferredViewVisibility

@@ -113,13 +113,10 @@ namespace Sage.PL.Handel.Dal
 }
 namespace Sage.PL.Handel.Dal.Repositories
 {
+    /// <summary>The company's sale VAT registers: rows of the company database (CompanyDatabase.cs).</summary>
     public class SaleVatRegistersRepository : global::Sage.PL.Handel.Core.Interfaces.Repositories.VatRegisters.IVatRegistersRepository
     {
-        private readonly List<Sage.PL.Handel.Interfaces.DTO.Sale.VatRegister> registers = new List<Sage.PL.Handel.Interfaces.DTO.Sale.VatRegister>();
-
-        public void Add(Sage.PL.Handel.Interfaces.DTO.Sale.VatRegister register) => registers.Add(register);
-
-        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.Sale.VatRegister> GetAll() => registers;
+        public IEnumerable<Sage.PL.Handel.Interfaces.DTO.Sale.VatRegister> GetAll() => Sage.PL.Common.CompanyDatabase.Table<Sage.PL.Handel.Interfaces.DTO.Sale.VatRegister>();
     }
 }
 namespace Sage.PL.Forte.Dictionaries.Interfaces.Services

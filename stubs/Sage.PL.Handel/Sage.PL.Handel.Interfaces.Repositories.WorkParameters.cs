@@ -4,8 +4,10 @@ namespace Sage.PL.Handel.Interfaces.Repositories.WorkParameters
 {
     public class WorkParametersRepository : global::Sage.PL.Common.Business.Interfaces.Tags.Repositories.IParametersRepository, IWorkParametersRepository
     {
+        /// <summary>A parameter by its id; one that the company has not set is off (0).</summary>
         public global::Sage.PL.Handel.BusinessLayer.Entities.WorkParameter GetParameterById(int id) =>
-            global::System.Linq.Enumerable.FirstOrDefault(global::Sage.PL.Common.CompanyDatabase.Table<global::Sage.PL.Handel.BusinessLayer.Entities.WorkParameter>(), p => p.Id == id);
+            global::System.Linq.Enumerable.FirstOrDefault(global::Sage.PL.Common.CompanyDatabase.Table<global::Sage.PL.Handel.BusinessLayer.Entities.WorkParameter>(), p => p.Id == id)
+            ?? new global::Sage.PL.Handel.BusinessLayer.Entities.WorkParameter { Id = id, NumericValue = 0 };
 
         /// <summary>A parameter without an id, kept as a row by its name; one that the company has not set is off (0).</summary>
         private static decimal Parameter(string name) =>

@@ -266,5 +266,26 @@ namespace HM.Tests
             Assert.Equal(new object[] { "MM 1/2024", 15m, 2.7m, 17.7m, "8" }, new object[] { form.DocumentNumber, report.NetValue, report.VatValue, report.GrossValue, report.PositionsDtoForReport[1].VatRateName });
             Assert.Equal(new[] { 5m }, form.CollectData() is Sage.PL.Handel.Interfaces.Repositories.Inventories.InventoryDocumentRow collected ? collected.Positions.Select(p => p.ValueNet) : null);
         }
+
+        /// <summary>SaleModule cannot be loaded under Mono (its fields are the pools of its WPF forms): its handler, followed through the code
+        /// (SaleModule.cs:249-254), shows a user without right 2130 its warning and answers null for "Dokument sprzedaży". A handler that
+        /// answers so on the program's navigator, beside the inventory module's handler that the start registers, opens nothing and ends the asking.</summary>
+        [Fact]
+        public void SaleDocumentFormThatItsHandlerRefusesOpensNothing()
+        {
+            using (var program = new StartTests.StartedProgram())
+            {
+                var navigator = program.Container.Resolve<ICardIndexFormsNavigator>();
+                navigator.RegisterHandler(args => args.FormName == "Dokument sprzedaży" ? null : (CardIndexViewOpenResult)false, 90);
+                var asked = new List<string>();
+                navigator.RegisterHandler(args => { asked.Add(args.FormName); return true; }, 0);
+
+                var answer = navigator.OpenForm(new OpenEditFormArgs("Dokument sprzedaży"));
+
+                Assert.False(answer.Opened);
+                Assert.Null(answer.Message);
+                Assert.Empty(asked);
+            }
+        }
     }
 }

@@ -27,18 +27,12 @@ using Sage.PL.Common.Interfaces.CardIndex;
 using Sage.PL.Forte.Handel.ManagedExtensions.Application;
 using Sage.PL.Handel.BusinessLayer.Enums;
 using Sage.PL.Handel.Core.Interfaces.Plugins.Contractors;
-using Sage.PL.Handel.Core.Interfaces.Repositories.Contractors;
-using Sage.PL.Handel.Core.Interfaces.Repositories.Products;
 using Sage.PL.Handel.Dal.Repositories;
 using Sage.PL.Handel.Interfaces.DTO.Pricings;
 using Sage.PL.Handel.Interfaces.DTO.VAT;
 using Sage.PL.Handel.Interfaces.HmfInterop;
 using Sage.PL.Handel.Interfaces.Providers;
-using Sage.PL.Handel.Interfaces.Repositories.Pricing;
-using Sage.PL.Handel.Interfaces.Repositories.WorkParameters;
-using Sage.PL.Handel.Interfaces.Services.Pricing;
 using Sage.PL.HandelBusinessLayer.Entities;
-using Sage.PL.HandelBusinessLayer.Entities.Prices;
 using Sage.PL.HandelBusinessLayer.Entities.Products;
 using Sage.PL.Navigation.Interfaces;
 using Sage.PL.Navigation.Services;
@@ -50,67 +44,51 @@ using Unity.Lifetime;
 using Xunit;
 using PricingType = Sage.PL.Handel.BusinessLayer.Entities.Pricing.SellingPriceType;
 
-using ISellingPriceTypesRepository = Sage.PL.Handel.Core.Interfaces.Repositories.Products.ISellingPriceTypesRepository;
 using WorkParameter = Sage.PL.Handel.BusinessLayer.Entities.WorkParameter;
 
 namespace HM.Tests
 {
     /// <summary>010_ManagedExtensions and the host side of 005_EvriZa.</summary>
-    public class ManagedExtensionsTests
+    public class ManagedExtensionsTests : IDisposable
     {
         #region Calculator
 
-        /// <summary>The trade data that the calculator reads: one article at 23 % VAT, a gross price list, work parameters.</summary>
-        private class TradeData : IHmfCurrencyManager, IVatRatesRepository, ISellingPriceTypesRepository, IPriceService, IProductRepository, IContractorRepository, IWorkParametersRepository
-        {
-            public readonly Dictionary<int, double> Parameters = new Dictionary<int, double> { { 1189, 1 }, { 1050, 1 }, { 1130, 2 } };
-            public PriceCalculationResult Price = new PriceCalculationResult { Price = 123m, Currency = "" };
-            public PriceCalculationParameters Asked;
-            private readonly VatRate[] rates = { new VatRate { Id = 2, Value = 0.23 }, new VatRate { Id = 3, Value = 0.08 } };
+        /// <summary>The company's rows that the calculator reads: two VAT rates, an article at the second, a gross price list with
+        /// its price, work parameters 1050 and 1130; 1189 (round the discounted price) is not set.</summary>
+        private static readonly WorkParameter[] Parameters = TradeRows();
 
-            public double GetCurrencyRateWithoutFactorForDate(string currency, bool sell = true, DateTime? date = null, bool average = true, bool previousDay = true) => 0;
-            public VatRate GetById(int id) => rates.FirstOrDefault(r => r.Id == id);
-            public VatRate GetNP() => null;
-            public VatRate GetDefault(DateTime date) => rates[0];
-            public IEnumerable<SellingPriceType> GetActiveSellingPriceTypes() => new[] { new PricingType { Id = 1, IsGross = true } };
-            public PriceCalculationResult GetPrice(PriceCalculationParameters parameters) { Asked = parameters; return Price; }
-            public Product GetProduct(int productId) => new Article { Id = productId, KindId = 4, Name = "Śruba", UnitOfMeassure = "szt", VatRateId = 2, BasePrice = new Price { Value = 80, Currency = "" } };
-            public Contractor NewContractor() => new Contractor();
-            public Contractor GetContractor(int contractorId) => new Contractor { Id = contractorId };
-            public int MaxLengthShortcut() => 20;
-            public void Save(Contractor contractor) { }
-            public WorkParameter GetParameterById(int id) => new WorkParameter { Id = id, NumericValue = Parameters[id] };
-            public IQueryable<VatRate> GetAll(Sage.PL.Users.Interfaces.Services.WorkingContext context = null) => rates.AsQueryable();
-            public bool IssueDatePrices() => false;
-            public bool ContractorPrices() => false;
-            public decimal CashLimitValue() => 0;
-            public bool CanGetDefaultAddress() => false;
-            public bool DefaultCalculateVatMethod() => false;
-            public double GetCurrencyRateWithoutFactorForDateForceDialog(string pstrKod, bool bNowy = true, DateTime? dtDate = null, bool bSave = true, bool bShowMsg = true) => throw new NotSupportedException();
-            public bool IsInventoryDocumentInMetadataView() => throw new NotSupportedException();
-            public Sage.PL.Handel.BusinessLayer.Enums.ContractorDataVerificationSource GetContractorDataVerificationSource() => throw new NotSupportedException();
-            public IQueryable<ProductShort> GetProductsShortIQueryable() => throw new NotSupportedException();
+        private static WorkParameter[] TradeRows()
+        {
+            Sage.PL.Common.CompanyDatabase.Table<VatRate>().AddRange(new[] { new VatRate { Id = 3, Value = 0.08 }, new VatRate { Id = 2, Value = 0.23 } });
+            Sage.PL.Common.CompanyDatabase.Table<Product>().Add(new Article { Id = 7, KindId = 4, Name = "Śruba", UnitOfMeassure = "szt", VatRateId = 2, BasePrice = new Price { Value = 80, Currency = "" } });
+            Sage.PL.Common.CompanyDatabase.Table<PricingType>().Add(new PricingType { Id = 1, IsGross = true, IsActive = true });
+            Sage.PL.Common.CompanyDatabase.Table<(int, short, PriceCalculationResult)>().Add((7, 1, new PriceCalculationResult { Price = 123m, Currency = "", AmountDiscountCurrency = "%", AmountDiscountPrice = 10m }));
+            var parameters = new[] { new WorkParameter { Id = 1050, NumericValue = 1 }, new WorkParameter { Id = 1130, NumericValue = 2 } };
+            Sage.PL.Common.CompanyDatabase.Table<WorkParameter>().AddRange(parameters);
+            return parameters;
         }
 
-        /// <summary>The calculator as CMDependenciesModule registers it: the repository-based one is registered last and wins.</summary>
-        private static IHmfDocumentCalculator Calculator(TradeData data)
+        private StartTests.StartedProgram started;
+
+        /// <summary>The program started by a test closes after it.</summary>
+        public void Dispose() => started?.Dispose();
+
+        /// <summary>The calculator on the repositories that the start's modules register; CMDependenciesModule registers the
+        /// calculators past its first WPF command (on Windows), as here: the repository-based one is registered last and wins.</summary>
+        private IHmfDocumentCalculator Calculator()
         {
-            var container = new UnityContainer();
-            foreach (var service in new[] { typeof(IHmfCurrencyManager), typeof(IVatRatesRepository), typeof(ISellingPriceTypesRepository), typeof(IPriceService), typeof(IProductRepository), typeof(IContractorRepository), typeof(IWorkParametersRepository) })
-                container.RegisterInstance(service, data);
+            var container = (started = new StartTests.StartedProgram()).Container;
             var cacheReset = new LifetimeControlMediator();
             container.RegisterType<IHmfDocumentCalculator, HmfDocumentCalculator>(new ExplicitLifetimeManager(cacheReset));
             container.RegisterType<IHmfDocumentCalculator, HmfDocumentCalculator2>(new ExplicitLifetimeManager(cacheReset));
             return container.Resolve<IHmfDocumentCalculator>();
         }
 
+        /// <summary>Parameter 1189, which the price asks at once, is not set: the discounted price is not rounded.</summary>
         [Fact]
-        public void PositionPriceFromAGrossPriceListIsTurnedNetWithItsDiscountAndVat()
+        public void PositionPriceFromAGrossPriceListIsTurnedNetWithItsDiscountAndTheVatOfItsProductsRate()
         {
-            var data = new TradeData();
-            data.Price.AmountDiscountCurrency = "%";
-            data.Price.AmountDiscountPrice = 10m;
-            var calculator = Calculator(data);
+            var calculator = Calculator();
             Assert.IsType<HmfDocumentCalculator2>(calculator);
 
             var result = calculator.RecalculatePosition(new PositionRecalculationRequest
@@ -119,8 +97,6 @@ namespace HM.Tests
                 OperationDate = new DateTime(2024, 3, 1), Calculation = RecalculateVariant.ChangeProduct
             });
 
-            Assert.Equal(2m, data.Asked.Amount);
-            Assert.Equal(4, data.Asked.ProductKindId);
             Assert.Equal(2, result.VatRateId);
             Assert.Equal("Śruba", result.ProductInfo.Name);
             Assert.Equal(100m, result.Price);
@@ -135,8 +111,7 @@ namespace HM.Tests
         [Fact]
         public void VatIsSummedByRateOrByPositionAsWorkParameter1050SaysAndTheDeadlineCountsFromTheSaleDate()
         {
-            var data = new TradeData();
-            var calculator = Calculator(data);
+            var calculator = Calculator();
             var request = new VatCalculationRequest
             {
                 CurrencyRate = 1,
@@ -149,7 +124,7 @@ namespace HM.Tests
             Assert.Equal(0.82m, byRate.VatValue);
             Assert.Equal(10.91m, byRate.ValueGross);
 
-            data.Parameters[1050] = 0;
+            Parameters[0].NumericValue = 0;
             var byPosition = calculator.CalculateVate(request);
             Assert.Equal(4, byPosition.Positions.Count);
             Assert.Equal(0.83m, byPosition.VatValue);
@@ -162,7 +137,7 @@ namespace HM.Tests
 
             var sale = new DateTime(2024, 3, 1);
             Assert.Equal(sale.AddDays(14), calculator.CalculateSaleDocumentPaymentDeadline(sale, sale.AddDays(5), 14));
-            data.Parameters[1130] = 1;
+            Parameters[1].NumericValue = 1;
             Assert.Equal(sale.AddDays(19), calculator.CalculateSaleDocumentPaymentDeadline(sale, sale.AddDays(5), 14));
         }
 
@@ -278,9 +253,9 @@ namespace HM.Tests
             Assert.True(creator.CompanyCreate(data));
             Assert.Contains("rejestracja odrzucona", data.DCompanyDataModel.LicenceRegistrationError);
             // The rights that the creation gives its user: 002's contractor editor is editable for them and read-only for another user.
-            Assert.False(new ContractorDetailsMasterViewModel(new TradeData(), new IContractorViewPlugin[0], new PermissionsManager(), null).IsReadOnly);
+            Assert.False(new ContractorDetailsMasterViewModel(new ContractorRepository(), new IContractorViewPlugin[0], new PermissionsManager(), null).IsReadOnly);
             SCTUtility.Verify(FLoginService.LogOn(new CIdentifier(42)));
-            Assert.True(new ContractorDetailsMasterViewModel(new TradeData(), new IContractorViewPlugin[0], new PermissionsManager(), null).IsReadOnly);
+            Assert.True(new ContractorDetailsMasterViewModel(new ContractorRepository(), new IContractorViewPlugin[0], new PermissionsManager(), null).IsReadOnly);
             SCTUtility.Verify(FLoginService.LogOff());
             var company = FCompany.FindCompany("SRV-NEW", "HM_NEW");
             Assert.Equal("5260250995", company.NIP);

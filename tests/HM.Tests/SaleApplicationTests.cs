@@ -169,9 +169,12 @@ namespace HM.Tests
         [Fact]
         public void PositionPropertiesLoadTheSettlementsAndSaveThemBack()
         {
+            var registers = new[] { new VatRegister(), new VatRegister() };
+            Sage.PL.Common.CompanyDatabase.Table<VatRegister>().AddRange(registers);
             var dialog = new SaleDocumentPositionPropertiesMasterViewModel(null, new Dictionaries(), new Dictionaries())
             {
                 PositionsViewModel = new SaleDocumentPositionPropertiesPositionsViewModel { AdditionalFieldsRepository = new NoFields() },
+                saleVatRegistersRepository = new Sage.PL.Handel.Dal.Repositories.SaleVatRegistersRepository(),
                 InventorySettlementsService = new Stock()
             };
             var delivery = new WarehouseDeliveryDTO { Id = 5, Name = "PZ 1/2024", Date = new DateTime(2024, 3, 1), AvailableQuantity = 2m, DynamicFields = new Dictionary<string, object>() };
@@ -197,6 +200,7 @@ namespace HM.Tests
             Assert.Equal(7m, dialog.AvaliableQuantityInAllInventories);
             Assert.Equal(3m, dialog.ReservationsInOtherInventoriesQuantity);
             Assert.Equal(4, saved.VatRegister);
+            Assert.Equal(registers, dialog.SaleVatRegistersSource);
             Assert.Equal("GTU_01", saved.JPK_V7);
             Assert.Equal(ReservationType.NoReservation, saved.ReservationType);
             var settlement = Assert.Single(saved.SalePositionSettlements);

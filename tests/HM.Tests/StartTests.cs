@@ -67,6 +67,21 @@ namespace HM.Tests
             return container.Resolve<IModuleCatalog>().Modules.Where(m => Record.Exception(() => initializer.Initialize(m)) == null).Select(m => m.ModuleName).ToList();
         }
 
+        /// <summary>The program started and its modules initialized, for the jobs of the other parts. Closing it after the host has opened its
+        /// session makes the login service that CMDependenciesModule registered leave the host's log-on events: the next log-on does not reach it.</summary>
+        internal sealed class StartedProgram : IDisposable
+        {
+            public readonly IUnityContainer Container = RunTheStart().Container;
+
+            public StartedProgram() => InitializeTheModules(Container);
+
+            public void Dispose()
+            {
+                FCommonServer.OpenSession(new CSession { SessionId = Guid.NewGuid().ToString() });
+                Container.Dispose();
+            }
+        }
+
         [Fact]
         public void ModulesInitializeThroughTheStartsInitializerAsFarAsMonoLoadsThem()
         {
