@@ -170,8 +170,11 @@ namespace HM.Tests
             var container = WithSuiteModules(new UnityContainer());
             Sage.PL.Common.CompanyDatabase.Table<(int ProductId, WarehouseDeliveryDTO Delivery)>().Add((12, new WarehouseDeliveryDTO { InventoryId = 1, StockQuantity = 9m }));
             Reservations.Add(new ProductReservation { ProductId = 12, InventoryId = 1, Quantity = 2m });
+            var registers = new[] { new VatRegister(), new VatRegister() };
+            Sage.PL.Common.CompanyDatabase.Table<VatRegister>().AddRange(registers);
             var dialog = PositionProperties(container);
             dialog.PositionsViewModel = new SaleDocumentPositionPropertiesPositionsViewModel { AdditionalFieldsRepository = new NoFields() };
+            dialog.saleVatRegistersRepository = new Sage.PL.Handel.Dal.Repositories.SaleVatRegistersRepository();
             dialog.InventorySettlementsService = container.Resolve<IInventorySettlementsService>();
             var delivery = new WarehouseDeliveryDTO { Id = 5, Name = "PZ 1/2024", Date = new DateTime(2024, 3, 1), AvailableQuantity = 2m, DynamicFields = new Dictionary<string, object>() };
             var dto = new SaleDocumentPositionPropertiesDto
@@ -196,6 +199,7 @@ namespace HM.Tests
             Assert.Equal(7m, dialog.AvaliableQuantityInAllInventories);
             Assert.Equal(3m, dialog.ReservationsInOtherInventoriesQuantity);
             Assert.Equal(4, saved.VatRegister);
+            Assert.Equal(registers, dialog.SaleVatRegistersSource);
             Assert.Equal("GTU_01", saved.JPK_V7);
             Assert.Equal(ReservationType.NoReservation, saved.ReservationType);
             var settlement = Assert.Single(saved.SalePositionSettlements);
