@@ -1,4 +1,4 @@
-// Stand-in for the native HMF host's interop services that its side registers (navigator, settings-view registry, licence check, position manager, XFactory resolver, currency rates, amount in words): the host's windows, tree and COM objects are not here.
+// Stand-in for the native HMF host's interop services that its side registers (navigator, settings-view registry, licence check, position manager, XFactory resolver, currency rates, amount in words): the host's windows and tree are not here.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -85,9 +85,11 @@ namespace Sage.PL.Handel.Interfaces.HmfInterop
             amount.ToString("N2", System.Globalization.CultureInfo.GetCultureInfo("pl-PL")) + " " + currencyName;
     }
 
-    /// <summary>The host's XFactory is a COM object of the native host, which is not here.</summary>
+    /// <summary>The host's XFactory: the host has one, its object model's stand-in (stubs/HMF/XFactory.cs).</summary>
     public class XFactoryResolver : IXFactoryResolver
     {
-        public dynamic GetXFactory() => throw new NotSupportedException("XFactory hosta HMF jest dostępna tylko w programie natywnym.");
+        private readonly HostXFactory xFactory = new HostXFactory();
+
+        public dynamic GetXFactory() => xFactory;
     }
 }

@@ -249,9 +249,11 @@ namespace HM.Tests
 
         private static void OnForegroundThread(Action action)
         {
-            var thread = new System.Threading.Thread(() => action());
+            Exception error = null;
+            var thread = new System.Threading.Thread(() => error = Record.Exception(action));
             thread.Start();
             thread.Join();
+            Assert.Null(error);
         }
 
         [Fact]
@@ -292,6 +294,73 @@ namespace HM.Tests
             Assert.False(creator.CompanyCreate(data, true));
             Assert.Contains("demonstracyjnymi", data.DCompanyDataModel.ErrorMessage);
         }
+
+        #region The host's object model
+
+        /// <summary>The program started in the host's open session, its modules initialized as the start does (its login service then
+        /// gets no log-on events: InventoryDocumentsModule's handler is WPF). CMDependenciesModule registers the host's context manager
+        /// after its first WPF command, where Mono stops the module: it is registered here as there.</summary>
+        private static IUnityContainer ProgramOnTheHost()
+        {
+            FCommonServer.OpenSession(new CSession { SessionId = "HM-HOST" });
+            var container = StartTests.RunTheStart().Container;
+            StartTests.InitializeTheModules(container);
+            return container.RegisterType<IHmfContextManager, HmfContextManager>();
+        }
+
+        [Fact]
+        public void HostKeepsTheDepartmentAndInventorySetThroughOneContextManagerAndTheUsersDefaultsComeFromTheirRow()
+        {
+            FApplication.State = ApplicationState.Started;
+            FUsers.SaveUser(new CUser(new CIdentifier(61), "ewa.host"));
+            using var container = ProgramOnTheHost();
+            var first = container.Resolve<IHmfContextManager>();
+            var seen = new List<int>();
+
+            // The host's UI thread: there the context manager asks the host for the selected ones.
+            OnForegroundThread(() =>
+            {
+                first.SetDepartment(3);
+                first.SetInventory(7);
+                var next = container.Resolve<IHmfContextManager>();
+                seen.AddRange(new[] { next.GetSelectedDepartment(), next.GetSelectedInventory() });
+                SCTUtility.Verify(FLoginService.LogOn(new CIdentifier(61)));
+                seen.Add(next.GetDefaultDepartmentForCurrentUser());
+                Sage.PL.Common.CompanyDatabase.Table<(string Login, int DepartmentId, int InventoryId, int PaymentFormId, int RegistryId)>().Add(("ewa.host", 3, 5, 2, 4));
+                seen.AddRange(new[] { next.GetDefaultDepartmentForCurrentUser(), next.GetDefaultInventoryForCurrentUser(), next.GetDefaultPaymentFormForCurrentUser(), next.GetDefaultPaymentRegistryForCurrentUser() });
+                SCTUtility.Verify(FLoginService.LogOff());
+            });
+
+            // Without a row of the user the host has no defaults for them.
+            Assert.Equal(new[] { 3, 7, 0, 3, 5, 2, 4 }, seen);
+        }
+
+        [Fact]
+        public void SavedForeignOrderIsIssuedByTheHostWithItsIdOnceADepartmentAndInventoryAreSelected()
+        {
+            using var container = ProgramOnTheHost();
+            // The class that CMDependenciesModule registers as IHmfOrderFactory, after the same WPF command.
+            var factory = container.Resolve<OrderFactory>();
+            var context = container.Resolve<IHmfContextManager>();
+            int id = 0, issued = 0;
+
+            OnForegroundThread(() =>
+            {
+                Assert.Equal("Nie wybrano działu", Assert.Throws<Exception>(() => factory.CreateNew()).Message);
+                context.SetDepartment(3);
+                Assert.Equal("Nie wybrano magazynu", Assert.Throws<Exception>(() => factory.CreateNew()).Message);
+                context.SetInventory(7);
+                using (var order = factory.CreateNew())
+                    id = order.Create();
+                // The foreign orders' IORec service issues so: the document's own lock after the others.
+                issued = factory.Confirm(id, $"_45_{id}_");
+            });
+
+            Assert.NotEqual(0, issued);
+            Assert.Contains(("WystawDokument", $"idDk={id} baza=45 komunikaty=1 dontLockIds=_45_{id}_"), Sage.PL.Common.CompanyDatabase.Table<(string Function, string CommandLine)>());
+        }
+
+        #endregion
 
         #region Modules
 
