@@ -272,23 +272,17 @@ namespace HM.Tests
 
         #region The host's object model
 
-        /// <summary>The program started in the host's open session, its modules initialized as the start does (its login service then
-        /// gets no log-on events: InventoryDocumentsModule's handler is WPF). CMDependenciesModule registers the host's context manager
-        /// after its first WPF command, where Mono stops the module: it is registered here as there.</summary>
-        private static IUnityContainer ProgramOnTheHost()
-        {
-            FCommonServer.OpenSession(new CSession { SessionId = "HM-HOST" });
-            var container = StartTests.RunTheStart().Container;
-            StartTests.InitializeTheModules(container);
-            return container.RegisterType<IHmfContextManager, HmfContextManager>();
-        }
+        /// <summary>The program started, its modules initialized as the start does. CMDependenciesModule registers the host's context
+        /// manager after its first WPF command, where Mono stops the module: it is registered here as there.</summary>
+        private IUnityContainer ProgramOnTheHost() =>
+            (started = new StartTests.StartedProgram()).Container.RegisterType<IHmfContextManager, HmfContextManager>();
 
         [Fact]
         public void HostKeepsTheDepartmentAndInventorySetThroughOneContextManagerAndTheUsersDefaultsComeFromTheirRow()
         {
             FApplication.State = ApplicationState.Started;
             FUsers.SaveUser(new CUser(new CIdentifier(61), "ewa.host"));
-            using var container = ProgramOnTheHost();
+            var container = ProgramOnTheHost();
             var first = container.Resolve<IHmfContextManager>();
             var seen = new List<int>();
 
@@ -313,7 +307,7 @@ namespace HM.Tests
         [Fact]
         public void SavedForeignOrderIsIssuedByTheHostWithItsIdOnceADepartmentAndInventoryAreSelected()
         {
-            using var container = ProgramOnTheHost();
+            var container = ProgramOnTheHost();
             // The class that CMDependenciesModule registers as IHmfOrderFactory, after the same WPF command.
             var factory = container.Resolve<OrderFactory>();
             var context = container.Resolve<IHmfContextManager>();

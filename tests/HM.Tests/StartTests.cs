@@ -33,7 +33,7 @@ namespace HM.Tests
         };
 
         /// <summary>Runs HMBootstrapper as Main does: on Mono it stops where it creates the WPF shell.</summary>
-        internal static UnityBootstrapper RunTheStart()
+        private static UnityBootstrapper RunTheStart()
         {
             var bootstrapper = (UnityBootstrapper)Activator.CreateInstance(typeof(CompanyStateProvider).Assembly.GetType("HM.Application.HMBootstrapper"));
             var stop = Record.Exception(() => bootstrapper.Run(true));
@@ -60,7 +60,7 @@ namespace HM.Tests
         }
     
         /// <summary>Initializes the catalog's modules through the start's own initializer, one by one: on Mono its error box cannot be shown.</summary>
-        internal static List<string> InitializeTheModules(IUnityContainer container)
+        private static List<string> InitializeTheModules(IUnityContainer container)
         {
             var initializer = container.Resolve<IModuleInitializer>();
             return container.Resolve<IModuleCatalog>().Modules.Where(m => Record.Exception(() => initializer.Initialize(m)) == null).Select(m => m.ModuleName).ToList();
