@@ -239,7 +239,8 @@ namespace Lorvomex.Common.DAL
     {
         public static bool Processing { get; set; }
 
-        public static string GetExpectedDatabaseType() => null;
+        /// <summary>The database type that the installed product expects, from the program's configuration (appSettings "ExpectedDatabaseType"); none when it does not set one.</summary>
+        public static string GetExpectedDatabaseType() => System.Configuration.ConfigurationManager.AppSettings["ExpectedDatabaseType"];
 
         /// <summary>Refreshes what the server says of its databases; without a server they stay as configured.</summary>
         public static IResult UpdateServerDatabasesInformations(string serverName, IEnumerable<IConfiguredDatabaseInfo> collectionOfConfiguredDatabaseInfo, out IList<IConfiguredDatabaseInfo> returnCollection)
