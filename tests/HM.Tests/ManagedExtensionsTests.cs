@@ -280,6 +280,8 @@ namespace HM.Tests
         [Fact]
         public void HostKeepsTheDepartmentAndInventorySetThroughOneContextManagerAndTheUsersDefaultsComeFromTheirRow()
         {
+            // The host opens its session before it starts the program.
+            FCommonServer.OpenSession(new CSession { SessionId = "HM-HOST" });
             FApplication.State = ApplicationState.Started;
             FUsers.SaveUser(new CUser(new CIdentifier(61), "ewa.host"));
             var container = ProgramOnTheHost();
