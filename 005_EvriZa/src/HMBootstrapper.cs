@@ -164,6 +164,14 @@ namespace HM.Application
             Container.RegisterType(typeof(Sage.PL.Common.Interfaces.IModulesContainer), typeof(ModulesContainer), new ContainerControlledLifetimeManager());
             Container.RegisterType(typeof(Lorvomex.HMF.ManagedExtensions.Interfaces.ICompanyStateProvider), typeof(CompanyStateProvider), new ContainerControlledLifetimeManager());
             Container.RegisterType(typeof(Sage.PL.Forte.Handel.ManagedExtensions.Interfaces.ISageConnectStateProvider), typeof(SageConnectStateProvider), new ContainerControlledLifetimeManager());
+            // the native host's interop services (their stand-ins: stubs/HMF/HostServices.cs)
+            Container.RegisterType(typeof(Sage.PL.Handel.Interfaces.HmfInterop.IHmfNavigator), typeof(Sage.PL.Handel.Interfaces.HmfInterop.HmfNavigator), new ContainerControlledLifetimeManager());
+            Container.RegisterType(typeof(Sage.PL.Handel.Interfaces.HmfInterop.IHmfViewRegistry), typeof(Sage.PL.Handel.Interfaces.HmfInterop.HmfViewRegistry), new ContainerControlledLifetimeManager());
+            Container.RegisterType(typeof(Sage.PL.Handel.Interfaces.HmfInterop.IHmfLicenceManager), typeof(Sage.PL.Handel.Interfaces.HmfInterop.HmfLicenceManager), new ContainerControlledLifetimeManager());
+            Container.RegisterType(typeof(Sage.PL.Handel.Interfaces.HmfInterop.IHmfPositionManager), typeof(Sage.PL.Handel.Interfaces.HmfInterop.HmfPositionManager), new ContainerControlledLifetimeManager());
+            Container.RegisterType(typeof(Sage.PL.Handel.Interfaces.HmfInterop.IXFactoryResolver), typeof(Sage.PL.Handel.Interfaces.HmfInterop.XFactoryResolver), new ContainerControlledLifetimeManager());
+            Container.RegisterType(typeof(Sage.PL.Handel.Interfaces.HmfInterop.IHmfCurrencyManager), typeof(Sage.PL.Handel.Interfaces.HmfInterop.HmfCurrencyManager), new ContainerControlledLifetimeManager());
+            Container.RegisterType(typeof(Sage.PL.Handel.Interfaces.HmfInterop.IHmfAmountToWordsConverter), typeof(Sage.PL.Handel.Interfaces.HmfInterop.HmfAmountToWordsConverter), new ContainerControlledLifetimeManager());
 
             Container.RegisterType(typeof(IModuleInitializer), typeof(CustomModuleInitializer), new ContainerControlledLifetimeManager());
             Container.RegisterType(typeof(Sage.PL.OnlineLicencing.Interfaces.ILicencesAdminApp), typeof(LicencesAdminApp), new ContainerControlledLifetimeManager());

@@ -1,4 +1,4 @@
-// Stand-in for the suite's other modules that the bootstrappers put in their catalog by type (administration, dictionaries, products, orders, …) or by assembly-qualified name (common, pricing, metadata, business, the HM module): Prism modules that let the start run; the navigation, administration, dictionaries, products, reservations, common, pricing, metadata, business and HM modules register the platform's and the native host's stand-in services that the first commit's modules resolve, the rest of their work is not in this repository.
+// Stand-in for the suite's other modules that the bootstrappers put in their catalog by type (administration, dictionaries, products, orders, …) or by assembly-qualified name (common, pricing, metadata, business, the HM module): Prism modules that let the start run; the navigation, administration, dictionaries, products, reservations, common, pricing, metadata and business modules register the platform's stand-in services that the first commit's modules resolve, the rest of their work is not in this repository.
 using Microsoft.Practices.Prism.Modularity;
 
 namespace Sage.PL.Administration.SQL.Module
@@ -289,29 +289,11 @@ namespace Sage.PL.Common.Business.Module
 
 namespace Sage.PL.Forte.HM.Module
 {
-    using Sage.PL.Handel.Interfaces.HmfInterop;
-    using Unity;
-    using Unity.Lifetime;
-
-    /// <summary>The host product's module: the native host's side registers its interop services (stubs/HMF/HostServices.cs).</summary>
+    /// <summary>The host product's module: the native host's interop services are registered by the start (HMBootstrapper.ConfigureContainer), before the first module that takes them, so it has nothing left to register here.</summary>
     public class Sage50cModule : IModule
     {
-        private readonly IUnityContainer container;
-
-        public Sage50cModule(IUnityContainer container)
-        {
-            this.container = container;
-        }
-
         public void Initialize()
         {
-            container.RegisterType<IHmfNavigator, HmfNavigator>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IHmfViewRegistry, HmfViewRegistry>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IHmfLicenceManager, HmfLicenceManager>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IHmfPositionManager, HmfPositionManager>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IXFactoryResolver, XFactoryResolver>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IHmfCurrencyManager, HmfCurrencyManager>(new ContainerControlledLifetimeManager());
-            container.RegisterType<IHmfAmountToWordsConverter, HmfAmountToWordsConverter>(new ContainerControlledLifetimeManager());
         }
     }
 }

@@ -96,9 +96,9 @@ namespace HM.Tests
             public bool UseMetadataFormCache => Settings.ContainsKey("UseMetadataFormCache");
         }
 
-        private static (UnityContainer Container, Login Login, Platform Platform) Bootstrapped()
+        private static (IUnityContainer Container, Login Login, Platform Platform) Bootstrapped(IUnityContainer container = null)
         {
-            var container = new UnityContainer();
+            container = container ?? new UnityContainer();
             var login = new Login { CurrentUser = new User { Id = 1, Login = "ADMIN" } };
             var platform = new Platform();
             container.RegisterInstance<ILoginService>(login);
@@ -146,9 +146,9 @@ namespace HM.Tests
         [Fact]
         public void CoreModuleSavesTelemetryOnLogOnWhenTheConfigFileSetsSaveTelemetryData()
         {
-            var (container, login, platform) = Bootstrapped();
+            // The host's settings-view registry comes from the start, which registers the host's interop services.
+            var (container, login, platform) = Bootstrapped(StartTests.RunTheStart().Container.CreateChildContainer());
             container.RegisterType<IAppSettingsProvider, AppSettingsProvider>();
-            container.Resolve<Sage.PL.Forte.HM.Module.Sage50cModule>().Initialize();
             var module = container.Resolve<HandelCoreModule>();
             Record.Exception(() => module.OnInitialized(null));
             var telemetry = new Telemetry();

@@ -5,6 +5,8 @@ using System.Linq;
 using Lorvomex.Common.Defs;
 using Lorvomex.Common.Users;
 using Lorvomex.HMF.ManagedExtensions.Application;
+using Lorvomex.HMF.ManagedExtensions.HmfInterop;
+using Lorvomex.HMF.ManagedExtensions.HmfInterop.Components;
 using Lorvomex.HMF.ManagedExtensions.Modularity;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.UnityExtensions;
@@ -15,6 +17,7 @@ using Sage.PL.Common.Interfaces;
 using Sage.PL.Common.Module.Helpers;
 using Sage.PL.Handel.ApplicationLayer.Interfaces;
 using Sage.PL.Handel.Core.Module;
+using Sage.PL.Handel.Interfaces.HmfInterop;
 using Sage.PL.MFCApplication.ShellNavigator;
 using Sage.PL.Navigation.Interfaces;
 using Sage.PL.OnlineLicencing.Interfaces;
@@ -33,7 +36,7 @@ namespace HM.Tests
         };
 
         /// <summary>Runs HMBootstrapper as Main does: on Mono it stops where it creates the WPF shell.</summary>
-        private static UnityBootstrapper RunTheStart()
+        internal static UnityBootstrapper RunTheStart()
         {
             var bootstrapper = (UnityBootstrapper)Activator.CreateInstance(typeof(CompanyStateProvider).Assembly.GetType("HM.Application.HMBootstrapper"));
             var stop = Record.Exception(() => bootstrapper.Run(true));
@@ -87,8 +90,8 @@ namespace HM.Tests
             var container = RunTheStart().Container;
             var initialized = InitializeTheModules(container);
 
-            // The rest stop in WPF code (HmCoreUIModule first at the host's IHmfNavigator, which the HM module registers later in the catalog) or are not in this
-            // repository; the error handler then shows a WPF message box, which Mono cannot load.
+            // The rest stop in WPF code (HmCoreUIModule first at the host's context manager, which CMDependenciesModule registers after its first WPF command)
+            // or are not in this repository; the error handler then shows a WPF message box, which Mono cannot load.
             Assert.Equal(new[] { "NavigationModule", "WPFNavigationUIModule", "WPFViewRegistrarModule", "CommonModule", "MetadataModule", "BusinessSQLModule",
                 "AdministrationSQLModule", "HandelMetadataModule", "PricingModule", "HMModule", "AnonymizationSQLModule", "DictionariesSQLModule", "SubjectsSQLModule", "ProductsModule", "ReservationsModule", "OrdersModule", "PurchaseModule",
                 "PaymentsModule", "LorvomexUpdateModule", "UsersExtendedSQLModule" }, initialized);
@@ -105,6 +108,21 @@ namespace HM.Tests
             // The host's session opens after the start, and closing the program disposes the container: the login service that
             // CMDependenciesModule registered leaves the host's log-on events of its session.
             FCommonServer.OpenSession(new CSession { SessionId = "HM-START" });
+            container.Dispose();
+        }
+
+        [Fact]
+        public void StatusBarItemsReachTheRegistryFromTheStartOnceTheContextManagerThatCMDependenciesModuleRegistersIsThere()
+        {
+            var container = RunTheStart().Container;
+            // CMDependenciesModule's line 189, which Mono does not reach: it stops at its first WPF command.
+            container.RegisterType<IHmfContextManager, HmfContextManager>();
+
+            Assert.Contains("HmCoreUIModule", InitializeTheModules(container));
+            Assert.Equal(new[] { typeof(CurrentUserStatusItemComponent), typeof(ChangeInventoryComponent), typeof(ChangeDepartmentComponent),
+                typeof(OverdueStatusItemComponent), typeof(SageConnectStateItemComponent) }, container.Resolve<IStatusItemsRegistry>().StatusItems.Select(i => i.GetType()));
+
+            FCommonServer.OpenSession(new CSession { SessionId = "HM-STATUS-BAR" });
             container.Dispose();
         }
 
