@@ -118,7 +118,7 @@ namespace Sage.PL.DocumentsSystem
 				if (this.ExternalStateIdOwn != value)
 				{
 					ExternalStateIdOwn = value;
-					PopulatePropertiesByExtState(value.GuidId);
+					PopulatePropertiesByExtState(value != null ? value.GuidId : Guid.Empty);
 				}
 			}
 		}
