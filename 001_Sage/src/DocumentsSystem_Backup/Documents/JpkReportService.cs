@@ -65,6 +65,7 @@ namespace Sage.PL.DocumentsSystem
             catch (Exception exc)
             {
                 result.Add(exc);
+                throw;
             }
 
             return false;
