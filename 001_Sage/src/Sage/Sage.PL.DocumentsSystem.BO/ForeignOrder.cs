@@ -548,6 +548,15 @@ namespace Sage.PL.DocumentsSystem
             {
                 IIdentifier stateId = null;
 
+                if (!CIdentifier.IsNullOrEmpty(value) && ((value.Kind & IdKind.Guid) == IdKind.None))
+                {
+                    Guid id;
+
+                    CResult.Verify(Lorvomex.Common.StructTree.Struct.FElements.GetElementGuidFromId(value.IntId, out id));
+
+                    value.GuidId = id;
+                }
+
                 if (value.GuidId == Guid.Empty)
                 {
                     IsInHMF = false;
