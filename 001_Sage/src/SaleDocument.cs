@@ -863,6 +863,8 @@ namespace Sage.PL.DocumentsSystem
             {
                 result.CheckAndVerify(base.Complete(recursive));
 
+                result.CheckAndVerify(this.CompleteKind());
+
                 result.CheckAndVerify(this.CompleteSignedBy());
                 result.CheckAndVerify(this.CompleteSentBy());
 
@@ -907,7 +909,7 @@ namespace Sage.PL.DocumentsSystem
 
                 this.cancelingState.Id = value;
 
-                IsCanceled = value.GuidId == DocumentsSystem.DocumentsHierarchy.Dictionaries.Statuses.Elements.Canceled.Guid;
+                IsCanceled = value != null && value.GuidId == DocumentsSystem.DocumentsHierarchy.Dictionaries.Statuses.Elements.Canceled.Guid;
             }
         }
         #endregion
