@@ -40,6 +40,7 @@ namespace Sage.PL.DocumentsSystem
         /// <param name="document">instancja dokumentu</param>
         /// <param name="createCopy">tworzy kopię dla true</param>
         public SendingInvoicesAgreement(Document document, bool createCopy)
+            : this()
         {
             if (createCopy)
             {
