@@ -198,6 +198,7 @@ namespace Sage.PL.Contractors.ApplicationLayer.ViewModels
                         }
                         else
                         {
+                            contractor.NIP = value;
                             VATPayerActive = false;
                         }
                     }
