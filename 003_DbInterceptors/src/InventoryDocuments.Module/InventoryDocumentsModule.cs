@@ -1644,6 +1644,11 @@ public class InventoryDocumentsModule : PrismBaseModule, IPostInitializableModul
 
     private bool NewDocumentActionAllowed(string operation, string jakich)
     {
+        if (!this.VerifyAccess(operation))
+        {
+            this.showMessageService.Value.ShowWarning($"Użytkownik '{this.loginService.Value.CurrentUser.Login}' nie ma prawa do wystawiania dokumentów {jakich}.");
+            return false;
+        }
         if (this.hmfContextManager.Value.GetSelectedInventory() <= 0)
         {
             this.showMessageService.Value.ShowWarning("Nie wybrano magazynu");
