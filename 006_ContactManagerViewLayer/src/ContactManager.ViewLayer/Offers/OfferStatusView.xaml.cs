@@ -26,7 +26,11 @@ namespace Contacts.ViewLayer.Offers
                 if (saveCommand != null && saveCommand.CanExecute(null))
                     saveCommand.Execute(null);
             }
-            catch { }
+            catch (System.Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                return false;
+            }
             return true;
         }
 
