@@ -791,6 +791,8 @@ namespace Contacts.ViewLayer.Offers
             {
                 var grid = (GridControl)sender;
                 var rc = grid.View.GetRowElementByRowHandle(grid.View.FocusedRowHandle) as RowControl;
+                if (rc == null)
+                    return;
                 RowPosition position = (rc.DataContext as RowData).RowPosition;
                 if ((!grid.CurrentColumn.IsLast) || (position != RowPosition.Bottom && position != RowPosition.Single))
                 {
