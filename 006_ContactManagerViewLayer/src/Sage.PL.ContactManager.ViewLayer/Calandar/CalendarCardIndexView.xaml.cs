@@ -705,7 +705,7 @@ namespace Contacts.ViewLayer.Calandar
                 try
                 {
                     using (var stream =
-                        new FileStream(attachment.TemporaryFilePath, FileMode.Open))
+                        new FileStream(attachment.TemporaryFilePath, FileMode.Open, FileAccess.Read))
                     {
                     }
                 }
@@ -856,7 +856,7 @@ namespace Contacts.ViewLayer.Calandar
                     !aptRecurringToDelete.Contains(appointment))
                 {
                     if (appointment.IsException &&
-                        (Status)appointment.CustomFields["StatusOfDone"] == Status.Finished &&
+                        (Status)Enum.Parse(typeof(Status), appointment.CustomFields["StatusOfDone"].ToString(), true) == Status.Finished &&
                         _showMessageService.ShowQuestion("Czy na pewno chcesz edytować zakończoną czynność?") ==
                         MessageResult.No)
                     {
@@ -1478,7 +1478,7 @@ namespace Contacts.ViewLayer.Calandar
         {
             var loadedAppointments = _viewModel.SchedulerActivities
                 .Where(x => (x.RecurrenceInfo != string.Empty || x.ReminderInfo != string.Empty) &&
-                            usersXmlStrings.Any(y => x.SchedulerUserIds.Contains(y))).ToList();
+                            usersXmlStrings.Any(y => x.SchedulerUserIds.Contains($"Value=\"{y}\""))).ToList();
             IncludeShedulerCustomFields(loadedAppointments);
             cachedAcivities.AddRange(loadedAppointments);
             Control.Storage.AppointmentStorage.DataSource = cachedAcivities;
@@ -1534,8 +1534,8 @@ namespace Contacts.ViewLayer.Calandar
             }
             else if (intersectedLoadedIntervals.Count() > 1)
             {
-                var start = intersectedLoadedIntervals.Min(x => x.Start);
-                var end = intersectedLoadedIntervals.Max(x => x.End);
+                var start = new[] { intersectedLoadedIntervals.Min(x => x.Start), e.Interval.Start }.Min();
+                var end = new[] { intersectedLoadedIntervals.Max(x => x.End), e.Interval.End }.Max();
 
                 var newInterval = new TimeInterval(start, end);
                 foreach (var interval in intersectedLoadedIntervals)
@@ -1573,7 +1573,7 @@ namespace Contacts.ViewLayer.Calandar
             else
             {
                 loadedAppointments = _viewModel.SchedulerActivities.Where(x => (x.StartDate >= intervalStart && x.StartDate <= intervalEnd || x.EndDate >= intervalStart && x.EndDate <= intervalEnd)
-                   && usersXmlStrings.Any(y => x.SchedulerUserIds.Contains(y))
+                   && usersXmlStrings.Any(y => x.SchedulerUserIds.Contains($"Value=\"{y}\""))
                    && !ignoredToloadingIds.Contains(x.Id)
                    && x.RecurrenceInfo == string.Empty && x.ReminderInfo == string.Empty).ToList(); 
             }
