@@ -46,6 +46,10 @@ namespace Contacts.ViewLayer.Offers.Orders
         {
             var ed = (e.Source as DevExpress.Xpf.Editors.ComboBoxEdit);
             var type = ed.SelectedItem as OrderType;
+            if (type == null)
+            {
+                return;
+            }
             SeriesLookupEdit.ItemsSource = type.Series;
             if (type.Series.Count > 0)
             {
