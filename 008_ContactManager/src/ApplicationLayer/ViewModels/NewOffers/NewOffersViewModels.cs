@@ -47,7 +47,17 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
             CancelCommand = new DelegateCommand(() => DialogResult = false);
         }
 
-        public string Name { get; set; }
+        private string _name;
+
+        public string Name
+        {
+            get { return _name; }
+            set
+            {
+                _name = value;
+                ((DelegateCommand)SaveCommand).RaiseCanExecuteChanged();
+            }
+        }
         public ICommand SaveCommand { get; private set; }
         public ICommand CancelCommand { get; private set; }
 
