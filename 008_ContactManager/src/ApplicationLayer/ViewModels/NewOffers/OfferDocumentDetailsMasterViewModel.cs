@@ -23,7 +23,17 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
         public string ArticleName { get; set; }
         public decimal Quantity { get; set; }
         public decimal Price { get; set; }
-        public decimal DiscountPercent { get; set; }
+        private decimal _discountPercent;
+        public decimal DiscountPercent
+        {
+            get { return _discountPercent; }
+            set
+            {
+                _discountPercent = value;
+                OnPropertyChanged(nameof(DiscountPercent));
+                OnPropertyChanged(nameof(Value));
+            }
+        }
         public decimal Value => Math.Round(Quantity * Price * (100m - DiscountPercent) / 100m, 2);
     }
 
@@ -79,6 +89,7 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
         {
             _document = _offerDocumentService.CreateNew(parameters);
             IsReadOnly = false;
+            OnPropertyChanged(nameof(IsReadOnly));
             Positions.Positions.Clear();
             LoadIncidentalData();
             OnPropertyChanged(nameof(Description));
@@ -88,6 +99,7 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
         {
             _document = _offerDocumentService.GetById(id);
             IsReadOnly = true;
+            OnPropertyChanged(nameof(IsReadOnly));
             ContractorData.ContractorId = _offerDocumentService.GetContractorId(id);
             LoadIncidentalData();
             Positions.Positions.Clear();
