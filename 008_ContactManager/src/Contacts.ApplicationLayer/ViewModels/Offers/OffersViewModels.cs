@@ -107,7 +107,18 @@ namespace Contacts.ApplicationLayer.ViewModels.Offers
             SaveCommand = new DelegateCommand(() => _offerApplicationService.SaveOfferNumberTemplate(Template), () => !string.IsNullOrWhiteSpace(Template));
         }
 
-        public string Template { get; set; }
+        private string _template;
+
+        public string Template
+        {
+            get { return _template; }
+            set
+            {
+                _template = value;
+                (SaveCommand as DelegateCommand)?.RaiseCanExecuteChanged();
+            }
+        }
+
         public ICommand SaveCommand { get; private set; }
     }
 
