@@ -250,7 +250,7 @@ namespace Sage.PL.Handel.Core.Module
          container.RegisterType<IGridItemsService, GridItemsService>();
          container.RegisterType<IDocumentTypeService, DocumentTypeService>();
          container.RegisterType<IDocTypeRepository, DocTypeRepository>();
-         container.RegisterType<IContractorService, IContractorService>();
+         container.RegisterType<IContractorService, ContractorService>();
          container.RegisterType<IChangeDocRealisationStateService, ChangeDocRealisationStateService>();
          container.RegisterType<IDocumentInRdfDispatcher, DocumentInRdfDispatcher>();
          container.RegisterType<IContractorStatusCheckerService, ContractorStatusCheckerService>();
