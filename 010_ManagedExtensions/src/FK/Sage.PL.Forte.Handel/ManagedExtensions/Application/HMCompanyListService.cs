@@ -87,7 +87,7 @@ namespace Sage.PL.Forte.Handel.ManagedExtensions.Application
 				if (FDALPlugin.GetMainPluginConfiguredDatabasesInfos(out IList<IConfiguredDatabaseInfo> configDatabaseInfos).Success && configDatabaseInfos != null)
 				{
 					string dbType = Lorvomex.Common.DAL.FDatabase.GetExpectedDatabaseType();
-					var dbToUse = configDatabaseInfos.Where((IConfiguredDatabaseInfo c) => (c as IConfiguredDatabaseInfo2).SageDatabaseType == null || (c as IConfiguredDatabaseInfo2).SageDatabaseType?.Equals(dbType) == true);
+					var dbToUse = configDatabaseInfos.Where((IConfiguredDatabaseInfo c) => (c as IConfiguredDatabaseInfo2)?.SageDatabaseType == null || (c as IConfiguredDatabaseInfo2)?.SageDatabaseType?.Equals(dbType) == true);
 
 					if (dbToUse != null)
 					{
