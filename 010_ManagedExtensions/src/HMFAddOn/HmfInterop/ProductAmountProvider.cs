@@ -84,7 +84,7 @@ namespace Lorvomex.HMF.ManagedExtensions.HmfInterop
             var srcConversionFactor = GetConversioFactorForUnit(product, product.UnitOfMeasureName);
             var destConversionFactor = GetConversioFactorForUnit(product, destUnit);
 
-            if (!srcConversionFactor.HasValue || !destConversionFactor.HasValue)
+            if (!srcConversionFactor.HasValue || !destConversionFactor.HasValue || srcConversionFactor.Value == 0.0 || destConversionFactor.Value == 0.0)
             {
                 return ConvertToProductAmount(product);
             }
