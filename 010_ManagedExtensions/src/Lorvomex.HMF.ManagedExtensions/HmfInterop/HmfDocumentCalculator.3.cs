@@ -155,7 +155,7 @@ namespace Lorvomex.HMF.ManagedExtensions.HmfInterop
             DateTime? issueDate,
             int PaymentDelay)
         {
-            return DateTime.Now.AddDays(PaymentDelay);
+            return (issueDate ?? saleDate ?? DateTime.Now).AddDays(PaymentDelay);
         }
 
         #region Subtypes
