@@ -34,7 +34,7 @@ namespace Lorvomex.HMF.ManagedExtensions.Modularity
             var priorities = this.GetModulePriorities(modules);
 
             var originalList = new List<ModuleInfo>(base.Sort(modules));
-            originalList.Sort((x, y) =>
+            Comparison<ModuleInfo> compare = (x, y) =>
             {
                 var xName = x.ModuleName;
                 var yName = y.ModuleName;
@@ -54,9 +54,25 @@ namespace Lorvomex.HMF.ManagedExtensions.Modularity
                 }
 
                 return 0;
-            });
+            };
 
-            return originalList;
+            var sortedList = new List<ModuleInfo>();
+            while (originalList.Count > 0)
+            {
+                var next = originalList.First(m => !m.DependsOn.Any(d => originalList.Any(o => o.ModuleName == d)));
+                foreach (var candidate in originalList)
+                {
+                    if (compare(candidate, next) < 0 && !candidate.DependsOn.Any(d => originalList.Any(o => o.ModuleName == d)))
+                    {
+                        next = candidate;
+                    }
+                }
+
+                originalList.Remove(next);
+                sortedList.Add(next);
+            }
+
+            return sortedList;
         }
 
         // loader created in a child application domain
