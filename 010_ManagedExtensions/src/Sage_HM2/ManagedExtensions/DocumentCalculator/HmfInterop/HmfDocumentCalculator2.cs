@@ -148,8 +148,8 @@ namespace Lorvomex.HMF.ManagedExtensions.HmfInterop
         }
 
         // Bez obliczania ceny na podstawie elementów
-        isPriceCalculatedFromElements = product is ProductsSetWithPrice;
-        if (isPriceCalculatedFromElements)
+        isPriceCalculatedFromElements = product is ProductsSetWithPrice || product is ProductSetWithoutPrice;
+        if (product is ProductsSetWithPrice)
         {
           isPriceCalculatedFromElements = ((ProductsSetWithPrice)product).IsPriceCalculatedFromElements;
         }
