@@ -258,6 +258,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details
                 catch
                 {
                     progressIndicator.InProgress = false;
+                    throw;
                 }
                 finally
                 {
@@ -270,6 +271,8 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details
             {
                 progressIndicator.ProgressStatus = String.Format("Przeliczanie podsumowania VAT");
                 ((SaleDocumentDetailsMasterViewModel)MasterViewModel).RecalculateVatHeaderInfo();
+                if (t.IsFaulted)
+                    throw t.Exception;
             }).ContinueWith(RunEventOnTaskErrors, TaskContinuationOptions.OnlyOnFaulted);
 
             StartTask(task);
@@ -326,6 +329,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details
                 catch
                 {
                     progressIndicator.InProgress = false;
+                    throw;
                 }
                 finally
                 {
@@ -338,6 +342,8 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details
                 {
                     progressIndicator.ProgressStatus = String.Format("Przeliczanie podsumowania VAT");
                     ((SaleDocumentDetailsMasterViewModel)MasterViewModel).RecalculateVatHeaderInfo();
+                    if (t.IsFaulted)
+                        throw t.Exception;
                 })
                 .ContinueWith(RunEventOnTaskErrors, TaskContinuationOptions.OnlyOnFaulted);
             StartTask(task);
