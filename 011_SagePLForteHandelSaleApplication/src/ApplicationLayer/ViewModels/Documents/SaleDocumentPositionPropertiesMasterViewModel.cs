@@ -493,7 +493,9 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels.Documents
 
             if (IsReadOnly == false)
             {
-                IList<WarehouseDeliveryDTO> allDeliveries = InventorySettlementsService.LoadProductDeliveriesFromInventory(ProductId.Value, InventoryId);
+                IList<WarehouseDeliveryDTO> allDeliveries = ProductId.HasValue
+                    ? InventorySettlementsService.LoadProductDeliveriesFromInventory(ProductId.Value, InventoryId)
+                    : new List<WarehouseDeliveryDTO>();
 
                 IOrderedEnumerable<WarehouseDeliveryDTO> sortedDeliveries;
 
