@@ -1812,7 +1812,10 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.ForeignOrders
 
                         this.ReservationManager.UpdateContractor(this, this.ContractorData.ContractorId);
 
-                        return;
+                        if (!recalculateAll)
+                        {
+                            return;
+                        }
                     }
                     else
                     {
