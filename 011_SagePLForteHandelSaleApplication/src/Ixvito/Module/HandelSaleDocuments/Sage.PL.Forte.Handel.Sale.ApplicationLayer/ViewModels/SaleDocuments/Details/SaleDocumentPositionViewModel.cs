@@ -92,6 +92,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details
                 ProductCode = ProductCode,    
                 ProductDescription = ProductDescription,
                 PKWiU = PKWiU,
+                PCN = PCN,
                 UnitOfMeasurement = UnitOfMeasurement,
                 EvidenceUnitOfMeasurement = EvidenceUnitOfMeasurement,
                 Quantity = Quantity,
