@@ -491,7 +491,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.PositionsGrid
                 {
                     this.price = value;
 
-                    if (this.startPrice != decimal.Zero)
+                    if (this.startPrice != decimal.Zero && this.priceListPrice != decimal.Zero)
                     {
                         this.discountPercent = ((this.priceListPrice - this.price) * 100) / this.priceListPrice;
                     }
