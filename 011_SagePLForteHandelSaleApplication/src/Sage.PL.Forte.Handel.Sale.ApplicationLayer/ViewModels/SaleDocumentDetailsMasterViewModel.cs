@@ -1075,7 +1075,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
           IsIssued = true;
       }
       IsBeingIssued = false;
-      if (DocumentType.Flag == 3)
+      if (flag1 && DocumentType.Flag == 3 && DocumentId.HasValue)
       {
         int documentId = DocumentId.Value;
         hmfNavigator.OpenDocumentFiscalization(documentId);
@@ -1706,7 +1706,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
     {
       if (FromFiscalReceipt || IsRecalculatingHeader)
         return;
-      SellingPriceType oldSellingPriceType = this.sellingPriceTypesRepository.GetById(oldSellingPriceTypeId);
+      SellingPriceType oldSellingPriceType = this.sellingPriceTypesRepository.GetById(oldSellingPriceTypeId) ?? SellingPriceTypesSourceExtended.FirstOrDefault(t => t.Id == oldSellingPriceTypeId);
       SellingPriceType newSellingPriceType = this.sellingPriceTypesRepository.GetById(newSellingPriceTypeId);
       bool recalculateAll = false;
       try
