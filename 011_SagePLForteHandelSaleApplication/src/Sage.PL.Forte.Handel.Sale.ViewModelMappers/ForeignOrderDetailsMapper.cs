@@ -26,7 +26,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModelMappers
         public IHmfOrderGenerator MapViewModelToDTO(IHmfOrderGenerator order)
         {
             //identyfikator dokumentu
-            if (viewModel.Id != default(int))
+            if ((viewModel.Id ?? 0) != default(int))
             {
                 order.SetField("id", viewModel.Id ?? 0);
             }
@@ -170,7 +170,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModelMappers
             {
                 order.BeginSection("Pozycja dokumentu");
                 //identyfikator pozycji
-                if (position.Id != default(int))
+                if ((position.Id ?? 0) != default(int))
                 {
                     order.SetField("id", position.Id.ToString());
                 }
