@@ -225,6 +225,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.ForeignOrders
                 catch
                 {
                     progressIndicator.InProgress = false;
+                    throw;
                 }
                 finally
                 {
@@ -235,6 +236,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.ForeignOrders
             });
             var continuation = task.ContinueWith(t =>
             {
+                t.Wait();
                 progressIndicator.ProgressStatus = String.Format("Przeliczanie podsumowania VAT");
                 ((ForeignOrderDetailsMasterViewModel)this.MasterViewModel).RecalculateVatHeaderInfo();
             });
@@ -296,6 +298,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.ForeignOrders
                 catch
                 {
                     progressIndicator.InProgress = false;
+                    throw;
                 }
                 finally
                 {
@@ -306,6 +309,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.ForeignOrders
             });
             var continuation = task.ContinueWith(t =>
             {
+                t.Wait();
                 progressIndicator.ProgressStatus = String.Format("Przeliczanie podsumowania VAT");
                 ((ForeignOrderDetailsMasterViewModel)this.MasterViewModel).RecalculateVatHeaderInfo();
             });
