@@ -167,14 +167,14 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.Common
         {
             List<ValidationErrorInfo> ret = new List<ValidationErrorInfo>();
             
-            if (SplitPayment && !IsSplitPayment && (ContractorData.CurrentContractorInfo.NaturalPerson ?? 0) == 2)
+            if (SplitPayment && !IsSplitPayment && (ContractorData.CurrentContractorInfo?.NaturalPerson ?? 0) == 2)
                 ret.Add(new ValidationErrorInfo()
                 {
                     Message = AppResourcesProvider.Language["Mpp_ShouldNotBeChecked"],
                     PropertyName = nameof(SplitPayment),
                     Severity = ErrorSeverity.Error
                 });
-            else if (!splitPayment && IsSplitPayment && (ContractorData.CurrentContractorInfo.NaturalPerson ?? 0) != 2)
+            else if (!splitPayment && IsSplitPayment && (ContractorData.CurrentContractorInfo?.NaturalPerson ?? 0) != 2)
             {
                 ret.Add(new ValidationErrorInfo()
                 {
@@ -891,7 +891,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.Common
             {
                 foreach (var selectedDocumentPosition in selectedDocumentPositions)
                 {
-                    if (selectedDocumentPosition.VatRateId.Value != 10013)
+                    if (selectedDocumentPosition.VatRateId != 10013)
                         selectedDocumentPosition.VatRegister = DocumentType.RegisterId;
                 }
             }
