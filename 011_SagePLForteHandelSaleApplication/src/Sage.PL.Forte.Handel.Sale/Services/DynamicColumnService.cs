@@ -59,7 +59,7 @@ namespace Sage.PL.Forte.Handel.Sale.Services
                 DynamicColumnDef columnDef;
                 columnDefinitions.TryGetValue(pair.Key, out columnDef);
 
-                if (pair.Value.ToString() != string.Empty)
+                if (pair.Value != null && pair.Value.ToString() != string.Empty)
                 {
                     if (columnDef.FieldType == typeof(string))
                     {
