@@ -39,7 +39,12 @@ namespace Sage.PL.SaleDocuments.Module
         public void ShowViewAsync(SaleDocumentPositionPropertiesDto positionProperties)
         {
             appNavigator.ShowViewAsync<SaleDocumentPositionPropertiesDialog>(
-                                             () => container.Resolve<SaleDocumentPositionPropertiesDialog>(),
+                                             () =>
+                                             {
+                                                 var dialog = container.Resolve<SaleDocumentPositionPropertiesDialog>();
+                                                 dialog.SetDialogDataFromDTO(positionProperties, false, false);
+                                                 return dialog;
+                                             },
                                              new OpenViewParams { Size = new Size(800, 550) });
         }
 
