@@ -264,7 +264,7 @@ namespace Sage.PL.DocumentsSystem
                 if (ExternalStateIdOwn != value)
                 {
                     ExternalStateIdOwn = value;
-                    PopulatePropertiesByExtState(value.GuidId);
+                    PopulatePropertiesByExtState(value != null ? value.GuidId : Guid.Empty);
                 }
             }
         }

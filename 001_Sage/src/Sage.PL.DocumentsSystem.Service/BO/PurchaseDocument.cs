@@ -311,7 +311,7 @@ namespace Sage.PL.DocumentsSystem
 				if (this.ExternalStateIdOwn != value)
 				{
 					this.ExternalStateIdOwn = value;
-					this.PopulatePropertiesByExtState(value.GuidId);
+					this.PopulatePropertiesByExtState(value != null ? value.GuidId : Guid.Empty);
 				}
 			}
 		} // ExternalStateId
