@@ -181,6 +181,13 @@ namespace Sage.PL.DocumentsSystem
             }
             set
             {
+                if (!CIdentifier.IsNullOrEmpty(value) && (value.Kind & EIdentifierKind.GuidId) != EIdentifierKind.GuidId)
+                {
+                    Guid guid;
+                    CResult.Verify(Lorvomex.Common.StructTree.Struct.FElements.GetElementGuidFromId(value.IntId, out guid));
+                    value.GuidId = guid;
+                }
+
                 IIdentifier internalState = null;
                 if (value.GuidId == DocumentsSystem.DocumentsHierarchy.Dictionaries.Statuses.Elements.AccountAssigned.Guid)
                 {

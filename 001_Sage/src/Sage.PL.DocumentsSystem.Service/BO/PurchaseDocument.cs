@@ -232,6 +232,12 @@ namespace Sage.PL.DocumentsSystem
 			}
 			set
 			{
+				if (!CIdentifier.IsNullOrEmpty(value) && ((value.Kind & CIdentifier.TKind.Guid) != CIdentifier.TKind.Guid))
+				{
+					Guid guidId;
+					CResult.Verify(FElements.GetElementGuidFromId(value.IntId, out guidId));
+					value.GuidId = guidId;
+				}
 				IIdentifier localInternalStateIdOwn = null;
 				if (value.GuidId == Guid.Empty)
 					this.IsInHMF = false;
