@@ -102,7 +102,7 @@ namespace Lorvomex.HMF.ManagedExtensions.Application
                     {
                          var dbType = string.IsNullOrEmpty(FDatabase.GetExpectedDatabaseType()) ? "Sage50c" : FDatabase.GetExpectedDatabaseType();
                          var o = from c in configuredDatabasesInfos
-                                 where !((c as IConfiguredDatabaseInfo2).SageDatabaseType?.Equals(dbType) == false)
+                                 where !((c as IConfiguredDatabaseInfo2)?.SageDatabaseType?.Equals(dbType) == false)
                                  select c;
 
 
