@@ -86,6 +86,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.ForeignOrders
                 ProductId = ProductId,
                 ProductCode = ProductCode,
                 ProductDescription = ProductDescription,
+                PCN = PCN,
                 UnitOfMeasurement = UnitOfMeasurement,
                 EvidenceUnitOfMeasurement = EvidenceUnitOfMeasurement,
                 Quantity = Quantity,
