@@ -1949,7 +1949,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.ForeignOrders
                 return;
             }
 
-            SellingPriceType oldSellingPrice = this.sellingPriceTypesRepository.GetById(oldSellingPriceTypeId);
+            SellingPriceType oldSellingPrice = this.sellingPriceTypesRepository.GetById(oldSellingPriceTypeId) ?? SellingPriceTypesSourceExtended.FirstOrDefault(t => t.Id == oldSellingPriceTypeId);
             SellingPriceType newSellingPrice = this.sellingPriceTypesRepository.GetById(newSellingPriceTypeId);
 
             bool recalculateAll = false;
