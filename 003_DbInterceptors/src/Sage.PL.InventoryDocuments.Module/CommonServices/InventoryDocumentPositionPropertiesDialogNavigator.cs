@@ -40,7 +40,12 @@ namespace Sage.PL.InventoryDocuments.Module
         {
             if (positionProperties.DocumentType == HandelBusinessLayer.Enums.DocumentTypeEnum.RIP_Inventory)
             {
-                appNavigator.ShowViewAsync<InventoryDocumentPositionPropertiesReceiveDialog>(() => container.Resolve<InventoryDocumentPositionPropertiesReceiveDialog>(), new OpenViewParams { Size = new Size(800, 550) });
+                appNavigator.ShowViewAsync<InventoryDocumentPositionPropertiesReceiveDialog>(() =>
+                {
+                    var dialog = container.Resolve<InventoryDocumentPositionPropertiesReceiveDialog>();
+                    dialog.SetDialogDataFromDTO(positionProperties, false, false);
+                    return dialog;
+                }, new OpenViewParams { Size = new Size(800, 550) });
             }
         }
 
