@@ -171,6 +171,17 @@ namespace HM.Tests
             Assert.Equal(new[] { "szt", "szt" }, both.Select(a => a.UnitOfMeasure));
         }
 
+        /// <summary>A configured database that the main plug-in keeps without its database type.</summary>
+        private class UntypedDatabaseInfo : IConfiguredDatabaseInfo
+        {
+            public string FirmName => "FIRMA BEZ TYPU";
+            public string ServerName => "SRV-UNTYPED";
+            public string DatabaseName => "HM_U";
+            public string ServerAndDatabaseName => "SRV-UNTYPED.HM_U";
+            public Version SystemVersion => null;
+            public string SelectedModules => null;
+        }
+
         [Fact]
         public void CompanyListsReadTheConfiguredDatabasesOfTheirType()
         {
@@ -188,6 +199,11 @@ namespace HM.Tests
 
             var hm = new HMCompanyListService().GetCompanyInfoCollection().Where(c => c.ServerName == "SRV-LIST").ToList();
             Assert.Equal(CompanyStatus.CanLogOn, hm.Single().Status);
+
+            // A database kept without its type is of any type: both lists keep it, and the others beside it.
+            FDALPlugin.AddConfiguredDatabaseToMainPlugin(new UntypedDatabaseInfo(), logOn);
+            Assert.Contains(new Sage50cCompanyInfoService(new UnityContainer()).GetCompanyInfoCollection(true), c => c.CompanyName == "FIRMA BEZ TYPU");
+            Assert.Equal(new[] { "FIRMA A", "FIRMA BEZ TYPU" }, new HMCompanyListService().GetCompanyInfoCollection().Where(c => c.ServerName == "SRV-LIST" || c.ServerName == "SRV-UNTYPED").Select(c => c.CompanyName));
         }
 
         [Fact]
