@@ -601,10 +601,11 @@ namespace HM.Tests
         {
             var host = new Host();
             var header = new Header(new Editor(), host) { Service = ContainerAs012Registers(host, new NoFields()).Resolve<IForeignOrdersService>() };
-            header.PositionsViewModel.Positions.Add(new ForeignOrderPositionViewModel(new ForeignOrderDTO(), new SalePositionDTO { OrdinalNumber = 1, ProductCode = "T1", Quantity = 1m }));
+            header.PositionsViewModel.Positions.Add(new ForeignOrderPositionViewModel(new ForeignOrderDTO(), new SalePositionDTO { OrdinalNumber = 1, ProductCode = "T1", Quantity = 1m, PCN = "8471 30" }));
             ((DocumentContractorAndDeliveryDataViewModel<IForeignOrderDTO>)header.ContractorData).CurrentContractorInfo = new Sage.PL.Handel.Interfaces.DTO.DocumentContractorInfoDTO { Id = 3, Shortcut = "KH1" };
 
             Assert.True(header.IssueDocument());
+            Assert.Equal("8471 30", header.CollectData().Positions.Single().PCN);
 
             Assert.Equal("KH1", host.Generator.Document.All("DaneKh").Single()["khkod"]);
             Assert.Equal("Confirm 40 _45_40_", host.Calls.Last());
@@ -736,7 +737,7 @@ namespace HM.Tests
             grid.Initialize(editor);
             var dto = new SaleDocumentDTO();
             foreach (var (product, row) in new[] { (1, 1), (1, 2), (2, 3) })
-                grid.Positions.Add(new Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details.SaleDocumentPositionViewModel(dto, new SalePositionDTO { ProductId = product, OrdinalNumber = row, Guid = Guid.NewGuid() }));
+                grid.Positions.Add(new Sage.PL.Forte.Handel.Sale.ViewModels.SaleDocuments.Details.SaleDocumentPositionViewModel(dto, new SalePositionDTO { ProductId = product, OrdinalNumber = row, Guid = Guid.NewGuid(), PCN = $"8471 {row}" }));
             var guids = grid.Positions.Select(p => p.Guid).ToList();
             Reservations.AddRange(guids.Select(g => new ProductReservation { PositionGuid = g, Quantity = 1m, IsTemporary = true }));
             grid.SelectedPositions.Add(grid.Positions[1]);
@@ -747,6 +748,10 @@ namespace HM.Tests
             Assert.Equal(new[] { (guids[0], 1) }, grid.Positions.Select(p => (p.Guid, p.OrdinalNumber)));
             Assert.Equal(new[] { guids[0] }, Reservations.Where(r => guids.Contains(r.PositionGuid)).Select(r => r.PositionGuid));
             Assert.Equal(1, grid.VatHeaderRecalculations);
+            // The kept row goes into the saved document with its PCN code.
+            var saved = new SaleDocumentDTO();
+            grid.CollectData(saved);
+            Assert.Equal(new[] { "8471 1" }, saved.Positions.Select(p => p.PCN));
         }
 
         [Fact]
