@@ -371,6 +371,21 @@ namespace HM.Tests
             Assert.Equal(H.Dictionaries.Statuses.Elements.Rejected.Guid, purchase.InternalStateId.GuidId);
             purchase.IsRejected = false;
             Assert.Equal(H.Dictionaries.Statuses.Elements.Registered.Guid, purchase.InternalStateId.GuidId);
+
+            // a state given by its integer id is that state, and null clears a state
+            FElements.AddElement(new CElement(new CIdentifier(4101, H.Dictionaries.Statuses.Elements.Accepted.Guid)));
+            FElements.AddElement(new CElement(new CIdentifier(4102, H.Dictionaries.Statuses.Elements.HM.Guid)));
+            var order = new ForeignOrder { InternalStateId = new CIdentifier(4101) };
+            Assert.True(order.IsAccepted);
+            purchase.InternalStateId = new CIdentifier(4102);
+            purchase.InternalStateId = new CIdentifier(H.Dictionaries.Statuses.Elements.Registered.Guid);
+            Assert.Equal(H.Dictionaries.Statuses.Elements.HM.Guid, purchase.InternalStateId.GuidId);
+            sale.CancelingStateId = null;
+            sale.ExternalStateId = null;
+            own.ExternalStateId = null;
+            purchase.ExternalStateId = null;
+            Assert.False(sale.IsCanceled);
+            Assert.True(new[] { sale.ExternalStateId, own.ExternalStateId, purchase.ExternalStateId }.All(CIdentifier.IsNullOrEmpty));
         }
 
         [Fact]
@@ -412,6 +427,9 @@ namespace HM.Tests
             Assert.True(sale.IsCompleted);
             Assert.Equal("Faktura VAT", sale.Kind.Title);
             Assert.Equal("jkowalski", sale.SentByName);
+            var completed = new SaleDocument(stored);
+            Assert.True(completed.Complete(true).Success);
+            Assert.True(completed.IsCompleted);
 
             var ownStored = new Document { Id = new CIdentifier(Guid.NewGuid()), TypeId = new CIdentifier(H.Types.Own.OwnOrders.Guid) };
             ownStored.SetClassifiableDocumentAttributeValue(H.Dimensions.SentBy.Guid, H.Classifications.OwnOrders.Guid, sentBy.GuidId);
