@@ -374,6 +374,13 @@ namespace HM.Tests
             var order = catalog.CompleteListWithDependencies(catalog.Modules).Select(m => m.ModuleName);
 
             Assert.Equal(new[] { "CMDependenciesModule", "EarlyModule", "MiddleModule", "LateModule" }, order);
+
+            // A module starts after the module that it depends on, whatever their priorities.
+            var chained = new Catalog();
+            foreach (var type in new[] { typeof(LateModule), typeof(MiddleModule), typeof(EarlyModule) })
+                chained.AddModule(new ModuleInfo(type.Name, type.AssemblyQualifiedName) { Ref = location });
+            chained.Modules.Single(m => m.ModuleName == "EarlyModule").DependsOn.Add("LateModule");
+            Assert.Equal(new[] { "MiddleModule", "LateModule", "EarlyModule" }, chained.CompleteListWithDependencies(chained.Modules).Select(m => m.ModuleName));
         }
 
         #endregion
