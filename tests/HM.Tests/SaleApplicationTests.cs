@@ -240,6 +240,7 @@ namespace HM.Tests
             Assert.Equal(500, ((string)values.Single().Value).Length);
             Assert.Equal(text.Id.GuidId, values.Single().Key.GuidId);
             Assert.Empty(service.GetDynamicColumnsDefinitions(Guid.NewGuid().ToString()));
+            Assert.Null(service.GetClasificationDimensionsValues(new Dictionary<string, object> { ["CDim_Uwagi#dod"] = null }, columns).Single().Value);
         }
     
 
@@ -768,6 +769,12 @@ namespace HM.Tests
             var request = calculator.Rows.Single();
             Assert.Equal(new object[] { 7, 3m, 1 }, new object[] { request.ProductId, request.Quantity, recalculated });
             Assert.Equal(new object[] { "SRUBA", 10m, 9m, 27m, 33.21m, 6.21m }, new object[] { row.ProductCode, row.PriceListPrice, row.Price, row.ValueNet, row.ValueGross, row.ValueVat });
+
+            // A price typed on a row with a start price but no list price is recalculated too.
+            row.StartPrice = 5m;
+            row.PriceListPrice = 0m;
+            row.Price = 8m;
+            Assert.Equal(2, calculator.Rows.Count);
         }
 
         [Fact]
