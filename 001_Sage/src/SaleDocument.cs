@@ -181,6 +181,13 @@ namespace Sage.PL.DocumentsSystem
             }
             set
             {
+                if (!CIdentifier.IsNullOrEmpty(value) && (value.Kind & EIdentifierKind.GuidId) != EIdentifierKind.GuidId)
+                {
+                    Guid guid;
+                    CResult.Verify(Lorvomex.Common.StructTree.Struct.FElements.GetElementGuidFromId(value.IntId, out guid));
+                    value.GuidId = guid;
+                }
+
                 IIdentifier internalState = null;
                 if (value.GuidId == DocumentsSystem.DocumentsHierarchy.Dictionaries.Statuses.Elements.AccountAssigned.Guid)
                 {
@@ -264,7 +271,7 @@ namespace Sage.PL.DocumentsSystem
                 if (ExternalStateIdOwn != value)
                 {
                     ExternalStateIdOwn = value;
-                    PopulatePropertiesByExtState(value.GuidId);
+                    PopulatePropertiesByExtState(value != null ? value.GuidId : Guid.Empty);
                 }
             }
         }
@@ -863,6 +870,8 @@ namespace Sage.PL.DocumentsSystem
             {
                 result.CheckAndVerify(base.Complete(recursive));
 
+                result.CheckAndVerify(this.CompleteKind());
+
                 result.CheckAndVerify(this.CompleteSignedBy());
                 result.CheckAndVerify(this.CompleteSentBy());
 
@@ -907,7 +916,7 @@ namespace Sage.PL.DocumentsSystem
 
                 this.cancelingState.Id = value;
 
-                IsCanceled = value.GuidId == DocumentsSystem.DocumentsHierarchy.Dictionaries.Statuses.Elements.Canceled.Guid;
+                IsCanceled = value != null && value.GuidId == DocumentsSystem.DocumentsHierarchy.Dictionaries.Statuses.Elements.Canceled.Guid;
             }
         }
         #endregion

@@ -1812,7 +1812,10 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.ForeignOrders
 
                         this.ReservationManager.UpdateContractor(this, this.ContractorData.ContractorId);
 
-                        return;
+                        if (!recalculateAll)
+                        {
+                            return;
+                        }
                     }
                     else
                     {
@@ -1946,7 +1949,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.ForeignOrders
                 return;
             }
 
-            SellingPriceType oldSellingPrice = this.sellingPriceTypesRepository.GetById(oldSellingPriceTypeId);
+            SellingPriceType oldSellingPrice = this.sellingPriceTypesRepository.GetById(oldSellingPriceTypeId) ?? SellingPriceTypesSourceExtended.FirstOrDefault(t => t.Id == oldSellingPriceTypeId);
             SellingPriceType newSellingPrice = this.sellingPriceTypesRepository.GetById(newSellingPriceTypeId);
 
             bool recalculateAll = false;
