@@ -342,9 +342,9 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
             if (string.IsNullOrEmpty(DocumentNumber))
               base.ShowMessageService.ShowMessage("Dokument został usunięty przez innego użytkownika. Okno zostanie zamknięte.", (object)null);
             else
-              base.ShowMessageService.ShowMessage(string.Format("Dokument {0} został usunięty przez innego użytkownika. Okno zostanie zamknięte.", (object)DocumentNumber), (object)null);
+              base.ShowMessageService.ShowMessage(string.Format("Dokument {0} został usunięty przez innego użytkownika. Okno zostanie zamknięte.", DocumentNumber), (object)null);
           }
-          DialogResult = new bool?(false);
+          DialogResult = false;
           return;
         }
         if ((int)obj.Operation != -1)
@@ -852,7 +852,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
 
     public override void SetAmountToPay(decimal gross)
     {
-      amountToPay = new decimal?(gross - documentPaymentsSum);
+      amountToPay = gross - documentPaymentsSum;
       OnPropertyChanged("AmountToPay");
       OnPropertyChanged("IsContractorChangeNotAllowed");
       OnPropertyChanged("DocumentAllowEditPositions");
@@ -964,7 +964,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
         return;
       if (Id.HasValue)
       {
-        DialogResult = new bool?(true);
+        DialogResult = true;
         hmfNavigator.OpenOldSalesDocument(Id.Value);
       }
     }
@@ -1025,7 +1025,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
     {
       if (!saleDocumentsService.Save(dto))
         return false;
-      Id = new int?(dto.Id);
+      Id = dto.Id;
       ReleaseAppLocks();
       return true;
     }
@@ -1049,11 +1049,11 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
         dto.Id = id ?? 0;
         if (!saleDocumentsService.Save(dto))
           return false;
-        Id = new int?(dto.Id);
+        Id = dto.Id;
         ReleaseAppLocks();
         return true;
       }
-      Id = new int?(dto.Id);
+      Id = dto.Id;
       ReleaseAppLocks();
       return true;
     }
@@ -1061,26 +1061,24 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
     protected override bool Issue(ISaleDocumentDTO dto)
     {
       IsBeingIssued = true;
-      bool flag1 = base.Issue(dto);
+      bool issued = base.Issue(dto);
       if (dto.AppLocks != null)
       {
         ReleaseAppLocks();
         dto.AppLocks = null;
       }
-      if (flag1)
+      if (issued)
       {
-        bool flag2 = saleDocumentsService.Issue(dto);
-        flag1 = flag2;
-        if (flag2)
+        issued = saleDocumentsService.Issue(dto);
+        if (issued)
           IsIssued = true;
       }
       IsBeingIssued = false;
-      if (flag1 && DocumentType.Flag == 3 && DocumentId.HasValue)
+      if (issued && DocumentType.Flag == 3 && DocumentId.HasValue)
       {
-        int documentId = DocumentId.Value;
-        hmfNavigator.OpenDocumentFiscalization(documentId);
+        hmfNavigator.OpenDocumentFiscalization(DocumentId.Value);
       }
-      return flag1;
+      return issued;
     }
 
     private void Position_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -1107,7 +1105,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
           if (document.PaymentMethodId.HasValue)
             setPaymentFormById(document.PaymentMethodId);
           if (document.PriceKind.ToString() != null)
-            IsGross = new bool?(document.PriceKind == 1);
+            IsGross = document.PriceKind == 1;
           if (document.DepartmentId.HasValue && document.DepartmentId != DepartmentId)
             DepartmentId = document.DepartmentId.Value;
           if (DocumentType.AccountingSchemaId != 0)
@@ -1143,11 +1141,11 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
       IsLoadedFromBuffer = false;
       DocumentStatus = (short) 0;
       DocumentStatusDescription = SaleDocumentStateEnum.New.GetDescription();
-      IssueDate = new DateTime?(DateTime.Now.Date);
-      SaleDate = new DateTime?(DateTime.Now.Date);
-      Deadline = new DateTime?(DateTime.Now.Date);
-      KindId = new int?(3300);
-      CatalogId = new int?(2300);
+      IssueDate = DateTime.Now.Date;
+      SaleDate = DateTime.Now.Date;
+      Deadline = DateTime.Now.Date;
+      KindId = 3300;
+      CatalogId = 2300;
       TagField = "0";
       IsDirty = false;
       IsLoadingData = false;
@@ -1563,7 +1561,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
     {
       if (FromFiscalReceipt || IsRecalculatingHeader)
         return;
-      PositionsViewModel.FireRecalculatePositionsTask(this, (Func<SaleDocumentPositionViewModel, bool>) null, false, false);
+      PositionsViewModel.FireRecalculatePositionsTask(this, null, false, false);
     }
 
     private void CheckMppOnContractorChanged(Sage.PL.Handel.Interfaces.ViewModels.Documents.ContractorChangedEventArgs eventArgs)
@@ -1580,15 +1578,15 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
       try
       {
         this.IsRecalculatingHeader = true;
-        bool? isGross = new bool?();
+        bool? isGross = null;
         if (eventArgs.NewContractorInfo.PriceKind != Sage.PL.HandelBusinessLayer.Enums.PriceKind.None)
         {
-          isGross = new bool?(eventArgs.NewContractorInfo.PriceKind == Sage.PL.HandelBusinessLayer.Enums.PriceKind.Gross);
+          isGross = eventArgs.NewContractorInfo.PriceKind == Sage.PL.HandelBusinessLayer.Enums.PriceKind.Gross;
         }
         else if (eventArgs.NewContractorInfo.PriceTypeId.HasValue && eventArgs.NewContractorInfo.PriceTypeId != 0)
         {
           SellingPriceType sellingPriceType = this.sellingPriceTypesRepository.GetById(eventArgs.NewContractorInfo.PriceTypeId.Value);
-          isGross = new bool?(sellingPriceType.IsGross);
+          isGross = sellingPriceType.IsGross;
         }
         if (this.PositionsViewModel.Positions.Any())
         {
@@ -1600,9 +1598,9 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
               position.ClearCustomDiscount();
             if (eventArgs.NewContractorInfo.PriceTypeId.HasValue && eventArgs.NewContractorInfo.PriceTypeId != 0)
             {
-              this.SellingPriceTypeId = new int?(eventArgs.NewContractorInfo.PriceTypeId.Value);
+              this.SellingPriceTypeId = eventArgs.NewContractorInfo.PriceTypeId.Value;
               foreach (var position in this.PositionsViewModel.Positions)
-                position.PositionSellingPriceTypeId = new int?(eventArgs.NewContractorInfo.PriceTypeId.Value);
+                position.PositionSellingPriceTypeId = eventArgs.NewContractorInfo.PriceTypeId.Value;
             }
             if (isGross.HasValue)
               this.IsGross = isGross;
@@ -1612,7 +1610,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
         else
         {
           if (eventArgs.NewContractorInfo.PriceTypeId.HasValue && eventArgs.NewContractorInfo.PriceTypeId != 0)
-            this.SellingPriceTypeId = new int?(eventArgs.NewContractorInfo.PriceTypeId.Value);
+            this.SellingPriceTypeId = eventArgs.NewContractorInfo.PriceTypeId.Value;
           if (isGross.HasValue)
             this.IsGross = isGross;
         }
@@ -1665,15 +1663,15 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
         this.IsRecalculatingHeader = true;
         if (this.PositionsViewModel.Positions.Any() && !this.workParametersRepository.ContractorPrices())
         {
-          bool? isGross = new bool?();
+          bool? isGross = null;
           if (eventArgs.NewReceiverInfo.PriceKind != Sage.PL.HandelBusinessLayer.Enums.PriceKind.None)
           {
-            isGross = new bool?(eventArgs.NewReceiverInfo.PriceKind == Sage.PL.HandelBusinessLayer.Enums.PriceKind.Gross);
+            isGross = eventArgs.NewReceiverInfo.PriceKind == Sage.PL.HandelBusinessLayer.Enums.PriceKind.Gross;
           }
           else if (eventArgs.NewReceiverInfo.PriceTypeId.HasValue && eventArgs.NewReceiverInfo.PriceTypeId != 0)
           {
             SellingPriceType sellingPriceType = this.sellingPriceTypesRepository.GetById(eventArgs.NewReceiverInfo.PriceTypeId.Value);
-            isGross = new bool?(sellingPriceType.IsGross);
+            isGross = sellingPriceType.IsGross;
           }
           if (this.ShowMessageService.ShowQuestion("Czy chcesz przeliczyć ceny i rabaty dla wszystkich pozycji towarowych na podstawie warunków sprzedaży nowego kontrahenta?") == MessageResult.Yes)
           {
@@ -1684,9 +1682,9 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
             {
               if (eventArgs.NewReceiverInfo.PriceTypeId.HasValue && eventArgs.NewReceiverInfo.PriceTypeId != 0)
               {
-                this.SellingPriceTypeId = new int?(eventArgs.NewReceiverInfo.PriceTypeId.Value);
+                this.SellingPriceTypeId = eventArgs.NewReceiverInfo.PriceTypeId.Value;
                 foreach (SaleDocumentPositionViewModel position in this.PositionsViewModel.Positions)
-                  position.PositionSellingPriceTypeId = new int?(eventArgs.NewReceiverInfo.PriceTypeId.Value);
+                  position.PositionSellingPriceTypeId = eventArgs.NewReceiverInfo.PriceTypeId.Value;
               }
               if (isGross.HasValue)
                 this.IsGross = isGross;
@@ -1719,7 +1717,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
             int? positionPriceTypeId = position.PositionSellingPriceTypeId;
             if (positionPriceTypeId.HasValue && positionPriceTypeId != 0 && positionPriceTypeId != oldSellingPriceTypeId)
               continue;
-            position.PositionSellingPriceTypeId = new int?(newSellingPriceTypeId);
+            position.PositionSellingPriceTypeId = newSellingPriceTypeId;
           }
         }
         else
@@ -1730,7 +1728,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
         bool? isGross = this.IsGross;
         if (isGross != newSellingPriceType.IsGross)
         {
-          this.IsGross = new bool?(newSellingPriceType.IsGross);
+          this.IsGross = newSellingPriceType.IsGross;
           recalculateAll = true;
         }
       }
@@ -1745,14 +1743,14 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
     {
       if (FromFiscalReceipt || IsRecalculatingHeader)
         return;
-      this.PositionsViewModel.FireRecalculatePositionsTask(this, (Func<SaleDocumentPositionViewModel, bool>) null, true, false);
+      this.PositionsViewModel.FireRecalculatePositionsTask(this, null, true, false);
     }
 
     private void RecalcualteOnCurrencyRateChanged(decimal? oldCurrencyRate, decimal? newCurrencyRate)
     {
       if (FromFiscalReceipt || IsRecalculatingHeader)
         return;
-      this.PositionsViewModel.FireRecalculatePositionsTask(this, (Func<SaleDocumentPositionViewModel, bool>) null, false, false);
+      this.PositionsViewModel.FireRecalculatePositionsTask(this, null, false, false);
     }
 
     private void RecalculateOnCurrencyChanged(string oldCurrency, string newCurrency)
@@ -1765,7 +1763,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
         if (!string.IsNullOrWhiteSpace(this.currency))
         {
           DateTime issueDateOrToday = this.IssueDate ?? DateTime.Now;
-          this.CurrencyRate = new decimal?((decimal) this.currencyManager.GetCurrencyRateWithoutFactorForDate(this.currency, true, new DateTime?(issueDateOrToday), false, true));
+          this.CurrencyRate = (decimal) this.currencyManager.GetCurrencyRateWithoutFactorForDate(this.currency, true, issueDateOrToday, false, true);
         }
       }
       finally
@@ -1773,7 +1771,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
         this.IsRecalculatingHeader = false;
       }
       if (!this.FromFiscalReceipt)
-        this.PositionsViewModel.FireRecalculatePositionsTask(this, (Func<SaleDocumentPositionViewModel, bool>) null, false, false);
+        this.PositionsViewModel.FireRecalculatePositionsTask(this, null, false, false);
     }
 
     public bool IsIndividualSelingPriceForProductActive(int ProductId)
