@@ -265,93 +265,93 @@ namespace Sage.PL.Handel.Core.Module
       container.RegisterType<IDocumentPositionReplacementService, DocumentPositionReplacementService>();
       container.RegisterType<IRegisterMethodService, RegisterMethodService>();
       container.RegisterType<ICustomizationTypesProvider, HandelMetadataTypesProvider>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      IMainDataOperationsService resolve1 = this.container.Resolve<IMainDataOperationsService>();
-      IMainUIMetadataService resolve2 = this.container.Resolve<IMainUIMetadataService>();
-      resolve1.RegisterDataOperationsService<ProductsDataOperationsService>(ProductsDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<ProductsDropOperationsService>(ProductsDropOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<ProductsUIDataOperationsService>(ProductsUIDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<ProductEventsDataOperationsService>(ProductEventsDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<SetElementsDataOperationService>(SetElementsDataOperationService.DataXPaths);
-      resolve1.RegisterDataOperationsService<UoMEventsDataOperationsService>(UoMEventsDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<ProductPackagesEventsDataOperationsService>(ProductPackagesEventsDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<BarCodesEventsDataOperationsService>(BarCodesEventsDataOperationsService.DataXPaths);
+      IMainDataOperationsService dataOperationsService = this.container.Resolve<IMainDataOperationsService>();
+      IMainUIMetadataService uiMetadataService = this.container.Resolve<IMainUIMetadataService>();
+      dataOperationsService.RegisterDataOperationsService<ProductsDataOperationsService>(ProductsDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<ProductsDropOperationsService>(ProductsDropOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<ProductsUIDataOperationsService>(ProductsUIDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<ProductEventsDataOperationsService>(ProductEventsDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<SetElementsDataOperationService>(SetElementsDataOperationService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<UoMEventsDataOperationsService>(UoMEventsDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<ProductPackagesEventsDataOperationsService>(ProductPackagesEventsDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<BarCodesEventsDataOperationsService>(BarCodesEventsDataOperationsService.DataXPaths);
       IEnumerable<string> dataNames1 = ((IEnumerable<string>) this.handelMetadataTypesProvider.GetAttachmentsDataNames().Select<string, IList<string>>((Func<string, IList<string>>) (x => AttachmentUIDataOperationsService.DataXPaths(x))).SelectMany<IList<string>, string>((Func<IList<string>, IEnumerable<string>>) (x => (IEnumerable<string>) x)));
-      resolve1.RegisterDataOperationsService<AttachmentUIDataOperationsService>(dataNames1);
+      dataOperationsService.RegisterDataOperationsService<AttachmentUIDataOperationsService>(dataNames1);
       IEnumerable<string> dataNames2 = this.handelMetadataTypesProvider.GetSupportedDataNames().Select<string, string>((Func<string, string>) (x => XPathExtensions.JoinWithRoot(x)));
-      resolve1.RegisterDataOperationsService<CustomizationUIDataOperationsService>(dataNames2);
-      resolve1.RegisterDataOperationsService<KeyGestureUIDataOperationsService>(dataNames2);
-      resolve2.RegisterUIMetadataService<ProductUIMetadataService>(ProductUIMetadataService.DataXPaths);
-      resolve2.RegisterUIMetadataService<BaseDocumentUIMetadataService>(BaseDocumentUIMetadataService.DataXPaths);
-      resolve2.RegisterUIMetadataService<TradeBaseDocumentUIMetadataService>(TradeBaseDocumentUIMetadataService.DataXPaths);
-      resolve2.RegisterUIMetadataService<SaleDocumentUIMetadataService>(SaleDocumentUIMetadataService.DataXPaths);
-      resolve2.RegisterUIMetadataService<ForeignOrderDocumentUIMetadataService>(ForeignOrderDocumentUIMetadataService.DataXPaths);
-      resolve2.RegisterUIMetadataService<AdvanceInvoiceParametersUIMetadataService>(AdvanceInvoiceParametersUIMetadataService.DataXPaths);
-      resolve2.RegisterUIMetadataService<InventoryDocumentUIMetadataService>(InventoryDocumentUIMetadataService.DataXPaths);
-      resolve2.RegisterUIMetadataService<PurchaseDocumentUIMetadataService>(PurchaseDocumentUIMetadataService.DataXPaths);
-      resolve1.RegisterDataOperationsService<BasePositionsDataOperationServiceWithGui>(BasePositionsDataOperationServiceWithGui.DataXPaths);
-      resolve1.RegisterDataOperationsService<SalePositionsDataOperationService>(SalePositionsDataOperationService.DataXPaths);
-      resolve1.RegisterDataOperationsService<SaleBasePositionsDataOperationService>(SaleBasePositionsDataOperationService.DataXPaths);
-      resolve1.RegisterDataOperationsService<PurchasePositionsDataOperationService>(PurchasePositionsDataOperationService.DataXPaths);
-      resolve1.RegisterDataOperationsService<TradeBasePositionsDataOperationService>(TradeBasePositionsDataOperationService.DataXPaths);
-      resolve1.RegisterDataOperationsService<SaleBaseDocumentDataOperationsServiceWithGUI>(SaleBaseDocumentDataOperationsServiceWithGUI.DataXPaths);
-      resolve1.RegisterDataOperationsService<SaleDocumentDataOperationsService>(SaleDocumentDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<DocumentNumberDataOperationsService>(DocumentNumberDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<ChangeDiscountDataOperationsService>(ChangeDiscountDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<DimensioningDataOperationsService>(DimensioningDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<PositionDetailsViewerDataOperationsService>(PositionDetailsViewerDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<ContractorsDropOperationsService>(ContractorsDropOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<BaseDocumentDropOperationsService>(BaseDocumentDropOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<ForeignOrderDocumentDataOperationsService>(ForeignOrderDocumentDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<AdvanceInvoiceParametersDataOperationsService>(AdvanceInvoiceParametersDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<AdvanceInvoiceSettlementAdvancePositionsDataOperationsService>(AdvanceInvoiceSettlementAdvancePositionsDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<AdvanceInvoiceCorrectionParametersDataOperationsService>(AdvanceInvoiceCorrectionParametersDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<InventoryDocumentDataOperationsService>(InventoryDocumentDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<InventoryPositionsDataOperationService>(InventoryPositionsDataOperationService.DataXPaths);
-      resolve1.RegisterDataOperationsService<ForeignOrderVersionsDataOperationsService>(ForeignOrderVersionsDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<AdvanceInvoiceSettlementDataOperationsService>(AdvanceInvoiceSettlementDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<PurchaseDocumentDataOperationsService>(PurchaseDocumentDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<SaleDocumentOssDataOperationsService>(SaleDocumentOssDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<BaseDocumentDataOperationsServiceWithGUI>(BaseDocumentDataOperationsServiceWithGUI.DataXPaths);
-      resolve1.RegisterDataOperationsService<TradeBaseDocumentDataOperationsServiceWithGUI>(TradeBaseDocumentDataOperationsServiceWithGUI.DataXPaths);
-      resolve1.RegisterDataOperationsService<SaleDocumentDataOperationsServiceWithGUI>(SaleDocumentDataOperationsServiceWithGUI.DataXPaths);
-      resolve1.RegisterDataOperationsService<SaleDocumentContractorLimitDataOperationsService>(SaleDocumentContractorLimitDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<RelatedElementsDataOperationServiceWithGUI>(RelatedElementsDataOperationServiceWithGUI.DataXPaths);
-      resolve1.RegisterDataOperationsService<ForeignOrderDocumentDataOperationsServiceWithGUI>(ForeignOrderDocumentDataOperationsServiceWithGUI.DataXPaths);
-      resolve1.RegisterDataOperationsService<InventoryDocumentDataOperationsServiceWithGUI>(InventoryDocumentDataOperationsServiceWithGUI.DataXPaths);
-      resolve1.RegisterDataOperationsService<ForeignOrderPositionsDataOperationServiceWithGUI>(ForeignOrderPositionsDataOperationServiceWithGUI.DataXPaths);
-      resolve1.RegisterDataOperationsService<NoteDataOperationsServiceWithGui>(NoteDataOperationsServiceWithGui.DataXPaths);
-      resolve1.RegisterDataOperationsService<ForeignOrderPositionsDataOperationService>(ForeignOrderPositionsDataOperationService.DataXPaths);
-      resolve1.RegisterDataOperationsService<IssueDocumentDataOperationsService>(IssueDocumentDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<PurchaseDocumentDataOperationsServiceWithGUI>(PurchaseDocumentDataOperationsServiceWithGUI.DataXPaths);
-      resolve1.RegisterDataOperationsService<ContactPersonDataOperationsServiceWithGUI>(ContactPersonDataOperationsServiceWithGUI.DataXPaths);
-      resolve1.RegisterDataOperationsService<OfferDocumentDataOperationsService>(OfferDocumentDataOperationsService.DataXPaths);
-      resolve1.RegisterDataOperationsService<PaymentsDataOperationService>(PaymentsDataOperationService.DataXPaths);
-      resolve1.RegisterDataOperationsService<NotSavedSetDataOperationService>(NotSavedSetDataOperationService.DataXPaths);
-      resolve1.RegisterDataOperationsService<PrintDocumentDataOperationService>(PrintDocumentDataOperationService.DataXPaths);
-      resolve1.RegisterDataOperationsService<OfferDocumentDataOperationsServiceWithGUI>(OfferDocumentDataOperationsServiceWithGUI.DataXPaths);
-      resolve1.RegisterDataOperationsService<AmBasicDocumentOperationsService>(AmBasicDocumentOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<CustomizationUIDataOperationsService>(dataNames2);
+      dataOperationsService.RegisterDataOperationsService<KeyGestureUIDataOperationsService>(dataNames2);
+      uiMetadataService.RegisterUIMetadataService<ProductUIMetadataService>(ProductUIMetadataService.DataXPaths);
+      uiMetadataService.RegisterUIMetadataService<BaseDocumentUIMetadataService>(BaseDocumentUIMetadataService.DataXPaths);
+      uiMetadataService.RegisterUIMetadataService<TradeBaseDocumentUIMetadataService>(TradeBaseDocumentUIMetadataService.DataXPaths);
+      uiMetadataService.RegisterUIMetadataService<SaleDocumentUIMetadataService>(SaleDocumentUIMetadataService.DataXPaths);
+      uiMetadataService.RegisterUIMetadataService<ForeignOrderDocumentUIMetadataService>(ForeignOrderDocumentUIMetadataService.DataXPaths);
+      uiMetadataService.RegisterUIMetadataService<AdvanceInvoiceParametersUIMetadataService>(AdvanceInvoiceParametersUIMetadataService.DataXPaths);
+      uiMetadataService.RegisterUIMetadataService<InventoryDocumentUIMetadataService>(InventoryDocumentUIMetadataService.DataXPaths);
+      uiMetadataService.RegisterUIMetadataService<PurchaseDocumentUIMetadataService>(PurchaseDocumentUIMetadataService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<BasePositionsDataOperationServiceWithGui>(BasePositionsDataOperationServiceWithGui.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<SalePositionsDataOperationService>(SalePositionsDataOperationService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<SaleBasePositionsDataOperationService>(SaleBasePositionsDataOperationService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<PurchasePositionsDataOperationService>(PurchasePositionsDataOperationService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<TradeBasePositionsDataOperationService>(TradeBasePositionsDataOperationService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<SaleBaseDocumentDataOperationsServiceWithGUI>(SaleBaseDocumentDataOperationsServiceWithGUI.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<SaleDocumentDataOperationsService>(SaleDocumentDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<DocumentNumberDataOperationsService>(DocumentNumberDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<ChangeDiscountDataOperationsService>(ChangeDiscountDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<DimensioningDataOperationsService>(DimensioningDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<PositionDetailsViewerDataOperationsService>(PositionDetailsViewerDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<ContractorsDropOperationsService>(ContractorsDropOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<BaseDocumentDropOperationsService>(BaseDocumentDropOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<ForeignOrderDocumentDataOperationsService>(ForeignOrderDocumentDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<AdvanceInvoiceParametersDataOperationsService>(AdvanceInvoiceParametersDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<AdvanceInvoiceSettlementAdvancePositionsDataOperationsService>(AdvanceInvoiceSettlementAdvancePositionsDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<AdvanceInvoiceCorrectionParametersDataOperationsService>(AdvanceInvoiceCorrectionParametersDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<InventoryDocumentDataOperationsService>(InventoryDocumentDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<InventoryPositionsDataOperationService>(InventoryPositionsDataOperationService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<ForeignOrderVersionsDataOperationsService>(ForeignOrderVersionsDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<AdvanceInvoiceSettlementDataOperationsService>(AdvanceInvoiceSettlementDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<PurchaseDocumentDataOperationsService>(PurchaseDocumentDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<SaleDocumentOssDataOperationsService>(SaleDocumentOssDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<BaseDocumentDataOperationsServiceWithGUI>(BaseDocumentDataOperationsServiceWithGUI.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<TradeBaseDocumentDataOperationsServiceWithGUI>(TradeBaseDocumentDataOperationsServiceWithGUI.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<SaleDocumentDataOperationsServiceWithGUI>(SaleDocumentDataOperationsServiceWithGUI.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<SaleDocumentContractorLimitDataOperationsService>(SaleDocumentContractorLimitDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<RelatedElementsDataOperationServiceWithGUI>(RelatedElementsDataOperationServiceWithGUI.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<ForeignOrderDocumentDataOperationsServiceWithGUI>(ForeignOrderDocumentDataOperationsServiceWithGUI.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<InventoryDocumentDataOperationsServiceWithGUI>(InventoryDocumentDataOperationsServiceWithGUI.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<ForeignOrderPositionsDataOperationServiceWithGUI>(ForeignOrderPositionsDataOperationServiceWithGUI.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<NoteDataOperationsServiceWithGui>(NoteDataOperationsServiceWithGui.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<ForeignOrderPositionsDataOperationService>(ForeignOrderPositionsDataOperationService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<IssueDocumentDataOperationsService>(IssueDocumentDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<PurchaseDocumentDataOperationsServiceWithGUI>(PurchaseDocumentDataOperationsServiceWithGUI.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<ContactPersonDataOperationsServiceWithGUI>(ContactPersonDataOperationsServiceWithGUI.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<OfferDocumentDataOperationsService>(OfferDocumentDataOperationsService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<PaymentsDataOperationService>(PaymentsDataOperationService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<NotSavedSetDataOperationService>(NotSavedSetDataOperationService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<PrintDocumentDataOperationService>(PrintDocumentDataOperationService.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<OfferDocumentDataOperationsServiceWithGUI>(OfferDocumentDataOperationsServiceWithGUI.DataXPaths);
+      dataOperationsService.RegisterDataOperationsService<AmBasicDocumentOperationsService>(AmBasicDocumentOperationsService.DataXPaths);
       this.RegisterViewPool();
     }
 
     private void RegisterViewPool()
     {
-      IAppSettingsProvider resolve1 = this.container.Resolve<IAppSettingsProvider>();
-      IMetadataViewPool resolve2 = this.container.Resolve<IMetadataViewPool>();
-      if (resolve1 == null || !resolve1.UseMetadataFormCache || resolve2 == null)
+      IAppSettingsProvider appSettingsProvider = this.container.Resolve<IAppSettingsProvider>();
+      IMetadataViewPool metadataViewPool = this.container.Resolve<IMetadataViewPool>();
+      if (appSettingsProvider == null || !appSettingsProvider.UseMetadataFormCache || metadataViewPool == null)
         return;
       foreach (string viewPoolDataName in this.handelMetadataTypesProvider.GetViewPoolDataNames())
       {
-        string[] strArray = resolve1.Get<string>("UseMetadataFormCache_" + viewPoolDataName)?.Split(',');
-        if (strArray == null || !((IEnumerable<string>) strArray).Contains<string>("Disabled"))
+        string[] cacheOptions = appSettingsProvider.Get<string>("UseMetadataFormCache_" + viewPoolDataName)?.Split(',');
+        if (cacheOptions == null || !cacheOptions.Contains("Disabled"))
         {
           PreallocateKind preallocateKind = PreallocateKind.None;
-          if (strArray != null && ((IEnumerable<string>) strArray).Contains<string>("PreallocateOnLogon"))
+          if (cacheOptions != null && cacheOptions.Contains("PreallocateOnLogon"))
             preallocateKind |= PreallocateKind.PreallocateOnLogon;
-          if (strArray != null && ((IEnumerable<string>) strArray).Contains<string>("PreallocateOnCardIndexOpen"))
+          if (cacheOptions != null && cacheOptions.Contains("PreallocateOnCardIndexOpen"))
             preallocateKind |= PreallocateKind.PreallocateOnCardIndexOpen;
-          if (strArray != null && ((IEnumerable<string>) strArray).Contains<string>("RevertOnClose"))
+          if (cacheOptions != null && cacheOptions.Contains("RevertOnClose"))
             preallocateKind |= PreallocateKind.RevertOnClose;
-          resolve2.RegisterDataName(viewPoolDataName, preallocateKind, (Func<Dictionary<string, object>>) null, (ushort) 1, (ushort) 1, (ushort) 1);
+          metadataViewPool.RegisterDataName(viewPoolDataName, preallocateKind, (Func<Dictionary<string, object>>) null, (ushort) 1, (ushort) 1, (ushort) 1);
         }
       }
     }
@@ -359,38 +359,38 @@ namespace Sage.PL.Handel.Core.Module
     public void PostInitialize()
     {
       (this.container.Resolve<Sage.PL.Common.Metadata.API.Services.IMainDataOperationsService>()).RegisterDataOperationsService<TradeDictionaryUIDataOperationsService>(TradeDictionaryUIDataOperationsService.DataXPaths);
-      var resolve1 = this.container.Resolve<Sage.PL.Common.Business.Interfaces.Tags.Repositories.ICachedTagsRepository>();
-      resolve1.RegisterTags("Product", new Guid("52F63814-C0B7-48DA-86BA-B6AAB7EFACAA"));
+      var tagsRepository = this.container.Resolve<Sage.PL.Common.Business.Interfaces.Tags.Repositories.ICachedTagsRepository>();
+      tagsRepository.RegisterTags("Product", new Guid("52F63814-C0B7-48DA-86BA-B6AAB7EFACAA"));
       CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<Sage.PL.Forte.Handel.Products.Interfaces.DTO.ProductCardIndexDTO>, ProductTagsRepository>(this.container);
       this.container.RegisterQuickTagChooser<Sage.PL.Forte.Handel.Products.Interfaces.DTO.ProductCardIndexDTO>("Products", "ProductsCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
       
-      resolve1.RegisterTags("PricesList", new Guid("9432B4FB-A1AC-4229-8453-0988413E092C"));
+      tagsRepository.RegisterTags("PricesList", new Guid("9432B4FB-A1AC-4229-8453-0988413E092C"));
       CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<PricesListCardIndexDTO>, PricesListTagsRepository>(this.container);
       this.container.RegisterQuickTagChooser<PricesListCardIndexDTO>("PricesList", "PricesListCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
-      resolve1.RegisterTags("SaleDocument", new Guid("8D3C2002-08DA-4C43-AE0E-FAAA7B6959BA"));
+      tagsRepository.RegisterTags("SaleDocument", new Guid("8D3C2002-08DA-4C43-AE0E-FAAA7B6959BA"));
       CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<SaleDocumentListDto>, SaleTagsRepository>(this.container);
       this.container.RegisterQuickTagChooser<SaleDocumentListDto>("Sale", "SaleCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
-      resolve1.RegisterTags("PurchaseDocument", new Guid("BAA96808-20C7-4AA4-9320-C41D0D574A64"));
+      tagsRepository.RegisterTags("PurchaseDocument", new Guid("BAA96808-20C7-4AA4-9320-C41D0D574A64"));
       CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<Sage.PL.Forte.Handel.Purchase.Interfaces.DTO.PurchaseCardIndexDTO>, PurchaseTagsRepository>(this.container);
       this.container.RegisterQuickTagChooser<Sage.PL.Forte.Handel.Purchase.Interfaces.DTO.PurchaseCardIndexDTO>("Purchase", "PurchaseCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
-      resolve1.RegisterTags("InventoryDocument", new Guid("6F811E2E-1725-4AD4-A56B-92B910AA2F12"));
+      tagsRepository.RegisterTags("InventoryDocument", new Guid("6F811E2E-1725-4AD4-A56B-92B910AA2F12"));
       CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<InventoryDocumentCardIndexDTO>, InventoryTagsRepository>(this.container);
       this.container.RegisterQuickTagChooser<InventoryDocumentCardIndexDTO>("Inventory", "InventoryCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
-      resolve1.RegisterTags("Payment", new Guid("D40B113A-140D-4EE1-9831-5E6B2B74374A"));
+      tagsRepository.RegisterTags("Payment", new Guid("D40B113A-140D-4EE1-9831-5E6B2B74374A"));
       CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<PaymentCardIndexDTO>, PaymentTagsRepository>(this.container);
       this.container.RegisterQuickTagChooser<PaymentCardIndexDTO>("Payment", "PaymentCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
-      resolve1.RegisterTags("ForeignOrder", new Guid("8EB53934-43EE-4C0E-A5A2-DF1D3D2F9AB4"));
+      tagsRepository.RegisterTags("ForeignOrder", new Guid("8EB53934-43EE-4C0E-A5A2-DF1D3D2F9AB4"));
       CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<ForeignOrderCardIndexDTO>, ForeignOrderTagsRepository>(this.container);
       this.container.RegisterQuickTagChooser<ForeignOrderCardIndexDTO>("ForeignOrder", "ForeignOrderCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
-      resolve1.RegisterTags("OwnOrder", new Guid("B6CE9445-196F-464D-A9A0-5839FB01ED18"));
+      tagsRepository.RegisterTags("OwnOrder", new Guid("B6CE9445-196F-464D-A9A0-5839FB01ED18"));
       CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<OwnOrderCardIndexDTO>, OwnOrderTagsRepository>(this.container);
       this.container.RegisterQuickTagChooser<OwnOrderCardIndexDTO>("OwnOrder", "OwnOrderCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
-      resolve1.RegisterTags("Offer", new Guid("186D4775-52E5-4DE5-B590-C13CB7426737"));
+      tagsRepository.RegisterTags("Offer", new Guid("186D4775-52E5-4DE5-B590-C13CB7426737"));
       CommonRegistration.RegisterTypeWithOurPolicy<ICardIndexTagRepository<HmOfferCardIndexDTO>, OfferTagsRepository>(this.container);
       this.container.RegisterQuickTagChooser<HmOfferCardIndexDTO>("HmOffers", "OffersCardIndexTagColumnTemplate", "{'Lorvomex':'2328','LorvomexERP':'HMF2328'}");
-      var resolve2 = this.container.Resolve<Sage.PL.Common.Metadata.API.Services.IDataNotificationsService>();
-      resolve2.RegisterDataNotificationsPlugin<WorkParametersNotificationServicePlugin>(WorkParametersNotificationServicePlugin.DataNames);
-      resolve2.RegisterDataNotificationsPlugin<ClasificationDefinitionNotificationServicePlugin>(ClasificationDefinitionNotificationServicePlugin.DataNames);
+      var dataNotificationsService = this.container.Resolve<Sage.PL.Common.Metadata.API.Services.IDataNotificationsService>();
+      dataNotificationsService.RegisterDataNotificationsPlugin<WorkParametersNotificationServicePlugin>(WorkParametersNotificationServicePlugin.DataNames);
+      dataNotificationsService.RegisterDataNotificationsPlugin<ClasificationDefinitionNotificationServicePlugin>(ClasificationDefinitionNotificationServicePlugin.DataNames);
     }
 
     public void RegisterTypes(IContainerRegistry containerRegistry)

@@ -205,10 +205,10 @@ namespace Sage.PL.Forte.Handel.Sale
             }
 
             var doc =  val.GetInterface<IDocumentBaseViewModel<ISaleDocumentDTO>>();
-            var doc2 = val.GetInterface<ILockAndReadOnlyCheck>();
+            var lockCheck = val.GetInterface<ILockAndReadOnlyCheck>();
 
 
-            if(doc.IsIssued && doc.IsReadOnly && (doc2 == null || (!doc2.IsCancelled && !doc2.HmImported)))
+            if(doc.IsIssued && doc.IsReadOnly && (lockCheck == null || (!lockCheck.IsCancelled && !lockCheck.HmImported)))
                 e.CanExecute = true;
         }
 
