@@ -1077,7 +1077,7 @@ namespace Contacts.ViewLayer.Calandar
             }
 
             var schedulerAttachments =
-                ConvertObjectToAttachmentList((object)appointmentInstance.CustomFields["AttachmentsCustomField"]);
+                ConvertObjectToAttachmentList(appointmentInstance.CustomFields["AttachmentsCustomField"]);
             var activityOwnerId = (int?)appointmentInstance.CustomFields["ActivityOwnerId"] ??
                                   _loginService.CurrentUser.Id;
 

@@ -67,9 +67,9 @@ namespace Sage.PL.DocumentsSystem
                 throw new ArgumentException(SCTUtility.FormatString(ExceptionsRes.IsNotSendingInvoicesAgreementDocument, CIdentifier.IsNullOrEmpty(document.Id) ? CIdentifier.Empty : document.Id, "document"));
             }
 
-            if ((object)document as SendingInvoicesAgreement != null)
+            if (document as SendingInvoicesAgreement != null)
             {
-                var copied = (SendingInvoicesAgreement)(object)document;
+                var copied = (SendingInvoicesAgreement)document;
                 signedBy.CopyFrom(copied.signedBy);
                 sentBy.CopyFrom(copied.sentBy);
                 _source.CopyFrom(copied._source);

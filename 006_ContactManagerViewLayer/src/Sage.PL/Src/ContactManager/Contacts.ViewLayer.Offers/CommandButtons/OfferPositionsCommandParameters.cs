@@ -10,7 +10,7 @@ namespace Contacts.ViewLayer.CommandButtons
     {
         public OfferPositionsCommandParameters(UserControl masterView)
         {
-            View = ((object) masterView) as OfferDetailsMasterView;
+            View = masterView as OfferDetailsMasterView;
             ViewModel = masterView.DataContext as OfferDetailsMasterViewModel;
             OfferPositionsGridControl = masterView.FindName("OfferGrid") as GridControl;
         }
