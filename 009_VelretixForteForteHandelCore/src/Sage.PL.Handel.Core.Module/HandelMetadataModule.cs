@@ -88,45 +88,45 @@ namespace Sage.PL.Handel.Core.Module
       UserLogOffCacheReset cacheResetMediatorLogOff = container.Resolve<UserLogOffCacheReset>();
 
       container.RegisterType<IDocumentAllocator, DocumentAllocator>();
-      container.RegisterType<ICopyPositionsFromClipboardService, CopyPositionsFromClipboardService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<ICopyPositionsFromClipboardService, CopyPositionsFromClipboardService>(new ContainerControlledLifetimeManager());
       CommonRegistration.RegisterTypeWithOurPolicy<ITradeDbContextFactory, TradeDbContextFactory>(this.container);
 
-      container.RegisterType<IInventoryRegistersRepository, InventoryRegistersRepository>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<IInventoryPositionsRepository, InventoryPositionsRepository>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<IProductTradeDataRepository, ProductTradeDataRepository>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<ISellingPriceTypesRepository, Sage.PL.Handel.Dal.Repositories.Pricing.SellingPriceTypesRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
-      container.RegisterType<Sage.PL.Handel.Core.Interfaces.Repositories.Products.ISellingPriceTypesRepository, Sage.PL.Handel.Dal.Repositories.SellingPriceTypesRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
+      container.RegisterType<IInventoryRegistersRepository, InventoryRegistersRepository>(new ContainerControlledLifetimeManager());
+      container.RegisterType<IInventoryPositionsRepository, InventoryPositionsRepository>(new ContainerControlledLifetimeManager());
+      container.RegisterType<IProductTradeDataRepository, ProductTradeDataRepository>(new ContainerControlledLifetimeManager());
+      container.RegisterType<ISellingPriceTypesRepository, Sage.PL.Handel.Dal.Repositories.Pricing.SellingPriceTypesRepository>(new ExplicitLifetimeManager(cacheResetMediatorLogOff));
+      container.RegisterType<Sage.PL.Handel.Core.Interfaces.Repositories.Products.ISellingPriceTypesRepository, Sage.PL.Handel.Dal.Repositories.SellingPriceTypesRepository>(new ExplicitLifetimeManager(cacheResetMediatorLogOff));
       container.RegisterType<ITradeDictionaryElementsRepository, HMFTradeDictionaryElementsRepository>(nameof(HMFTradeDictionaryElementsRepository), new ContainerControlledLifetimeManager());
-      container.RegisterType<IWorkParameterDefinitionsRepository, WorkParameterDefinitionsRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
-      container.RegisterType<IWorkParametersRepository, WorkParametersRepository>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<IWorkParametersService, WorkParametersService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IWorkParameterDefinitionsRepository, WorkParameterDefinitionsRepository>(new ExplicitLifetimeManager(cacheResetMediatorLogOff));
+      container.RegisterType<IWorkParametersRepository, WorkParametersRepository>(new ContainerControlledLifetimeManager());
+      container.RegisterType<IWorkParametersService, WorkParametersService>(new ContainerControlledLifetimeManager());
       container.RegisterType<IDocumentsKindsRepository, DocumentsKindsRepository>();
-      container.RegisterType<ICashRegistryRepository, RegistryRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator)cacheResetMediatorLogOff));
-      container.RegisterType<IPaymentFormRepository, PaymentFormRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
-      container.RegisterType<ISaleBaseDocumentBusinessService, SaleBaseDocumentBusinessService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<ICashRegistryRepository, RegistryRepository>(new ExplicitLifetimeManager(cacheResetMediatorLogOff));
+      container.RegisterType<IPaymentFormRepository, PaymentFormRepository>(new ExplicitLifetimeManager(cacheResetMediatorLogOff));
+      container.RegisterType<ISaleBaseDocumentBusinessService, SaleBaseDocumentBusinessService>(new ContainerControlledLifetimeManager());
 
-      container.RegisterType<IOfferDocumentBusinessService, OfferDocumentBusinessService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<IPurchaseBaseDocumentBusinessService, PurchaseBaseDocumentBusinessService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<IPurchaseDocumentBusinessService, PurchaseDocumentBusinessService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<IInventoryPositionsBusinessService, InventoryPositionsBusinessService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IOfferDocumentBusinessService, OfferDocumentBusinessService>(new ContainerControlledLifetimeManager());
+      container.RegisterType<IPurchaseBaseDocumentBusinessService, PurchaseBaseDocumentBusinessService>(new ContainerControlledLifetimeManager());
+      container.RegisterType<IPurchaseDocumentBusinessService, PurchaseDocumentBusinessService>(new ContainerControlledLifetimeManager());
+      container.RegisterType<IInventoryPositionsBusinessService, InventoryPositionsBusinessService>(new ContainerControlledLifetimeManager());
       container.RegisterType<IDocumentContractorDataViewer, DocumentContractorDataViewer>();
-      CommonRegistration.RegisterTypeWithOurPolicy<IRelatedDocumentsRepository, RelatedDocumentsRepository>(this.container, (ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
+      CommonRegistration.RegisterTypeWithOurPolicy<IRelatedDocumentsRepository, RelatedDocumentsRepository>(this.container, new ExplicitLifetimeManager(cacheResetMediatorLogOff));
 
-      CommonRegistration.RegisterTypeWithOurPolicy<IRelatedDocumentsService, RelatedDocumentService>(this.container, (ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
-      container.RegisterType<IRelatedDocumentsViewer, RelatedDocumentsViewer>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<IRelatedElementsViewer, RelatedDocumentsViewer>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<IProductBusinessService, ProductBusinessService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<IPriceHistoryService, PriceHistoryService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<ISalePriceTranslationService, SalePriceTranslationService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<IChangeExchangeService, ChangeExchangeService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<Sage.PL.Common.Business.Interfaces.Metadata.Repositories.IDefaultContractorParameters, DefaultContractorParameters>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
+      CommonRegistration.RegisterTypeWithOurPolicy<IRelatedDocumentsService, RelatedDocumentService>(this.container, new ExplicitLifetimeManager(cacheResetMediatorLogOff));
+      container.RegisterType<IRelatedDocumentsViewer, RelatedDocumentsViewer>(new ContainerControlledLifetimeManager());
+      container.RegisterType<IRelatedElementsViewer, RelatedDocumentsViewer>(new ContainerControlledLifetimeManager());
+      container.RegisterType<IProductBusinessService, ProductBusinessService>(new ContainerControlledLifetimeManager());
+      container.RegisterType<IPriceHistoryService, PriceHistoryService>(new ContainerControlledLifetimeManager());
+      container.RegisterType<ISalePriceTranslationService, SalePriceTranslationService>(new ContainerControlledLifetimeManager());
+      container.RegisterType<IChangeExchangeService, ChangeExchangeService>(new ContainerControlledLifetimeManager());
+      container.RegisterType<Sage.PL.Common.Business.Interfaces.Metadata.Repositories.IDefaultContractorParameters, DefaultContractorParameters>(new ExplicitLifetimeManager(cacheResetMediatorLogOff));
 
-      container.RegisterType<IFkIntegrationSettingsRepository, FkIntegrationSettingsRepository>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<IParametersRepository, WorkParametersRepository>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
-      container.RegisterType<IContractorKindRepository, ContractorTypeRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
+      container.RegisterType<IFkIntegrationSettingsRepository, FkIntegrationSettingsRepository>(new ContainerControlledLifetimeManager());
+      container.RegisterType<IParametersRepository, WorkParametersRepository>(new ContainerControlledLifetimeManager());
+      container.RegisterType<IContractorKindRepository, ContractorTypeRepository>(new ExplicitLifetimeManager(cacheResetMediatorLogOff));
 
 
-      container.RegisterType<IContractorCatalogsRepository, ContractorCatalogsRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager((LifetimeControlMediator) cacheResetMediatorLogOff));
+      container.RegisterType<IContractorCatalogsRepository, ContractorCatalogsRepository>(new ExplicitLifetimeManager(cacheResetMediatorLogOff));
       container.RegisterType<IGridItemsService, GridItemsService>();
       container.RegisterType<ISaleValidatorService, SaleValidatorService>();
       container.RegisterType<IForeignOrderValidatorService, ForeignOrderValidatorService>();
@@ -185,7 +185,7 @@ namespace Sage.PL.Handel.Core.Module
       container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IPurchaseDocumentCorrectionService, PurchaseDocumentCorrectionService>();
       container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IBaseDocumentCorrectionService, BaseDocumentCorrectionService>();
       container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IInventoryDocumentCorrectionService, InventoryDocumentCorrectionService>();
-      container.RegisterType<ICountryRepository, CountryRepository>((ITypeLifetimeManager) new ExplicitLifetimeManager(cacheResetMediatorLogOff));
+      container.RegisterType<ICountryRepository, CountryRepository>(new ExplicitLifetimeManager(cacheResetMediatorLogOff));
       container.RegisterType<Sage.PL.Handel.Interfaces.Services.Documents.IDocumentTypeService, DocumentTypeService>();
       container.RegisterType<IDocumentContractorClearer, DocumentContractorClearer>();
       container.RegisterType<IBarCodeService, BarCodeService>();
@@ -229,7 +229,7 @@ namespace Sage.PL.Handel.Core.Module
       container.RegisterType<IForeignOrderVersionsRepository, ForeignOrderVersionsRepository>();
       container.RegisterType<IPurchaseDocumentVATModificationService, PurchaseDocumentVATModificationService>();
       container.RegisterType<IProductPricesCalculationService, ProductPricesCalculationService>();
-      container.RegisterType<IXslTransformService, XslTransformService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IXslTransformService, XslTransformService>(new ContainerControlledLifetimeManager());
       container.RegisterType<IXslTransformExtension, XsltHandelExtension>("XsltHandelExtension");
       container.RegisterType<IDocumentDataOperationsResolver, DocumentDataOperationsResolver>();
       container.RegisterType<IBaseDocumentDataOperationsResolver, BaseDocumentDataOperationsResolver>();
@@ -239,7 +239,7 @@ namespace Sage.PL.Handel.Core.Module
       container.RegisterType<IPurchaseDocumentDataOperationsResolver, PurchaseDocumentDataOperationsResolver>();
       container.RegisterType<IForeignOrderDocumentDataOperationsResolver, ForeignOrderDocumentDataOperationsResolver>();
       container.RegisterType<IInventoryDocumentDataOperationsResolver, InventoryDocumentDataOperationsResolver>();
-      container.RegisterType<IAmBasicDocumentService, AmBasicDocumentService>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IAmBasicDocumentService, AmBasicDocumentService>(new ContainerControlledLifetimeManager());
       container.RegisterType<IPositionDetailsViewerService, PositionDetailsViewerService>();
       container.RegisterType<IAdvanceInvoiceParametersViewerService, AdvanceInvoiceParametersViewerService>();
       container.RegisterType<IAdvanceInvoiceCorrectionParametersViewerService, AdvanceInvoiceCorrectionParametersViewerService>();
@@ -250,7 +250,7 @@ namespace Sage.PL.Handel.Core.Module
       container.RegisterType<IForeignOrderPositionDivisionService, ForeignOrderPositionDivisionService>();
       container.RegisterType<IForeignOrderPositionService, ForeignOrderPositionService>();
       container.RegisterType<ISaleDocumentConditionalConfirmationService, SaleDocumentConditionalConfirmationService>();
-      container.RegisterType<IMetadataPlugin, MetadataPlugin>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<IMetadataPlugin, MetadataPlugin>(new ContainerControlledLifetimeManager());
       container.RegisterType<IPositionDeliveryDetailsViewerService, PositionDeliveryDetailsViewerService>();
       container.RegisterType<IDeliveryNumeration, DeliveryRepository>();
       container.RegisterType<ISplitDeliveryService, SplitDeliveryService>();
@@ -264,7 +264,7 @@ namespace Sage.PL.Handel.Core.Module
       container.RegisterType<IChangeDocRealisationStateService, ChangeDocRealisationStateService>();
       container.RegisterType<IDocumentPositionReplacementService, DocumentPositionReplacementService>();
       container.RegisterType<IRegisterMethodService, RegisterMethodService>();
-      container.RegisterType<ICustomizationTypesProvider, HandelMetadataTypesProvider>((ITypeLifetimeManager) new ContainerControlledLifetimeManager());
+      container.RegisterType<ICustomizationTypesProvider, HandelMetadataTypesProvider>(new ContainerControlledLifetimeManager());
       IMainDataOperationsService dataOperationsService = this.container.Resolve<IMainDataOperationsService>();
       IMainUIMetadataService uiMetadataService = this.container.Resolve<IMainUIMetadataService>();
       dataOperationsService.RegisterDataOperationsService<ProductsDataOperationsService>(ProductsDataOperationsService.DataXPaths);
@@ -275,11 +275,11 @@ namespace Sage.PL.Handel.Core.Module
       dataOperationsService.RegisterDataOperationsService<UoMEventsDataOperationsService>(UoMEventsDataOperationsService.DataXPaths);
       dataOperationsService.RegisterDataOperationsService<ProductPackagesEventsDataOperationsService>(ProductPackagesEventsDataOperationsService.DataXPaths);
       dataOperationsService.RegisterDataOperationsService<BarCodesEventsDataOperationsService>(BarCodesEventsDataOperationsService.DataXPaths);
-      IEnumerable<string> dataNames1 = ((IEnumerable<string>) this.handelMetadataTypesProvider.GetAttachmentsDataNames().Select<string, IList<string>>((Func<string, IList<string>>) (x => AttachmentUIDataOperationsService.DataXPaths(x))).SelectMany<IList<string>, string>((Func<IList<string>, IEnumerable<string>>) (x => (IEnumerable<string>) x)));
-      dataOperationsService.RegisterDataOperationsService<AttachmentUIDataOperationsService>(dataNames1);
-      IEnumerable<string> dataNames2 = this.handelMetadataTypesProvider.GetSupportedDataNames().Select<string, string>((Func<string, string>) (x => XPathExtensions.JoinWithRoot(x)));
-      dataOperationsService.RegisterDataOperationsService<CustomizationUIDataOperationsService>(dataNames2);
-      dataOperationsService.RegisterDataOperationsService<KeyGestureUIDataOperationsService>(dataNames2);
+      IEnumerable<string> attachmentDataXPaths = this.handelMetadataTypesProvider.GetAttachmentsDataNames().Select(x => AttachmentUIDataOperationsService.DataXPaths(x)).SelectMany(x => x);
+      dataOperationsService.RegisterDataOperationsService<AttachmentUIDataOperationsService>(attachmentDataXPaths);
+      IEnumerable<string> supportedDataXPaths = this.handelMetadataTypesProvider.GetSupportedDataNames().Select(x => XPathExtensions.JoinWithRoot(x));
+      dataOperationsService.RegisterDataOperationsService<CustomizationUIDataOperationsService>(supportedDataXPaths);
+      dataOperationsService.RegisterDataOperationsService<KeyGestureUIDataOperationsService>(supportedDataXPaths);
       uiMetadataService.RegisterUIMetadataService<ProductUIMetadataService>(ProductUIMetadataService.DataXPaths);
       uiMetadataService.RegisterUIMetadataService<BaseDocumentUIMetadataService>(BaseDocumentUIMetadataService.DataXPaths);
       uiMetadataService.RegisterUIMetadataService<TradeBaseDocumentUIMetadataService>(TradeBaseDocumentUIMetadataService.DataXPaths);
@@ -351,7 +351,7 @@ namespace Sage.PL.Handel.Core.Module
             preallocateKind |= PreallocateKind.PreallocateOnCardIndexOpen;
           if (cacheOptions != null && cacheOptions.Contains("RevertOnClose"))
             preallocateKind |= PreallocateKind.RevertOnClose;
-          metadataViewPool.RegisterDataName(viewPoolDataName, preallocateKind, (Func<Dictionary<string, object>>) null, (ushort) 1, (ushort) 1, (ushort) 1);
+          metadataViewPool.RegisterDataName(viewPoolDataName, preallocateKind, null, 1, 1, 1);
         }
       }
     }
