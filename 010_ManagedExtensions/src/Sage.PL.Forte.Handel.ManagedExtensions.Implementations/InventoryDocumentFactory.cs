@@ -43,7 +43,7 @@ namespace Sage.PL.Forte.Handel.ManagedExtensions.Implementations
         {
             var xf = container.Resolve<IXFactoryResolver>().GetXFactory();
             dynamic BFunkcja = xf.NewObject("BFunkcja");
-            Int16 id_bfunkcja = (short)33;
+            Int16 id_bfunkcja = 33;
             return BFunkcja.CanEditDocument(string.Format("idDk={0} baza={1} komunikaty=1", docId, id_bfunkcja));
         }
 
@@ -51,7 +51,7 @@ namespace Sage.PL.Forte.Handel.ManagedExtensions.Implementations
         {
             var xf = container.Resolve<IXFactoryResolver>().GetXFactory();
             dynamic BFunkcja = xf.NewObject("BFunkcja");
-            Int16 id_bfunkcja = (short)33;
+            Int16 id_bfunkcja = 33;
             var cmdLine = string.Format("idDk={0} baza={1} komunikaty=1 dontLockIds={2}", docId, id_bfunkcja, dontLockIds);
             return BFunkcja.WystawDokument(cmdLine);
         }

@@ -545,7 +545,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
 
     public bool CanShowReservationType
     {
-      get => !IsIssued || DocumentStatus == (short) 4 || DocumentStatus == (short) 8;
+      get => !IsIssued || DocumentStatus == 4 || DocumentStatus == 8;
     }
 
     public bool CanShowDocumentStatus
@@ -613,7 +613,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
 
     public bool IsStoreSettled
     {
-      get => DocumentStatus == (short) 32;
+      get => DocumentStatus == 32;
     }
 
     public bool IsCancelled { get; private set; }
@@ -759,7 +759,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
       set
       {
         if (value == "")
-          value = (string)null;
+          value = null;
         if (!(this.currency != value))
           return;
         string currency = this.currency;
@@ -847,7 +847,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
 
     public bool DocumentAllowEditPositions
     {
-      get => !FromFiscalReceipt && (DocumentStatus == 0 || DocumentStatus == (short)4 || !positionsViewModel.IsExistsAnyArticle());
+      get => !FromFiscalReceipt && (DocumentStatus == 0 || DocumentStatus == 4 || !positionsViewModel.IsExistsAnyArticle());
     }
 
     public override void SetAmountToPay(decimal gross)
@@ -1139,7 +1139,7 @@ namespace Sage.PL.SaleDocuments.ApplicationLayer.ViewModels
       IsLoadingData = true;
       base.InitializeForNewDocument();
       IsLoadedFromBuffer = false;
-      DocumentStatus = (short) 0;
+      DocumentStatus = 0;
       DocumentStatusDescription = SaleDocumentStateEnum.New.GetDescription();
       IssueDate = DateTime.Now.Date;
       SaleDate = DateTime.Now.Date;
