@@ -52,7 +52,7 @@ namespace Sage.PL.Forte.Handel.Sale
             }
         }
 
-        void CanExecuteNewSalesCommandWithMenu(object ender, CanExecuteRoutedEventArgs e)
+        void CanExecuteNewSalesCommandWithMenu(object sender, CanExecuteRoutedEventArgs e)
         {
             e.CanExecute = true;
         }
