@@ -35,7 +35,7 @@ namespace HM.Tests
     {
         #region The platform, as the bootstrapper and the suite's modules give it
 
-        private class Login : ILoginService
+        internal class Login : ILoginService
         {
             public User CurrentUser { get; set; }
             public bool IsIntegratedLoginPossible { get; set; }

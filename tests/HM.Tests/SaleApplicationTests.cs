@@ -537,8 +537,16 @@ namespace HM.Tests
 
         /// <summary>The editor around the header and the positions: its messages, the department's inventory and the work parameters.</summary>
         private class Editor : IDocumentBaseViewModel<ISaleDocumentDTO>, IHmfPositionManager, Sage.PL.Handel.Interfaces.Repositories.WorkParameters.IWorkParametersRepository,
-            Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IDocumentTypeRepository
+            Sage.PL.Handel.Core.Interfaces.Repositories.Orders.IDocumentTypeRepository, Sage.PL.SaleDocuments.ApplicationLayer.Services.ISaleDocumentPositionPropertiesDialogNavigator
         {
+            public SaleDocumentPositionPropertiesDto Shown;
+            public void ShowViewAsync(SaleDocumentPositionPropertiesDto positionProperties) => throw new NotSupportedException();
+            public bool? ShowDialog(SaleDocumentPositionPropertiesDto positionPropertiesIn, bool canChangeAccountingScheme, bool canChangeReservationMode, out SaleDocumentPositionPropertiesDto positionPropertiesOut)
+            {
+                Shown = positionPropertiesIn;
+                positionPropertiesOut = null;
+                return false;
+            }
             public IEnumerable<DocumentType> GetAll() => new[] { new DocumentType { Id = 20, Code = "ZW" }, new DocumentType { Id = 21, Code = "ZO", Type = DocumentTypeEnum.ForeignOrder } };
             public DocumentType GetByDocumentCode(string code) => GetAll().FirstOrDefault(t => t.Code == code);
             public IQueryable<DocumentType> GetQueryable(Sage.PL.Users.Interfaces.Services.WorkingContext workingContext) => GetAll().AsQueryable();
@@ -595,6 +603,21 @@ namespace HM.Tests
 
             Assert.Equal(new object[] { 3701, 2701, 21, "ZO", (short)DocumentTypeEnum.ForeignOrder },
                 new object[] { dto.KindId, dto.CatalogId, dto.DocumentTypeId, dto.DocumentTypeCode, dto.BaseType });
+        }
+
+        [Fact]
+        public void PositionPropertiesOpenForAPositionWithoutProductInfo()
+        {
+            var editor = new Editor();
+            var header = new Header(editor, new Host()) { DocumentTypeRepository = editor, saleDocumentPositionPropertiesDialogNavigator = editor,
+                loginService = new HandelCoreTests.Login { CurrentUser = new Sage.PL.Users.Interfaces.DTO.User { Id = 1 } }, inventoryRepository = new Sage.PL.Handel.Dal.Repositories.InventoryRepository() };
+            header.NewDocument(new Sage.PL.Handel.Interfaces.DTO.NewDocumentParameters { DocumentTypeId = 21 });
+            header.PositionsViewModel.ReservationManager = WithSuiteModules(new UnityContainer()).Resolve<IDocumentReservationManager>();
+            header.PositionsViewModel.Positions.Add(new ForeignOrderPositionViewModel(new ForeignOrderDTO(), new SalePositionDTO { OrdinalNumber = 1, ProductCode = "T1", Quantity = 1m }));
+
+            header.ShowPositionPropertiesCommand.Execute(1);
+
+            Assert.Equal("T1", editor.Shown.ProductCode);
         }
 
         [Fact]

@@ -960,10 +960,11 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.Common
                             ProductId = positionViewModel.ProductId,
                             ProductDescription = positionViewModel.ProductDescription,
                             ProductCode = positionViewModel.ProductCode,
-                            ProductType = 0 == positionViewModel.ProductInfo.ProductType
+                            ProductType = positionViewModel.ProductInfo == null ? 0
+                                  : 0 == positionViewModel.ProductInfo.ProductType
                                   ? positionViewModel.ProductInfo.ProductTypeExt
                                   : positionViewModel.ProductInfo.ProductType,
-                            PKWiU = (DocumentId == null) ? positionViewModel.ProductInfo.PKWiU : positionViewModel.PKWiU,
+                            PKWiU = (DocumentId == null && positionViewModel.ProductInfo != null) ? positionViewModel.ProductInfo.PKWiU : positionViewModel.PKWiU,
                             UnitOfMeasurement = positionViewModel.UnitOfMeasurement,
                             EvidenceUnitOfMeasurement = positionViewModel.EvidenceUnitOfMeasurement,
                             Quantity = positionViewModel.Quantity,
@@ -977,7 +978,7 @@ namespace Sage.PL.Forte.Handel.Sale.ViewModels.Common
                             DocumentGuid = this.Guid,
                             VatRegister = positionViewModel.VatRegister,
                             DynamicFields = positionViewModel.DynamicFields,
-                            SettlementMethod = positionViewModel.ProductInfo.SettlementMethod,
+                            SettlementMethod = positionViewModel.ProductInfo?.SettlementMethod ?? 0,
                             SalePositionSettlements = salePositionSettlements,
                             JPK_V7 = positionViewModel.JPK_V7
                         };
