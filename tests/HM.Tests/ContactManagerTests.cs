@@ -382,6 +382,8 @@ namespace HM.Tests
 
             vm.Edit(4);
             Assert.True(vm.ContractorData.IsIncidentalContractor);
+            vm.NewDocument(new Sage.PL.Handel.Interfaces.DTO.NewDocumentParameters());
+            Assert.Null(vm.ContractorData.ContractorId);
             vm.Edit(5);
             Assert.False(vm.ContractorData.IsIncidentalContractor);
             vm.ContractorData.SetIncidentalReceiver("Anna Nowak, Krótka 2, Gdańsk");

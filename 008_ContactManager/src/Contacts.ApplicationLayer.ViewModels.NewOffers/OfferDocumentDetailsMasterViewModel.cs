@@ -91,6 +91,7 @@ namespace Contacts.ApplicationLayer.ViewModels.NewOffers
             IsReadOnly = false;
             OnPropertyChanged(nameof(IsReadOnly));
             Positions.Positions.Clear();
+            ContractorData.ContractorId = null;
             LoadIncidentalData();
             OnPropertyChanged(nameof(Description));
         }
