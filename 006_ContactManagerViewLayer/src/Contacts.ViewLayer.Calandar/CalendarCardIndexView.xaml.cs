@@ -990,8 +990,10 @@ namespace Contacts.ViewLayer.Calandar
                     e.Cancel = true;
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                _showMessageService.ShowError(ex.Message);
+                e.Cancel = true;
             }
         }
 
